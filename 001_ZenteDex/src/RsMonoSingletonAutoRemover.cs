@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class RsMonoSingletonAutoRemover
+{
+    ///////////////////////////////////////////////////////////////////////////////////////////////////
+    // initialize
+
+    static RsMonoSingletonAutoRemover ()
+    {
+        RsMonoSingleton.ExecuteAutoRemove( RsMonoSingleton.AutoRemove.ScriptReload );
+    }
+}

@@ -1,0 +1,11 @@
+using ZenteDex;
+using UnityEngine;
+
+/// <summary>
+/// Empty component that still runs in edit mode.
+/// </summary>
+[ExecuteInEditMode]
+public class RsObjectCharAnimImageExporter : MonoBehaviour
+{
+
+}

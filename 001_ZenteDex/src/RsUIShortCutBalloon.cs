@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Shortcut balloon; all behaviour comes from RsUIFieldBalloon with nothing added.
+/// </summary>
+public class RsUIShortCutBalloon : RsUIFieldBalloon 
+{
+}

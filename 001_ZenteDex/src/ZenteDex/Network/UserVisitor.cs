@@ -1,0 +1,9 @@
+namespace ZenteDex.Network
+{
+    /// <summary>
+    /// Empty payload type.
+    /// </summary>
+    public class UserVisitor
+    {
+    }
+}
