@@ -1,11 +1,11 @@
 using UnityEngine;
 using System.Collections;
-using ZentedexKuzaSdk;
 using ZenteDex;
 public enum ZoomMaxType
 {
     BASIC,
-    CAPTURE
+    CAPTURE,
+    EDIT_SKIN = BASIC,  // zooms to the skin edit factor
 };
 public class CameraCtrl : MonoBehaviour 
 {

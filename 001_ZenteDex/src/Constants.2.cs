@@ -35,7 +35,6 @@ public partial class Constants
     public const string FILE_LOCALDATA_OLD = "sqlite3_local.db";
     public const string FILE_ZINBDATA_OLD = "sqlite3_gamedata.db";
 
-    public const string FILE_GAMEOPTION = "GameUserData.option";
     public const string FILE_ASSETBUNDLE_INFO_NEW = "/Android/FileVersionInfo_new.xml";
     public const string FILE_ASSETBUNDLE_INFO_CACHE = "/Android/FileVersionInfo_cache.xml";
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Constants {
+public partial class Constants {
 	// Prefab
 	public static string PREFABS = "Prefabs/";
 	/// <summary>

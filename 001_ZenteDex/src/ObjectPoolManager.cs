@@ -1,7 +1,6 @@
 using UnityEngine;
 using PathologicalGames;
 using ZenteDex.GameContext;
-using ZenteDex.Net;
 
 /// <summary>
 /// Singleton wrapper around a PoolManager SpawnPool; furniture is pooled, while NPC and friend
@@ -71,7 +70,7 @@ public class ObjectPoolManager : MonoBehaviour
             _objInstanceHandler.SetMeshCashingInfo( true, false, 3, ( furniture.Item_ID.GetHashCode() ^ furniture.PrefabName.GetHashCode() ) );
 
             // Carpets and other furniture start at separate default spots until they are placed.
-            if ( _objInstanceHandler.ObjectKind == eObjectKind.Carpet )
+            if ( _objInstanceHandler.ObjectKind == eRsFieldObjectKind.Carpet )
             {
                 // 새로 스폰될 오브젝트는 배치전이므로 Dafault Position 값을 넣어준다.           
                 _objInstanceTran.position = Constants.CARPET_DEFAULT_POSITION;

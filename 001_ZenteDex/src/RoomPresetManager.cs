@@ -1,11 +1,6 @@
 using UnityEngine;
 using System.Xml.Serialization;
-using ZenteDexSDK.AWS;
-using ZenteDexSDK.Dto;
-using SimpleCrypt;
-using ZenteDexSDK;
 using ZenteDex.GameContext;
-using ZenteDex.Net;
 
 
 /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Spine.Attachment;
+using static Spine.Attachment;
 using ZenteDex.GameContext;
 using ZenteDex.GameData;
 
@@ -194,7 +194,7 @@ public class RsCharColorSet
     /// <summary>
     /// 계산 레이어종류
     /// </summary>
-    public eLayerKind CalculateLayerKind;
+    public RsFieldDepthChecker.eLayerKind CalculateLayerKind;
     /// <summary>
     /// 염색종류
     /// </summary>

@@ -14,7 +14,7 @@ using UnityEditor;
 /**
 @brief 디버그를 지원하는 클래스
 */
-public static class RsDebug
+public static partial class RsDebug
 {
     #region PARAMETERS
 
@@ -161,30 +161,6 @@ public static class RsDebug
 
     /**
     @brief 디버그 출력 메소드
-    */
-    public static void Log(eRsDebug flags, string format, params object[] args)
-    {
-        if (IsEnable((UInt32)flags) || IsEnable(m_ConstFlags))
-        {
-            Debug.Log(string.Format(format, args));
-        }
-    }
-
-    /**
-    @brief 디버그 출력 메소드
-    @note 해당 기능 사용 명령은 없음
-    */
-    public static void Log(eRsDebug flags, UnityEngine.Object context, string format, params object[] args)
-    {
-        if (IsEnable((UInt32)flags) || IsEnable(m_ConstFlags))
-        {
-            Debug.Log(string.Format(format, args), context);
-        }
-    }
-
-
-    /**
-    @brief 디버그 출력 메소드
     @note 기능에 따른 레벨별 구별 코드
     */
     public static void Log(eRsDebug_Level level, string format, params object[] args)
@@ -207,29 +183,6 @@ public static class RsDebug
 
     /**
     @brief 디버그 출력 메소드
-    */
-    public static void LogWarning(eRsDebug flags, string format, params object[] args)
-    {
-        if (IsEnable((UInt32)flags) || IsEnable(m_ConstFlags))
-        {
-            Debug.LogWarning(string.Format(format, args));
-        }
-    }
-
-    /**
-    @brief 디버그 출력 메소드
-    @note 해당 기능 사용 명령은 없음
-    */
-    public static void LogWarning(eRsDebug flags, UnityEngine.Object context, string format, params object[] args)
-    {
-        if (IsEnable((UInt32)flags) || IsEnable(m_ConstFlags))
-        {
-            Debug.LogWarning(string.Format(format, args), context);
-        }
-    }
-
-    /**
-    @brief 디버그 출력 메소드
     @note 기능에 따른 레벨별 구별 코드
     */
     public static void LogWarning(eRsDebug_Level level, string format, params object[] args)
@@ -246,24 +199,6 @@ public static class RsDebug
     {
         if ((level - 1) >= m_Level)
             LogWarning(eRsDebug.Common, context, format, args);
-    }
-
-    /**
-    @brief 디버그 출력 메소드
-    @note 기능에 따른 레벨별 구별 코드
-    */
-    public static void LogError(eRsDebug flags, string format, params object[] args)
-    {
-            Debug.LogError(string.Format(format, args));
-    }
-
-    /**
-    @brief 디버그 출력 메소드
-    @note 해당 기능 사용 명령은 없음
-    */
-    public static void LogError(eRsDebug flags, UnityEngine.Object context, string format, params object[] args)
-    {
-            Debug.LogError(string.Format(format, args), context);
     }
 
     /**

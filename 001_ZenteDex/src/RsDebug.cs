@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using ZenteDex.GameData;
 
-public static class  RsDebug
+public static partial class  RsDebug
 {
 
     public delegate void _OnAddConsoleLog(string log);

@@ -8,6 +8,7 @@ public static class RsEffect
     {
         GameEffect,
         HudEffect,
+        None,
     }
 
     [Flags]

@@ -477,7 +477,7 @@ public class RsFieldActionCtrl : MonoBehaviour
         else {
             if (handler.CharObj != null) {
                 if (parentPlacement != null) {
-                    handler.CharObj.SkelAnimControl.IsDirLeft = (parentPlacement.FrontSide == eRsDir.Left ? true : false);
+                    handler.CharObj.SkelAnimControl.IsDirLeft = (parentPlacement.FrontSide == eRsFrontSide.LEFT ? true : false);
                     handler.CharObj.SkelAnimControl.IsDirFront = true;
                 }
 
@@ -512,7 +512,7 @@ public class RsFieldActionCtrl : MonoBehaviour
                 // Face the front side of the parent field object.
                 RsFieldObject tickFieldObj = mParentOwner as RsFieldObject;
                 if (tickFieldObj != null) {
-                    handler.CharObj.SkelAnimControl.IsDirLeft = (tickFieldObj.FrontSide == eRsDir.Left ? true : false);
+                    handler.CharObj.SkelAnimControl.IsDirLeft = (tickFieldObj.FrontSide == eRsFrontSide.LEFT ? true : false);
                     handler.CharObj.SkelAnimControl.IsDirFront = true;
                 }
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using ZenteDex;
 using ZenteDex.Network;
-using ZenteDex.Util;
 using ZenteDex.GameContext;
 
 

@@ -33,6 +33,7 @@ public enum eRsPlaceOption
 	IsBeach = 128,
 	//이동가능 Object.
 	IsCanMove = 256,
+	None = 0, IsCarpet = 512, IsFishery = 1024, IsStair = 2048, IgnoreCheckMove = 4096,
 }
 
 [ExecuteInEditMode]

@@ -6,7 +6,6 @@ using ZenteDex.GameData;
 using System;
 using System.Collections.Generic;
 using ZenteDex.Network;
-using Valrinor.Network;
 
 /// <summary>
 /// Holds up to three visiting guestbook avatars keyed by user ID and hides them when the guestbook

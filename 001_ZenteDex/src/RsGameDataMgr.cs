@@ -16,7 +16,7 @@ public class RsGameDataMgr : MonoBehaviour
     private bool m_bInit = false;
 
 
-	public DBC_SQL_Table_List   m_DBC_SQL_List; 
+	public DBC_SQL_Table_List   m_DBC_SQL_List = new DBC_SQL_Table_List(); 
 
     public static bool IsInstancing { get { return m_Instance != null ? true : false; } }
     #endregion

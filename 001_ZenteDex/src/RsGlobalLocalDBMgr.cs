@@ -18,38 +18,6 @@ using ZenteDex.GameContext;
 public partial class RsGlobalLocalDBMgr : MonoBehaviour
 {
     #region DB
-    #region 싱글톤
-    private static RsGlobalLocalDBMgr m_Instance = null;
-    /// <summary>
-    /// Lazily created persistent singleton. GameOption and AssetBundleInfo start at defaults until
-    /// they are loaded.
-    /// </summary>
-    public static RsGlobalLocalDBMgr Get
-    {
-        get
-        {
-            if (m_Instance == null)
-            {
-                GameObject manager = new GameObject();
-                manager.name = "RsGlobalLocalDBMgr";
-                m_Instance = manager.AddComponent<RsGlobalLocalDBMgr>();
-                m_Instance.Init();
-
-                m_Instance.GameOption = new GameOptionData();
-                m_Instance.AssetBundleInfo = new AssetBundleInfo();
-                
-                DontDestroyOnLoad ( manager );
-            }
-
-            return m_Instance;
-        }
-    }
-    #endregion
-
-    /// <summary>
-    /// Toggled around local user DB access in SettingPlayerInfo.
-    /// </summary>
-    public static bool IsLocalDbAvailable = false;
     
 
     /**
@@ -195,7 +163,6 @@ public partial class RsGlobalLocalDBMgr : MonoBehaviour
 
 
     #region CONFIG
-    public GameOptionData GameOption;
 
     public class GameOptionData
     {
@@ -305,45 +272,4 @@ public partial class RsGlobalLocalDBMgr : MonoBehaviour
 
 
 
-    #region EXCEPTION
-    /**
-     * @brief XmlDocument를 저장.
-     */
-    public void SaveExceptionXml ( string logstring , string strstacktrace ,string actionType )
-    {
-        // The name depends on the current UTC second. Two exceptions in the same second, or 12
-        // hours apart, share a file, and the later write replaces the earlier.
-        string exceptionFileName = string.Format ( Constants.FILE_EXCEPTION_FORMAT ,RsDateTime.DateFormat( DateTime.UtcNow ) , DateTime.UtcNow );
-        try
-        {
-            string filePath = string.Format( Application.persistentDataPath + "/" + exceptionFileName );
-
-
-            XmlExceptionFactory saveExceptionFactory = new XmlExceptionFactory()
-            {
-                ExceptionTime = DateTime.UtcNow.ToUnityTimeString ( "yyyy/MM/dd/HH/mm/ss" ),
-                ExceptionMessage = logstring,
-                ExceptionStackTrace = strstacktrace,
-                ActionName = actionType,                
-            };
-
-            XmlDocument doc = new XmlDocument();
-            doc.AppendChild(saveExceptionFactory.BuildXML());
-
-            Indent ( doc.ChildNodes , 0 );
-            if ( !Directory.Exists ( Application.persistentDataPath ) )
-                Directory.CreateDirectory ( Application.persistentDataPath );
-
-            StreamWriter writer = new StreamWriter ( filePath , false , new UTF8Encoding ( true ) );
-            writer.WriteLine ( doc.OuterXml );
-            writer.Dispose ( );
-        }
-        catch ( Exception e )
-        {
-            // A failure to save only logs the path; the exception itself is dropped.
-            RsDebug.Log ( eRsDebug_Level.Level_Error , "Save Exception Xml : {0}/{1}" , Application.persistentDataPath , exceptionFileName );
-        }
-
-    }
-    #endregion //EXCEPTION
 }

@@ -11,7 +11,7 @@ using ZenteDex.GameContext;
 /// Process-wide store for local files: user DB, game options, invite info, shop state, timeline and
 /// debug logs. Everything is written on pause, on quit and on destroy of the live instance.
 /// </summary>
-public class RsGlobalLocalDBMgr : MonoBehaviour
+public partial class RsGlobalLocalDBMgr : MonoBehaviour
 {
 	static RsGlobalLocalDBMgr m_Instance = null;
 	static public RsGlobalLocalDBMgr Get

@@ -53,9 +53,9 @@ public static class RsNetPacketProcess
 
 		RES_CHEAT_COMMAND sendData = new RES_CHEAT_COMMAND();
 		RES_CHEAT_COMMAND.Command resultOp = RsNetFunction.CheatCommand(data.userId, dbUser, data.cheatMessage, data.IgnoreInventoryMaxCheck
-					, out sendData.zoneOpenDic, out sendData.ChangeQuestDict, sendData.LevelUpInfo);
+					, ref sendData.zoneOpenDic, ref sendData.ChangeQuestDict, sendData.LevelUpInfo);
 
-		if(resultOp == RES_CHEAT_COMMAND.Command.NONE)
+		if(resultOp == RES_CHEAT_COMMAND.Command.None)
 			return new RsCmdResult(Ref_CmdResult.CONNECT_ERROR);
 
 		RsNetFunction.GetLevelUpResultReward(ref dbUser, sendData);
@@ -132,7 +132,7 @@ public static class RsNetPacketProcess
 					);
 
 				dbUser.Achievement.CheckAchievement(data.FieldObjectToInvens[i].Item_ID, 1,
-					out sendData.ChangeAchievementDict,
+					ref sendData.ChangeAchievementDict,
 					dbUser,
 					Ref_StepType.STORE_ITEM
 					);
@@ -172,7 +172,7 @@ public static class RsNetPacketProcess
 				);
 
 				dbUser.Achievement.CheckAchievement(data.InvenToFieldObjects[i].Item_ID, 1,
-					out sendData.ChangeAchievementDict,
+					ref sendData.ChangeAchievementDict,
 					dbUser,
 					Ref_StepType.PUT_ITEM
 				);
@@ -193,7 +193,7 @@ public static class RsNetPacketProcess
 					);
 				
 				dbUser.Achievement.CheckAchievement(data.FieldObjectSells[i].Item_ID, 1,
-					out sendData.ChangeAchievementDict,
+					ref sendData.ChangeAchievementDict,
 					dbUser,
 					Ref_StepType.SELL_ITEM
 					);
@@ -215,7 +215,7 @@ public static class RsNetPacketProcess
 					);
 
 				dbUser.Achievement.CheckAchievement(data.InvenStackItemSells[i].Item_ID, data.InvenStackItemSells[i].Item_Count,
-					out sendData.ChangeAchievementDict,
+					ref sendData.ChangeAchievementDict,
 					dbUser,
 					Ref_StepType.SELL_ITEM
 					);
@@ -235,7 +235,7 @@ public static class RsNetPacketProcess
 					);
 
 				dbUser.Achievement.CheckAchievement(data.InvenUniqItemSells[i].Item_ID, 1,
-					out sendData.ChangeAchievementDict,
+					ref sendData.ChangeAchievementDict,
 					dbUser,
 					Ref_StepType.SELL_ITEM
 					);
@@ -257,7 +257,7 @@ public static class RsNetPacketProcess
 					);
 
 				dbUser.Achievement.CheckAchievement(data.FieldObjectMoves[i].Item_ID, 1,
-					out sendData.ChangeAchievementDict,
+					ref sendData.ChangeAchievementDict,
 					dbUser,
 					default(Ref_StepType)
 					);
@@ -327,7 +327,7 @@ public static class RsNetPacketProcess
 					);
 
 				dbUser.Achievement.CheckAchievement(zoneToSellSkinItem.Item_ID, 1,
-					out sendData.ChangeAchievementDict,
+					ref sendData.ChangeAchievementDict,
 					dbUser,
 					Ref_StepType.SELL_ITEM
 					);
@@ -376,7 +376,7 @@ public static class RsNetPacketProcess
 				);
 
 				dbUser.Achievement.CheckAchievement(dbSkinItem.Item_ID, 1,
-					out sendData.ChangeAchievementDict,
+					ref sendData.ChangeAchievementDict,
 					dbUser,
 					Ref_StepType.PUT_ITEM
 				);
@@ -392,7 +392,7 @@ public static class RsNetPacketProcess
 							Ref_StepType.TOTALDECOPOINT
 						);
 		dbUser.Achievement.CheckAchievement(
-					out sendData.ChangeAchievementDict,
+					ref sendData.ChangeAchievementDict,
 					dbUser,
 					Ref_StepType.DECOPOINT,
 					Ref_StepType.TOTALDECOPOINT
@@ -457,7 +457,7 @@ public static class RsNetPacketProcess
 					);
 
 				dbUser.Achievement.CheckAchievement(dbItem.Item_ID, 1,
-					out sendData.ChangeAchievementDict,
+					ref sendData.ChangeAchievementDict,
 					dbUser,
 					Ref_StepType.WARE_ITEM
 					);
@@ -555,7 +555,7 @@ public static class RsNetPacketProcess
 			);
 
 		dbUser.Achievement.CheckAchievement(0, 1,
-			out sendData.ChangeAchievementDict,
+			ref sendData.ChangeAchievementDict,
 			dbUser,
 			Ref_StepType.CHANGE_CHAR
 			);
@@ -609,7 +609,7 @@ public static class RsNetPacketProcess
 			);
 
 		dbUser.Achievement.CheckAchievement(data.dyeItemId, 1,
-			out sendData.ChangeAchievementDict,
+			ref sendData.ChangeAchievementDict,
 			dbUser,
 			Ref_StepType.USE_ITEM
 			);
@@ -655,7 +655,7 @@ public static class RsNetPacketProcess
 					);
 
 				dbUser.Achievement.CheckAchievement(
-					out sendData.ChangeAchievementDict,
+					ref sendData.ChangeAchievementDict,
 					dbUser,
 					Ref_StepType.EXPAND_DRESSROOM
 				);
@@ -873,7 +873,7 @@ public static class RsNetPacketProcess
 					);
 
 			dbUser.Achievement.CheckAchievement(
-					out packet.ChangeAchievementDict,
+					ref packet.ChangeAchievementDict,
 					dbUser,
 					Ref_StepType.LEVELUP
 				);
@@ -1034,7 +1034,7 @@ public static class RsNetPacketProcess
 								);
 
 							dbUser.Achievement.CheckAchievement(data.Zone_ID, 1,
-								out sendData.ChangeAchievementDict,
+								ref sendData.ChangeAchievementDict,
 								dbUser,
 								Ref_StepType.EXPAND_ZONE
 								);
@@ -1105,7 +1105,7 @@ public static class RsNetPacketProcess
 					);
 
 				dbUser.Achievement.CheckAchievement(iter.Item_ID, iter.ItemStackCount,
-					out sendData.ChangeAchievementDict,
+					ref sendData.ChangeAchievementDict,
 					dbUser,
 					Ref_StepType.HAVE_ITEM
 						, Ref_StepType.GET_ITEM_FROM_FARMING
@@ -1113,7 +1113,7 @@ public static class RsNetPacketProcess
 					);
 
 				dbUser.Achievement.CheckAchievement((int)iter.GetDBCItemData().MakeType, iter.ItemStackCount,
-					out sendData.ChangeAchievementDict,
+					ref sendData.ChangeAchievementDict,
 					dbUser,
 					Ref_StepType.FARMINGTYPE_COUNT
 					);
@@ -1133,7 +1133,7 @@ public static class RsNetPacketProcess
 					);
 
 				dbUser.Achievement.CheckAchievement(itemID, newStackInfo.NewStack - newStackInfo.PrevStack,
-					out sendData.ChangeAchievementDict,
+					ref sendData.ChangeAchievementDict,
 					dbUser,
 					Ref_StepType.HAVE_ITEM
 						, Ref_StepType.GET_ITEM_FROM_FARMING
@@ -1143,7 +1143,7 @@ public static class RsNetPacketProcess
 				DBC_ItemData itemData = DBC_ItemData.GetData(itemID);
 				if(itemData != null)
 					dbUser.Achievement.CheckAchievement((int)itemData.MakeType, newStackInfo.NewStack - newStackInfo.PrevStack,
-					out sendData.ChangeAchievementDict,
+					ref sendData.ChangeAchievementDict,
 					dbUser,
 					Ref_StepType.FARMINGTYPE_COUNT
 					);
@@ -1161,7 +1161,7 @@ public static class RsNetPacketProcess
 					);
 
 					dbUser.Achievement.CheckAchievement(dbFieldObject.Item_ID, 1,
-														out sendData.ChangeAchievementDict,
+														ref sendData.ChangeAchievementDict,
 														dbUser,
 														Ref_StepType.PUT_ITEM
 					);
@@ -1174,7 +1174,7 @@ public static class RsNetPacketProcess
 					);
 
 			dbUser.Achievement.CheckAchievement(
-						out sendData.ChangeAchievementDict,
+						ref sendData.ChangeAchievementDict,
 						dbUser,
 						Ref_StepType.LEVELUP
 					);
@@ -1227,7 +1227,7 @@ public static class RsNetPacketProcess
 						);
 
 					dbUser.Achievement.CheckAchievement(reqSelEntity.Select_FarmID, 1,
-						out sendData.ChangeAchievementDict,
+						ref sendData.ChangeAchievementDict,
 						dbUser,
 						Ref_StepType.START_FARMING
 					);
@@ -1537,7 +1537,7 @@ public static class RsNetPacketProcess
 					);
 
 			dbUser.Achievement.CheckAchievement(
-					out packet.ChangeAchievementDict,
+					ref packet.ChangeAchievementDict,
 					dbUser,
 					Ref_StepType.LEVELUP
 				);
@@ -1558,7 +1558,7 @@ public static class RsNetPacketProcess
 
 		if (dbUser.Achievement.AchievementComplete(data.Achive_ID, ref dbUser) == true)
 		{
-			dbUser.Achievement.FindEnableAchievement(dbUser, out packet.ChangeAchievementDict);
+			dbUser.Achievement.FindEnableAchievement(dbUser, ref packet.ChangeAchievementDict);
 		}
 
 
@@ -1801,13 +1801,13 @@ public static class RsNetPacketProcess
 						);
 
 				dbUser.Achievement.CheckAchievement(craftingData.GetItemIdArray[i], craftingData.GetItemValueArray[i] * data.MakeItemCount + additionalAmount,
-					out sendData.ChangeAchievementDict,
+					ref sendData.ChangeAchievementDict,
 					dbUser,
 					Ref_StepType.GET_ITEM_FROM_CRAFTING, Ref_StepType.CRAFTING_COUNT
 					);
 
 				dbUser.Achievement.CheckAchievement((int)craftingData.CraftType, craftingData.GetItemValueArray[i] * data.MakeItemCount + additionalAmount,
-					out sendData.ChangeAchievementDict,
+					ref sendData.ChangeAchievementDict,
 					dbUser,
 					Ref_StepType.CRAFTINGTYPE_COUNT
 					);
@@ -1858,7 +1858,7 @@ public static class RsNetPacketProcess
 					);
 
 		dbUser.Achievement.CheckAchievement(
-						out sendData.ChangeAchievementDict,
+						ref sendData.ChangeAchievementDict,
 						dbUser,
 						Ref_StepType.LEVELUP
 					);
@@ -1986,7 +1986,7 @@ public static class RsNetPacketProcess
 			);
 
 		dbUser.Achievement.CheckAchievement(fieldObject_Copy.Item_ID, 1,
-			out sendData.ChangeAchievementDict,
+			ref sendData.ChangeAchievementDict,
 			dbUser,
 			Ref_StepType.UPGRADE_ITEM, Ref_StepType.DECOPOINT, Ref_StepType.LEVELUP, Ref_StepType.TOTALDECOPOINT, Ref_StepType.UPGRADE_COUNT
 			);
@@ -2314,7 +2314,7 @@ public static class RsNetPacketProcess
 						);
 
 			dbUser.Achievement.CheckAchievement(uniqItem.Item_ID, 1,
-				out sendData.ChangeAchievementDict,
+				ref sendData.ChangeAchievementDict,
 				dbUser,
 				Ref_StepType.SELL_ITEM
 				);
@@ -2345,7 +2345,7 @@ public static class RsNetPacketProcess
 					);
 
 			dbUser.Achievement.CheckAchievement(dbItem.Item_ID, iter.Value,
-				out sendData.ChangeAchievementDict,
+				ref sendData.ChangeAchievementDict,
 				dbUser,
 				Ref_StepType.SELL_ITEM
 				);
@@ -2399,7 +2399,7 @@ public static class RsNetPacketProcess
 							);
 
 			dbUser.Achievement.CheckAchievement(uniqItem.Item_ID, 1,
-				out sendData.ChangeAchievementDict,
+				ref sendData.ChangeAchievementDict,
 				dbUser,
 				Ref_StepType.USE_ITEM
 				);
@@ -2418,7 +2418,7 @@ public static class RsNetPacketProcess
 					);
 
 			dbUser.Achievement.CheckAchievement(iter.Key, iter.Value,
-				out sendData.ChangeAchievementDict,
+				ref sendData.ChangeAchievementDict,
 				dbUser,
 				Ref_StepType.USE_ITEM
 				);
@@ -2467,7 +2467,7 @@ public static class RsNetPacketProcess
 					);
 
 				dbUser.Achievement.CheckAchievement(
-					out sendData.ChangeAchievementDict,
+					ref sendData.ChangeAchievementDict,
 					dbUser,
 					Ref_StepType.EXPAND_INVENTORY
 				);
@@ -3199,7 +3199,7 @@ public static class RsNetPacketProcess
 			);
 
 			dbUser.Achievement.CheckAchievement(data.ItemId, data.ItemCount,
-				out sendData.ChangeAchievementDict,
+				ref sendData.ChangeAchievementDict,
 				dbUser,
 				Ref_StepType.REQUEST_ASK
 				, Ref_StepType.REQUEST_ASK_ITEM
@@ -3265,7 +3265,7 @@ public static class RsNetPacketProcess
 			);
 
 			dbUser.Achievement.CheckAchievement(dbcReqData.NpcId, 1,
-				out sendData.ChangeAchievementDict,
+				ref sendData.ChangeAchievementDict,
 				dbUser,
 				Ref_StepType.REQUEST_FINISH
 				, Ref_StepType.REQUEST_FINISH_NPC
@@ -3284,7 +3284,7 @@ public static class RsNetPacketProcess
 			);
 
 			dbUser.Achievement.CheckAchievement(0, 1,
-				out sendData.ChangeAchievementDict,
+				ref sendData.ChangeAchievementDict,
 				dbUser,
 				Ref_StepType.REQUEST_FINISH
 				, Ref_StepType.REQUEST_FINISH_FRIEND
@@ -3302,7 +3302,7 @@ public static class RsNetPacketProcess
 			);
 
 			dbUser.Achievement.CheckAchievement(0, 1,
-				out sendData.ChangeAchievementDict,
+				ref sendData.ChangeAchievementDict,
 				dbUser,
 				Ref_StepType.REQUEST_FINISH
 				, Ref_StepType.LEVELUP
@@ -3390,7 +3390,7 @@ public static class RsNetPacketProcess
 			);
 
 			dbUser.Achievement.CheckAchievement(dbcReqData.NpcId, 1,
-				out sendData.ChangeAchievementDict,
+				ref sendData.ChangeAchievementDict,
 				dbUser,
 				Ref_StepType.REQUEST_FINISH
 				, Ref_StepType.REQUEST_FINISH_NPC
@@ -3410,7 +3410,7 @@ public static class RsNetPacketProcess
 					);
 
 			dbUser.Achievement.CheckAchievement(0, 1,
-				out sendData.ChangeAchievementDict,
+				ref sendData.ChangeAchievementDict,
 				dbUser,
 				Ref_StepType.REQUEST_FINISH
 				, Ref_StepType.REQUEST_FINISH_FRIEND
@@ -3428,7 +3428,7 @@ public static class RsNetPacketProcess
 						);
 
 			dbUser.Achievement.CheckAchievement(0, 1,
-				out sendData.ChangeAchievementDict,
+				ref sendData.ChangeAchievementDict,
 				dbUser,
 				Ref_StepType.REQUEST_FINISH
 				, Ref_StepType.LEVELUP
@@ -3529,7 +3529,7 @@ public static class RsNetPacketProcess
 
 			if (data.RequestType == eRequestType.Friend)
 			{
-				dbUser.Request.CheckFriendRequest(dbUser, item, out sendData.AddRequestItem, out sendData.IsPassRequest);
+				dbUser.Request.CheckFriendRequest(dbUser, item, ref sendData.AddRequestItem, ref sendData.IsPassRequest);
 
 				//아무것도 없거나, 패스해야 하면
 				if (sendData.AddRequestItem != null || sendData.IsPassRequest == false)
@@ -3686,7 +3686,7 @@ public static class RsNetPacketProcess
 				);
 
 			dbUser.Achievement.CheckAchievement(itemId, itemValue,
-				out sendData.ChangeAchievementDict,
+				ref sendData.ChangeAchievementDict,
 				dbUser,
 				Ref_StepType.PUT_ITEM
 				);
@@ -3735,7 +3735,7 @@ public static class RsNetPacketProcess
 				);
 
 			dbUser.Achievement.CheckAchievement(itemId, itemValue,
-				out sendData.ChangeAchievementDict,
+				ref sendData.ChangeAchievementDict,
 				dbUser,
 				Ref_StepType.BUY_ITEM
 					, Ref_StepType.BUY_NPC_ITEM
@@ -3750,7 +3750,7 @@ public static class RsNetPacketProcess
 				);
 
 			dbUser.Achievement.CheckAchievement(itemId, itemValue,
-				out sendData.ChangeAchievementDict,
+				ref sendData.ChangeAchievementDict,
 				dbUser,
 				Ref_StepType.BUY_ITEM
 				);

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Valrinor.SDK;
-using Valrinor.Common;
 using ZenteDex.Network;
 
 public class RsNetValrinorMsg_Post

@@ -1,4 +1,5 @@
 using ZenteDex;
+using GameContext = ZenteDex.GameContext;
 using ZenteDex.GameData;
 using ZenteDex.Network;
 using System;

@@ -4,7 +4,7 @@ using ZenteDex;
 using ZenteDex.GameContext;
 using ZenteDex.GameData;
 using UnityEngine;
-using Spine.Attachment;
+using static Spine.Attachment;
 
 /// <summary>
 /// 캐릭터용 오브젝트

@@ -95,7 +95,7 @@ public class RsPanoramaManager: MonoBehaviour
 			defaultWindows.Clear();
 			// Rebuilt on each idle entry from the default mode's windows that are shown by
 			// default.
-			for(int aa = 0; aa < m_ModeData.ShowWindowInfos.Count; ++aa)
+			for(int aa = 0; aa < m_ModeData.ShowWindowInfos.Length; ++aa)
 			{
 				if(false == defaultWindows.Contains(m_ModeData.ShowWindowInfos[aa].WindowType) && m_ModeData.ShowWindowInfos[aa].IsDefaultShow)
 				{
@@ -182,7 +182,7 @@ public class RsPanoramaManager: MonoBehaviour
 			// Reuses the list cached by PanoramaOn and builds it only when empty.
 			if(defaultWindows.Count < 1)
 			{
-				for(int aa = 0; aa < m_ModeData.ShowWindowInfos.Count; ++aa)
+				for(int aa = 0; aa < m_ModeData.ShowWindowInfos.Length; ++aa)
 				{
 					if(false == defaultWindows.Contains(m_ModeData.ShowWindowInfos[aa].WindowType) && m_ModeData.ShowWindowInfos[aa].IsDefaultShow)
 					{

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 
-using Util;
 
 [ExecuteInEditMode]
 public class RsRendererClippingByNGUI : MonoBehaviour

@@ -219,7 +219,7 @@ public static partial class RsRequest
         CDFieldObject cdFieldObject = placementObject.contextData;
 
         if (cdField != null && cdFieldObject != null &&
-            cdFieldObject.FarmingKind != eFarmingKind.NONE)
+            cdFieldObject.FarmingKind != CDFieldObject.eFarmingKind.None)
         {
             CDFarm cdFarm = cdFieldObject.CurrentFarm;
             if (cdFarm != null && cdFarm.Farm_ID > 0)

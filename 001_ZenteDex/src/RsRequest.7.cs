@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using UnityEngine.UI;
 using Valrinor;
 using ZenteDex;
 using ZenteDex.GameData;
 using ZenteDex.GameContext;
 using ZenteDex.Network;
-using ZenteDex.Path;
 
 
 

@@ -1,11 +1,10 @@
 using ZenteDex.GameContext;
 using ZenteDex.GameData;
 using ZenteDex.Network;
-using SimpleJSON;
+using Network = ZenteDex.Network;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ValrinorKakao;
 
 public static partial class RsRequest
 {

@@ -6,7 +6,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class RsRequest
+public static partial class RsRequest
 {
     #region 친구 홈피 방명록 관련
 
@@ -485,6 +485,7 @@ public static class RsRequest
         None = 0,
         Start,                      //. 수확 처리 시작에서
         End,                        //. 처리 후 대기 => LoopHarvest에서 삭제된다.
+        Stop = None,                //. 진행 중인 수확 없음
     }
 
     /// <summary>

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using ZenteDex.Network;
-using ZenteDex.GameType;
 using ZenteDex.GameData;
 using ZenteDex.GameContext;
 

@@ -92,7 +92,7 @@ public class RsTaskGroup : MonoBehaviour
     /// Resets the queue and completion flags for a new run, but is refused while a run is Doing.
     /// The key must match the one later passed to Play.
     /// </summary>
-    public bool Begin(string beginKey, RsProgressPrint print)
+    public bool Begin(string beginKey, RsProgressPrint print = null)
     {
         if(string.IsNullOrEmpty(beginKey)) RsDebug.LogError(eRsDebug.Critical | eRsDebug.PopUp, "RsTaskGroup.Begin < name = {0}, beginKey is null or empty. >", gameObject.name);
 

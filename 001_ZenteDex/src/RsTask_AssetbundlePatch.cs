@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using Disney.LaunchPad.Patching;
 using UnityEngine;
 using LitJson;
-using ZenteDex.SdkBridges.iOS;
 using ZenteDex;
 
 /// <summary>

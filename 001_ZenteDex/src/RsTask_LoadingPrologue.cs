@@ -16,7 +16,7 @@ public class RsTask_LoadingPrologue : RsTask_Base
         if ( modeData != null )
         {
             // Window building fills 80% of the bar; the character spawn below covers the last 20%.
-            int nMax = modeData.ShowWindowInfos.Count;
+            int nMax = modeData.ShowWindowInfos.Length;
             int n = 0;
 
             foreach ( RsUIModeWindowInfo info in modeData.ShowWindowInfos )

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using TalsaLia.Berry;
 using ZenteDex.GameContext;
 using ZenteDex.GameData;
 using ZenteDex.Network;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using System.Collections;   
-using ZenteDex.Animation;
 
 /// <summary>
 /// A tutorial step that moves the player or a tutorial NPC to a tile or next to a placed item. It

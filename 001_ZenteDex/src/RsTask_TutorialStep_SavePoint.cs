@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using ZenteDex.Network;
-using RsCore;
-using RsCore.EventData;
-using RsCore.Util;
 using UnityEngine;
 
 //------------------------------------------------------------------------------

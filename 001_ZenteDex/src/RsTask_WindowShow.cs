@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GameDataEditor;
 
 [RsTaskTitle("윈도우 열기")]
 [Serializable]

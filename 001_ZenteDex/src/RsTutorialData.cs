@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZenteDex.Network;
-using RsCore;
-using RsCore.Serialization;
-using RsCore.Util;
 using UnityEngine;
 
 
@@ -58,7 +55,7 @@ public class RsTutorialData : MonoBehaviour
                 {
                     var type = assemInfo.TaskType;
 
-                    RsTask_TutorialStep step = LitJson.JsonMapper.ToObject(type, JsonList[i].JsonString) as RsTask_TutorialStep;
+                    RsTask_TutorialStep step = LitJson.JsonMapper.ToObject(JsonList[i].JsonString, type) as RsTask_TutorialStep;
                     // A duplicate step id keeps the first step already loaded; Load adds to the
                     // dictionary and never clears it.
                     if (!TutorialStepDic.ContainsKey(step.TutorialStepId))

@@ -1,4 +1,3 @@
-using RsCore;
 using UnityEngine;
 
 public class RsTutorialDragCtrl : MonoBehaviour

@@ -1,7 +1,6 @@
 using UnityEngine;
 using ZenteDex.GameData;
 using ZenteDex.GameContext;
-using ZenteDex.Planet;
 
 public class RsUIBaseItemSlotInfo : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using ZenteDex;
 using ZenteDex.GameContext;
 using ZenteDex.GameData;
 using ZenteDex.Network;
-using ZenteDex.ScriptableObject;
 using System;
 using System.Collections.Generic;
 using System.Collections;

@@ -1,10 +1,8 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 
 using ZenteDex;
 using ZenteDex.Network;
-using ZenteDex.ScriptableObject;
 using ZenteDex.GameContext;
 using ZenteDex.GameData;
 

@@ -5,7 +5,6 @@ using System.Linq;
 using UnityEngine;
 
 using ZenteDex;
-using ZenteDex.Contents;
 using ZenteDex.GameData;
 using ZenteDex.Network;
 

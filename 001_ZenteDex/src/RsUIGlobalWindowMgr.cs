@@ -1,12 +1,10 @@
 using UnityEngine;
 using System;
 using ZenteDex;
-using ZenteDex.NetData;
+using GameContext = ZenteDex.GameContext;
 using System.Collections;
 using System.Collections.Generic;
-using WebSocketSharp;
 using LitJson;
-using UI_Common;
 
 [ContextLink(typeof(GameContext.ClientData))]
 public class RsUIGlobalWindowMgr: MonoBehaviour

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using ZenteDex.Consts;
 using ZenteDex.Network;
 using ZenteDex.GameContext;
 

@@ -2,6 +2,7 @@ using System;
 using ZenteDex.GameData;
 using ZenteDex.Network;
 using ZenteDex;
+using GameContext = ZenteDex.GameContext;
 using UnityEngine;
 
 public class RsUILayoutGuestBookSlot : RsUILayoutDrawItem

@@ -7,8 +7,6 @@ using ZenteDex;
 using ZenteDex.Network;
 using ZenteDex.GameData;
 using ZenteDex.GameContext;
-using ZenteDex.Sound;
-using ZenteDex.UI;
 
 /// <summary>
 /// Binds this slot to stack inventory items, though a slot's draw data may carry a uniq item
@@ -202,7 +200,7 @@ public class RsUILayoutInventorySlot : RsUILayoutDrawItem
 							{
 								if (null == m_ItemSlotInfo.m_ItemOutlineBGSprite)
 								{
-									RsDebug.LogError(ZenteDex.eRsDebug.UI, "RsUILayoutInventorySlot.OnSpawnedDrawItem() RsUISortingOrderSetting Sprite is Null");
+									RsDebug.LogError(eRsDebug.UI, "RsUILayoutInventorySlot.OnSpawnedDrawItem() RsUISortingOrderSetting Sprite is Null");
 								}
 
 								RsUISortingOrderSetting SortingOrder = m_ObjectHandler.GetComponent<RsUISortingOrderSetting>();

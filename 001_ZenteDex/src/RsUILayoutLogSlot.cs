@@ -4,8 +4,6 @@ using ZenteDex;
 using ZenteDex.Network;
 using ZenteDex.GameData;
 using ZenteDex.GameContext;
-using ZenteDex.Sound;
-using ZenteDex.UI;
 
 
 

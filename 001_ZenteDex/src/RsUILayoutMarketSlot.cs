@@ -1,11 +1,9 @@
 using System;
 using UnityEngine;
 using ZenteDex;
-using ZenteDex.TableExtension;
 using ZenteDex.GameContext;
 using ZenteDex.Network;
 using ZenteDex.GameData;
-using CDMarketItemList = ZenteDex.Network.DataList<ZenteDex.GameContext.CDMarketItem>;
 
 
 /// <summary>

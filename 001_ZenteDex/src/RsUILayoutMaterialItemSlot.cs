@@ -2,11 +2,6 @@ using UnityEngine;
 using ZenteDex.GameContext;
 using ZenteDex.Network;
 using ZenteDex.GameData;
-using ZenteDex.GameTask.Repeaters;
-using ZenteDex.Table;
-using ZenteDex.TableExtension;
-using ZenteDex.Templates;
-using ZenteDex.CameraControll;
 
 /// <summary>
 /// Slot that shows one crafting material icon and its item info, bound to a CDItemMaterialSlot

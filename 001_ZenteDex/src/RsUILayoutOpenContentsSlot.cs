@@ -4,10 +4,8 @@
 using System;
 using UnityEngine;
 using ZenteDex;
-using ZenteDex.Table;
 using ZenteDex.GameData;
 using ZenteDex.GameContext;
-using ZenteDex.TableExtension;
 using ZenteDex.Network;
 
 /// <summary>

@@ -5,7 +5,6 @@ using UnityEngine;
 using ZenteDex.Network;
 using ZenteDex.GameData;
 using ZenteDex.GameContext;
-using ZenteDex.TableExtension;
 
 // 페이지 슬롯
 public class RsUILayoutPagingSlot : RsUILayoutDrawItem

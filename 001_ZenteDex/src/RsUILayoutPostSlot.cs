@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Kakao;
 using LitJson;
 using ZenteDex.GameContext;
 using ZenteDex.Network;

@@ -1,7 +1,6 @@
 using ZenteDex.GameData;
 using UnityEngine;
 using ZenteDex.GameContext;
-using ZenteDex.Property;
 using ZenteDex.Network;
 
 /// <summary>

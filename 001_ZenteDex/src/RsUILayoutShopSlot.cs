@@ -78,7 +78,7 @@ public class RsUILayoutShopSlot : RsUILayoutDrawItem
 
     public bool isShowIndicator = false;
 
-    public override eRsLayoutSpawnResult OnSpawnedDrawItem(ZenteDex.RsUILayoutItem owner)
+    public override eRsLayoutSpawnResult OnSpawnedDrawItem(RsUILayoutItem owner)
     {
         base.OnSpawnedDrawItem(owner);
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using ZenteDex;
 
 /// <summary>
 /// UI 모드 스택 관리자
@@ -14,6 +15,7 @@ public static class RsUIMode
 	[System.Flags]
 	public enum eOption
 	{
+		None					= 0,
 		/// <summary>
 		/// With this bit, SetMode queues the window change as a task to run next instead of
 		/// applying it in the calling frame.
@@ -24,6 +26,7 @@ public static class RsUIMode
 		/// every batch this class closes.
 		/// </summary>
 		useWindowTask			= (1 << 1),		// UI창이 완료된 후에 다음 UI창이 실행되도록 Task를 이용해서 처리
+		PopRequest				= (1 << 2),		// only marks the caller; EndList handles it like None
 	};
 
 	// 열려있던 모드에서 자러간 모드

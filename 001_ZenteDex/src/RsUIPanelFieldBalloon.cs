@@ -1,4 +1,3 @@
-using ZenteDex.Framework;
 using UnityEngine;
 using ZenteDex.GameData;
 using ZenteDex.GameContext;

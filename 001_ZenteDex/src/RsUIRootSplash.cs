@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using ValrinorKakao;
 using ZenteDex.GameData;
 
 public class RsUIRootSplash : MonoBehaviour

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Shows the image at a web address on a UITexture, or on the first material of a Renderer when no

@@ -6,8 +6,6 @@ using System;
 using ZenteDex.GameData;
 using ZenteDex.GameContext;
 using ZenteDex.Network;
-using ValrinorKakao;
-using ValrinorKakao.UI;
 
 /// <summary>
 /// Character creation window. All picks live in CDAccountCreate.Get; this class keeps only the

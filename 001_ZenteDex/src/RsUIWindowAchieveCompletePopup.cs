@@ -1,12 +1,9 @@
-using Common.Context;
 using ZenteDex.Network;
 using ZenteDex.GameData;
 using ZenteDex.GameContext;
 
 using UnityEngine;
 
-using ValrinorKakao;
-using ValrinorKakao.UI;
 using UnityEngine.Events;
 
 /// <summary>

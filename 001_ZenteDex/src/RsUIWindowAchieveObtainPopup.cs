@@ -1,14 +1,11 @@
 using System.Collections.Generic;
 
-using Common.Context;
 using ZenteDex.Network;
 using ZenteDex.GameData;
 using ZenteDex.GameContext;
 
 using UnityEngine;
 
-using ValrinorKakao;
-using ValrinorKakao.UI;
 using UnityEngine.Events;
 
 /// <summary>

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using ZenteDex.GameData;
 
 public class RsUIWindowCashPromotion : RsUIWindow
 {

@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using ZenteDex.GameContext;
 using ZenteDex.GameData;
-using ZenteDex.GameTask;
 using ZenteDex.Network;
-using ZenteDex.Template;
-using ZenteDex.Type;
 
 /// <summary>
 /// 코팅 준비 창

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using ZenteDex.GameContext;
 using ZenteDex.GameData;
-using ZenteDex.Template;
 
 /// <summary>
 /// 텃밭 재배종류 선택
@@ -152,7 +151,7 @@ public class RsUIWindowFarmingBottomList : RsUIWindow
 						CDFieldObject findFieldObject = iter.Value as CDFieldObject;
 						// Counts placed objects of the slot's item id whose farm is still in
 						// TimeNoSet, meaning not yet planted.
-						if (findFieldObject.Item_ID == slotData.FarmData.ItemId && findFieldObject.CurrentFarm != null && findFieldObject.CurrentFarm.CurrentStatus == Ref_Farm_Status.TimeNoSet)
+						if (findFieldObject.Item_ID == slotData.FarmData.ItemId && findFieldObject.CurrentFarm != null && findFieldObject.CurrentFarm.CurrentStatus == CDFarm.eStatus.Ready)
 						{
 							leftFarmingSlotCount++;
 						}
@@ -174,7 +173,7 @@ public class RsUIWindowFarmingBottomList : RsUIWindow
 	public void ShowFarmSelect(RsPlacementObject placementObject, bool force = false)
 	{
 		CDFieldObject fieldObject = placementObject.contextData;
-		if (fieldObject.CurrentFarm == null || fieldObject.CurrentFarm.Farm_ID > 0 || fieldObject.CurrentFarm.CurrentStatus != Ref_Farm_Status.TimeNoSet)
+		if (fieldObject.CurrentFarm == null || fieldObject.CurrentFarm.Farm_ID > 0 || fieldObject.CurrentFarm.CurrentStatus != CDFarm.eStatus.Ready)
 			return;
 		if (RsRequest.FarmingSelectState != RsRequest.eFarmingSelectState.End)
 			return;

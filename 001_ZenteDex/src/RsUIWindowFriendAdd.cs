@@ -1,8 +1,6 @@
-using NZ.SDK;
 using ZenteDex.GameContext;
 using ZenteDex.GameData;
 using ZenteDex.Network;
-using ZenteDex.Resource;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

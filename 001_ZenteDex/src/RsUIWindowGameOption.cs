@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using ZenteDex.Network;
-using ValrinorKakao;
 using ZenteDex.GameContext;
 using ZenteDex.GameData;
 

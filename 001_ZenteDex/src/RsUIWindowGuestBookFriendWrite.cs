@@ -6,7 +6,6 @@ using ZenteDex;
 using ZenteDex.Network;
 using ZenteDex.GameContext;
 using ZenteDex.GameData;
-using ZenteDex.Environment;
 
 /// <summary>
 /// Write window for a friend's guestbook. The target host is the main guestbook window's hostId,

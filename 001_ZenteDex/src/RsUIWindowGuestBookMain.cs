@@ -6,7 +6,6 @@ using ZenteDex;
 using ZenteDex.Network;
 using ZenteDex.GameContext;
 using ZenteDex.GameData;
-using ZenteDex.Environment;
 
 /// <summary>
 /// Guestbook list window. It holds every loaded entry in mGuestBookList, redraws them sorted with

@@ -3,7 +3,6 @@ using UnityEngine;
 using ZenteDex.GameData;
 using ZenteDex.GameContext;
 using ZenteDex.Network;
-using ZenteDex.GameControl;
 
 /// <summary>
 /// Settings popup for one guestbook post: shows report and delete as chosen by the caller and sends

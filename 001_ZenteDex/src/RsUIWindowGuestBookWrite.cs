@@ -4,7 +4,6 @@ using System;
 using ZenteDex.GameData;
 using ZenteDex.GameContext;
 using ZenteDex.Network;
-using ZenteDex.GameControl;
 
 /// <summary>
 /// Write window for a new post or a reply; isComment and CommentTarget_GBId pick the mode and are

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using ZenteDex.GameData;
 using ZenteDex.GameContext;
-using ZenteDex.GameControl;
 
 ////////////////////////////////////////////////////////////////////////////////////////////////////
 public class RsUIWindowInventory : RsUIWindow

@@ -1,11 +1,9 @@
 using UnityEngine;
 using ZenteDex;
-using ZenteDex.Net;
 using ZenteDex.Network;
 using ZenteDex.GameContext;
 using ZenteDex.GameData;
 
-using Localization = ZenteDex.CDBaseLocalization;
 
 using System;
 using System.Collections;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenteDex.GameData;
 using ZenteDex.GameContext;
-using ZenteDex.Protocol;
 using ZenteDex.Network;
 
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using ZenteDex.GameData;
 using ZenteDex.GameContext;
-using ZenteDex.Table;
 
 /// <summary>
 /// Weekly login calendar: slots before dayNum are marked complete, the slot at dayNum gets the

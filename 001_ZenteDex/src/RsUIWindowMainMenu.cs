@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using ZenteDex.GameData;
 using ZenteDex.GameContext;
-using ZenteDex.Protocol;
 
 /// <summary>
 /// Main menu overlay bound to the CDMainMenu context.

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ZenteDex.GameData;
+using ZenteDex.GameContext;
 using ZenteDex.Network;
 
 /// <summary>

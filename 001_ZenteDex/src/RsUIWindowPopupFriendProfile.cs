@@ -4,7 +4,6 @@ using ZenteDex;
 using ZenteDex.GameContext;
 using ZenteDex.GameData;
 using ZenteDex.Network;
-using ZenteDex.Resource;
 using UnityEngine;
 
 [ContextLinkAttribute(typeof(CDPopupFriendProfile))]

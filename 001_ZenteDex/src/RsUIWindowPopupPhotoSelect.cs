@@ -5,7 +5,6 @@ using ZenteDex.Network;
 using ZenteDex.GameData;
 using ZenteDex.GameContext;
 using System.Collections.Generic;
-using I2.Loc;
 
 /// <summary>
 /// Popup offering three photo sources (webcam, device camera, gallery); each path ends by handing a

@@ -1,7 +1,6 @@
 using UnityEngine;
 using ZenteDex.GameData;
 using ZenteDex.GameContext;
-using I2.Loc;
 
 [ContextLink(typeof(CDPopupPurchase))]
 public class RsUIWindowPopupPurchase : RsUIWindow

@@ -4,7 +4,6 @@ using System;
 using ZenteDex.Network;
 using ZenteDex.GameData;
 using ZenteDex.GameContext;
-using ValrinorSDK;
 using Valrinor.SDK;
 using UnityEngine;
 using System.Runtime.CompilerServices;

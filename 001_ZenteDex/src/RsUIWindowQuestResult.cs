@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using ZenteDex;
-using ZenteDex.GameUI;
 using ZenteDex.GameData;
 using ZenteDex.GameContext;
 

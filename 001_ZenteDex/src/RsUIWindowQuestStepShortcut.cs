@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using ZenteDex;
-using ZenteDex.GameUI;
 using ZenteDex.GameContext;
 using ZenteDex.GameData;
 
 
-using BasicFunction;
 /// <summary>
 /// Sends the player directly to wherever the quest step can be done. If no quick-move route
 /// applies, it shows the step's progress instead.

@@ -4,7 +4,6 @@ using ZenteDex.GameData;
 using ZenteDex.Network;
 using System;
 using UnityEngine;
-using Debug = ZenteDex.Debug;
 
 /// <summary>
 /// Window for the delete, report and hide actions on one timeline post or comment. Only one of

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using Debug = ZenteDex.Debug;
 using ZenteDex;
 using ZenteDex.Network;
 using ZenteDex.GameContext;

@@ -599,7 +599,7 @@ namespace ZenteDex
                 // The count is clamped the same way for this backend as for the other one.
                 reqCraftingMakeItem.MakeItemCount = Mathf.Min(GetCurrentMakeCount(), m_detailInfo.CraftingMakePossibleCount);
 
-                yield return RsNetwork.Get.Request<REQ_CRAFTING_MAKEITEM_RES>(reqCraftingMakeItem, Res_MakeItem_Client);
+                yield return RsNetwork.Get.Request<RES_CRAFTING_MAKEITEM>(reqCraftingMakeItem, Res_MakeItem_Client);
             }
 
 

@@ -8,7 +8,6 @@ using System.Security.Cryptography.X509Certificates;
 
 using System.Net.Security;
 using GalraLin.SDK;
-using GalraLin.SDK.Utility;
 using GalraLin.Common;
 using GalraLin.Internal;
 

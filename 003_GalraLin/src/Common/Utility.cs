@@ -2,7 +2,7 @@ using System;
 using System.Net.Security;
 using System.Collections.Generic;
 using GalraLin.Common;
-using Valrinor.Base.Newtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace GalraLin.Common
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using GalraLin.Common;
 using GalraLin.SDK;
-using GalraLin.SDK.Utility;
 
 namespace GalraLin.Internal
 {

@@ -803,7 +803,7 @@ namespace GalraLin.Internal
 
             // The Test server type uses a blocking HTTP call on a worker thread and then posts the
             // result to the main thread; every other type uses the WWW request.
-            if (NZConfiguration.ServerType.Test == _configuration.serverType)
+            if (NZConfiguration.NZServerType.Test == _configuration.serverType)
             {
                 _asyncManager.RunAsync(() =>
                 {

@@ -102,7 +102,7 @@ namespace GalraLin.Internal
                 callback(x);
                 if (connectionListener != null)
                 {
-                    connectionListener(x.isSuccess ? NZGameServer.NZGameServerConnectionState.Connected : NZGameServer.NZGameServerConnectionState.Error, x);
+                    connectionListener(x.isSuccess ? NZGameServer.NZGameServerConnectionState.Connected : NZGameServer.NZGameServerConnectionState.ConnectionFailed, x);
                 }
             });
         }

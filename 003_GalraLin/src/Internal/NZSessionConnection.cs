@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 
 using GalraLin.Common;
-using Valrinor.Base.WebSocketSharp;
+using GalraLin.SDK;
+using WebSocketSharp;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 
@@ -79,13 +80,13 @@ namespace GalraLin.Internal
 
             NZDebug.Verbose("WebSocket::ConnectAsync : begin");
             // Accepts the server certificate only when there are no SSL policy errors.
-            ws.ServerCertificateValidationCallback += (a, b, c, d) => { return d == SslPolicyErrors.None; };
-            ws.Log.Level = LogLevel.TRACE;
-            ws.Log.SetOutput((a, b) =>
+            if (ws.IsSecure) ws.SslConfiguration.ServerCertificateValidationCallback += (a, b, c, d) => { return d == SslPolicyErrors.None; };
+            ws.Log.Level = LogLevel.Trace;
+            ws.Log.Output = ((a, b) =>
             {
                 NZDebug.Verbose(a.Message);
             });
-            ws.ConnectAsync();
+            NZCore.instance.asyncManager.RunAsync(ws.Connect);
         }
 
         void OnClose(object sender, CloseEventArgs e)
@@ -100,7 +101,7 @@ namespace GalraLin.Internal
             if (ws != null)
             {
                 NZDebug.Debug("WebSocket::CloseSessionAsync : " + ws.Url.GetLeftPart(UriPartial.Path));
-                ws.CloseAsync();
+                NZCore.instance.asyncManager.RunAsync(ws.Close);
             }
             ws = null;
         }

@@ -57,7 +57,13 @@ namespace GalraLin.Internal
 
         public bool CreateValrinorGameObject()
         {
-            return false;
+            if (_controller != null)
+            {
+                return false;
+            }
+
+            _controller = new NZLifecycleListener();
+            return true;
         }
     }
 }

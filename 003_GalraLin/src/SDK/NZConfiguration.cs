@@ -173,7 +173,8 @@ namespace GalraLin.SDK
         {
             Alpha = 0,
             Beta,
-            Live
+            Live,
+            Test
         }
 
         public enum NZDebugLevel

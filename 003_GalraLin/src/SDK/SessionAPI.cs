@@ -149,6 +149,16 @@ namespace GalraLin.SDK
             // MessageBoxAPI
             public const int MessageBoxIdNotFound = 463;
         }
+
+        /// <summary>
+        /// Names the mailbox and player calls use for codes of NZResultCode.
+        /// </summary>
+        public class ResultCode
+        {
+            public const int SDKNeedAccount = NZResultCode.NotAuthorized;
+            public const int SDKArgumentException = NZResultCode.InvalidParameter;
+            public const int OtherReason = NZResultCode.ClientException;
+        }
     }
 
     /// <summary>

@@ -15,7 +15,7 @@ namespace LorraVio.SDK
 		{
 			// An empty or failed load still completes the callback, so callers never wait for a
 			// dialog that isn't shown.
-			NZPromotion.LoadPromotions(NZPromotion.NZPromotionType.START, (result, promotions) =>
+			NZPromotion.LoadPromotions(NZPromotion.NZPromotionType.Starting, (result, promotions) =>
 			{
 				if(result.isSuccess && promotions.Count > 0)
 				{
@@ -91,9 +91,9 @@ namespace LorraVio.SDK
 				var promotion = promotions[cursor];
 				StartCoroutine(LoadImage(promotion.landscapeImageUrl));
 
-				if(promotion.applyType == NZPromotion.NZPromotionApplyType.NZ)
+				if(promotion.applyType == NZPromotion.NZPromotionApplyType.Show)
 				{
-					// Promotions of type NZ are applied once when shown; the apply result is
+					// Promotions of type Show are applied once when shown; the apply result is
 					// discarded.
 					promotion.Apply(_ => {});
 				}

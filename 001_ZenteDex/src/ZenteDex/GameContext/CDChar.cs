@@ -8,7 +8,7 @@ namespace ZenteDex.GameContext
 	using Network;
 	using GameData;
 	using UnityEngine;
-	using Spine.Attachment;
+	using static Spine.Attachment;
 
 
 	//-------------------------------------------------------------------------------------------------

@@ -4,9 +4,7 @@ using EZData;
 using ZenteDex.GameData;
 using ZenteDex.Network;
 
-using ReferenceGameData;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace ZenteDex.GameContext
 {

@@ -44,7 +44,7 @@ namespace ZenteDex.GameContext
             Complete,  // RemainSeconds == 0 (획득가능)
             HarvestByClientStart,
             HarvestByClientEnd,
-
+            None = Ready,    // not planted yet (Farm_ID 0)
         }
         private eStatus mStatus;
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using EZData;
 using ZenteDex.GameData;
 using ZenteDex.Network;
-using SimpleLitJson;
 
 namespace ZenteDex.GameContext {
 

@@ -373,6 +373,7 @@ namespace ZenteDex.GameContext
             None = 0,
             BaseFarming = 1,
             CollectFarming = 2,
+            Undefined = None,
         }
         /// <summary>
         /// Keeps this object's own farm instance so that existing references and observers stay

@@ -7,7 +7,6 @@ namespace ZenteDex.GameContext
 	using Network;
 	using GameData;
 	using UnityEngine;
-	using HUDDefines;
 
 	public class CDInventory : Context
 	{

@@ -3,10 +3,8 @@ using UnityEngine;
 using EZData;
 using System.Collections.Generic;
 using ZenteDex.GameData;
-using ZenteDex.GameSupport;
 using ZenteDex.Network;
 using ZenteDex.GameContext;
-using WBJSON;
 
 namespace ZenteDex.GameContext
 {

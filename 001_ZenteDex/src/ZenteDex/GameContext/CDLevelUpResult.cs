@@ -4,8 +4,7 @@ using System.Xml.Serialization;
 using System.Data;
 using UnityEngine;
 using EZData;
-using ZenteDex.GameSupport;
-using WBJSON;
+using ZenteDex.GameData;
 
 // 패킷 관련 네임스페이스 추가.
 using ZenteDex.Network;

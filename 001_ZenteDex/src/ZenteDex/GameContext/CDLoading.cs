@@ -6,10 +6,8 @@ using System.Data;
 using UnityEngine;
 using EZData;
 using ZenteDex.GameData;
-using ZenteDex.GameSupport;
 using ZenteDex.Network;
 using ZenteDex.GameContext;
-using WBJSON;
 
 namespace ZenteDex.GameContext
 {

@@ -1,4 +1,3 @@
-using DBDEF;
 using ZenteDex.GameData;
 using ZenteDex.Network;
 using System;

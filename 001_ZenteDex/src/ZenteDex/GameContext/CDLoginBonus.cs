@@ -1,7 +1,6 @@
 using System;
 using EZData;
 using ZenteDex.GameData;
-using ZenteDex.GameSupport;
 using ZenteDex.Network;
 using ZenteDex.GameContext;
 

@@ -1,5 +1,4 @@
 using EZData;
-using GameObjectPool;
 using ZenteDex.GameData;
 using ZenteDex.Network;
 namespace ZenteDex.GameContext

@@ -1,6 +1,5 @@
 using EZData;
 using ZenteDex.GameData;
-using ZenteDex.GamePresetUnit;
 namespace ZenteDex.GameContext
 {
 	/// <summary>

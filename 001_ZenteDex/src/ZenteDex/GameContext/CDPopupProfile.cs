@@ -1,5 +1,4 @@
 using EZData;
-using GameObjectPool;
 using ZenteDex.GameData;
 
 namespace ZenteDex.GameContext

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using ZenteDex.GameData;
 using ZenteDex.Network;
-using ZenteDex.UI;
 
 namespace ZenteDex.GameContext
 {

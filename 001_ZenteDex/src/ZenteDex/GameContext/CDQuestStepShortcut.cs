@@ -1,7 +1,6 @@
 using EZData;
 using ZenteDex.GameData;
 using ZenteDex.Network;
-using RsUIEnum;
 using UnityEngine;
 
 namespace ZenteDex.GameContext

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using EZData;
 using ZenteDex.GameData;
 using ZenteDex.Network;
-using RsUIEnum;
 using UnityEngine;
 namespace ZenteDex.GameContext
 {

@@ -1,6 +1,5 @@
 using System;
 using EZData;
-using RsUIEnum;
 using ZenteDex.GameData;
 using ZenteDex.Network;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityStandardAssets.ImageEffects;
 using ZenteDex.GameData;
 using ZenteDex.Network;
 

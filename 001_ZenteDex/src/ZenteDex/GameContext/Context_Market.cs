@@ -1,4 +1,3 @@
-using DBDEF;
 using ZenteDex.GameData;
 using ZenteDex.Network;
 using System;
@@ -14,6 +13,9 @@ namespace ZenteDex.GameContext
     {
         Normal,                             // 일반적인 상태
         IsAlreadySell,                      // 판매된 후 정산이 되지 않은 상태
+        None,
+        SignUp,                             // slot for listing a new item
+        AddSlot,                            // slot for buying one more market slot
     }
 
     /// <summary>

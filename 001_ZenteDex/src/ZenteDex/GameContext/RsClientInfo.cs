@@ -1,15 +1,10 @@
 using System;
 using System.Collections.Generic;
 using ZenteDex.GameData;
-using ZenteDex.Network.LocalSlave;
-using ZenteDex.Network.MasterConnect;
 using ZenteDex.Network;      // protocol을 이용하기 위해서
 using UnityEngine;
-using Core;
 using EZData;
-using ZenteDex.IAP;
 using Microsoft.Win32;
-using DG.Tweening;
 
 namespace ZenteDex.GameContext
 {

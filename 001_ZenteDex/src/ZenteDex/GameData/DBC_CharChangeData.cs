@@ -1,6 +1,5 @@
 using System.Data;
 using System.Collections.Generic;
-using SQLiteKit;
 using ZenteDex.GameData;
 
 namespace ZenteDex.GameData 

@@ -456,6 +456,7 @@ namespace ZenteDex.GameData
 		GETEXPITEM = 103,
 		GETGFITEM = 104,
 		Max = 105,
+		MATERIAL = MATERIALITEM,  // other name the callers use
 	}
 	/// <summary>
 	/// Mailbox ids start at 3 and have no member for 0, 1 or 2. Max is 13.
@@ -774,6 +775,7 @@ namespace ZenteDex.GameData
 		UNBLOCKED_NOTICE,
 
 		Max,
+		GUESTBOOK_ARTICLE_NOTICE = 22, POST_NOTICE, TIMELINE_COMMENT_NOTICE, TIMELINE_DISLIKE_NOTICE, TIMELINE_SHARE_NOTICE, TIMELINE_FORWARD_NOTICE,  // live notices RsOnlinePush handles
 	}
 	/// <summary>
 	/// NONE is 0 and means no reward. Max is 8, one past ZONE.

@@ -127,7 +127,8 @@ namespace ZenteDex.GameData
         OkYes = 0,
         Cancel,
         No,
-        Max
+        Max,
+        OK = OkYes, Ok = OkYes, Yes = OkYes, YES = OkYes, PositiveYes = OkYes, Confirm_Or_Yes = OkYes, ZenteDexButtonOk = OkYes, BTN1 = OkYes, BUTTON1 = OkYes, Result_OK = OkYes, CANCEL = Cancel,  // other names the callers use
     }
 
     // 클라이언트 내부 코드
@@ -275,7 +276,8 @@ namespace ZenteDex.GameData
     {
         FLOORTYPE = 0,                          // 바닥에 설치하는 오브젝트.
         WALLTYPE = 1,                           // 벽에 설치하는 오브젝트.
-        Max
+        Max,
+        GROUNDTYPE = FLOORTYPE,  // other name the callers use
     }
 
     // 클라이언트 내부 코드
@@ -293,7 +295,8 @@ namespace ZenteDex.GameData
         FUNITURE = 1,       		            // 가구
         PROPS = 2,          		            // 소도구
         PARTITION = 3,      		            // 칸막이
-        Max
+        Max,
+        NORMALTYPE = FUNITURE, None = Max,  // other names the callers use; None: no floor type
     }
 
     // 클라이언트 내부 코드
@@ -320,7 +323,8 @@ namespace ZenteDex.GameData
         EAT = 0,         		                // 호감도 상승
         COLORPOTION = 1,                        // 컨디션 상승
         AMPLEPOTION = 2,                        // 기력 상승
-        Max
+        Max,
+        None = Max,  // not a use-alone item
     }
 
     // 클라이언트 내부 코드
@@ -329,7 +333,8 @@ namespace ZenteDex.GameData
         FUNITURETYPE = 0,                       // 객체 배치
         SKINTYPE = 1,                           // 스킨 변경
         PRODUCETYPE = 2,                        // 가공기, 작업대
-        Max
+        Max,
+        FURNITURETYPE = FUNITURETYPE, FURNITURE = FUNITURETYPE, FORNITURE = FUNITURETYPE, NORMALTYPE = FUNITURETYPE, GENERALTYPE = FUNITURETYPE, BASICTYPE = FUNITURETYPE, NONE = FUNITURETYPE, NONETYPE = FUNITURETYPE, WALLTILETYPE = FUNITURETYPE, FIELD = FUNITURETYPE, FIELDOBJECT = FUNITURETYPE, FARM = FUNITURETYPE, EVENTITEM = FUNITURETYPE, BUILDINGTYPE = FUNITURETYPE, ITEMTYPE = FUNITURETYPE, NPC_FIELDCAPTURE = FUNITURETYPE,  // other names the callers use for placed objects
     }
 
     // 클라이언트 내부 코드
@@ -468,7 +473,8 @@ namespace ZenteDex.GameData
         ONETOMULTITYPE,                     // 일대다.
         CONSUMETYPE,                        // 소모형.
         COLLECTTYPE,                        // 수거형.
-        Max
+        Max,
+        NONE = NOFARMTYPE, NOT_FARM = NOFARMTYPE,  // other names the callers use
     }
 
     // 클라이언트 내부 코드
@@ -513,7 +519,8 @@ namespace ZenteDex.GameData
         BUYINVENADD,                        // 인벤토리에 추가 구매
         BUYUSERADD,                         // 유저에게 추가 구매
         BUYIAP,                             // 인앱 결제 구매
-        Max
+        Max,
+        NORMAL = BUYEDITMODE, BUYFIELDADD = BUYEDITMODE, BUYSHOP = BUYINVENADD, MAX = Max,  // other names the callers use
     }
 
     // 클라이언트 내부 코드

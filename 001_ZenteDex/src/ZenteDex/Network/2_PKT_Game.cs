@@ -282,6 +282,7 @@ namespace ZenteDex.Network
         public enum eResult
         {
             Success,
+            eResult_OK = Success,
             Unknown_Field,
             Unknown_Zone,
             Already_Zone_Opened,
@@ -334,6 +335,7 @@ namespace ZenteDex.Network
         public enum eResult
         {
             Success,
+            eResult_OK = Success,
             Unknown_Field,
             Unknown_FieldObject,
             Unknown_CollectFarm,

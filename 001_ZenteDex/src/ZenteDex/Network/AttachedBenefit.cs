@@ -16,7 +16,8 @@ namespace ZenteDex.Network
 		/// items were actually added.
 		/// </summary>
 		public enum State {
-			success, notEnoughSace, fail
+			success, notEnoughSace, fail,
+			complete = success
 		}
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Mx;
 using ZenteDex;
 using ZenteDex.Network;
 

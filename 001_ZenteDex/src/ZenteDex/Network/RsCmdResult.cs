@@ -31,7 +31,7 @@ namespace ZenteDex.Network
             m_cmdResult = Ref_CmdResult.SUCCESS;
             obj.retCode = 200;
             obj.isClientMode = true;
-            m_datajsonString = RsNetFunction.ToJson<Res_Base>(obj);
+            m_datajsonString = RsNetFunction.ToJson(obj);
             m_subParams = null;
         }
 

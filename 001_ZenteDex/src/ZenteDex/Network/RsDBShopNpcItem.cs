@@ -1,7 +1,6 @@
 namespace ZenteDex.Network
 {
 	using System;
-	using ZenteDex.Transaction;
 	using ZenteDex.GameData;
 
 	[Version(1)]

@@ -145,15 +145,13 @@ namespace ZenteDex.Network
 
         private static bool isInitLitJson = false;
         /// <summary>
-        /// Registers the logger and importers once per process. Every ToJson and ToObject wrapper
+        /// Registers the importers once per process. Every ToJson and ToObject wrapper
         /// calls this first, so callers never need to call it directly.
         /// </summary>
         public static void InitLitJson()
         {
             if (!isInitLitJson)
             {
-                LitJson.JsonMapper.logFunc = LogLitJson;
-
 				LitJson.JsonMapper.RegisterImporter<System.Int32, System.Int64>(int32imp);
                 LitJson.JsonMapper.RegisterImporter<float, double>(doubleimp);
                 isInitLitJson = true;
@@ -194,7 +192,7 @@ namespace ZenteDex.Network
         {
             SafeValueTick.allowScan = false;
             InitLitJson();
-            object ret = JsonMapper.ToObject(type, json);
+            object ret = JsonMapper.ToObject(json, type);
             SafeValueTick.allowScan = true;
             return ret;
         }
@@ -1145,13 +1143,13 @@ namespace ZenteDex.Network
         /// <summary>
         /// 넘어온 dbUser에 값을 채워줌.
         /// </summary>
-        public static bool GetUserInfo(string userid, ref RsDBUser dbUser, bool IsMyUserData = true)
+        public static bool GetUserInfo(string userid, ref RsDBUser dbUser, bool bServerOnly = true)
         {
             // 유저 정보 획득.
             bool retResult = RsGlobalLocalDBMgr.Get.UserDB.GetData(userid, ref dbUser);
             
             if( dbUser != null)
-                dbUser.UpdateUserInfo(eRsDBUpdate.All, IsMyUserData);
+                dbUser.UpdateUserInfo(eRsDBUpdate.All, bServerOnly);
             return retResult;
         }
 

@@ -1,0 +1,21 @@
+CREATE TABLE AnimationLists (AnimName TEXT DEFAULT '', AnimLoopType INTEGER DEFAULT 0, DefaultNextAnim TEXT DEFAULT '', RndMinTime INTEGER DEFAULT 0, RndMaxTime INTEGER DEFAULT 0, RndAnimLists TEXT, AnimDesc TEXT DEFAULT '', IsUse INTEGER DEFAULT 0, ExistFrontAnim INTEGER DEFAULT 0, ExistBackAnim INTEGER DEFAULT 0);
+INSERT INTO AnimationLists (AnimName, AnimLoopType, DefaultNextAnim, AnimDesc, IsUse, ExistFrontAnim, ExistBackAnim) VALUES
+('stand01', 1, 'stand01', 'stand01', 1, 1, 1),
+('stand02', 1, 'stand01', 'stand02', 1, 1, 1),
+('idle01', 1, 'stand01', 'idle01', 1, 1, 1),
+('walk01', 1, 'stand01', 'walk01', 1, 1, 1),
+('hi01', 0, 'stand01', 'hi01', 1, 1, 1),
+('happy01', 0, 'stand01', 'happy01', 1, 1, 1),
+('sad01', 0, 'stand01', 'sad01', 1, 1, 1),
+('touch_tree', 0, 'stand01', 'touch_tree', 1, 1, 1),
+('sitchairstart01', 0, 'stand01', 'sitchairstart01', 1, 1, 1),
+('craft_alchemy', 0, 'stand01', 'craft_alchemy', 1, 1, 1),
+('farm_stand01', 1, 'stand01', 'farm_stand01', 1, 1, 1),
+('farm_stand03', 1, 'stand01', 'farm_stand03', 1, 1, 1),
+('farm_idle03', 1, 'stand01', 'farm_idle03', 1, 1, 1),
+('farm_selecting01', 1, 'stand01', 'farm_selecting01', 1, 1, 1),
+('farm_selecting03', 1, 'stand01', 'farm_selecting03', 1, 1, 1),
+('so_state01_stand01', 1, 'stand01', 'so_state01_stand01', 1, 1, 1),
+('so_state02_stand01', 1, 'stand01', 'so_state02_stand01', 1, 1, 1),
+('so_state03_stand01', 1, 'stand01', 'so_state03_stand01', 1, 1, 1),
+('so_state04_stand01', 1, 'stand01', 'so_state04_stand01', 1, 1, 1);

@@ -1,0 +1,5 @@
+CREATE TABLE CharData (CharId INTEGER DEFAULT 0, ENUMName TEXT DEFAULT '', ResName TEXT DEFAULT '', BodyTypeName_Kor TEXT DEFAULT '', BodyTypeName_Eng TEXT DEFAULT '', BodyTypeName_Jpn TEXT DEFAULT '', DefaultHairSkinPartId INTEGER DEFAULT 0, DefaultHairColorPartId INTEGER DEFAULT 0, DefaultBodyColorPartId INTEGER DEFAULT 0, DefaultFaceSkinPartId INTEGER DEFAULT 0, DefaultEyeColorPartId INTEGER DEFAULT 0, DefaultClothSkinPartId INTEGER DEFAULT 0, CharGender INTEGER DEFAULT 0, SortIndex INTEGER DEFAULT 0);
+INSERT INTO CharData (CharId, ENUMName, ResName, BodyTypeName_Eng, DefaultHairSkinPartId, DefaultHairColorPartId, DefaultBodyColorPartId, DefaultFaceSkinPartId, DefaultEyeColorPartId, DefaultClothSkinPartId, CharGender, SortIndex) VALUES
+(100, 'GIRL01', 'char_GIRL01', 'Body 100', 10011, 10021, 10041, 10051, 10001, 10031, 1, 1),
+(200, 'BOY01', 'char_BOY01', 'Body 200', 20011, 20021, 20041, 20051, 20001, 20031, 2, 2);
+UPDATE CharData SET BodyTypeName_Kor = BodyTypeName_Eng, BodyTypeName_Jpn = BodyTypeName_Eng;

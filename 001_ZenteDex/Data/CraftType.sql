@@ -1,0 +1,9 @@
+CREATE TABLE CraftType (Value INTEGER DEFAULT 0, Name TEXT DEFAULT '', BalloonIconName TEXT DEFAULT '');
+INSERT INTO CraftType (Value, Name, BalloonIconName) VALUES
+(1, 'WOODENCRAFTING', 'craft_WOODENCRAFTING'),
+(2, 'METALWORKING', 'craft_METALWORKING'),
+(3, 'LEATHERCRAFTING', 'craft_LEATHERCRAFTING'),
+(4, 'SEWING', 'craft_SEWING'),
+(5, 'POTTERY', 'craft_POTTERY'),
+(6, 'COOKING', 'craft_COOKING'),
+(7, 'ALCHEMY', 'craft_ALCHEMY');

@@ -1,0 +1,4 @@
+CREATE TABLE DecoBonus (MinDeco INTEGER DEFAULT 0, MaxDeco INTEGER DEFAULT 0, DecoRate INTEGER DEFAULT 0);
+INSERT INTO DecoBonus (MinDeco, MaxDeco, DecoRate) VALUES
+(0, 99, 100),
+(100, 999, 110);

@@ -1,0 +1,5 @@
+CREATE TABLE FieldPreset (FieldId INTEGER DEFAULT 0, ZoneId INTEGER DEFAULT 0, CreateIndex INTEGER DEFAULT 0, ParentIndex INTEGER DEFAULT 0, ItemId INTEGER DEFAULT 0, IsFlip INTEGER DEFAULT 0, TileCoordX INTEGER DEFAULT 0, TileCoordY INTEGER DEFAULT 0);
+INSERT INTO FieldPreset (FieldId, ZoneId, CreateIndex, ItemId, TileCoordX, TileCoordY) VALUES
+(1, 101, 1, 3099, 2, 2),
+(1, 101, 2, 2001, 5, 2),
+(1, 101, 3, 2101, 2, 6);

@@ -1,0 +1,1 @@
+CREATE TABLE FishingData (MinigameId INTEGER DEFAULT 0, GameTime INTEGER DEFAULT 0, RegenOrder TEXT, AttachedSkinName TEXT DEFAULT '');

@@ -1,0 +1,1 @@
+CREATE TABLE FishingLevelTable (FishingLevel INTEGER DEFAULT 0, FishingExp INTEGER DEFAULT 0);

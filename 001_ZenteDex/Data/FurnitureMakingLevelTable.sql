@@ -1,0 +1,1 @@
+CREATE TABLE FurnitureMakingLevelTable (FurnitureMakingLevel INTEGER DEFAULT 0, FurnitureMakingExp INTEGER DEFAULT 0);

@@ -1,0 +1,3 @@
+CREATE TABLE GroupItemData (ItemGroupId INTEGER DEFAULT 0, ItemId INTEGER DEFAULT 0, Grade INTEGER DEFAULT 0);
+INSERT INTO GroupItemData (ItemGroupId, ItemId, Grade) VALUES
+(1, 2201, 1);

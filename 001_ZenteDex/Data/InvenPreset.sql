@@ -1,0 +1,5 @@
+CREATE TABLE InvenPreset (ItemId INTEGER DEFAULT 0, ItemValue INTEGER DEFAULT 0, CharId INTEGER DEFAULT 0, IsEquip INTEGER DEFAULT 0);
+INSERT INTO InvenPreset (ItemId, ItemValue, CharId, IsEquip) VALUES
+(1001, 5, 0, 0),
+(3101, 1, 100, 1),
+(3102, 1, 200, 1);

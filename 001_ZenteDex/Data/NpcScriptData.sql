@@ -1,0 +1,4 @@
+CREATE TABLE NpcScriptData (NpcScriptID INTEGER DEFAULT 0, NpcId INTEGER DEFAULT 0, NpcScriptType INTEGER DEFAULT 0, NpcGFMinLv INTEGER DEFAULT 0, NpcGFMaxLv INTEGER DEFAULT 0, IsSelectScript INTEGER DEFAULT 0, NpcScript_Kor TEXT DEFAULT '', NpcScript_Eng TEXT DEFAULT '', NpcScript_Jpn TEXT DEFAULT '', SelectScript_Kor TEXT, SelectScript_Eng TEXT, SelectScript_Jpn TEXT, NpcAnswerScript_Kor TEXT, NpcAnswerScript_Eng TEXT, NpcAnswerScript_Jpn TEXT, DefaultSelectScriptNum INTEGER DEFAULT 0);
+INSERT INTO NpcScriptData (NpcScriptID, NpcId, NpcScript_Eng) VALUES
+(1, 1, 'Npc 1 hello');
+UPDATE NpcScriptData SET NpcScript_Kor = NpcScript_Eng, NpcScript_Jpn = NpcScript_Eng, SelectScript_Kor = SelectScript_Eng, SelectScript_Jpn = SelectScript_Eng, NpcAnswerScript_Kor = NpcAnswerScript_Eng, NpcAnswerScript_Jpn = NpcAnswerScript_Eng;

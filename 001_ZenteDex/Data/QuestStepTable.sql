@@ -1,0 +1,5 @@
+CREATE TABLE QuestStepTable (StepId INTEGER DEFAULT 0, QuestId INTEGER DEFAULT 0, StepType INTEGER DEFAULT 0, Value1 INTEGER DEFAULT 0, Value2 INTEGER DEFAULT 0, Value3 REAL DEFAULT 0, Value4 TEXT, Value5 TEXT, Value6 INTEGER DEFAULT 0, IsGenderCheck INTEGER DEFAULT 0, IsPass INTEGER DEFAULT 0, PassPriceType INTEGER DEFAULT 0, PassPriceValue INTEGER DEFAULT 0, PassValueFixed INTEGER DEFAULT 0, StepDesc_Kor TEXT DEFAULT '', StepDesc_Eng TEXT DEFAULT '', StepDesc_Jpn TEXT DEFAULT '', StepDescMale_Kor TEXT DEFAULT '', StepDescMale_Eng TEXT DEFAULT '', StepDescMale_Jpn TEXT DEFAULT '');
+INSERT INTO QuestStepTable (StepId, QuestId, StepType, Value1, Value2, Value6, IsPass, PassPriceType, PassPriceValue, StepDesc_Eng, StepDescMale_Eng) VALUES
+(101, 1, 5, 1001, 3, 1001, 1, 1, 5, 'Step 101', 'Step 101'),
+(201, 2, 4, 1101, 1, 1101, 1, 1, 5, 'Step 201', 'Step 201');
+UPDATE QuestStepTable SET StepDesc_Kor = StepDesc_Eng, StepDesc_Jpn = StepDesc_Eng, StepDescMale_Kor = StepDescMale_Eng, StepDescMale_Jpn = StepDescMale_Eng;

@@ -1,0 +1,5 @@
+CREATE TABLE ShopInfo (TabID INTEGER DEFAULT 0, ShopType INTEGER DEFAULT 0);
+INSERT INTO ShopInfo (TabID, ShopType) VALUES
+(101, 1),
+(103, 1),
+(301, 3);

@@ -1,0 +1,6 @@
+public enum DrawPathType
+{
+    NORMAL,
+    FLAT,
+    HANDLES,
+}

@@ -1,0 +1,4 @@
+public enum FurnitureType
+{
+    FOR_WALL,
+}

@@ -1,0 +1,7 @@
+public enum GuestBookSettingType
+{
+    Normal,
+    Normal_With_Comment,
+    Comment,
+    Notice,
+}

@@ -1,0 +1,6 @@
+public enum InvenType
+{
+    None,
+    Main_Inven,
+    Edit_Inven,
+}

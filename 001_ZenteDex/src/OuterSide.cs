@@ -1,0 +1,8 @@
+public enum OuterSide
+{
+    None,
+    TOP,
+    BOTTOM,
+    LEFT,
+    RIGHT,
+}

@@ -1,0 +1,5 @@
+public enum PoolType
+{
+    SINGLE_OBJECT,
+    CLONE_OBJECT,
+}

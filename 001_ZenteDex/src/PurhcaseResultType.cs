@@ -1,0 +1,8 @@
+public enum PurhcaseResultType
+{
+    Success,
+    E_SUCCEED = Success,
+    Cancel,
+    Fail,
+    Fail_DataNotFound,
+}

@@ -1,0 +1,6 @@
+public enum Ref_IconDataType
+{
+    ITEM,
+    ZONE,
+    FARM,
+}

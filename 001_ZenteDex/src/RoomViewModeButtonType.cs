@@ -1,0 +1,6 @@
+public enum RoomViewModeButtonType
+{
+    NORMAL,
+    FLAT,
+    CARPET,
+}

@@ -1,0 +1,6 @@
+public enum SkinDataType
+{
+    ZONEtoINVEN,
+    INVENtoZONE,
+    ZONEtoSELL,
+}

@@ -1,0 +1,5 @@
+public enum TArrowDirection
+{
+    LEFT,
+    RIGHT,
+}

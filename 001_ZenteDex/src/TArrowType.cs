@@ -1,0 +1,7 @@
+public enum TArrowType
+{
+    UI_DEFAULT,
+    ARROW,
+    TAP,
+    HOLD,
+}

@@ -1,0 +1,5 @@
+public enum TCheckConditionType
+{
+    CHECK_FIELD,
+    CHECK_INVENTORY,
+}

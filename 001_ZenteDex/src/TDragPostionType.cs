@@ -1,0 +1,8 @@
+public enum TDragPostionType
+{
+    TileCoord,
+    Position,
+    ItemId,
+    UIButtonName,
+    UISpriteName,
+}

@@ -1,0 +1,5 @@
+public enum TFadeType
+{
+    FADE_IN,
+    FADE_OUT,
+}

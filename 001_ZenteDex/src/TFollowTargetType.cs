@@ -1,0 +1,7 @@
+public enum TFollowTargetType
+{
+    AVARTAR,
+    NPC,
+    FIELD_OBJECT,
+    OBEJCT_NAME,
+}

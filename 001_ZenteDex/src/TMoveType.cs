@@ -1,0 +1,5 @@
+public enum TMoveType
+{
+    POSITION,
+    TO_OBJECT,
+}

@@ -1,0 +1,5 @@
+public enum TOpenCondition
+{
+    OPEN_SCENE,
+    OPEN_UI,
+}

@@ -1,0 +1,5 @@
+public enum TSpawnType
+{
+    SPAWN,
+    DESPAWN,
+}

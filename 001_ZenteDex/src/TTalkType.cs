@@ -1,0 +1,5 @@
+public enum TTalkType
+{
+    Normal_Talk,
+    UI_Ballon,
+}

@@ -1,0 +1,6 @@
+public enum TTargetType
+{
+    MY_CHARACTER,
+    PLAYER,
+    NPC,
+}

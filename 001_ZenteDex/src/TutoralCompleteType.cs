@@ -1,0 +1,6 @@
+public enum TutoralCompleteType
+{
+    NONE,
+    MAIN_ROOM,
+    ALL,
+}

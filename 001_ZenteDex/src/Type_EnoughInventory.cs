@@ -1,0 +1,6 @@
+public enum Type_EnoughInventory
+{
+    ENOUGHT,
+    LackInventory,
+    NOT_ENOUGH = LackInventory,
+}

@@ -1,0 +1,5 @@
+public enum Type_EnoughMaterial
+{
+    EnoughMaterial,
+    LackMaterial,
+}

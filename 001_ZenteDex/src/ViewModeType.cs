@@ -1,0 +1,7 @@
+public enum ViewModeType
+{
+    NORMAL,
+    FLAT,
+    CARPET,
+    FIELD,
+}

@@ -1,0 +1,10 @@
+namespace ZenteDex.Network
+{
+    public class ArticleComment
+    {
+        public string commenterId;
+        public string content;
+        public long modDate;
+        public int loveCount;
+    }
+}

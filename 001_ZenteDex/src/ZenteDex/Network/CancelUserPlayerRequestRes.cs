@@ -1,0 +1,7 @@
+namespace ZenteDex.Network
+{
+    public class CancelUserPlayerRequestRes : Res_Valrinor
+    {
+        public UserMoney money;
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenteDex.Network
+{
+    public class ChangeMainProfileImageRes : Res_Valrinor
+    {
+        public string mainProfileImageUri;
+    }
+}

@@ -1,0 +1,8 @@
+namespace ZenteDex.Network
+{
+    public class CompleteSaleRes : Res_Valrinor
+    {
+        public UserMarketSale sale;
+        public UserMoney money;
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenteDex.Network
+{
+    public class DeleteCommentRes : Res_Valrinor
+    {
+    }
+}

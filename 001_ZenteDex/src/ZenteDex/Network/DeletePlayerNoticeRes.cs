@@ -1,0 +1,6 @@
+namespace ZenteDex.Network
+{
+    public class DeletePlayerNoticeRes : Res_Valrinor
+    {
+    }
+}

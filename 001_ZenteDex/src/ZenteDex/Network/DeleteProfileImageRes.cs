@@ -1,0 +1,7 @@
+namespace ZenteDex.Network
+{
+    public class DeleteProfileImageRes : Res_Valrinor
+    {
+        public int mainProfileIndex;
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenteDex.Network
+{
+    public class DiscardArticleRes : Res_Valrinor
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace ZenteDex.Network
+{
+    public class ExpandDressroomRes : Res_Valrinor
+    {
+        public int dressroomId;
+        public UserMoney money;
+    }
+}

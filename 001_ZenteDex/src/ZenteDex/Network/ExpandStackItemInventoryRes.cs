@@ -1,0 +1,8 @@
+namespace ZenteDex.Network
+{
+    public class ExpandStackItemInventoryRes : Res_Valrinor
+    {
+        public int stackItemInventoryId;
+        public UserMoney money;
+    }
+}

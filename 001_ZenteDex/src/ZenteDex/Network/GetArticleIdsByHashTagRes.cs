@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace ZenteDex.Network
+{
+    public class GetArticleIdsByHashTagRes : Res_Valrinor
+    {
+        public List<string> articleIds;
+    }
+}

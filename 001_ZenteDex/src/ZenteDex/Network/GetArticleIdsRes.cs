@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace ZenteDex.Network
+{
+    public class GetArticleIdsRes : Res_Valrinor
+    {
+        public List<string> articleIds;
+        public List<string> noticeIds;
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenteDex.Network
+{
+    public class GetArticleRes : Res_Valrinor
+    {
+        public Article article;
+    }
+}

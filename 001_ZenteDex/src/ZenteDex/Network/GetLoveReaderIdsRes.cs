@@ -1,0 +1,6 @@
+namespace ZenteDex.Network
+{
+    public class GetLoveReaderIdsRes : Res_Valrinor
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenteDex.Network
+{
+    public class GetPlayerNoticeCountRes : Res_Valrinor
+    {
+        public int playerNoticeCount;
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace ZenteDex.Network
+{
+    public class GetRecommendHashTagsRes : Res_Valrinor
+    {
+        public List<string> hashTags;
+    }
+}

@@ -1,0 +1,10 @@
+namespace ZenteDex.Network
+{
+    public class GetSharingReadersReq : Req_Valrinor
+    {
+        public string articeId;
+        public int offset;
+        public int limit;
+        public override string Url { get { return "myhome_social://v1/timeline/getSharingReaders"; } }
+    }
+}

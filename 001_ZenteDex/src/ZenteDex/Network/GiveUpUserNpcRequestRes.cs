@@ -1,0 +1,7 @@
+namespace ZenteDex.Network
+{
+    public class GiveUpUserNpcRequestRes : Res_Valrinor
+    {
+        public UserNpcRequest abandonedNpcRequest;
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenteDex.Network
+{
+    public class GiveUpUserPlayerRequestRes : Res_Valrinor
+    {
+        public UserPlayerRequest abandonedPlayerRequest;
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenteDex.Network
+{
+    public class LoveCommentRes : Res_Valrinor
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenteDex.Network
+{
+    public class PreferArticleRes : Res_Valrinor
+    {
+    }
+}

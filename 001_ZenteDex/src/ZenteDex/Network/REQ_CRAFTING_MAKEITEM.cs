@@ -1,0 +1,8 @@
+namespace ZenteDex.Network
+{
+    public class REQ_CRAFTING_MAKEITEM : Req_Base
+    {
+        public int MakeCraftingID;
+        public int MakeItemCount;
+    }
+}

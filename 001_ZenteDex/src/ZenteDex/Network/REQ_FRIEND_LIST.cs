@@ -1,0 +1,6 @@
+namespace ZenteDex.Network
+{
+    public class REQ_FRIEND_LIST : Req_Base
+    {
+    }
+}

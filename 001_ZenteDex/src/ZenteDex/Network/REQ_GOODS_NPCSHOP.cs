@@ -1,0 +1,7 @@
+namespace ZenteDex.Network
+{
+    public class REQ_GOODS_NPCSHOP : Req_Base
+    {
+        public bool IsForceUpdate;
+    }
+}

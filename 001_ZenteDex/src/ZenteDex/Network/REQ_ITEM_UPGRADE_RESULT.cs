@@ -1,0 +1,9 @@
+namespace ZenteDex.Network
+{
+    public class REQ_ITEM_UPGRADE_RESULT : Req_Base
+    {
+        public int Field_ID;
+        public long FieldObject_Uniquekey;
+        public bool IsPass;
+    }
+}

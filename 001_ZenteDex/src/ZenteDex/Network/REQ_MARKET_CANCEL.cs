@@ -1,0 +1,7 @@
+namespace ZenteDex.Network
+{
+    public class REQ_MARKET_CANCEL : Req_Base
+    {
+        public long MarketUniqueKey;
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenteDex.Network
+{
+    public class REQ_MARKET_MY_LIST : Req_Base
+    {
+    }
+}

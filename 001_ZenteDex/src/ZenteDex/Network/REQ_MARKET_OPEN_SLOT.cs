@@ -1,0 +1,6 @@
+namespace ZenteDex.Network
+{
+    public class REQ_MARKET_OPEN_SLOT : Req_Base
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenteDex.Network
+{
+    public class REQ_MARKET_RECEIVE_REWARD : Req_Base
+    {
+        public long MarketUniqueKey;
+    }
+}

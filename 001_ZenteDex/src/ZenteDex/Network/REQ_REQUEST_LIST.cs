@@ -1,0 +1,6 @@
+namespace ZenteDex.Network
+{
+    public class REQ_REQUEST_LIST : Req_Base
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenteDex.Network
+{
+    public class REQ_VISIT_USER : Req_Base
+    {
+        public string VisitUserID;
+    }
+}

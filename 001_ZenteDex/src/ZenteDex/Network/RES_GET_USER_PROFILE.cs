@@ -1,0 +1,7 @@
+namespace ZenteDex.Network
+{
+    public class RES_GET_USER_PROFILE : Res_Base
+    {
+        public RsFriendInfo friend;
+    }
+}

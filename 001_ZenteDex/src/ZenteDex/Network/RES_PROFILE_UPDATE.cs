@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace ZenteDex.Network
+{
+    public class RES_PROFILE_UPDATE : Res_Base
+    {
+        public RsDBProfile dbProfile;
+        public List<RsFriendInfo> VisitFriendInfo;
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenteDex.Network
+{
+    public class RES_TIMELINE_PREFER_ARTICLE : Res_Base
+    {
+    }
+}

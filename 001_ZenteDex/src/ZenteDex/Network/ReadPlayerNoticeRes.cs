@@ -1,0 +1,6 @@
+namespace ZenteDex.Network
+{
+    public class ReadPlayerNoticeRes : Res_Valrinor
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenteDex.Network
+{
+    public class RegisterSaleRes : Res_Valrinor
+    {
+        public UserMarketSale sale;
+    }
+}

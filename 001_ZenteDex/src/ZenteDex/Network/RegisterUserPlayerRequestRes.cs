@@ -1,0 +1,8 @@
+namespace ZenteDex.Network
+{
+    public class RegisterUserPlayerRequestRes : Res_Valrinor
+    {
+        public UserMoney money;
+        public UserPlayerRequest playerRequest;
+    }
+}

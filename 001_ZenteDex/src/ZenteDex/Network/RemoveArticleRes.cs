@@ -1,0 +1,7 @@
+namespace ZenteDex.Network
+{
+    public class RemoveArticleRes : Res_Valrinor
+    {
+        public string removedArticleId;
+    }
+}

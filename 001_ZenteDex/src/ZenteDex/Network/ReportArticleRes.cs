@@ -1,0 +1,6 @@
+namespace ZenteDex.Network
+{
+    public class ReportArticleRes : Res_Valrinor
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenteDex.Network
+{
+    public class ReportCommentRes : Res_Valrinor
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenteDex.Network
+{
+    public class ResetDailyUserGameDataRes : Res_Valrinor
+    {
+        public long intervalNextDailyReset;
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+
+namespace ZenteDex.Network
+{
+    // Where requests go: the Http kind posts to Url (setting ZENTEDEX_HTTP_URL, by default this
+    // machine); Valrinor requests carry their full game-server URI in Req_Valrinor.Url.
+    public static class RsNetworkDefine
+    {
+        public static string ServerName = "Local";
+
+        public static string Url = Environment.GetEnvironmentVariable("ZENTEDEX_HTTP_URL") ?? "http://localhost:10005/myroom";
+
+        public static string GetURI(string subUrl)
+        {
+            return subUrl;
+        }
+    }
+}

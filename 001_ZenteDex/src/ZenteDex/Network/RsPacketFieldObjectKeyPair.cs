@@ -1,0 +1,8 @@
+namespace ZenteDex.Network
+{
+    public class RsPacketFieldObjectKeyPair
+    {
+        public long FieldObject_ClientKey;
+        public long FieldObject_UniqueKey;
+    }
+}

@@ -1,0 +1,8 @@
+namespace ZenteDex.Network
+{
+    public class RsPacketFieldObjectSell
+    {
+        public long FieldObject_UniqueKey;
+        public int Item_ID;
+    }
+}

@@ -1,0 +1,8 @@
+namespace ZenteDex.Network
+{
+    public class RsPacketInvenUniqItemSell
+    {
+        public long Item_UniqueKey;
+        public int Item_ID;
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenteDex.Network
+{
+    public class SetProfileImageRes : Res_Valrinor
+    {
+        public string profileImageUri;
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenteDex.Network
+{
+    public class SetProfileRes : Res_Valrinor
+    {
+        public UserProfile profile;
+    }
+}

@@ -1,0 +1,8 @@
+namespace ZenteDex.Network
+{
+    public class SetShareTimeUserPlayerRequestReq : Req_Valrinor
+    {
+        public string requestId;
+        public override string Url { get { return "myhome_game://v1/request/player/setShareTime"; } }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenteDex.Network
+{
+    public class WriteCommentRes : Res_Valrinor
+    {
+        public Comment comment;
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenteDex.Network
+{
+    public class WriteUserArticleRes : Res_Valrinor
+    {
+        public Article article;
+    }
+}

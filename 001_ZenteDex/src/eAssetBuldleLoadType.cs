@@ -1,0 +1,5 @@
+public enum eAssetBuldleLoadType
+{
+    Resources_Prefab,
+    Local_Bundle,
+}

@@ -1,0 +1,6 @@
+public enum eFriendAddTabType
+{
+    None,
+    SeachFriend,
+    SocialFriend,
+}

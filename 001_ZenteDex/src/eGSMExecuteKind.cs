@@ -1,0 +1,5 @@
+public enum eGSMExecuteKind
+{
+    Immediate,
+    SaveValue,
+}

@@ -1,0 +1,4 @@
+public enum eGUESTBOOK_STATE
+{
+    GUEST_NORMAL,
+}

@@ -1,0 +1,5 @@
+public enum eMarketContractState
+{
+    Standby,
+    End,
+}

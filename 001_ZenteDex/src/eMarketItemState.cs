@@ -1,0 +1,6 @@
+public enum eMarketItemState
+{
+    None,
+    Normal,
+    IsAlreadySell,
+}

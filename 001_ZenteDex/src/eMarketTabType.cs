@@ -1,0 +1,5 @@
+public enum eMarketTabType
+{
+    ProductSell,
+    ProductPurchase,
+}

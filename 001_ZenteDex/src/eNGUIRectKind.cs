@@ -1,0 +1,11 @@
+/// <summary>
+/// Max means none (RsEnum falls back to it).
+/// </summary>
+public enum eNGUIRectKind
+{
+    Normal,
+    Small,
+    Large,
+    Preview,
+    Max,
+}

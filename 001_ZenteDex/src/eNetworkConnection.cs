@@ -1,0 +1,6 @@
+public enum eNetworkConnection
+{
+    Disconnected,
+    Wifi,
+    Data,
+}

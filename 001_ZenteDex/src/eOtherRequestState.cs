@@ -1,0 +1,7 @@
+public enum eOtherRequestState
+{
+    None,
+    Normal,
+    Wait,
+    AlreadyDone,
+}

@@ -1,0 +1,5 @@
+public enum eRsCharKind
+{
+    Player,
+    Npc,
+}

@@ -1,0 +1,43 @@
+/// <summary>
+/// Log categories and levels; RsDebug masks them. More than 32 flags, so the base is ulong.
+/// </summary>
+[System.Flags]
+public enum eRsDebug : ulong
+{
+    None = 0,
+    Normal = 1UL << 0,
+    Warning = 1UL << 1,
+    Error = 1UL << 2,
+    Critical = 1UL << 3,
+    PopUp = 1UL << 4,
+    UnDefine = 1UL << 5,
+    Common = 1UL << 6,
+    UI = 1UL << 7,
+    UIWindow = 1UL << 8,
+    UILayout = 1UL << 9,
+    Field = 1UL << 10,
+    FieldObject = 1UL << 11,
+    FieldMgr = 1UL << 12,
+    RoomDepth = 1UL << 13,
+    PathFinder = 1UL << 14,
+    AnimObject = 1UL << 15,
+    Network = 1UL << 16,
+    Valrinor = 1UL << 17,
+    Billing = 1UL << 18,
+    AWS = 1UL << 19,
+    Patch = 1UL << 20,
+    GameData = 1UL << 21,
+    ContextData = 1UL << 22,
+    Binding = 1UL << 23,
+    Singleton = 1UL << 24,
+    Task = 1UL << 25,
+    Tutorial = 1UL << 26,
+    Editor = 1UL << 27,
+    LitJson = 1UL << 28,
+    ByTed = 1UL << 29,
+    ByIxvatec = 1UL << 30,
+    DalneVik = 1UL << 31,
+    ByTorin = 1UL << 32,
+    ByKyle = 1UL << 33,
+    ByDraretix = 1UL << 34,
+}

@@ -1,0 +1,9 @@
+public enum eRsEditorPopup
+{
+    None,
+    dbcNpcData,
+    dbcItemData,
+    dbcFieldList,
+    dbcPlacementObject,
+    dbcFarmingObject,
+}

@@ -1,0 +1,6 @@
+public enum eRsFarmState
+{
+    None,
+    Producing,
+    Complete,
+}

@@ -1,0 +1,6 @@
+public enum eRsFieldObjectDrawKind
+{
+    Normal,
+    AlwaysDraw,
+    FoodEmpty,
+}

@@ -1,0 +1,5 @@
+public enum eRsFieldZValue
+{
+    Zero,
+    Object,
+}

@@ -1,0 +1,5 @@
+public enum eRsFrontSide
+{
+    LEFT,
+    RIGHT,
+}

@@ -1,0 +1,9 @@
+public enum eRsHudStatus
+{
+    NoChange,
+    ForceUpdate,
+    NotSetResultObj,
+    WaitResultObj,
+    HaveResultObj,
+    ZeroResultObj,
+}

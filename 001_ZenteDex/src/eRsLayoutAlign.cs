@@ -1,0 +1,19 @@
+public enum eRsLayoutAlign
+{
+    Default,
+    TopLeft,
+    Top,
+    TopRight,
+    Left,
+    Center,
+    Right,
+    BottomLeft,
+    Bottom,
+    BottomRight,
+    Middle,
+    MiddleLeft,
+    MiddleCenter,
+    CenterY,
+    CenterAll,
+    AutoCalc,
+}

@@ -1,0 +1,5 @@
+public enum eRsLayoutClippingKind
+{
+    None,
+    Clipping,
+}

@@ -1,0 +1,5 @@
+public enum eRsLayoutDir
+{
+    Vertical,
+    Horizontal,
+}

@@ -1,0 +1,22 @@
+public enum eRsLayoutEvent
+{
+    onCreate,
+    OnDrawBefore,
+    SpawnDrawItem,
+    DespawnDrawItem,
+    ShowSlot,
+    Visible,
+    OnClick,
+    POINTER_CLICK,
+    ClickItem,
+    ClickDrawItem,
+    AttachCompleted,
+    Paging,
+    Event_OnVertical_PagingPos,
+    DraggingStart,
+    DraggingEnd,
+    DraggingClipRectIn,
+    DraggingClipRectOut,
+    DraggingOriginalRectIn,
+    DraggingOriginalRectOut,
+}

@@ -1,0 +1,7 @@
+public enum eRsLayoutOverlayPos
+{
+    Top,
+    Bottom,
+    Left,
+    Right,
+}

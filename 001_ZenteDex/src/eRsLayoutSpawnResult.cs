@@ -1,0 +1,5 @@
+public enum eRsLayoutSpawnResult
+{
+    None,
+    UpdateRect,
+}

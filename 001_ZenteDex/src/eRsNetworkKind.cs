@@ -1,0 +1,8 @@
+public enum eRsNetworkKind
+{
+    None,
+    Client,
+    Server1,
+    Http,
+    Valrinor,
+}

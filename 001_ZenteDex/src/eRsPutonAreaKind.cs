@@ -1,0 +1,7 @@
+public enum eRsPutonAreaKind
+{
+    None,
+    Floor,
+    Wall,
+    Child,
+}

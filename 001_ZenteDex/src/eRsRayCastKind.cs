@@ -1,0 +1,6 @@
+public enum eRsRayCastKind
+{
+    Normal,
+    FarmingSelect,
+    FarmingHarvest,
+}

@@ -1,0 +1,6 @@
+public enum eRsSpawnType
+{
+    Field,
+    UI,
+    Pool,
+}

@@ -1,0 +1,26 @@
+[System.Flags]
+public enum eRsTileStatus
+{
+    None = 0,
+    Walkable = 1 << 0,
+    RoomFloor = 1 << 1,
+    RoomWallLeft = 1 << 2,
+    RoomWallRight = 1 << 3,
+    RoomFloorSide = 1 << 4,
+    RoomWallLeftSide = 1 << 5,
+    RoomWallRightSide = 1 << 6,
+    OutsideWall = 1 << 7,
+    Stair = 1 << 8,
+    Door = 1 << 9,
+    Carpet = 1 << 10,
+    Fishery = 1 << 11,
+    Beach = 1 << 12,
+    Forest = 1 << 13,
+    Mine = 1 << 14,
+    LockByZone = 1 << 15,
+    OutOfRange = 1 << 16,
+    OutOfLimit = 1 << 17,
+    UnUsable = 1 << 18,
+    PlaceableNot = 1 << 19,
+    MovableNot = 1 << 20,
+}

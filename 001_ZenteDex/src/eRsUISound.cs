@@ -1,0 +1,8 @@
+/// <summary>
+/// Names are sound keys (RsEnum).
+/// </summary>
+public enum eRsUISound
+{
+    None,
+    Default,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Names are tween keys (RsEnum).
+/// </summary>
+public enum eRsUITweenButton
+{
+    None,
+    Default,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Names are tween keys (RsEnum).
+/// </summary>
+public enum eRsUITweenSelf
+{
+    None,
+}

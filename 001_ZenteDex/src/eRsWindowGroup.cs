@@ -1,0 +1,12 @@
+public enum eRsWindowGroup
+{
+    None,
+    Room,
+    Craft,
+    Farming,
+    Popup,
+    Dye,
+    ZoneOpen,
+    Request,
+    Quest,
+}

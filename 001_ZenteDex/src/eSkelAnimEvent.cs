@@ -1,0 +1,6 @@
+public enum eSkelAnimEvent
+{
+    Complete,
+    CompleteNext,
+    WithRandom,
+}

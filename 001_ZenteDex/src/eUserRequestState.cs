@@ -1,0 +1,5 @@
+public enum eUserRequestState
+{
+    Normal,
+    SignUp,
+}

@@ -1,0 +1,6 @@
+public enum eVisibleColor
+{
+    InGame,
+    Field,
+    Tint,
+}

@@ -1,0 +1,301 @@
+// Part of the Unity stand-in: rendering types (Camera, Renderer, Material, Shader, textures, Mesh, particles, Gizmos). They keep their state and draw nothing.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+
+    public class Camera : Behaviour
+    {
+        public float orthographicSize { get; set; } = 5f;
+        public float nearClipPlane { get; set; } = 0.3f;
+        public float farClipPlane { get; set; } = 1000f;
+        public int cullingMask { get; set; } = -1;
+        public Color backgroundColor { get; set; } = Color.black;
+        public RenderTexture targetTexture { get; set; }
+        public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+        public int pixelWidth { get { return (int)(Screen.width * rect.width); } }
+        public int pixelHeight { get { return (int)(Screen.height * rect.height); } }
+        float m_Aspect = -1f;
+        public float aspect { get { return m_Aspect > 0f ? m_Aspect : (float)pixelWidth / pixelHeight; } set { m_Aspect = value; } }
+        public Matrix4x4 cameraToWorldMatrix { get { return transform.localToWorldMatrix; } }
+        public Matrix4x4 worldToCameraMatrix { get { return transform.worldToLocalMatrix; } }
+        public void Render() { }
+
+        public static Camera main
+        {
+            get
+            {
+                foreach (Camera c in allCameras) if (c.CompareTag("MainCamera")) return c;
+                return null;
+            }
+        }
+        public static Camera[] allCameras { get { return Array.FindAll(FindObjectsOfType<Camera>(), c => c.enabled); } }
+        public static int allCamerasCount { get { return allCameras.Length; } }
+        public static int GetAllCameras(Camera[] cameras) { Camera[] a = allCameras; int n = Math.Min(a.Length, cameras.Length); Array.Copy(a, cameras, n); return n; }
+
+        // An orthographic view along the camera's forward axis: viewport (0,0)-(1,1) spans 2*orthographicSize high.
+        public Vector3 WorldToViewportPoint(Vector3 p)
+        {
+            Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+            float h = orthographicSize * 2f;
+            return new Vector3(l.x / (h * aspect) + 0.5f, l.y / h + 0.5f, l.z);
+        }
+        public Vector3 ViewportToWorldPoint(Vector3 v)
+        {
+            float h = orthographicSize * 2f;
+            return transform.position + transform.rotation * new Vector3((v.x - 0.5f) * h * aspect, (v.y - 0.5f) * h, v.z);
+        }
+        public Vector3 ViewportToScreenPoint(Vector3 v) { return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z); }
+        public Vector3 ScreenToViewportPoint(Vector3 s) { return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z); }
+        public Vector3 WorldToScreenPoint(Vector3 p) { return ViewportToScreenPoint(WorldToViewportPoint(p)); }
+        public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(ScreenToViewportPoint(s)); }
+        public Ray ScreenPointToRay(Vector3 s) { return new Ray(ScreenToWorldPoint(new Vector3(s.x, s.y, nearClipPlane)), transform.forward); }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled { get; set; } = true;
+        public string sortingLayerName { get; set; } = "Default";
+        public int sortingOrder { get; set; }
+        public Material sharedMaterial { get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; } set { sharedMaterials = new[] { value }; } }
+        public Material[] sharedMaterials { get; set; } = new Material[0];
+        public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
+        public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
+        public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+    }
+    public class MeshRenderer : Renderer { }
+    public class SpriteRenderer : Renderer
+    {
+        public Color color { get; set; } = Color.white;
+        public Sprite sprite { get; set; }
+    }
+    public class LineRenderer : Renderer { }
+    public class MeshFilter : Component
+    {
+        public Mesh mesh { get; set; }
+        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
+    }
+
+    public sealed class Mesh : Object
+    {
+        public Vector3[] vertices { get; set; } = new Vector3[0];
+        public Vector3[] normals { get; set; } = new Vector3[0];
+        public Vector4[] tangents { get; set; } = new Vector4[0];
+        public Vector2[] uv { get; set; } = new Vector2[0];
+        public Color32[] colors32 { get; set; } = new Color32[0];
+        public Color[] colors { get; set; } = new Color[0];
+        public int[] triangles { get; set; } = new int[0];
+        public Bounds bounds { get; set; }
+        public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; tangents = new Vector4[0]; uv = new Vector2[0]; colors32 = new Color32[0]; colors = new Color[0]; triangles = new int[0]; }
+        public void MarkDynamic() { }
+        public void RecalculateBounds()
+        {
+            if (vertices.Length == 0) { bounds = new Bounds(); return; }
+            Bounds b = new Bounds(vertices[0], Vector3.zero);
+            foreach (Vector3 v in vertices) b.Encapsulate(v);
+            bounds = b;
+        }
+    }
+
+    public sealed class Shader : Object
+    {
+        static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
+        static readonly List<string> s_Properties = new List<string>();
+        Shader() { }
+        public static Shader Find(string name)
+        {
+            lock (s_Shaders)
+            {
+                if (!s_Shaders.TryGetValue(name, out Shader s)) s_Shaders[name] = s = new Shader { name = name };
+                return s;
+            }
+        }
+        public static int PropertyToID(string name) { lock (s_Properties) { int i = s_Properties.IndexOf(name); if (i < 0) { s_Properties.Add(name); i = s_Properties.Count - 1; } return i; } }
+        public static void SetGlobalMatrix(string name, Matrix4x4 value) { }
+        public static void SetGlobalMatrix(int nameID, Matrix4x4 value) { }
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, object> m_Props = new Dictionary<string, object>();
+        Material() { }
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { CopyPropertiesFromMaterial(source); shader = source.shader; renderQueue = source.renderQueue; name = source.name; }
+        public Shader shader { get; set; }
+        public int renderQueue { get; set; } = -1;
+        public string[] shaderKeywords { get; set; } = new string[0];
+        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+        public Color color { get { return m_Props.TryGetValue("_Color", out object v) ? (Color)v : Color.white; } set { m_Props["_Color"] = value; } }
+        public bool HasProperty(string name) { return m_Props.ContainsKey(name); }
+        public void SetFloat(string name, float value) { m_Props[name] = value; }
+        public float GetFloat(string name) { return m_Props.TryGetValue(name, out object v) && v is float f ? f : 0f; }
+        public void SetVector(string name, Vector4 value) { m_Props[name] = value; }
+        public void SetColor(string name, Color value) { m_Props[name] = value; }
+        public void SetTexture(string name, Texture value) { m_Props[name] = value; }
+        public Texture GetTexture(string name) { return m_Props.TryGetValue(name, out object v) ? v as Texture : null; }
+        public void CopyPropertiesFromMaterial(Material mat) { foreach (KeyValuePair<string, object> kv in mat.m_Props) m_Props[kv.Key] = kv.Value; shaderKeywords = (string[])mat.shaderKeywords.Clone(); }
+        public void EnableKeyword(string keyword) { if (Array.IndexOf(shaderKeywords, keyword) < 0) shaderKeywords = new List<string>(shaderKeywords) { keyword }.ToArray(); }
+    }
+
+    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+    }
+
+    // Keeps its size and a pixel buffer; nothing is drawn or encoded.
+    public sealed class Texture2D : Texture
+    {
+        Color[] m_Pixels;
+        Texture2D() { }
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; this.format = format; }
+        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
+
+        Color[] Pixels { get { if (m_Pixels == null || m_Pixels.Length != width * height) m_Pixels = new Color[Math.Max(0, width * height)]; return m_Pixels; } }
+        public Color GetPixel(int x, int y) { return width == 0 || height == 0 ? Color.clear : Pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
+        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) Pixels[y * width + x] = c; }
+        public Color GetPixelBilinear(float u, float v) { return GetPixel((int)(u * width), (int)(v * height)); }
+        public Color[] GetPixels() { return (Color[])Pixels.Clone(); }
+        public Color[] GetPixels(int miplevel) { return GetPixels(); }
+        public Color[] GetPixels(int x, int y, int w, int h)
+        {
+            var r = new Color[w * h];
+            for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) r[j * w + i] = GetPixel(x + i, y + j);
+            return r;
+        }
+        public void SetPixels(Color[] colors) { Array.Copy(colors, Pixels, Math.Min(colors.Length, Pixels.Length)); }
+        public void SetPixels(Color[] colors, int miplevel) { SetPixels(colors); }
+        public void SetPixels(int x, int y, int w, int h, Color[] colors, int miplevel = 0) { for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) SetPixel(x + i, y + j, colors[j * w + i]); }
+        public void ReadPixels(Rect source, int destX, int destY) { }
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
+        public void Apply() { }
+        public void Apply(bool updateMipmaps) { }
+        public bool Resize(int w, int h) { width = w; height = h; m_Pixels = null; return true; }
+        public byte[] EncodeToPNG() { return new byte[0]; }
+        public byte[] EncodeToJPG() { return new byte[0]; }
+        public byte[] EncodeToJPG(int quality) { return new byte[0]; }
+
+        // Takes the size from a PNG or JPEG header; the pixels stay blank.
+        public bool LoadImage(byte[] data)
+        {
+            if (data == null || data.Length < 24) return false;
+            if (data[0] == 0x89 && data[1] == (byte)'P')
+            {
+                width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
+                height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
+                m_Pixels = null;
+                return true;
+            }
+            if (data[0] == 0xFF && data[1] == 0xD8)
+            {
+                for (int i = 2; i + 8 < data.Length;)
+                {
+                    if (data[i] != 0xFF) return false;
+                    byte m = data[i + 1];
+                    if (m >= 0xC0 && m <= 0xC3) { height = (data[i + 5] << 8) | data[i + 6]; width = (data[i + 7] << 8) | data[i + 8]; m_Pixels = null; return true; }
+                    i += 2 + ((data[i + 2] << 8) | data[i + 3]);
+                }
+            }
+            return false;
+        }
+    }
+
+    public class RenderTexture : Texture
+    {
+        RenderTexture() { }
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+        public static RenderTexture active { get; set; }
+        public void Release() { }
+    }
+
+    public struct WebCamDevice
+    {
+        public string name { get; internal set; }
+        public bool isFrontFacing { get; internal set; }
+    }
+
+    public sealed class WebCamTexture : Texture
+    {
+        public static WebCamDevice[] devices { get { return new WebCamDevice[0]; } }
+        public string deviceName { get; set; }
+        public bool isPlaying { get { return false; } }
+        public void Play() { }
+        public void Stop() { }
+    }
+
+    public sealed class Sprite : Object
+    {
+        Sprite() { }
+        public Texture2D texture { get; internal set; }
+        public Rect rect { get; internal set; }
+        public Rect textureRect { get { return rect; } }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
+    }
+
+    public sealed class Font : Object
+    {
+        Font() { }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public struct EmissionModule
+        {
+            internal ParticleSystem m_Owner;
+            public bool enabled { get { return m_Owner.m_EmissionEnabled; } set { m_Owner.m_EmissionEnabled = value; } }
+        }
+
+        internal bool m_EmissionEnabled = true;
+        bool m_Playing;
+        public float duration { get; set; } = 5f;
+        public bool loop { get; set; } = true;
+        public float startDelay { get; set; }
+        public float startSize { get; set; } = 1f;
+        public float startSpeed { get; set; } = 5f;
+        public float gravityModifier { get; set; }
+        public float playbackSpeed { get; set; } = 1f;
+        public bool isPlaying { get { return m_Playing; } }
+        public EmissionModule emission { get { return new EmissionModule { m_Owner = this }; } }
+        public void Play() { Play(true); }
+        public void Play(bool withChildren) { m_Playing = true; }
+        public void Stop() { Stop(true); }
+        public void Stop(bool withChildren) { m_Playing = false; }
+        public void Pause() { m_Playing = false; }
+        public void Clear() { }
+        public void Simulate(float t) { }
+        public void Simulate(float t, bool withChildren, bool restart) { }
+        public bool IsAlive() { return m_Playing; }
+        public bool IsAlive(bool withChildren) { return m_Playing; }
+    }
+
+    public class ParticleEmitter : Component
+    {
+        public float minSize { get; set; }
+        public float maxSize { get; set; }
+        public Vector3 worldVelocity { get; set; }
+        public Vector3 localVelocity { get; set; }
+        public Vector3 rndVelocity { get; set; }
+    }
+
+    public static class Gizmos
+    {
+        public static Color color { get; set; } = Color.white;
+        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+        public static void DrawCube(Vector3 center, Vector3 size) { }
+    }
+
+    public class AssetBundle : Object
+    {
+        AssetBundle() { }
+        public Object LoadAsset(string name) { return null; }
+        public Object LoadAsset(string name, Type type) { return null; }
+        public T LoadAsset<T>(string name) where T : Object { return null; }
+        public void Unload(bool unloadAllLoadedObjects) { }
+    }
+}

@@ -1,0 +1,165 @@
+// Part of the Unity stand-in: Resources (files under the game's Resources folder, else blank placeholders), TextAsset, the placeholder rules, SceneManager.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        byte[] m_Bytes;
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
+        internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
+        public string text { get { return Encoding.UTF8.GetString(m_Bytes); } }
+        public byte[] bytes { get { return m_Bytes; } }
+        public override string ToString() { return text; }
+    }
+
+    public sealed class ResourceRequest : AsyncOperation
+    {
+        public Object asset { get; internal set; }
+    }
+
+    public static class Resources
+    {
+        static string s_Root;
+        static readonly Dictionary<(string, Type), Object> s_Loaded = new Dictionary<(string, Type), Object>();
+
+        // ZENTEDEX_RESOURCES_PATH, else 001_ZenteDex/Resources under the working directory or the application's folder
+        static string Root
+        {
+            get
+            {
+                if (s_Root != null) return s_Root;
+                string p = Environment.GetEnvironmentVariable("ZENTEDEX_RESOURCES_PATH");
+                if (string.IsNullOrEmpty(p))
+                {
+                    p = Path.Combine(Directory.GetCurrentDirectory(), "001_ZenteDex", "Resources");
+                    string app = Path.Combine(AppContext.BaseDirectory, "001_ZenteDex", "Resources");
+                    if (!Directory.Exists(p) && Directory.Exists(app)) p = app;
+                }
+                return s_Root = p;
+            }
+        }
+
+        static string FindFile(string path)
+        {
+            string dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? ""), name = Path.GetFileName(path);
+            if (!Directory.Exists(dir)) return null;
+            foreach (string f in Directory.GetFiles(dir))
+                if (Path.GetFileNameWithoutExtension(f) == name && !f.EndsWith(".meta")) return f;
+            return null;
+        }
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            Type type = systemTypeInstance ?? typeof(Object);
+            lock (s_Loaded)
+            {
+                if (s_Loaded.TryGetValue((path, type), out Object cached) && !cached.m_Destroyed) return cached;
+                Object o = null;
+                string file = FindFile(path);
+                if (file != null && (type == typeof(TextAsset) || (type == typeof(Object) && !IsImage(file)))) o = new TextAsset(File.ReadAllBytes(file));
+                else if (file != null && IsImage(file) && type.IsAssignableFrom(typeof(Texture2D))) { var t = new Texture2D(2, 2); t.LoadImage(File.ReadAllBytes(file)); o = t; }
+                if (o == null) o = Placeholders.Blank(type == typeof(Object) ? typeof(GameObject) : type, Path.GetFileName(path), true);
+                if (o == null) return null;
+                o.name = Path.GetFileName(path);
+                s_Loaded[(path, type)] = o;
+                return o;
+            }
+        }
+        static bool IsImage(string f) { string e = Path.GetExtension(f).ToLowerInvariant(); return e == ".png" || e == ".jpg" || e == ".jpeg"; }
+
+        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
+        public static Object[] LoadAll(string path, Type systemTypeInstance)
+        {
+            string dir = Path.Combine(Root, path);
+            var l = new List<Object>();
+            if (Directory.Exists(dir))
+                foreach (string f in Directory.GetFiles(dir))
+                    if (!f.EndsWith(".meta")) { Object o = Load(Path.Combine(path, Path.GetFileNameWithoutExtension(f)), systemTypeInstance); if (systemTypeInstance.IsInstanceOfType(o)) l.Add(o); }
+            return Engine.TypedArray(systemTypeInstance, l);
+        }
+        public static T[] LoadAll<T>(string path) where T : Object { return Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o); }
+
+        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
+        public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { asset = Load(path, type), isDone = true }; }
+
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
+
+        public static Object[] FindObjectsOfTypeAll(Type type) { return Engine.FindObjects(type, true); }
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Array.ConvertAll(FindObjectsOfTypeAll(typeof(T)), o => (T)o); }
+    }
+
+    // Missing prefabs and art are blank placeholders; inspector wiring of a placeholder's components is filled with them.
+    static class Placeholders
+    {
+        const int MaxFillDepth = 2;
+
+        internal static Object Blank(Type type, string name, bool asset)
+        {
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                if (type.IsAbstract && type != typeof(Component)) return null;
+                GameObject go = new GameObject(name);
+                go.m_Placeholder = true;
+                if (asset) { go.m_Asset = true; go.RefreshActive(); }
+                return type == typeof(GameObject) ? (Object)go : go.GetComponent(type);
+            }
+            if (typeof(ScriptableObject).IsAssignableFrom(type)) return type.IsAbstract ? null : ScriptableObject.CreateInstance(type);
+            if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type)) return null;
+            try { Object o = (Object)Activator.CreateInstance(type, true); o.name = name; return o; }
+            catch (MissingMethodException) { return null; }
+        }
+
+        // Null public or [SerializeField] fields of a UnityEngine.Object type get a blank: a GameObject, a child holding the component, or a blank asset.
+        internal static void FillWiring(Component c)
+        {
+            GameObject go = c.m_GameObject;
+            if (go.m_FillDepth >= MaxFillDepth) return;
+            for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type ft = f.FieldType;
+                    if (f.IsInitOnly || !Cloner.IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true)) continue;
+                    if (ft.IsArray && f.GetValue(c) == null && !typeof(Delegate).IsAssignableFrom(ft.GetElementType())) { f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0)); continue; }
+                    if (!typeof(Object).IsAssignableFrom(ft) || (object)f.GetValue(c) != null) continue;
+                    Object value;
+                    if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
+                    {
+                        if (ft.IsAbstract && ft != typeof(Component)) continue;
+                        GameObject child = new GameObject(f.Name);
+                        child.m_Placeholder = true;
+                        child.m_FillDepth = go.m_FillDepth + 1;
+                        child.transform.SetParent(go.transform, false);
+                        value = ft == typeof(GameObject) ? (Object)child : ft == typeof(Transform) || ft == typeof(Component) ? child.transform : child.AddComponent(ft);
+                    }
+                    else value = Blank(ft, f.Name, false);
+                    if ((object)value != null) f.SetValue(c, value);
+                }
+            }
+        }
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single = 0, Additive = 1 }
+
+
+    public static class SceneManager
+    {
+        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
+        public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.RequestScene(sceneName, mode == LoadSceneMode.Additive); }
+        public static void LoadScene(int sceneBuildIndex) { LoadScene(Engine.s_SceneOrder[sceneBuildIndex]); }
+        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Engine.RequestScene(sceneName, mode == LoadSceneMode.Additive); }
+    }
+}

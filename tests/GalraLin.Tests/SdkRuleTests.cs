@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using GalraLin.SDK;
+using Xunit;
+
+namespace GalraLin.Tests
+{
+    public class SdkRuleTests
+    {
+        public SdkRuleTests()
+        {
+            Sdk.Ready();
+        }
+
+        [Fact]
+        public void HeartbeatRefreshesZatOnlyWhenLessThan20MinutesLeft()
+        {
+            Sdk.Server.HeartbeatIntervalMs = 1000;
+            try
+            {
+                Sdk.Server.ZatLifetimeMs = 60 * 60 * 1000;
+                Sdk.Login();
+                int beats = Sdk.Count("presence://v2/player/heartbeat"), refreshes = Sdk.Count("auth://v2/zat/refreshToken");
+                Sdk.Pump(() => Sdk.Count("presence://v2/player/heartbeat") >= beats + 2);
+                Assert.Equal(refreshes, Sdk.Count("auth://v2/zat/refreshToken"));
+
+                Sdk.Server.ZatLifetimeMs = 19 * 60 * 1000;
+                Sdk.Login();
+                string zat = NZAuth.accessToken;
+                Sdk.Pump(() => NZAuth.accessToken != zat);
+                Assert.Equal(zat, (string)Sdk.Server.Received.Last(r => r.Key == "auth://v2/zat/refreshToken").Value["zat"]);
+                Assert.True(NZAuth.isAuthorized);
+            }
+            finally
+            {
+                Sdk.Server.HeartbeatIntervalMs = 120 * 1000;
+                Sdk.Server.ZatLifetimeMs = 60 * 60 * 1000;
+                long later = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 30 * 60 * 1000;
+                Sdk.Pump(() => !NZAuth.isAuthorized || GalraLin.Internal.NZCore.instance.authData.expiryTime > later);
+            }
+        }
+
+        [Fact]
+        public void RequestOnALostSessionReconnectsAndSignsInWithTheZat()
+        {
+            Sdk.Login();
+            int logins = Sdk.Count("auth://v2/zat/login");
+
+            Sdk.Server.DropSessions();
+            Thread.Sleep(200);
+            Assert.Equal(200, Sdk.Call(cb => NZLeaderboard.ReportScore("daily", 5, cb)).code);
+
+            Assert.Equal(logins + 1, Sdk.Count("auth://v2/zat/login"));
+            Assert.True(NZAuth.isAuthorized);
+        }
+
+        [Fact]
+        public void DeviceLoginRefusedByTheServerLeavesTheUserSignedOut()
+        {
+            if (NZAuth.isAuthorized)
+                Assert.Equal(200, Sdk.Call(cb => NZAuth.Logout(cb)).code);
+            NZApplication.SetConfiguration(new Dictionary<string, object> { { "appSecret", "wrong" } });
+            try
+            {
+                Assert.Equal(NZResult.NZResultCode.IdpAuthFailure, Sdk.Call(cb => NZAuth.Login(NZAccount.NZIdpCode.Device, cb)).code);
+                Assert.False(NZAuth.isAuthorized);
+            }
+            finally
+            {
+                NZApplication.SetConfiguration(new Dictionary<string, object> { { "appSecret", "test-secret" } });
+            }
+        }
+    }
+}
