@@ -1925,7 +1925,7 @@ public class RsFieldTileMgr : MonoBehaviour, IFieldPlane
 
 		var countResultList = new List<RsFieldArea>();
 		List<TileCoord> tileCoords = null;
-		if (fieldObj.PutonAreaKind != eRsFieldAreaKind.None && fieldObj.PutonParent != null)
+		if (fieldObj.PutonAreaKind != eRsPutonAreaKind.None && fieldObj.PutonParent != null)
 		{
 			tileCoords = fieldObj.PutonParent.AreaInfo.GetTileCoords(false, false);
 		}

@@ -26,12 +26,12 @@ public static class RsLocalFarming
 
             if ( cdFieldObject.Item_ID == TargetItemID )
             {
-                ZenteDex.GameData.DBC_FarmData dbcFarmData = ZenteDex.GameData.DBC_FarmData.GetData( farmID, run_client_default: true );
+                ZenteDex.GameData.DBC_FarmData dbcFarmData = ZenteDex.GameData.DBC_FarmData.GetData( farmID, true );
                 if ( dbcFarmData != null )
                 {
-                    if ( CDEditMode.Get.EditProfile.PaymentPrice( dbcFarmData.BuyPriceType, dbcFarmData.BuyPriceValue, run_payment: true ) )
+                    if ( CDEditMode.Get.EditProfile.PaymentPrice( dbcFarmData.BuyPriceType, dbcFarmData.BuyPriceValue, CheckOnly: true ) )
                     {
-                        CDEditMode.Get.EditProfile.PaymentPrice( dbcFarmData.BuyPriceType, dbcFarmData.BuyPriceValue, run_payment: false );
+                        CDEditMode.Get.EditProfile.PaymentPrice( dbcFarmData.BuyPriceType, dbcFarmData.BuyPriceValue, CheckOnly: false );
 
                         cdFieldObject.CurrentFarm.Farm_ID = farmID;
 

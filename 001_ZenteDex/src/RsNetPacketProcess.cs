@@ -3140,7 +3140,7 @@ public static class RsNetPacketProcess
 				bool isRemove = true;
 				RsDBRequestItem addItem = null;
 
-				dbUser.Request.CheckFriendRequest(dbUser, item.Value, out addItem, out isRemove);
+				dbUser.Request.CheckFriendRequest(dbUser, item.Value, ref addItem, ref isRemove);
 
 				if (addItem != null || isRemove == false)
 				{

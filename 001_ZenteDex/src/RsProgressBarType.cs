@@ -1,4 +1,7 @@
-public enum RsProgressBarType
+/// <summary>
+/// Progress kinds passed to RsTask.Request as the task's progress amount.
+/// </summary>
+public static class RsProgressBarType
 {
-    Icon,
+    public const int Icon = 100;    // the default task amount
 }

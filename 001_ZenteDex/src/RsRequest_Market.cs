@@ -182,7 +182,7 @@ public static partial class RsRequest
     }
 
     #region _MarketProductDetail
-    public static IEnumerator _Market_Product_Detail(int ItemId, int Offset)
+    public static IEnumerator _Market_Product_Detail(int ItemId, int Offset = 0)
     {
         RsUIGlobalCommon.Get.SetActivePacketWaitWindow(true);
 

@@ -8,7 +8,7 @@ public class RsSceneHandler : MonoBehaviour
 {
 	[RsBitMask(typeof(eRsLoadingOption))]
 	public eRsLoadingOption LoadingOption;
-	[RsEnumString(typeof(eRsSceneType), isNoneValue:true)]
+	[RsEnumString(typeof(eRsSceneType), allowInvalidValue:true)]
 	public string SceneName = string.Empty;
 
 	public void OnLoadScene ()

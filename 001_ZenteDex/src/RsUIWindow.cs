@@ -119,6 +119,8 @@ public class RsUIWindow : NguiDataContext
     public string CustomSubStateByUIMode = string.Empty;
 
     public List<EventDelegate> eventUpdateInfo = new List<EventDelegate>();
+    public List<EventDelegate> eventShowBefore = new List<EventDelegate>();
+    public List<EventDelegate> eventHideAfter = new List<EventDelegate>();
 
     private UIState mUIState = UIState.Hide;
     private bool mIsAwake = false;
@@ -260,6 +262,7 @@ public class RsUIWindow : NguiDataContext
 
         StopAction();
         OnShowBefore();
+        EventDelegate.Execute(eventShowBefore);
 
         gameObject.SetActive(true);
         ApplySubState(true);
@@ -416,6 +419,7 @@ public class RsUIWindow : NguiDataContext
         gameObject.SetActive(false);
         ChangeState(UIState.Hide);
         OnHideAfter();
+        EventDelegate.Execute(eventHideAfter);
     }
 
     /// <summary>

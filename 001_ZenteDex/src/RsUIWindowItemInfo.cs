@@ -480,7 +480,7 @@ public class RsUIWindowItemInfo : RsUIWindow
             if (ItemData != null)
             {
                 bool updateUIWidget;
-                RsUtil.SetTk2dSprite(m_ObjectHandler, ItemData, m_ObjectHandler.ClippingRectSecond, out updateUIWidget);
+                RsUtil.SetTk2dSprite(m_ObjectHandler, ItemData, m_ObjectHandler.ClippingRectSecond as UISprite, out updateUIWidget);
                 RsUtil.SetActive(m_ObjectHandler.ClippingRectSecond, updateUIWidget);
             }
         }

@@ -155,7 +155,7 @@ public class RsUIWindowTimelineActivity : RsUIWindow
         List<RsUILayoutItem.DrawData> ItemDatas = new List<RsUILayoutItem.DrawData>();
         foreach (PlayerNotice notice in Notices)
         {
-            if (notice.noticeGroup != PlayerNotice.Group.COMMON)
+            if (notice.noticeGroup != PlayerNotice.NoticeGroup.TIMELINE)
                 continue;
             ItemDatas.Add(new RsUILayoutTimelinePlayerNoticeSlot.SlotData(notice));
         }

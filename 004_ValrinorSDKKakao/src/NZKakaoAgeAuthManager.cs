@@ -5,7 +5,7 @@ namespace Valrinor.SDK.Kakao
 {
 	using Base;
 	using Internal;
-	using Json;
+	using Valrinor.Internal;
 	
 	/// @~korean
 	/// 잠시 Doc로 넘김

@@ -4,7 +4,7 @@ namespace Valrinor.SDK.Kakao
 {
 	using Base;
 	using Internal;
-	using Json;
+	using Valrinor.Internal;
 
 	/// @~korean
 	/// 잠시 doc로 넘김

@@ -5,7 +5,7 @@ namespace Valrinor.SDK.Kakao
 {
 	using Base;
 	using Internal;
-	using Json;
+	using Valrinor.Internal;
 
 	/// @~korean
 	/// 카카오 친구 리더보드

@@ -103,11 +103,6 @@ namespace UnityEngine
         public bool useGravity { get; set; } = true;
     }
 
-    public static class Physics
-    {
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return new RaycastHit[0]; }
-    }
 
     public static class Physics2D
     {

@@ -43,6 +43,26 @@ namespace UnityEngine
         }
     }
 
+    public struct NetworkPlayer
+    {
+        public string ipAddress
+        {
+            get
+            {
+                foreach (System.Net.NetworkInformation.NetworkInterface n in System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces())
+                    if (n.OperationalStatus == System.Net.NetworkInformation.OperationalStatus.Up && n.NetworkInterfaceType != System.Net.NetworkInformation.NetworkInterfaceType.Loopback)
+                        foreach (System.Net.NetworkInformation.UnicastIPAddressInformation a in n.GetIPProperties().UnicastAddresses)
+                            if (a.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork) return a.Address.ToString();
+                return "127.0.0.1";
+            }
+        }
+    }
+
+    public static class Network
+    {
+        public static NetworkPlayer player { get { return new NetworkPlayer(); } }
+    }
+
     public sealed class WWW : YieldInstruction, IDisposable
     {
         readonly Task<(byte[], string)> m_Task;

@@ -293,9 +293,8 @@ namespace UnityEngine
     public class AssetBundle : Object
     {
         AssetBundle() { }
+        public static AssetBundle LoadFromFile(string path) { return null; }
         public Object LoadAsset(string name) { return null; }
-        public Object LoadAsset(string name, Type type) { return null; }
-        public T LoadAsset<T>(string name) where T : Object { return null; }
         public void Unload(bool unloadAllLoadedObjects) { }
     }
 }

@@ -7,7 +7,6 @@ using Valrinor.SDK.Internal;
 using Valrinor.SDK.Internal.IDP;
 using Valrinor.SDK.Editor;
 using Valrinor.SDK.Mock;
-using Valrinor.SDK.Internal.Message;
 
 namespace Valrinor.SDK
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Valrinor.Base;
 
 namespace Valrinor.SDK
 {

@@ -10,7 +10,7 @@ namespace Valrinor.SDK
         /// Enum types are looked up by name. A value of the wrong type is logged and the default is
         /// returned instead of throwing.
         /// </summary>
-        static public TReturn GetValueOrDefault<TKey, TReturn>(this NZObject<TKey, object> dictionary, TKey key, TReturn defaultValue)
+        static public TReturn GetValueOrDefault<TKey, TReturn>(this Base.NZObject<TKey, object> dictionary, TKey key, TReturn defaultValue)
         {
             if (typeof(TReturn).IsEnum)
             {
@@ -27,6 +27,11 @@ namespace Valrinor.SDK
                         if (typeof(TReturn) == typeof(Int64))
                         {
                             return (TReturn)(object)Convert.ToInt64(val);
+                        }
+                        // The desktop implementation reads every JSON integer as Int64
+                        if (typeof(TReturn) == typeof(Int32) && val is Int64)
+                        {
+                            return (TReturn)(object)Convert.ToInt32(val);
                         }
 
                         return (TReturn)val;
@@ -45,7 +50,7 @@ namespace Valrinor.SDK
             }
         }
 
-        static public TReturn GetEnumValueOrDefault<TKey, TReturn>(this NZObject<TKey, object> dictionary, TKey key, TReturn defaultValue)
+        static public TReturn GetEnumValueOrDefault<TKey, TReturn>(this Base.NZObject<TKey, object> dictionary, TKey key, TReturn defaultValue)
         {
             // The match ignores case. A missing key gives an empty string, which matches no enum
             // name, so the default is returned.

@@ -33,7 +33,7 @@ public class UIPanel : UIRect
     public int clipCount { get { int n = 0; foreach (UIPanel p in GetComponentsInParent<UIPanel>()) if (p.hasClipping) ++n; return n; } }
     public float width { get { return hasClipping ? baseClipRegion.z : Screen.width; } }
     public float height { get { return hasClipping ? baseClipRegion.w : Screen.height; } }
-    public Vector4 drawCallClipRange { get { return new Vector4(baseClipRegion.x + clipOffset.x, baseClipRegion.y + clipOffset.y, baseClipRegion.z * 0.5f, baseClipRegion.w * 0.5f); } }
+    public Vector4 drawCallClipRange { get { return new Vector4(AreaCenter.x, AreaCenter.y, width * 0.5f, height * 0.5f); } }
 
     // The project's panel area in the panel's local space: its bottom-left and top-right corners.
     public Vector2 AreaMin { get { return AreaCenter - new Vector2(width, height) * 0.5f; } }

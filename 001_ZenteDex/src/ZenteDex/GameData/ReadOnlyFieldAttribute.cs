@@ -1,11 +1,12 @@
-using UnityEngine;
+using System;
 
 namespace ZenteDex.GameData
 {
     /// <summary>
     /// Shows a table column read-only in the inspector; IsKey marks the key column.
     /// </summary>
-    public class ReadOnlyFieldAttribute : PropertyAttribute
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+    public class ReadOnlyFieldAttribute : Attribute
     {
         public string Name;
         public bool IsKey;

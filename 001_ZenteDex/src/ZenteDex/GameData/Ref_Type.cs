@@ -521,6 +521,7 @@ namespace ZenteDex.GameData
         BUYIAP,                             // 인앱 결제 구매
         Max,
         NORMAL = BUYEDITMODE, BUYFIELDADD = BUYEDITMODE, BUYSHOP = BUYINVENADD, MAX = Max,  // other names the callers use
+        PAY_POINT_SATISFY_CONDITION = Max + 1,  // buyable only within the deco point range
     }
 
     // 클라이언트 내부 코드

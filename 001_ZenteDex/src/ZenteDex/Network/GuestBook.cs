@@ -26,10 +26,5 @@ namespace ZenteDex.Network
         public string comment;
         public long regTime;
         public long commentTime;
-
-        public string ToJson()
-        {
-            return RsNetFunction.ToJson(this);
-        }
     }
 }

@@ -167,7 +167,7 @@ namespace ZenteDex.Network
         /// typable is not read. SafeValueTick scanning is switched off while LitJson walks the
         /// object and switched back on afterwards.
         /// </summary>
-        public static string ToJson(object o, bool typable = false)
+        public static string ToJson(this object o, bool typable = false)
         {
             SafeValueTick.allowScan = false;
             InitLitJson();
@@ -1831,11 +1831,11 @@ namespace ZenteDex.Network
                     case "ulv":
                         dbUser.LevelInfo.SetUserLevelWithExp(value);
                         dbUser.Quest.FindEnableQuest(dbUser);
-                        dbUser.Quest.CheckQuest(ref ChangeQuestDict, dbUser, Ref_StepType.LEVELUP);
+                        dbUser.Quest.CheckQuest(out ChangeQuestDict, dbUser, Ref_StepType.LEVELUP);
                         return RES_CHEAT_COMMAND.Command.SetUserLevel;
                     case "uexp":
                         dbUser.LevelInfo.AddUserExp(value, ref dbUser.Home, levelUpInfo );                        
-                        dbUser.Quest.CheckQuest(ref ChangeQuestDict, dbUser, Ref_StepType.LEVELUP);
+                        dbUser.Quest.CheckQuest(out ChangeQuestDict, dbUser, Ref_StepType.LEVELUP);
                         return RES_CHEAT_COMMAND.Command.AddUserExp;
                     case "mitem":
                         {
@@ -2143,7 +2143,7 @@ namespace ZenteDex.Network
                     break;
                 case Ref_RewardType.EXP:
                     dbUser.LevelInfo.AddUserExp(dbPost.Post_SubValue, ref dbUser.Home, sendData.LevelUpInfo);
-                    dbUser.Quest.CheckQuest(ref sendData.ChangeQuestDict, dbUser, Ref_StepType.LEVELUP);
+                    dbUser.Quest.CheckQuest(out sendData.ChangeQuestDict, dbUser, Ref_StepType.LEVELUP);
                     success = true;
                     break;
             }

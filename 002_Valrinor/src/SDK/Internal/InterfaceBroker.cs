@@ -198,7 +198,7 @@ namespace Valrinor.SDK.Internal
             }
         }
 
-        public static Future<NZResult<T>> Request<T>(string uri, Func<Dictionary<string, object>> initializer, Func<int, string, Dictionary<string, object>, T> responseHandler, Action<NZResult> exceptionHandler)
+        public static Future<NZResult<T>> Request<T>(string uri, Func<Dictionary<string, object>> initializer, Func<int, string, Dictionary<string, object>, T> responseHandler, Action<NZResult> exceptionHandler = null)
         {
             return RequestAsync(uri, initializer, responseHandler, exceptionHandler, null);
         }
@@ -254,7 +254,7 @@ namespace Valrinor.SDK.Internal
         }
 
 
-        public static Future<NZResult> Request(string uri, Func<Dictionary<string, object>> initializer, Action<NZResult> exceptionHandler)
+        public static Future<NZResult> Request(string uri, Func<Dictionary<string, object>> initializer, Action<NZResult> exceptionHandler = null)
         {
             return RequestAsync(uri, initializer, null, exceptionHandler, null);
         }
@@ -262,6 +262,11 @@ namespace Valrinor.SDK.Internal
         public static Future<NZResult> RequestAsync(string uri, Func<Dictionary<string, object>> initializer, Action<NZResult> exceptionHandler, Action<NZResult> callback)
         {
             return RequestAsync(uri, initializer, null, exceptionHandler, callback);
+        }
+
+        public static Future<NZResult> RequestAsync(string uri, Func<Dictionary<string, object>> initializer, Action<NZResult> onResponse)
+        {
+            return RequestAsync(uri, initializer, null, onResponse);
         }
 
         public static Future<NZResult> Request(string uri, Func<Dictionary<string, object>> initializer, Action<int, string> responseHandler, Action<NZResult> exceptionHandler)

@@ -79,7 +79,7 @@ namespace Valrinor.SDK.Internal
                 Async.RunAsync(() =>
                 {
                     Initialize();
-                }).Acquire(disposeAfterUse: false);
+                }).Acquire();
             }
 
             if (activity == null)

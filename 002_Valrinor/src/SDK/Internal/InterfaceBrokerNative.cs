@@ -88,7 +88,7 @@ namespace Valrinor.SDK.Internal
             GalraLin.Internal.NZPlatform.LogError = (e) => { NZDebug.Error(e); };
 
             // Sent only after SharedData and the log hooks are in place.
-            GalraLin.Internal.NZLifecycleListener.Notify(GalraLin.Internal.NZLifecycleEvent.kApplicationInitialize);
+            GalraLin.Internal.NZLifecycleListener.Notify(GalraLin.Internal.NZLifecycleEvent.Enable);
 
             // The object survives scene loads, so its Update keeps sending per-frame update events
             // and its OnDisable sends the terminate event.
@@ -265,15 +265,15 @@ namespace Valrinor.SDK.Internal
                         mpObjects[mpObjects.Length - 1] = actionObject;
                     }
                     
-                    // Static methods return right after the call. Completion is reported only
-                    // through the wrapped callback.
+                    // Static methods return right after the call. Completion is reported through
+                    // the wrapped callback, or, for a method without one, by its return value.
                     if (methodInfo.IsStatic)
                     {
                         NZDebug.Verbose("StaticMethod");
+                        object returned;
                         try
                         {
-                            methodInfo.Invoke(null, mpObjects);
-                            return;
+                            returned = methodInfo.Invoke(null, mpObjects);
                         }
                         catch (System.Exception e)
                         {
@@ -281,6 +281,12 @@ namespace Valrinor.SDK.Internal
                             // Rethrowing with "throw e" resets the stack trace to this point.
                             throw e;
                         }
+                        if (methodInfo.GetParameters().Length == 0 || methodInfo.GetParameters().Last().Name != "callback")
+                        {
+                            callback(NZRawResult.CreateFromRawData(NZResult.NZResultCode.Success, "",
+                                new Dictionary<string, object>() { { GetResponseKey(methodInfo), RefineObject(returned) } }));
+                        }
+                        return;
                     }
                     else if (methodInfo.DeclaringType.IsSubclassOf(typeof(GalraLin.SDK.NZObject<string, object>)))
                     {
@@ -322,6 +328,12 @@ namespace Valrinor.SDK.Internal
                         isGetter = true;
                     }
 
+                    // "is" properties keep their name in the uri ("Auth.isAuthorized") and are read too
+                    if (refinedName.StartsWith("is"))
+                    {
+                        isGetter = true;
+                    }
+
                     if (refinedName.StartsWith("set"))
                     {
                         refinedName = refinedName.Substring("set".Length); // extract field name
@@ -347,10 +359,7 @@ namespace Valrinor.SDK.Internal
                                 value = propertyInfo.GetValue(instance, null);
                             }
 
-                            if (value is GalraLin.SDK.NZObject<string, object>)
-                            {
-                                value = (Dictionary<string, object>)((GalraLin.SDK.NZObject<string, object>)value).GetDictionary();
-                            }
+                            value = RefineObject(value);
 
                             var body = new Dictionary<string, object>();
 
@@ -402,8 +411,8 @@ namespace Valrinor.SDK.Internal
 
 
         /// <summary>
-        /// Recursively turns NZObjects, and lists of them, into plain dictionaries. A null value
-        /// throws at GetType.
+        /// Recursively turns NZObjects and other dictionaries into plain dictionaries, and lists
+        /// into arrays (typed when every item is a dictionary), the shapes the handlers cast to.
         /// </summary>
         object RefineObject(object value)
         {
@@ -412,24 +421,39 @@ namespace Valrinor.SDK.Internal
                 var nzObject = (GalraLin.SDK.NZObject<string, object>)value;
                 return RefineResponse((Dictionary<string, object>)nzObject.GetDictionary());
             }
-            else if (value.GetType().IsGenericType &&
-                value.GetType().GetGenericArguments()[0].IsSubclassOf(typeof(GalraLin.SDK.NZObject<string, object>)))
+            else if (value is System.Collections.IDictionary)
             {
-                // Throws unless the value is exactly a List<object>; a typed List<NZObject> fails
-                // this cast.
-                var list = (List<object>)value;
-
-                // List<NZObject>
-                var refinedDictList = new List<Dictionary<string, object>>();
-                foreach (var item in list)
+                var refined = new Dictionary<string, object>();
+                foreach (System.Collections.DictionaryEntry entry in (System.Collections.IDictionary)value)
                 {
-                    refinedDictList.Add((Dictionary<string, object>)RefineObject(item));
+                    refined[entry.Key.ToString()] = RefineObject(entry.Value);
                 }
-
-                return refinedDictList;
+                return refined;
+            }
+            else if (value is System.Collections.IEnumerable && !(value is string))
+            {
+                var items = ((System.Collections.IEnumerable)value).Cast<object>().Select(RefineObject).ToArray();
+                if (items.Length > 0 && items.All(x => x is Dictionary<string, object>))
+                {
+                    return items.Cast<Dictionary<string, object>>().ToArray();
+                }
+                return items;
             }
 
             return value;
+        }
+
+        /// <summary>
+        /// The content for an empty response key: the value's own entries, or its properties.
+        /// </summary>
+        Dictionary<string, object> AsContent(object value)
+        {
+            var refined = RefineObject(value) as Dictionary<string, object>;
+            if (refined != null)
+            {
+                return refined;
+            }
+            return value.GetType().GetProperties().ToDictionary(x => x.Name, x => RefineObject(x.GetValue(value, null)));
         }
 
         Dictionary<string, object> RefineResponse(Dictionary<string, object> value)
@@ -465,15 +489,23 @@ namespace Valrinor.SDK.Internal
         {
             return new System.Action<T1, T2>((x, y) =>
             {
+                NZRawResult raw;
                 try
                 {
                     var result = (GalraLin.SDK.NZResult)(object)x;
-                    callback(NZRawResult.CreateFromRawData(result.code, result.description, new Dictionary<string, object>() { { responseKey, y }, }));
+                    // An empty key ("" or none given) means the value itself is the content.
+                    var content = responseKey == "" && y != null && !(y is string) && !y.GetType().IsValueType
+                        ? AsContent(y)
+                        : new Dictionary<string, object>() { { responseKey, RefineObject(y) }, };
+                    raw = NZRawResult.CreateFromRawData(result.code, result.description, content);
                 }
                 catch (System.Exception e)
                 {
+                    // A reply that cannot be read still completes the request.
                     NZDebug.Exception(e);
+                    raw = NZRawResult.CreateFromException(e);
                 }
+                callback(raw);
             });
         }
 
@@ -523,12 +555,12 @@ namespace Valrinor.SDK.Internal
         {
             private void OnDisable()
             {
-                GalraLin.Internal.NZLifecycleListener.Notify(GalraLin.Internal.NZLifecycleEvent.kApplicationTerminate);
+                GalraLin.Internal.NZLifecycleListener.Notify(GalraLin.Internal.NZLifecycleEvent.Disable);
             }
 
             private void Update()
             {
-                GalraLin.Internal.NZLifecycleListener.Notify(GalraLin.Internal.NZLifecycleEvent.kApplicationUpdate);
+                GalraLin.Internal.NZLifecycleListener.Notify(GalraLin.Internal.NZLifecycleEvent.Update);
             }
         }
     }

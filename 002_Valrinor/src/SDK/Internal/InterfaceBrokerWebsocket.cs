@@ -4,14 +4,14 @@ using System.Diagnostics;
 using System.Net.Sockets;
 using System.Threading;
 using Valrinor.Base;
-using Valrinor.Base.WebSocketSharp;
-using Valrinor.Base.WebSocketSharp.Server;
+using WebSocketSharp;
+using WebSocketSharp.Server;
 
 namespace Valrinor.SDK.Internal
 {
     internal class InterfaceBrokerWebsocket : IRequestable
     {
-        public class NZNativeSession : WebSocketService
+        public class NZNativeSession : WebSocketBehavior
         {
             private InterfaceBrokerWebsocket parent { get; set; }
             private bool isAuthorized { get; set;}
