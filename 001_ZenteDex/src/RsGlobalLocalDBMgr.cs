@@ -18,6 +18,7 @@ using ZenteDex.GameContext;
 public partial class RsGlobalLocalDBMgr : MonoBehaviour
 {
     #region DB
+    const string m_SessionInfoFileName = "SessionInfo.dat";   // encrypted user and session info
     
 
     /**

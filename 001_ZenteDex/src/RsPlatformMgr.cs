@@ -1516,7 +1516,7 @@ public class RsPlatformMgr : MonoBehaviour
 				RsGlobalGameStatusMgr.Get.SettingNoticeBarProcess(true);
 			}
 		}
-		else if (state == NZGameServer.NZGameServerState.Closed)
+		else if (state == NZGameServer.NZGameServerState.Disconnected)
 		{
 			RsDebug.LogWarning(eRsDebug.Valrinor, "Platform.GameServer_Connection_Listener [ state = {0} ]", state);
 			if (RsGlobalGameStatusMgr.IsInstancing)

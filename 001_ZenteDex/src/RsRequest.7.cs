@@ -253,7 +253,7 @@ public static partial class RsRequest
         if (cmdResult != Ref_CmdResult.SUCCESS)
             return eCommonResponse.NextExecute;
         
-        if (data.Result == Ref_ResultCode.NONE)
+        if (data.Result == RES_FARMING_SELECT.eResult.Success)
         {
             RsGlobalUserMgr.Get.MyData.UpdateByFarmingSelect(data);
 
@@ -378,7 +378,7 @@ public static partial class RsRequest
         if (cmdResult != Ref_CmdResult.SUCCESS)
             return eCommonResponse.NextExecute;
         
-        if (data.Result == Ref_ResultCode.NONE)
+        if (data.Result == RES_FARMING_COMPLETE.eResult.Success)
         {
             RsGlobalUserMgr.Get.MyData.UpdateByFarmingComplete(data);
 

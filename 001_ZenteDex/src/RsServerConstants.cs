@@ -8,6 +8,9 @@ using EZData;
 /// </summary>
 public class RsServerConstants : EZData.Context
 {
+	// gameFeed.type of an article shared from another (Ref_GameFeed.SHARE)
+	public enum eArticleType { SHARE = 12 }
+
 	/// <summary>
 	/// Backing store for Get and IsInstancing. It stays null until the first Get call that is
 	/// allowed to create an instance.

@@ -85,13 +85,11 @@ public class RsTutorialManager : MonoBehaviour
 
     public int BaseId_Friend_home_main = 0;
 
-#if UNITY_EDITOR
     public bool CheckFarms = false;
     public bool SetFarmsComplete = false;
 
     public bool ignoreUntilNextSavePoint = false;
 
-#endif
 
     public List<RsUIButton> disabledButtons = new List<RsUIButton>();
     public TCompleteType CurrentCompleteType = TCompleteType.None;
@@ -521,12 +519,10 @@ public class RsTutorialManager : MonoBehaviour
 
     void Update()
     {
-#if UNITY_EDITOR
         if (CheckFarms)
         {
             SetFarmsComplete = CheckPostion(farmsCoords);
         }
-#endif
     }
 
     public bool CheckPostion(List<TileCoord> coords)

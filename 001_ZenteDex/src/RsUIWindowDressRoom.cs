@@ -1078,7 +1078,7 @@ public class RsUIWindowDressRoom : RsUIWindow
 				{
 					case Type_CharPartType.BODYTYPE:
 						CharPartBodyTypeList.Add(ListData[i].CharPartId); 
-						if(ListData[i].IconTagType != Type_PackageTagType.NONE 
+						if(ListData[i].IconTagType != Ref_IconTagType.NONE 
 							&& !bTagTouchBody)
 						{
 							CDEditMode.Get.EditCharactrEquip.IsTagEditBody = true;
@@ -1086,7 +1086,7 @@ public class RsUIWindowDressRoom : RsUIWindow
 						break;
 					case Type_CharPartType.BODYCOLOR:
 						CharPartBodyColorList.Add(ListData[i].CharPartId); 
-						if(ListData[i].IconTagType != Type_PackageTagType.NONE 
+						if(ListData[i].IconTagType != Ref_IconTagType.NONE 
 							&& !bTagTouchSkin)
 						{
 							CDEditMode.Get.EditCharactrEquip.IsTagEditSkin = true;
@@ -1094,7 +1094,7 @@ public class RsUIWindowDressRoom : RsUIWindow
 						break;
 					case Type_CharPartType.FACESKIN:
 						CharPartFaceSkinList.Add(ListData[i].CharPartId); 
-						if(ListData[i].IconTagType != Type_PackageTagType.NONE 
+						if(ListData[i].IconTagType != Ref_IconTagType.NONE 
 							&& !bTagTouchFace)
 						{
 							CDEditMode.Get.EditCharactrEquip.IsTagEditFace = true;

@@ -147,7 +147,7 @@ public class RsUIWindowPostBox : RsUIWindow
         List<NZMessage> messages = new List<NZMessage>();
         foreach (NZMessage m in this.messages)
         {
-            if ((m.state & NZMessageState.NZMessageState_Unread) == NZMessageState.NZMessageState_Unread)
+            if ((m.state & NZMessage.NZMessageState.Unread) == NZMessage.NZMessageState.Unread)
             {
                 messages.Add(m);
             }

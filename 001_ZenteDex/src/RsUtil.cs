@@ -38,14 +38,14 @@ public static class RsUtil
 		return new DateTime(TICKS_AT_EPOCH + unixTimeStamp * TimeSpan.TicksPerMillisecond, DateTimeKind.Utc);
 	}
 	
-	public static long DateTimeToUnixTimeStamp( DateTime obj )
+	public static long DateTimeToUnixTimeStamp( this DateTime obj )
 	{
 		// Integer division drops sub-millisecond ticks. The Kind of obj is ignored, so a local
 		// time converts as if it were UTC.
 		return (obj.Ticks - TICKS_AT_EPOCH) / TimeSpan.TicksPerMillisecond;
 	}
 
-	public static DateTime AddedDateTime(DateTime startTime, long unixTimeStamp)
+	public static DateTime AddedDateTime(this DateTime startTime, long unixTimeStamp)
 	{
 		// Adds a span given in milliseconds, despite the parameter name. The result is marked UTC
 		// whatever startTime's Kind was.
@@ -874,7 +874,7 @@ public static class RsUtil
 	    }
 	}
 
-	public static void SetActiveWithTweenPlayerInChildren(GameObject obj, bool active, bool instant)
+	public static void SetActiveWithTweenPlayerInChildren(this GameObject obj, bool active, bool instant)
 	{
 		if (obj != null)
 		{
@@ -1291,7 +1291,7 @@ public static class RsUtil
 		}
 	}
 
-	public static Color GetColorById(int ColorId)
+	public static Color GetColorById(this int ColorId)
 	{
 		// Id 0 means no colour and gives white without a table lookup. An unknown id also gives
 		// white.

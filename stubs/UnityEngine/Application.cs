@@ -89,9 +89,6 @@ namespace UnityEngine
         public static AsyncOperation RequestUserAuthorization(UserAuthorization mode) { return new AsyncOperation { isDone = true }; }
 
         public static string loadedLevelName { get { return Engine.s_ActiveScene; } }
-        public static void LoadLevel(string name) { Engine.RequestScene(name, false); }
-        public static void LoadLevel(int index) { LoadLevel(Engine.s_SceneOrder[index]); }
-        public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestScene(name, false); }
     }
 
     public static class Debug
@@ -113,7 +110,6 @@ namespace UnityEngine
 
         public static void Log(object message) { Write(LogType.Log, Str(message), null); }
         public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, Str(message), null); }
         public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Write(LogType.Error, Str(message), null); }
@@ -155,14 +151,11 @@ namespace UnityEngine
         static bool TryGet(string key, JsonValueKind kind, out JsonElement e) { lock (s_Lock) return Values.TryGetValue(key, out e) && e.ValueKind == kind; }
 
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, (double)value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static int GetInt(string key, int defaultValue = 0) { return TryGet(key, JsonValueKind.Number, out JsonElement e) && e.TryGetInt32(out int v) ? v : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return TryGet(key, JsonValueKind.Number, out JsonElement e) ? (float)e.GetDouble() : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return TryGet(key, JsonValueKind.String, out JsonElement e) ? e.GetString() : defaultValue; }
         public static bool HasKey(string key) { lock (s_Lock) return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { lock (s_Lock) { if (Values.Remove(key)) Save(); } }
-        public static void DeleteAll() { lock (s_Lock) { Values.Clear(); Save(); } }
         public static void Save() { lock (s_Lock) File.WriteAllText(FilePath, JsonSerializer.Serialize(Values)); }
     }
 

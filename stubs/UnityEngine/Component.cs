@@ -16,7 +16,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
         public Component GetComponentInChildren(Type t) { return m_GameObject.GetComponentInChildren(t); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
         public Component GetComponentInParent(Type t) { return m_GameObject.GetComponentInParent(t); }
@@ -109,6 +108,5 @@ namespace UnityEngine
         public void CancelInvoke() { Engine.s_Invokes.RemoveAll(i => i.owner == (object)this); }
         public void CancelInvoke(string methodName) { Engine.s_Invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName); }
 
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -30,7 +30,6 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         AudioClip() { }
-        public float length { get { return 0f; } }
     }
 
     public class AudioSource : Behaviour
@@ -39,7 +38,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
-        public float time { get; set; }
         public bool isPlaying { get { return m_Playing && (object)clip != null; } }
         public void Play() { m_Playing = true; }
         public void Stop() { m_Playing = false; }

@@ -1,6 +1,5 @@
 // Part of the Unity stand-in: immediate-mode GUI (GUI, GUILayout). Nothing is drawn; the texts drawn in the last frame are
 // kept, and a button press or typed text queued through PlayerLoopStandIn is answered by the next matching call.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -16,8 +15,6 @@ namespace UnityEngine
         internal static string s_PendingClick, s_PendingText;
 
         public static bool changed { get; set; }
-        public static Color color { get; set; } = Color.white;
-        public static int depth { get; set; }
 
         internal static void Drawn(string text) { if (!string.IsNullOrEmpty(text)) s_Drawn.Add(text); }
         internal static bool Pressed(string text)
@@ -37,8 +34,6 @@ namespace UnityEngine
         }
 
         public static void Box(Rect position, string text) { Drawn(text); }
-        public static void Label(Rect position, string text) { Drawn(text); }
-        public static bool Button(Rect position, string text) { return Pressed(text); }
         public static void DrawTexture(Rect position, Texture image) { }
     }
 
@@ -48,8 +43,6 @@ namespace UnityEngine
         public static void EndArea() { }
         public static void BeginHorizontal(params GUILayoutOption[] options) { }
         public static void EndHorizontal() { }
-        public static void BeginVertical(params GUILayoutOption[] options) { }
-        public static void EndVertical() { }
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
         public static void EndScrollView() { }
         public static void Label(string text, params GUILayoutOption[] options) { GUI.Drawn(text); }
@@ -58,8 +51,6 @@ namespace UnityEngine
         public static void Space(float pixels) { }
         public static void FlexibleSpace() { }
         public static GUILayoutOption MaxHeight(float maxHeight) { return new GUILayoutOption(); }
-        public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
-        public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
     }
 }
 

@@ -122,11 +122,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return OrOnDemand(Find(type), type); }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components) if (!c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
-            return null;
-        }
 
         public Component GetComponentInChildren(Type type, bool includeInactive = false)
         {

@@ -7,7 +7,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
-        public const float Infinity = float.PositiveInfinity;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
         public static float Sin(float f) { return (float)Math.Sin(f); }
@@ -328,8 +327,6 @@ namespace UnityEngine
         public float yMin { get { return y; } set { float m = yMax; y = value; height = m - y; } }
         public float xMax { get { return x + width; } set { width = value - x; } }
         public float yMax { get { return y + height; } set { height = value - y; } }
-        public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
-        public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
         public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } set { x = value.x - width / 2f; y = value.y - height / 2f; } }
         public Vector2 min { get { return new Vector2(xMin, yMin); } }
         public Vector2 max { get { return new Vector2(xMax, yMax); } }
@@ -350,7 +347,6 @@ namespace UnityEngine
         public Bounds(Vector3 center, Vector3 size) { m_Center = center; m_Extents = size * 0.5f; }
         public Vector3 center { get { return m_Center; } set { m_Center = value; } }
         public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
-        public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
         public Vector3 min { get { return m_Center - m_Extents; } set { SetMinMax(value, max); } }
         public Vector3 max { get { return m_Center + m_Extents; } set { SetMinMax(min, value); } }
         public void SetMinMax(Vector3 min, Vector3 max) { m_Extents = (max - min) * 0.5f; m_Center = min + m_Extents; }

@@ -29,7 +29,7 @@ namespace UnityEngine
         public static void RunFrame() { Engine.RunFrame(); }
         public static void RunFrames(int count) { for (int i = 0; i < count; i++) Engine.RunFrame(); }
         // immediate-mode GUI (OnGUI): texts drawn in the last frame ("[OK]" = a button, "<text>" = a text field),
-        // and a button press / typed text answered by the next matching GUILayout.Button / TextField
+        // and a button press / typed text answered by the matching GUILayout.Button / TextField of the next frame
         public static string[] GuiTexts { get { return GUI.s_Drawn.ToArray(); } }
         public static void PressGuiButton(string text) { GUI.s_PendingClick = text; }
         public static void TypeGuiText(string text) { GUI.s_PendingText = text; }
@@ -419,6 +419,7 @@ namespace UnityEngine
             CallAll("LateUpdate");
             GUI.s_Drawn.Clear();
             CallAll("OnGUI");
+            GUI.s_PendingClick = GUI.s_PendingText = null;
             RunCoroutines(Phase.EndOfFrame);
 
             foreach (KeyValuePair<Object, double> d in s_PendingDestroy.ToArray())
@@ -462,7 +463,7 @@ namespace UnityEngine
         {
             foreach (Invocation i in s_Invokes.ToArray())
             {
-                if (i.due > s_Time) continue;
+                if (i.due > s_Time || !s_Invokes.Contains(i)) continue;
                 if (i.repeat >= 0f && !i.owner.m_Destroyed) i.due += Math.Max(i.repeat, 1e-4f); else s_Invokes.Remove(i);
                 if (!i.owner.m_Destroyed) SendMessage(i.owner, i.method, null, 0);
             }

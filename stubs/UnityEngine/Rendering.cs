@@ -68,7 +68,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Color color { get; set; } = Color.white;
-        public Sprite sprite { get; set; }
     }
     public class LineRenderer : Renderer { }
     public class MeshFilter : Component
@@ -84,7 +83,6 @@ namespace UnityEngine
         public Vector4[] tangents { get; set; } = new Vector4[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
         public Color32[] colors32 { get; set; } = new Color32[0];
-        public Color[] colors { get; set; } = new Color[0];
         public int[] triangles { get; set; } = new int[0];
         public Bounds bounds { get; set; }
         public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; tangents = new Vector4[0]; uv = new Vector2[0]; colors32 = new Color32[0]; colors = new Color[0]; triangles = new int[0]; }
@@ -126,12 +124,9 @@ namespace UnityEngine
         public int renderQueue { get; set; } = -1;
         public string[] shaderKeywords { get; set; } = new string[0];
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Color color { get { return m_Props.TryGetValue("_Color", out object v) ? (Color)v : Color.white; } set { m_Props["_Color"] = value; } }
         public bool HasProperty(string name) { return m_Props.ContainsKey(name); }
         public void SetFloat(string name, float value) { m_Props[name] = value; }
-        public float GetFloat(string name) { return m_Props.TryGetValue(name, out object v) && v is float f ? f : 0f; }
         public void SetVector(string name, Vector4 value) { m_Props[name] = value; }
-        public void SetColor(string name, Color value) { m_Props[name] = value; }
         public void SetTexture(string name, Texture value) { m_Props[name] = value; }
         public Texture GetTexture(string name) { return m_Props.TryGetValue(name, out object v) ? v as Texture : null; }
         public void CopyPropertiesFromMaterial(Material mat) { foreach (KeyValuePair<string, object> kv in mat.m_Props) m_Props[kv.Key] = kv.Value; shaderKeywords = (string[])mat.shaderKeywords.Clone(); }
@@ -174,7 +169,6 @@ namespace UnityEngine
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
-        public bool Resize(int w, int h) { width = w; height = h; m_Pixels = null; return true; }
         public byte[] EncodeToPNG() { return new byte[0]; }
         public byte[] EncodeToJPG() { return new byte[0]; }
         public byte[] EncodeToJPG(int quality) { return new byte[0]; }
@@ -222,7 +216,6 @@ namespace UnityEngine
     {
         public static WebCamDevice[] devices { get { return new WebCamDevice[0]; } }
         public string deviceName { get; set; }
-        public bool isPlaying { get { return false; } }
         public void Play() { }
         public void Stop() { }
     }
@@ -263,13 +256,9 @@ namespace UnityEngine
         public void Play() { Play(true); }
         public void Play(bool withChildren) { m_Playing = true; }
         public void Stop() { Stop(true); }
-        public void Stop(bool withChildren) { m_Playing = false; }
-        public void Pause() { m_Playing = false; }
         public void Clear() { }
         public void Simulate(float t) { }
-        public void Simulate(float t, bool withChildren, bool restart) { }
         public bool IsAlive() { return m_Playing; }
-        public bool IsAlive(bool withChildren) { return m_Playing; }
     }
 
     public class ParticleEmitter : Component

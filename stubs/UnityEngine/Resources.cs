@@ -18,10 +18,6 @@ namespace UnityEngine
         public override string ToString() { return text; }
     }
 
-    public sealed class ResourceRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
-    }
 
     public static class Resources
     {
@@ -85,11 +81,7 @@ namespace UnityEngine
                     if (!f.EndsWith(".meta")) { Object o = Load(Path.Combine(path, Path.GetFileNameWithoutExtension(f)), systemTypeInstance); if (systemTypeInstance.IsInstanceOfType(o)) l.Add(o); }
             return Engine.TypedArray(systemTypeInstance, l);
         }
-        public static T[] LoadAll<T>(string path) where T : Object { return Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o); }
 
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-        public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { asset = Load(path, type), isDone = true }; }
 
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
 
@@ -118,7 +110,9 @@ namespace UnityEngine
             catch (MissingMethodException) { return null; }
         }
 
-        // Null public or [SerializeField] fields of a UnityEngine.Object type get a blank: a GameObject, a child holding the component, or a blank asset.
+        // As a deserialized prefab has them: null public or [SerializeField] fields get "" / an empty array or list / a new
+        // [Serializable] object, and those of a UnityEngine.Object type (unless [HideInInspector]) a blank: a GameObject,
+        // a child holding the component, or a blank asset.
         internal static void FillWiring(Component c)
         {
             GameObject go = c.m_GameObject;
@@ -128,11 +122,17 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     Type ft = f.FieldType;
-                    if (f.IsInitOnly || !Cloner.IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true)) continue;
-                    if (ft.IsArray && f.GetValue(c) == null && !typeof(Delegate).IsAssignableFrom(ft.GetElementType())) { f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0)); continue; }
-                    if (!typeof(Object).IsAssignableFrom(ft) || (object)f.GetValue(c) != null) continue;
-                    Object value;
-                    if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
+                    if (f.IsInitOnly || !Cloner.IsSerialized(f) || f.GetValue(c) != null || typeof(Delegate).IsAssignableFrom(ft)) continue;
+                    object value = null;
+                    if (ft == typeof(string)) value = "";
+                    else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(ft);
+                    else if (!typeof(Object).IsAssignableFrom(ft))
+                    {
+                        if (ft.IsClass && !ft.IsAbstract && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null) value = Activator.CreateInstance(ft);
+                    }
+                    else if (f.IsDefined(typeof(HideInInspector), true)) continue;
+                    else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
                     {
                         if (ft.IsAbstract && ft != typeof(Component)) continue;
                         GameObject child = new GameObject(f.Name);
@@ -142,7 +142,7 @@ namespace UnityEngine
                         value = ft == typeof(GameObject) ? (Object)child : ft == typeof(Transform) || ft == typeof(Component) ? child.transform : child.AddComponent(ft);
                     }
                     else value = Blank(ft, f.Name, false);
-                    if ((object)value != null) f.SetValue(c, value);
+                    if (value != null) f.SetValue(c, value);
                 }
             }
         }
@@ -158,7 +158,6 @@ namespace UnityEngine.SceneManagement
     {
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.RequestScene(sceneName, mode == LoadSceneMode.Additive); }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(Engine.s_SceneOrder[sceneBuildIndex]); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Engine.RequestScene(sceneName, mode == LoadSceneMode.Additive); }
     }

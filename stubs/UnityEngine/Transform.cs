@@ -16,10 +16,9 @@ namespace UnityEngine
 
         internal Transform() { }
 
-        public bool hasChanged { get; set; }
-        public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; hasChanged = true; } }
-        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; hasChanged = true; } }
-        public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; hasChanged = true; } }
+        public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
+        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
+        public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
         public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
         public Vector3 position
@@ -34,9 +33,7 @@ namespace UnityEngine
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale { get { return (object)m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
+        public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public Matrix4x4 localToWorldMatrix
         {
@@ -49,7 +46,6 @@ namespace UnityEngine
         public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
 
         public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
-        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
         public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 

@@ -12,6 +12,9 @@ namespace ZenteDex.GameContext
     /// </summary>
     public class CDAchievement : CDTimer
     {
+        // AchieveInfoTable Grade, numbered as Type_AchieveGrade
+        public enum eGrade { BLONZE, SILVER, GOLD }
+
         private static CDAchievement m_instance = null;
 
         public static CDAchievement Get

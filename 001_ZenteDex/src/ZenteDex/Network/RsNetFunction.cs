@@ -964,7 +964,7 @@ namespace ZenteDex.Network
         /// 딕셔너리의 깊은 복사를 처리함. 
         /// 복사하여 내용물을 초기화 하고 싶을 때 사용.
         /// </summary>
-        public static Dictionary<TKey, TValue> DeepCopyDictionary<TKey, TValue>(Dictionary<TKey, TValue> src)
+        public static Dictionary<TKey, TValue> DeepCopyDictionary<TKey, TValue>(this Dictionary<TKey, TValue> src)
         {
             if (src == null)
                 return null;
