@@ -42,6 +42,7 @@ namespace UnityEngine
         public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
         public static void DestroyObject(Object obj) { Engine.Destroy(obj, 0f); }
+        public static void DestroyObject(Object obj, float t) { Engine.Destroy(obj, t); }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)

@@ -58,10 +58,21 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public string sortingLayerName { get; set; } = "Default";
         public int sortingOrder { get; set; }
-        public Material sharedMaterial { get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; } set { sharedMaterials = new[] { value }; } }
-        public Material[] sharedMaterials { get; set; } = new Material[0];
-        public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
-        public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
+        Material[] m_Materials = new Material[0];
+        bool m_OwnMaterials;
+        public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { sharedMaterials = new[] { value }; } }
+        public Material[] sharedMaterials { get { return m_Materials; } set { m_Materials = value ?? new Material[0]; m_OwnMaterials = false; } }
+        // the first read gives this renderer its own copies of the shared materials
+        public Material[] materials
+        {
+            get
+            {
+                if (!m_OwnMaterials) { m_Materials = Array.ConvertAll(m_Materials, m => (object)m == null ? null : new Material(m)); m_OwnMaterials = true; }
+                return m_Materials;
+            }
+            set { sharedMaterials = value; m_OwnMaterials = true; }
+        }
+        public Material material { get { Material[] a = materials; return a.Length > 0 ? a[0] : null; } set { materials = new[] { value }; } }
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
     public class MeshRenderer : Renderer { }
@@ -85,7 +96,7 @@ namespace UnityEngine
         public Color32[] colors32 { get; set; } = new Color32[0];
         public int[] triangles { get; set; } = new int[0];
         public Bounds bounds { get; set; }
-        public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; tangents = new Vector4[0]; uv = new Vector2[0]; colors32 = new Color32[0]; colors = new Color[0]; triangles = new int[0]; }
+        public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; tangents = new Vector4[0]; uv = new Vector2[0]; colors32 = new Color32[0]; triangles = new int[0]; }
         public void MarkDynamic() { }
         public void RecalculateBounds()
         {
@@ -110,6 +121,7 @@ namespace UnityEngine
             }
         }
         public static int PropertyToID(string name) { lock (s_Properties) { int i = s_Properties.IndexOf(name); if (i < 0) { s_Properties.Add(name); i = s_Properties.Count - 1; } return i; } }
+        internal static string PropertyName(int id) { lock (s_Properties) return id >= 0 && id < s_Properties.Count ? s_Properties[id] : "#" + id; }
         public static void SetGlobalMatrix(string name, Matrix4x4 value) { }
         public static void SetGlobalMatrix(int nameID, Matrix4x4 value) { }
     }
@@ -125,6 +137,9 @@ namespace UnityEngine
         public string[] shaderKeywords { get; set; } = new string[0];
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public bool HasProperty(string name) { return m_Props.ContainsKey(name); }
+        public bool HasProperty(int nameID) { return HasProperty(Shader.PropertyName(nameID)); }
+        public void SetFloat(int nameID, float value) { SetFloat(Shader.PropertyName(nameID), value); }
+        public void SetVector(int nameID, Vector4 value) { SetVector(Shader.PropertyName(nameID), value); }
         public void SetFloat(string name, float value) { m_Props[name] = value; }
         public void SetVector(string name, Vector4 value) { m_Props[name] = value; }
         public void SetTexture(string name, Texture value) { m_Props[name] = value; }
@@ -255,8 +270,7 @@ namespace UnityEngine
         public EmissionModule emission { get { return new EmissionModule { m_Owner = this }; } }
         public void Play() { Play(true); }
         public void Play(bool withChildren) { m_Playing = true; }
-        public void Stop() { Stop(true); }
-        public void Clear() { }
+        public void Stop() { m_Playing = false; }
         public void Simulate(float t) { }
         public bool IsAlive() { return m_Playing; }
     }
