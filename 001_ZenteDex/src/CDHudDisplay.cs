@@ -332,7 +332,7 @@ public class CDHudDisplay : EZData.Context
 	/// <param name="cash"></param>
 	/// <param name="heart"></param>
 	/// <param name="item"></param>
-	public static void SettingBegin(bool exp, bool gold, bool cash, bool heart, bool item = true)
+	public static void SettingBegin(bool exp = true, bool gold = true, bool cash = true, bool heart = true, bool item = true)
 	{
 		if (Get != null)
 		{

@@ -179,7 +179,7 @@ using UnityEngine;
         {
         }
 
-        public void AddFurniture(CDFieldObject cdFurniture, bool isAttatchObject, bool immediateUpdateStatus)
+        public void AddFurniture(CDFieldObject cdFurniture, bool isAttatchObject = false, bool immediateUpdateStatus = false)
         {
             if (cdFurniture != null)
             {
@@ -236,12 +236,12 @@ using UnityEngine;
             return false;
         }
 
-        public void RemoveFurniture(CDFieldObject cdFurniture, bool immediateUpdateStatus)
+        public void RemoveFurniture(CDFieldObject cdFurniture, bool immediateUpdateStatus = false)
         {
             RemoveFurniture(cdFurniture.FieldObject_ClientKey, immediateUpdateStatus);
         }
 
-        public bool RemoveFurniture(long fieldObjectClientKey, bool immediateUpdateStatus)
+        public bool RemoveFurniture(long fieldObjectClientKey, bool immediateUpdateStatus = false)
         {
             RsPlacementObject obj;
             if (furnitureDic.TryGetValue(fieldObjectClientKey, out obj))
@@ -327,7 +327,7 @@ using UnityEngine;
             return cntItem;
         }
 
-        public bool RemoveFurniture(RsPlacementObject obj, bool immediateUpdateStatus)
+        public bool RemoveFurniture(RsPlacementObject obj, bool immediateUpdateStatus = false)
         {
             // Unregisters and despawns the object even when its key is not in the dictionary. The
             // return value only reports whether the key was present.
@@ -509,7 +509,7 @@ using UnityEngine;
             furnitureDic.Clear();
         }
 
-        public void SettingRoom(CDField room, bool isEditMode, bool dynamicIsFirstSet)
+        public void SettingRoom(CDField room, bool isEditMode = true, bool dynamicIsFirstSet = false)
         {
             // In edit mode the options start empty. Otherwise they start with UseIngameGuestBook.
             // CharSetStandAni and UsePrevCoord are always added.
@@ -553,8 +553,8 @@ using UnityEngine;
         /// </summary>
         public void SetEditMode(CDInventoryStackItem cdInvenItem,
             CDFieldObject cdFieldObject,
-            bool isEditModeOn,
-            bool callFocusEdit
+            bool isEditModeOn = true,
+            bool callFocusEdit = true
             )
         {
             RsDebug.Log(eRsDebug.ByTed, "[SetEditMode] isEditMode = " + isEditModeOn + " callFocusEdit =" + callFocusEdit);

@@ -123,7 +123,7 @@ public class ObjectPoolManager : MonoBehaviour
     /**
 	 * @return      RsObjectHandler
 	*/
-    public RsObjectHandler SpawnNPCHandler(Transform parent, Vector3 pos)
+    public RsObjectHandler SpawnNPCHandler(Transform parent, Vector3 pos = default(Vector3))
     {
         GameObject _objTemplate = (GameObject)RsUtil.ResourcesLoad( Constants.PREFABS_CHARACTER + "NPC_Handler", eBundleNameType.Character);
         
@@ -165,7 +165,7 @@ public class ObjectPoolManager : MonoBehaviour
     /**
 	 * @return      RsObjectHandler
 	*/
-    public RsObjectHandler SpawnFriendHandler(Transform parent, Vector3 pos)
+    public RsObjectHandler SpawnFriendHandler(Transform parent, Vector3 pos = default(Vector3))
     {
         // Loaded with Resources.Load directly instead of RsUtil.ResourcesLoad, so no bundle type
         // applies.

@@ -186,7 +186,7 @@ public class RsEffectPool : RsMonoSingleton
     /// Maps a common effect kind to its assigned prefab; an unhandled kind or an unassigned field
     /// returns null.
     /// </summary>
-    public RsEffectControl Spawn_Effect(eRsCommonEffect kind, Vector3 pos, Quaternion rot, Vector3 scale, bool xMirror)
+    public RsEffectControl Spawn_Effect(eRsCommonEffect kind, Vector3 pos, Quaternion rot, Vector3 scale, bool xMirror = false)
     {
         GameObject prefab = null;
 

@@ -592,7 +592,7 @@ public class RsFieldTileMgr : MonoBehaviour, IFieldPlane
 	/// Rebuilds StatusByObject from scratch. Only carpet, floor and wall furniture layers count;
 	/// Produce_Dynamic objects count only when requested, and IgnoreCheckMove objects never count.
 	/// </summary>
-	public void CalculateStatusByFieldObject(bool withProduceDynamic)
+	public void CalculateStatusByFieldObject(bool withProduceDynamic = false)
 	{
 		for (int i = 0; i < TileInfos.Length; ++i)
 		{
@@ -703,7 +703,7 @@ public class RsFieldTileMgr : MonoBehaviour, IFieldPlane
 	/// floorCoord is moved to the floor tile that the first matching wall area maps to; otherwise
 	/// both outputs equal the picked tile. The outputs stay unchanged when no tile is found.
 	/// </summary>
-	public RsFieldTileInfo GetTileInfoByScreenPos(Vector3 screenPos, ref TileCoord tileCoord, ref TileCoord floorCoord, bool ignoreZoneVisible)
+	public RsFieldTileInfo GetTileInfoByScreenPos(Vector3 screenPos, ref TileCoord tileCoord, ref TileCoord floorCoord, bool ignoreZoneVisible = false)
 	{
 		var info = GetTileInfo(GetTileCoordByScreenPos(screenPos));
 		if (info != null)
@@ -767,7 +767,7 @@ public class RsFieldTileMgr : MonoBehaviour, IFieldPlane
 	/// With shotRayCast, the point is projected along the main camera's view ray onto the field
 	/// plane, so elevated objects map to the tile they appear over on screen.
 	/// </summary>
-	public TileCoord GetTileCoordByWorldPos(Vector3 worldPos, bool shotRayCast)
+	public TileCoord GetTileCoordByWorldPos(Vector3 worldPos, bool shotRayCast = true)
 	{
 		Vector3 setWorldPos = worldPos;
 
@@ -876,7 +876,7 @@ public class RsFieldTileMgr : MonoBehaviour, IFieldPlane
 	#endregion
 
 	#region TileCoord Conv.
-	public Vector3 GetWorldPosByTileCoord(TileCoord coord, eRsFieldZValue zValueType)
+	public Vector3 GetWorldPosByTileCoord(TileCoord coord, eRsFieldZValue zValueType = eRsFieldZValue.Zero)
 	{
 		Vector3 worldPos = Field_LocalToWorld
 			(coord.x * Constants.TILE_SIZE_X,
@@ -1173,7 +1173,7 @@ public class RsFieldTileMgr : MonoBehaviour, IFieldPlane
 	#endregion
 
 	#region Calculate (isf*.*)
-	public void SettingPathFinder_Walkables(bool withProduceDynamic)
+	public void SettingPathFinder_Walkables(bool withProduceDynamic = false)
 	{
 		if (Application.isPlaying)
 		{

@@ -48,9 +48,9 @@ public static class RsLocalFarming
                             RsFieldDepthChecker.AddToSettingDepthDic(placementObject);
                         }
 
-                        placementObject.SetAniState( eRsPlacementAnimState.Char_Farming_Start, run_forced : true,  ani_type : RsSkelAnimControl.ePlayType.AutoSetting );
+                        placementObject.SetAniState( eRsPlacementAnimState.Char_Farming_Start, force : true,  playType : RsSkelAnimControl.ePlayType.AutoSetting );
                         
-                        cdFieldObject.CurrentFarm.InitFarmingByTutorial( dbcFarmData, from_select_farm : true, playing_action_before_status_changed : true );
+                        cdFieldObject.CurrentFarm.InitFarmingByTutorial( dbcFarmData, isPause : true, isPayFree : true );
 
                         LocalFarmingDic[ cdFieldObject.FieldObject_UniqueKey ] = cdFieldObject;
 
@@ -124,11 +124,11 @@ public static class RsLocalFarming
         CDFieldObject cdFieldObject = placementObject.contextData;
         long          furnitureKey  = placementObject.contextData.FieldObject_UniqueKey;
         
-        placementObject.SetAniState( eRsPlacementAnimState.Char_Farming_Complete, run_forced: true, ani_type: RsSkelAnimControl.ePlayType.AutoSetting );
+        placementObject.SetAniState( eRsPlacementAnimState.Char_Farming_Complete, force: true, playType: RsSkelAnimControl.ePlayType.AutoSetting );
 
         
         eRsPlacementAnimState placementAnimState = ( cdFarm.FarmData.FarmType == ZenteDex.GameData.Type_FarmType.CONSUMETYPE && cdFieldObject.RemainCount <= 1 )? eRsPlacementAnimState.Produce_Select_Remove : eRsPlacementAnimState.Produce_Select_Complete;
-        placementObject.SetAniState( placementAnimState, run_forced: false, ani_type: RsSkelAnimControl.ePlayType.AutoSetting );
+        placementObject.SetAniState( placementAnimState, force: false, playType: RsSkelAnimControl.ePlayType.AutoSetting );
         float duration = placementObject.GetAniDuration( placementAnimState );
 
         if ( duration > 0.0f )
@@ -155,7 +155,7 @@ public static class RsLocalFarming
         }
         
 
-        placementObject.SetAniState( eRsPlacementAnimState.Produce_Normal_Ready, run_forced: true, ani_type: RsSkelAnimControl.ePlayType.AutoSetting );
+        placementObject.SetAniState( eRsPlacementAnimState.Produce_Normal_Ready, force: true, playType: RsSkelAnimControl.ePlayType.AutoSetting );
 
         RsTargetPos[]   arrTargetPos = RsTargetPos.GetTargetPosList( RsTargetPos.eKind.FarmingResultObject_Goal ).ToArray();
         int             createIndex  = 0;
@@ -169,11 +169,11 @@ public static class RsLocalFarming
             int itemCount= ( int )enumerator.Value;
                         
             if ( itemCount > 0 && RsUIPanelResultObjMgr.Get != null )
-                RsUIPanelResultObjMgr.Get.AddItem( itemID, itemCount, ref createIndex, run_animation: true, spawn_pos: placementObject.GridCenterPosition );
+                RsUIPanelResultObjMgr.Get.AddItem( itemID, itemCount, ref createIndex, isFieldWorldPos: true, worldPos: placementObject.GridCenterPosition );
         }
         
         if ( RsUIPanelResultObjMgr.Get != null )
-            RsUIPanelResultObjMgr.Get.AddExp( cdFarm.RewardUserExp, RsGlobalUserMgr.Get.MyData.LevelInfo.UserExp + cdFarm.RewardUserExp, ref createIndex, run_animation : true, spawn_pos : placementObject.GridCenterPosition );
+            RsUIPanelResultObjMgr.Get.AddExp( cdFarm.RewardUserExp, RsGlobalUserMgr.Get.MyData.LevelInfo.UserExp + cdFarm.RewardUserExp, ref createIndex, isFieldWorldPos : true, worldPos : placementObject.GridCenterPosition );
 
         if(placementObject.contextData != null && placementObject.contextData.CurrentFarm != null)
         {

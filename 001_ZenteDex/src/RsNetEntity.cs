@@ -300,7 +300,7 @@ public static class RsNetEntity
 			else
 				userFieldObject.gachaRareItemAmountList.Clear();
 
-			foreach(DictionaryEntry entry in cdFieldObject.CurrentFarm.RareItemDic)
+			foreach(var entry in cdFieldObject.CurrentFarm.RareItemDic)
 			{ 
 				userFieldObject.gachaRareItemIdList.Add((int)entry.Key);
 				userFieldObject.gachaRareItemAmountList.Add((int)entry.Value);
@@ -308,7 +308,7 @@ public static class RsNetEntity
 
 			// The quest-item lists are neither created nor cleared here, so they must already
 			// exist and keep any entries from earlier calls.
-			foreach(DictionaryEntry entry in cdFieldObject.CurrentFarm.QuestItemDic)
+			foreach(var entry in cdFieldObject.CurrentFarm.QuestItemDic)
 			{
 				userFieldObject.questItemIdList.Add((int)entry.Key);
 				userFieldObject.questItemAmountList.Add((int)entry.Value);

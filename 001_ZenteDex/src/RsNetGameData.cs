@@ -1124,7 +1124,7 @@ public class RsNetGameData
 	/// first row's exp leaves prevLevel at 0, and then no reward is granted.
 	/// </summary>
 	public void GetUserLevelInfoByExp(
-		int prevExp, int addExp, ref int resultLevel, ref int resultExp, ResLevelUpInfo levelUpInfo)
+		int prevExp, int addExp, ref int resultLevel, ref int resultExp, ResLevelUpInfo levelUpInfo = null)
 	{
 		int prevLevel = 0;
 		int maxExp = prevExp + addExp;

@@ -1042,7 +1042,7 @@ public class RsObjectHandler : MonoBehaviour
 		}
 	}
 	
-	public void SpawnFieldObjectInUI( int itemID, long itemUniqueKey )
+	public void SpawnFieldObjectInUI( int itemID, long itemUniqueKey = 0 )
 	{
 		if( DisplayIsFieldObject == true )
 		{
@@ -1391,12 +1391,12 @@ public class RsObjectHandler : MonoBehaviour
 	/// Stores the request. With nothing spawned it stays WaitSpawn and is replayed by SpawnObject.
 	/// Otherwise it stops any move and plays at once.
 	/// </summary>
-	public void SettingStartAnimInfo( Ref_AnimationLists aniState, string attachedSkin, RsSkelAnimControl.ePlayType playType, bool forceAni )
+	public void SettingStartAnimInfo( Ref_AnimationLists aniState, string attachedSkin = "", RsSkelAnimControl.ePlayType playType = RsSkelAnimControl.ePlayType.AutoSetting, bool forceAni = false )
 	{
 		SettingStartAnimInfo( RsEnum.Ref_AnimationLists_GetName( aniState ), attachedSkin, playType, forceAni );
 	}
 	
-	public void SettingStartAnimInfo( string animName, string attachedSkin, RsSkelAnimControl.ePlayType playType, bool forceAni )
+	public void SettingStartAnimInfo( string animName, string attachedSkin = "", RsSkelAnimControl.ePlayType playType = RsSkelAnimControl.ePlayType.AutoSetting, bool forceAni = false )
 	{
 		Setting_AniName = animName;
 		Setting_AttachedSkinName = attachedSkin;

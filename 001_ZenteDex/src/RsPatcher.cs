@@ -63,7 +63,7 @@ public class RsPatcher : MonoBehaviour
         {
             if ( m_instance == null )
             {
-                GameObject go = RsUtil.PrefabToGameObject( "Singleton/RsPatcher", eBundleNameType.None, run_instantiate : false );
+                GameObject go = RsUtil.PrefabToGameObject( "Singleton/RsPatcher", eBundleNameType.None, usePrefabUtility : false );
 
                 if ( go == null )
                 {

@@ -1242,7 +1242,7 @@ public class RsPlacementObject : RsFieldObject
     /// it, so the object never stays moved. The check is synchronous, so no caller can observe the
     /// temporary coordinate.
     /// </summary>
-    public bool CheckFieldObjectMove(TileCoord coord, bool includeInActive)
+    public bool CheckFieldObjectMove(TileCoord coord, bool includeInActive = false)
 	{
 		TileCoord before = MyCoord;
 		MyCoord = coord;

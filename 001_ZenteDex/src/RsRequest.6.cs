@@ -422,7 +422,7 @@ public static partial class RsRequest
                 // CopyTo runs before the clone's keys are reset, so the live object keeps the
                 // original unique and client keys while the clone takes a fresh client key and a
                 // zero unique key.
-                oldTempObject.CopyTo(cdFieldObject);
+                RsNetFunction.CopyTo(cdFieldObject, oldTempObject);
                 oldTempObject.FieldObject_ClientKey = RsKeyGenerator.Instance.NewKey(RsNetwork.Get.UserID, "HarvestDirection");
                 oldTempObject.FieldObject_UniqueKey = 0;
                 oldTempObject.ClientStatus |= CDFieldObject.eStatus.HarvestFarming_Direction;

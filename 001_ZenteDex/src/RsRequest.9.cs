@@ -22,7 +22,7 @@ public static partial class RsRequest
 #if UNITY_EDITOR
             RsString.MsgBox(Ref_MessageBox.Friend_Cannot_Visit);
 #else
-            RsString.MsgBox(Ref_MessageBox.Friend_Cannot_Visit, (msgboxResult) => Application.Quit());
+            RsString.MsgBox(Ref_MessageBox.Friend_Cannot_Visit, (msgBox, msgboxResult) => Application.Quit());
 #endif
 
             return eCommonResponse.PassThrough;
@@ -66,7 +66,7 @@ public static partial class RsRequest
 #if UNITY_EDITOR
             RsString.MsgBox(Ref_MessageBox.Friend_Cannot_Visit);
 #else
-            RsString.MsgBox(Ref_MessageBox.Friend_Cannot_Visit, (msgboxResult) => Application.Quit());
+            RsString.MsgBox(Ref_MessageBox.Friend_Cannot_Visit, (msgBox, msgboxResult) => Application.Quit());
 #endif
 
             return eCommonResponse.PassThrough;
@@ -101,7 +101,7 @@ public static partial class RsRequest
 #if UNITY_EDITOR
             RsString.MsgBox(Ref_MessageBox.User_Profile_Cannot_Open);
 #else
-            RsString.MsgBox(Ref_MessageBox.User_Profile_Cannot_Open, (msgboxResult) => Application.Quit());
+            RsString.MsgBox(Ref_MessageBox.User_Profile_Cannot_Open, (msgBox, msgboxResult) => Application.Quit());
 #endif
 
             return eCommonResponse.PassThrough;

@@ -316,7 +316,7 @@ public static partial class RsRequest
                 ZenteDex.GameData.DBC_ItemData itemData = ZenteDex.GameData.DBC_ItemData.GetData(data.sale.itemId, true);
                 if (itemData != null)
                 {
-                    RsString.MsgBox(ZenteDex.GameData.Ref_MessageBox.Shop_Buy_Inven_Success, itemData.Name);
+                    RsString.MsgBox(ZenteDex.GameData.Ref_MessageBox.Shop_Buy_Inven_Success, null, itemData.Name);
                 }
             }
         }
@@ -384,7 +384,7 @@ public static partial class RsRequest
                 ZenteDex.GameData.DBC_ItemData itemData = ZenteDex.GameData.DBC_ItemData.GetData(res.PurchaseItemId, true);
                 if(itemData != null)
                 {
-                    RsString.MsgBox(ZenteDex.GameData.Ref_MessageBox.Shop_Buy_Inven_Success, itemData.Name);
+                    RsString.MsgBox(ZenteDex.GameData.Ref_MessageBox.Shop_Buy_Inven_Success, null, itemData.Name);
                 }
             }
         }

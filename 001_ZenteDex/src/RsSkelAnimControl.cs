@@ -552,7 +552,7 @@ public class RsSkelAnimControl
         }
     }
 
-    public void SetAniState(string aniStateName, ePlayType playType, bool force = false)
+    public void SetAniState(string aniStateName, ePlayType playType = ePlayType.AutoSetting, bool force = false)
     {
         // During the tutorial the chair-sit start plays only once, until the tutorial marks it
         // complete; later requests for it are ignored.
@@ -569,7 +569,7 @@ public class RsSkelAnimControl
             SetAniState(RsEnum.Ref_AnimationLists_GetValue(aniStateName), playType, force);
     }
 
-    public void SetAniState(Ref_AnimationLists aniState, ePlayType playType, bool force = false)
+    public void SetAniState(Ref_AnimationLists aniState, ePlayType playType = ePlayType.AutoSetting, bool force = false)
     {
         if (aniState == Ref_AnimationLists.Max)
             return;

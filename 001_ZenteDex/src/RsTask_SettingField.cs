@@ -35,9 +35,9 @@ public class RsTask_SettingField : RsTask_Base
     private Dictionary<long, RsPlacementObject> RemoveCollectFarmDic = new Dictionary<long, RsPlacementObject>();
 
     public RsTask_SettingField(CDField field, eRsSettingFieldOption charOption,
-                               RsPacketFieldModifiedInfo modifiedInfo_Client,
-                               object modifiedInfo_Http,
-                               ModifiedInfo<long, global::ZenteDex.Network.UserFieldObject> modifiedInfo_Valrinor) {
+                               RsPacketFieldModifiedInfo modifiedInfo_Client = null,
+                               object modifiedInfo_Http = null,
+                               ModifiedInfo<long, global::ZenteDex.Network.UserFieldObject> modifiedInfo_Valrinor = null) {
         CurrentField = field;
         SettingOption = charOption;
         if (RsObjectHandler.UniqueRoomCharHandler != null &&

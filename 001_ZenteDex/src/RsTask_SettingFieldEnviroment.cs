@@ -11,7 +11,7 @@ public class RsTask_SettingFieldEnviroment : RsTask_Base
     private CDField mField;
     private bool isEditMode;
 
-    public RsTask_SettingFieldEnviroment(CDField enviro, bool isEditMode) {
+    public RsTask_SettingFieldEnviroment(CDField enviro, bool isEditMode = false) {
         // Progress weight is small next to the 10000 weight of the field setting task.
         m_MyTaskAmount = 100;
         mField = enviro;

@@ -46,7 +46,7 @@ public class RsTask_SettingZoneState : RsTask_Base
 			while (iter.MoveNext())
 			{
 				// Entries that are not a list of RsDBFieldObject are skipped without error.
-				var pairs = iter.Value as List<RsDBFieldObject>;
+				var pairs = iter.Current.Value as List<RsDBFieldObject>;
 
 				if (null == pairs)
 				{

@@ -8,7 +8,7 @@ public class RsTutorialArrowCtrl : MonoBehaviour
     /// Update repositions the arrow every frame from myCoord, so it follows the tile as the field
     /// moves.
     /// </summary>
-    public TileCoord myCoord = null;
+    public TileCoord myCoord;
     private bool isAttatchField = false;
 
     /// <summary>

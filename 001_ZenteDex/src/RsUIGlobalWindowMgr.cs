@@ -248,7 +248,7 @@ public class RsUIGlobalWindowMgr: MonoBehaviour
         return null;
     }
 
-    public void ShowWindow(eRsWindowType windowType, bool show, string customSubState = null)
+    public void ShowWindow(eRsWindowType windowType, bool show = true, string customSubState = null)
     {
         RsUIWindowData wd = null;
         if(NameToWindowData.TryGetValue(RsUIUtils.eRsWindowType_GetName(windowType), out wd) == true)

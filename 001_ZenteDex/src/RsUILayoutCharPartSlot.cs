@@ -39,7 +39,7 @@ public class RsUILayoutCharPartSlot : RsUILayoutDrawItem
 		base.OnDespawnedDrawItem();
 	}
 
-	public void UpdateSlotInfo(bool isSpawn)
+	public void UpdateSlotInfo(bool isSpawn = false)
 	{
 		if (base.OwnerItem == null)
 		{

@@ -83,10 +83,10 @@ public class RsUILayoutShopSetMainSlot : RsUILayoutDrawItem
 
         string patchImage = ShopSetInfo.bannerResName;
 
-        // With useDefaultImage false, a slot without a loader or banner shows no fallback picture.
+        // With IsWaitIsNull false, the loader keeps its current picture while the banner loads.
         if(m_UrlLoader != null)
         {
-            RsUtil.SetProfileImage(patchImage, m_UrlLoader, null, useDefaultImage: false);
+            RsUtil.SetProfileImage(patchImage, m_UrlLoader, null, IsWaitIsNull: false);
         }
     }
 

@@ -217,7 +217,7 @@ public class RsUILayoutShopSlot : RsUILayoutDrawItem
                                 || ofd.ItemData.PlaceSkinType == Type_ItemPlaceSkinType.CEILINGSKIN) // 스킨 교체하는 아이템 종류는 한번에 구입완료
                             {
                                 CDItemInfo.Get.CurrentBuyPlaceType = Goods_BuyPlaceType.NormalShop_Inven;
-                                RsUIMode.WindowItemInfo.ShowItemInfo(ofd.ShopGoodsData.ItemId, eItemState.None, isCooking: false, isDrawItemUI: false, ofd.ShopGoodsData.ItemValue, new System.DateTime(), _ServerShopID: ofd.ShopGoodsData.ShopID);
+                                RsUIMode.WindowItemInfo.ShowItemInfo(ofd.ShopGoodsData.ItemId, eItemState.None, IsFieldObject: false, IsMine: false, ofd.ShopGoodsData.ItemValue, new System.DateTime(), GoodsId: ofd.ShopGoodsData.ShopID);
                             }
                             else
                             {
@@ -227,7 +227,7 @@ public class RsUILayoutShopSlot : RsUILayoutDrawItem
                         else if (ofd.ShopGoodsData.BuyMethodType == Type_BuyMethodType.BUYINVENADD)
                         {
                             CDItemInfo.Get.CurrentBuyPlaceType = Goods_BuyPlaceType.NormalShop_Inven;
-                            RsUIMode.WindowItemInfo.ShowItemInfo(ofd.ShopGoodsData.ItemId, eItemState.None, isCooking: false, isDrawItemUI: false, ofd.ShopGoodsData.ItemValue, new System.DateTime(), _ServerShopID: ofd.ShopGoodsData.ShopID);
+                            RsUIMode.WindowItemInfo.ShowItemInfo(ofd.ShopGoodsData.ItemId, eItemState.None, IsFieldObject: false, IsMine: false, ofd.ShopGoodsData.ItemValue, new System.DateTime(), GoodsId: ofd.ShopGoodsData.ShopID);
                         }
                     }
                     else if (m_ShopSlotInfo.IsOpen == false)

@@ -780,7 +780,7 @@ public class RsUIPanelFieldBalloon : MonoBehaviour
     /// kind's integer value. This method does nothing in edit mode. The result is always stored on
     /// the placement object, even when it is null.
     /// </summary>
-    public void AddDefaultBalloon(Ref_BalloonIconType kind, RsPlacementObject placementObject, bool showAction)
+    public void AddDefaultBalloon(Ref_BalloonIconType kind, RsPlacementObject placementObject, bool showAction = false)
     {
         if (ObjectManager.instance.isEditMode == true)
             return;
@@ -812,7 +812,7 @@ public class RsUIPanelFieldBalloon : MonoBehaviour
     /// Adds a balloon for each closed zone, keyed by Zone_ID. When the zone object is missing, the
     /// balloon is still added at the field origin (Vector3.zero), and an error is logged.
     /// </summary>
-    public void SettingZoneOpenBalloon(RsFieldTileMgr tileMgr, CDField cdField, bool IsEditMode)
+    public void SettingZoneOpenBalloon(RsFieldTileMgr tileMgr, CDField cdField, bool IsEditMode = false)
     {
         SetRemoveFlagAll(Ref_BalloonIconType.ZONEOPEN);
 

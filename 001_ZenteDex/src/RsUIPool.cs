@@ -48,7 +48,7 @@ public class RsUIPool
         GameObject newGameObject = null;
         if(prefabGO != null)
         {
-            newGameObject = RsUtil.PrefabToGameObject<GameObject>(prefabGO, true, "RsUIPool.MakeItem");
+            newGameObject = RsUtil.PrefabToGameObject(prefabGO, true, "RsUIPool.MakeItem");
             if(newGameObject == null)
                 return null;
         }

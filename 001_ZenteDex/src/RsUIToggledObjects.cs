@@ -66,7 +66,7 @@ public class RsUIToggledObjects : UIToggledObjects
         }
     }
 
-    public override void SetActive(bool active, bool instant = false)
+    public override void SetActive(bool active = true, bool instant = false)
     {
         for (int i = 0; i < activate.Count; ++i)
         {

@@ -573,11 +573,11 @@ public class RsUIWindowAccountCreate : RsUIWindow, ICharPartSlotOwner
 		{
 			if (CDAccountCreate.Get.StarTreeID == 3099)
 			{
-				TreeHandler.SettingStartAnimInfo(Ref_AnimationLists.farm_selecting01, string.Empty, RsSkelAnimControl.ePlayType.AutoSetting, loop: true);
+				TreeHandler.SettingStartAnimInfo(Ref_AnimationLists.farm_selecting01, string.Empty, RsSkelAnimControl.ePlayType.AutoSetting, forceAni: true);
 			}
 			else
 			{
-				TreeHandler.SettingStartAnimInfo(Ref_AnimationLists.farm_selecting03, string.Empty, RsSkelAnimControl.ePlayType.AutoSetting, loop: true);
+				TreeHandler.SettingStartAnimInfo(Ref_AnimationLists.farm_selecting03, string.Empty, RsSkelAnimControl.ePlayType.AutoSetting, forceAni: true);
 			}
 		}
 
@@ -585,17 +585,17 @@ public class RsUIWindowAccountCreate : RsUIWindow, ICharPartSlotOwner
 		{
 			if (CDAccountCreate.Get.StarTreeID == 3099)
 			{
-				TreeHandlerComplete.SettingStartAnimInfo(Ref_AnimationLists.farm_selecting01, string.Empty, RsSkelAnimControl.ePlayType.AutoSetting, loop: true);
+				TreeHandlerComplete.SettingStartAnimInfo(Ref_AnimationLists.farm_selecting01, string.Empty, RsSkelAnimControl.ePlayType.AutoSetting, forceAni: true);
 			}
 			else
 			{
-				TreeHandlerComplete.SettingStartAnimInfo(Ref_AnimationLists.farm_selecting03, string.Empty, RsSkelAnimControl.ePlayType.AutoSetting, loop: true);
+				TreeHandlerComplete.SettingStartAnimInfo(Ref_AnimationLists.farm_selecting03, string.Empty, RsSkelAnimControl.ePlayType.AutoSetting, forceAni: true);
 			}
 		}
 
 		if (CharHandlerComplete != null && CharHandlerComplete.CharObj != null)
 		{
-			CharHandlerComplete.SettingStartAnimInfo(Ref_AnimationLists.touch_tree, null, RsSkelAnimControl.ePlayType.AutoSetting, loop: true);
+			CharHandlerComplete.SettingStartAnimInfo(Ref_AnimationLists.touch_tree, null, RsSkelAnimControl.ePlayType.AutoSetting, forceAni: true);
 		}
 	}
 

@@ -188,7 +188,7 @@ public class RsUIWindowGuestBookFriendWrite : RsUIWindow
 
         // The entry type is sent by its enum name, e.g. "PRIVATE" or "GENERAL". Renaming the enum
         // members changes what the server receives.
-        RsTask.Get.Request(RsRequest.GetGuestBook_Write(RsUIMode.WindowGuestBookMain.hostId, RsUIMode.WindowGuestBookMain.myId, jsonData, type.ToString(), view: true), 100);
+        RsTask.Get.Request(RsRequest.GetGuestBook_Write(RsUIMode.WindowGuestBookMain.hostId, RsUIMode.WindowGuestBookMain.myId, jsonData, type.ToString(), isFriend: true), 100);
     }
 
     /// <summary>

@@ -400,7 +400,7 @@ public class RsUIWindowGuestBookMain : RsUIWindow
                 return;
             }
 
-            RsUILayoutItem item = GuestBookScrollView.AddItem(prType, drawData, ETCount: -1);
+            RsUILayoutItem item = GuestBookScrollView.AddItem(prType, drawData, insertPosition: -1);
 
             if (item != null)
             {

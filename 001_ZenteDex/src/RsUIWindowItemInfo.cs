@@ -387,7 +387,7 @@ public class RsUIWindowItemInfo : RsUIWindow
     /// <param name="IsMine">내 아이템인지 유저인지 유무</param>
     /// <param name="Item_Count">아이템의 현재 수량</param>
     /// <param name="Item_BuffEndTime">아이템으로 얻은 효과의 종료 시각</param>
-    public void ShowItemInfo(int Item_ID, eItemState Item_State, bool IsFieldObject = false, bool IsMine = false, int Item_Count = 1, DateTime Item_BuffEndTime = default(DateTime), int GoodsId = 0, int remainFoodCount = 0, bool haveEatingUser = false, bool showSellButton = true, bool showUseButton = true, bool showFoodButton = false)
+    public void ShowItemInfo(int Item_ID, eItemState Item_State = eItemState.None, bool IsFieldObject = false, bool IsMine = false, int Item_Count = 1, DateTime Item_BuffEndTime = default(DateTime), int GoodsId = 0, int remainFoodCount = 0, bool haveEatingUser = false, bool showSellButton = true, bool showUseButton = true, bool showFoodButton = false)
     {
         // The window and buff slots are bound to their contexts before CDItemInfo fills them, so
         // the new values reach the bound widgets.

@@ -366,7 +366,7 @@ public class RsUIWindowPostBox : RsUIWindow
         REQ_POSTBOX_INFO req = new REQ_POSTBOX_INFO();
         req.nStart = nStart;
         req.nCount = nCount;
-        yield return RsNetwork.Get.Request(req, Res_PostBoxInfo);
+        yield return RsNetwork.Get.Request<RES_POSTBOX_INFO>(req, Res_PostBoxInfo);
         RsUIGlobalCommon.Get.SetActivePacketWaitWindow(false);
     }
 
@@ -632,7 +632,7 @@ public class RsUIWindowPostBox : RsUIWindow
         RsUIGlobalCommon.Get.SetActivePacketWaitWindow(true);
         REQ_POSTBOX_RECEIVE req = new REQ_POSTBOX_RECEIVE();
         req.ReceivePostList = ReceivePostList;
-        yield return RsNetwork.Get.Request(req, Res_ReceivePost);
+        yield return RsNetwork.Get.Request<RES_POSTBOX_RECEIVE>(req, Res_ReceivePost);
         RsUIGlobalCommon.Get.SetActivePacketWaitWindow(false);
     }
 
@@ -828,7 +828,7 @@ public class RsUIWindowPostBox : RsUIWindow
         RsUIGlobalCommon.Get.SetActivePacketWaitWindow(true);
         REQ_POSTBOX_DELETE req = new REQ_POSTBOX_DELETE();
         req.DeletePostList = DeletePostList;
-        yield return RsNetwork.Get.Request(req, Res_DeletePost);
+        yield return RsNetwork.Get.Request<RES_POSTBOX_DELETE>(req, Res_DeletePost);
         RsUIGlobalCommon.Get.SetActivePacketWaitWindow(false);
     }
 

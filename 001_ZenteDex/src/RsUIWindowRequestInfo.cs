@@ -228,7 +228,7 @@ public class RsUIWindowRequestInfo : RsUIWindow
     /// Request Type : Friend
     /// </summary>
     /// <param name="FriendData"></param>
-    public void SetRequestInfoByFriend(RsUILayoutRequestFriendSlot.RequestFriendSlotData FriendData, UserProfile userProfile, List<UserDressroomItem> equipedDressroomItems)
+    public void SetRequestInfoByFriend(RsUILayoutRequestFriendSlot.RequestFriendSlotData FriendData, UserProfile userProfile = null, List<UserDressroomItem> equipedDressroomItems = null)
     {
         #region 초기화/변수 셋팅
         //창을 닫아준다. 닫혀 있어야 한다.

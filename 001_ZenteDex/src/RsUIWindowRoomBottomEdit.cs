@@ -256,7 +256,7 @@ public class RsUIWindowRoomBottomEdit : RsUIWindow
 		}
 	}
 
-	public void UpdateInventoryUIOnlySkinItem(bool saveScrollPos, Type_ItemPlaceSkinType type, bool loadAllSkins = true)
+	public void UpdateInventoryUIOnlySkinItem(bool saveScrollPos = true, Type_ItemPlaceSkinType type = Type_ItemPlaceSkinType.Max, bool loadAllSkins = true)
 	{
 		if (this.ItemLayoutScrollView != null)
 		{
@@ -546,7 +546,7 @@ public class RsUIWindowRoomBottomEdit : RsUIWindow
                     ObjectManager.instance.AddFurniture(
                         addFieldObject,
                         true,
-                        isLayerTop:true);
+                        immediateUpdateStatus:true);
                     if (ObjectManager.instance.attachObject)
                     {
                         ObjectManager.instance.attachObject.EditModeOn();

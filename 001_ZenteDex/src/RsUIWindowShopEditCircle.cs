@@ -25,7 +25,7 @@ public class RsUIWindowShopEditCircle : RsUIWindow
 	private Goods_BuyPlaceType	BuyPlaceType;
 
     //CircleUI setup
-	public	void	ShowCircleUI(DBC_ShopGoods ShopGoodsData, Goods_BuyPlaceType BuyPlaceType, bool isFirstSetting)
+	public	void	ShowCircleUI(DBC_ShopGoods ShopGoodsData, Goods_BuyPlaceType BuyPlaceType, bool isFirstSetting = true)
 	{
 		if (ShopGoodsData == null)
 		{

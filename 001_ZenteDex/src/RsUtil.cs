@@ -54,7 +54,7 @@ public static class RsUtil
 		
 	//---------------------------------------------------------------------------------------------
 	
-	public static void ApplicationQuit(bool debugOptionSetting, eRsDebug forceOption = eRsDebug.Error)
+	public static void ApplicationQuit(bool debugOptionSetting = false, eRsDebug forceOption = eRsDebug.Error)
 	{
 		Application.Quit();
 	}
@@ -824,7 +824,7 @@ public static class RsUtil
 		}
 	}
 
-	public static void SetActiveWithTweenPlayer(GameObject obj, bool active, bool instant, bool isSimulate)
+	public static void SetActiveWithTweenPlayer(GameObject obj, bool active, bool instant, bool isSimulate = false)
 	{
 		if (obj != null)
 		{
@@ -874,7 +874,7 @@ public static class RsUtil
 	    }
 	}
 
-	public static void SetActiveWithTweenPlayerInChildren(this GameObject obj, bool active, bool instant)
+	public static void SetActiveWithTweenPlayerInChildren(this GameObject obj, bool active, bool instant = false)
 	{
 		if (obj != null)
 		{
@@ -909,7 +909,7 @@ public static class RsUtil
 		return 0.0f;
 	}
 
-	public static bool InvalidateUI(Transform find, bool includeChildren)
+	public static bool InvalidateUI(Transform find, bool includeChildren = true)
 	{
 		// A UIRect on find handles it alone. Otherwise the first UIRect under each direct child is
 		// invalidated, and the method returns true if any was found.
@@ -1197,7 +1197,7 @@ public static class RsUtil
 		}
 	}
 
-	public static void SetProfileImage(string ProfileUrl, RsUIUrlImageLoader UrlLoader,UISprite DefaultProfileSprite, bool IsthumbnailImage = true, bool IsDomain = true, RsUIUrlImageLoader._OnLoadFinish onFinish = null, bool IsWaitIsNull = true)
+	public static void SetProfileImage(string ProfileUrl, RsUIUrlImageLoader UrlLoader,UISprite DefaultProfileSprite = null, bool IsthumbnailImage = true, bool IsDomain = true, RsUIUrlImageLoader._OnLoadFinish onFinish = null, bool IsWaitIsNull = true)
 	{
 		SetActive(DefaultProfileSprite, string.IsNullOrEmpty(ProfileUrl));
 		if (string.IsNullOrEmpty(ProfileUrl) == false)
@@ -2625,7 +2625,7 @@ public static class RsUtil
 		return eBundleNameType.None;
 	}
 
-    public static string GetFieldObjectPrefabName(DBC_ItemData dbcItemData, DBC_FarmData dbcFarmData)
+    public static string GetFieldObjectPrefabName(DBC_ItemData dbcItemData, DBC_FarmData dbcFarmData = null)
 	{
 		if(dbcItemData != null)
 		{
@@ -2806,7 +2806,7 @@ public static class RsUtil
 	/// search starts from the field area nearest the camera. The item id must resolve in
 	/// DBC_ItemData, because its FarmType is read with no null check.
 	/// </summary>
-	public static TileCoord FindObjectPlacementTileCoord(CDField cdField, RsPlacementObject placementObj, bool isFirstSetting)
+	public static TileCoord FindObjectPlacementTileCoord(CDField cdField, RsPlacementObject placementObj, bool isFirstSetting = true)
 	{
 		DBC_ItemData	dbcItemData = DBC_ItemData.GetData(placementObj.contextData.Item_ID);
 		TileCoord newTileCoord = new TileCoord();

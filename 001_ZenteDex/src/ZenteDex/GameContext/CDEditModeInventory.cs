@@ -119,7 +119,7 @@ namespace ZenteDex.GameContext
 
             return extractStackItems.ToArray();
         }
-        public bool IsCheck_InventorySlot(DBC_ItemData dbcItemData, int itemStack)
+        public bool IsCheck_InventorySlot(DBC_ItemData dbcItemData, int itemStack = 1)
         {
             if (itemStack <= 0)
                 return false;

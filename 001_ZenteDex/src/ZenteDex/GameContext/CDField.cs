@@ -770,7 +770,7 @@ namespace ZenteDex.GameContext {
         /// With bMake, a missing zone is created as Closed and stored. Without it, a missing zone
         /// returns null.
         /// </summary>
-        public CDZone GetZone(int zoneID, bool bMake)
+        public CDZone GetZone(int zoneID, bool bMake = false)
         {
             CDZone zone = null;
             if (false == ZoneDic.TryGetValue(zoneID, out zone))

@@ -433,7 +433,7 @@ namespace ZenteDex.GameContext
             PlacementClientTime = (RsTimeSystem.UtcNow - serverOffset).Ticks;
         }
 
-        public void SetByDB(UserFieldObject fieldObjectVO, bool initCollectFarmPos)
+        public void SetByDB(UserFieldObject fieldObjectVO, bool initCollectFarmPos = false)
         {
             FieldObject_UniqueKey = fieldObjectVO.id;
 

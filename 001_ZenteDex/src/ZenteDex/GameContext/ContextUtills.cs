@@ -82,7 +82,7 @@ namespace ZenteDex.GameContext
         }
 
         // Open Condition - DBC_OpenData 체크
-        public static bool IsCheckOpenCondition(int[] openDataIDs, int[] openValues, CDUIOpenConditionRoot openCondition)
+        public static bool IsCheckOpenCondition(int[] openDataIDs, int[] openValues, CDUIOpenConditionRoot openCondition = null)
         {
             bool bOpenConditionOk = true; // OK 여부 - 모든것이 OK여야 OK
             if(openCondition != null)

@@ -494,7 +494,7 @@ namespace ZenteDex.Network
 		}
 
 		public void AddItemToInventory(string userid, string comment, int ItemID, int Count, bool ignoreMaxCheck,
-			ref RsDBUser dbUser, ResLevelUpInfo levelUpInfo,
+			ref RsDBUser dbUser, ResLevelUpInfo levelUpInfo = null,
 			int SkinColorIdA=0, int SkinColorIdB=0)
 		{
 			if (AddMoneyByItemID(ItemID, Count, ref dbUser, levelUpInfo))

@@ -289,5 +289,15 @@ namespace ZenteDex.Network
 			}
 
 		}
+
+		/// <summary>
+		/// 세션 파일에서 읽기: 길이(Int32)와 JSON, CDUser.Serializer가 쓰는 형식.
+		/// </summary>
+		public void Deserializer(System.IO.Stream inputStream)
+		{
+			int length = ByteEx.ReadInt32(inputStream);
+			string json = System.Text.Encoding.UTF8.GetString(ByteEx.ReadBytes(inputStream, length));
+			RsNetFunction.CopyTo(this, RsNetFunction.ToObject<RsDBUser>(json));
+		}
 	}
 }

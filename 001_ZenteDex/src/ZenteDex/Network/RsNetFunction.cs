@@ -2393,7 +2393,7 @@ namespace ZenteDex.Network
         /// Returns the index picked by a random draw against cumulative weights, or -1 when the
         /// draw lands past the total. That can happen when the weights sum to less than maxRate.
         /// </summary>
-        public static int SelectChance(int[] rateArray, int maxRate, bool normalize)
+        public static int SelectChance(int[] rateArray, int maxRate, bool normalize = true)
         {
             // 확률 합 구하기
             int rateSum = 0;
