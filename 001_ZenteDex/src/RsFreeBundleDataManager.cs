@@ -98,6 +98,7 @@ public class RsFreeBundleDataManager : MonoBehaviour
 
     void Awake()
     {
-
+        // The prefab's string table asset: the table's SQL text shipped in Data/.
+        m_Ref_FreeBundleString = new TextAsset(System.IO.File.ReadAllText(System.IO.Path.Combine(DBC_SQL_Table_List.DataFolder, DBC_FreeBundleString._QuotedTableName + ".sql")));
     }
 }

@@ -251,8 +251,9 @@ public class RsPlatformMgr : MonoBehaviour
 		{
 			Retry_PlatformStart();
 		}
-		else
+		else if (!DoLocalLogin() && RsNetwork.Get.Kind != eRsNetworkKind.Client)
 		{
+			// A platform that cannot start here (no platform servers on this desktop) leaves the local login.
 			Failed_PlatformStart(startResult.code);
 		}
 	}
@@ -527,7 +528,7 @@ public class RsPlatformMgr : MonoBehaviour
 		}
 		else
 		{
-			RsNetwork.Get.Kind = ((!RsGlobalLocalDBMgr.Get.GameOption.IsLastServerNetwork) ? eRsNetworkKind.Valrinor : eRsNetworkKind.Server1);
+			RsNetwork.Get.Kind = (RsGlobalLocalDBMgr.Get.GameOption.IsLastServerNetwork ? eRsNetworkKind.Valrinor : eRsNetworkKind.Client);
 			RsNetwork.Get.UserID = RsGlobalLocalDBMgr.Get.GameOption.LastUserID;
 			RsGlobalGameStatusMgr.Get.CurrentStatus = eRsGameStatus.VersionCheck;
 		}

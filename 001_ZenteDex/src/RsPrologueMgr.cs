@@ -258,7 +258,12 @@ public class RsPrologueMgr : MonoBehaviour
         HidePrologue();
 
         if (stepNum < 0 || m_StepList.Length <= stepNum)
+        {
+            // A step the prologue lacks (its art is not here) goes on to what the steps lead to: account creation, then the room.
+            if (RsGlobalGameStatusMgr.Get.CurrentStatus == eRsGameStatus.Prologue) { m_nStep = m_CreateAccountStepNumber; PlayNextPrologueStep(); }
+            else if (null != WindowPrologue) WindowPrologue.BeginLoading(new RsPrologueStep(), m_posChar, m_posNpc);
             return;
+        }
 
         if (null != m_tk2dCamera)
             m_tk2dCamera.enabled = true;

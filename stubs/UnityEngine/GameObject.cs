@@ -83,6 +83,9 @@ namespace UnityEngine
 
         internal void Attach(Component c)
         {
+            // as Unity: objects are made on the main thread only (checked while it runs a frame, which is when they race)
+            if (Engine.s_InFrame && System.Threading.Thread.CurrentThread.ManagedThreadId != Engine.s_MainThread)
+                throw new InvalidOperationException("Internal_CreateGameObject can only be called from the main thread.");
             c.m_GameObject = this;
             m_Components.Add(c);
             if (c is MonoBehaviour mb) Engine.s_Behaviours.Add(mb);

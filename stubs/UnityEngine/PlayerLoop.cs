@@ -125,7 +125,7 @@ namespace UnityEngine
         internal static readonly List<AsyncOperation> s_SceneOps = new List<AsyncOperation>();
         internal static string s_ActiveScene = "";
         internal static int s_ScriptDepth;
-        internal static bool s_QuitRequested, s_InFixed;
+        internal static bool s_QuitRequested, s_InFixed, s_InFrame;
         internal static double s_Time, s_UnscaledTime, s_LevelLoadTime, s_LastRealtime;
         internal static float s_Delta, s_UnscaledDelta;
         internal static int s_Frame;
@@ -398,6 +398,13 @@ namespace UnityEngine
         internal static void RunFrame()
         {
             s_MainThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
+            s_InFrame = true;
+            try { RunFrameNow(); }
+            finally { s_InFrame = false; }
+        }
+
+        static void RunFrameNow()
+        {
             if (s_PendingScene != null) LoadPending();
             s_Clock.Restart();
             s_UnscaledDelta = PlayerLoopStandIn.FrameTime;

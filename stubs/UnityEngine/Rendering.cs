@@ -296,8 +296,9 @@ namespace UnityEngine
     public class AssetBundle : Object
     {
         AssetBundle() { }
-        public static AssetBundle LoadFromFile(string path) { return null; }
-        public Object LoadAsset(string name) { return null; }
+        // the bundles are not here: a bundle's asset is what Resources gives under the bundle's name (a blank placeholder if no file)
+        public static AssetBundle LoadFromFile(string path) { return new AssetBundle { name = System.IO.Path.GetFileName(path) }; }
+        public Object LoadAsset(string name) { return Resources.Load(this.name + "/" + name); }
         public void Unload(bool unloadAllLoadedObjects) { }
     }
 }

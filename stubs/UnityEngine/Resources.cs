@@ -1,9 +1,10 @@
-// Part of the Unity stand-in: Resources (files under the game's Resources folder, else blank placeholders), TextAsset, the placeholder rules, SceneManager.
+// Part of the Unity stand-in: Resources (files under the game's Resources folder: prefabs, text, images; else blank placeholders), TextAsset, the placeholder rules, SceneManager.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Text;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -60,7 +61,8 @@ namespace UnityEngine
                 if (s_Loaded.TryGetValue((path, type), out Object cached) && !cached.m_Destroyed) return cached;
                 Object o = null;
                 string file = FindFile(path);
-                if (file != null && (type == typeof(TextAsset) || (type == typeof(Object) && !IsImage(file)))) o = new TextAsset(File.ReadAllBytes(file));
+                if (file != null && file.EndsWith(".prefab") && type != typeof(TextAsset)) o = Prefab(file, Path.GetFileName(path), type);
+                else if (file != null && (type == typeof(TextAsset) || (type == typeof(Object) && !IsImage(file)))) o = new TextAsset(File.ReadAllBytes(file));
                 else if (file != null && IsImage(file) && type.IsAssignableFrom(typeof(Texture2D))) { var t = new Texture2D(2, 2); t.LoadImage(File.ReadAllBytes(file)); o = t; }
                 if (o == null) o = Placeholders.Blank(type == typeof(Object) ? typeof(GameObject) : type, Path.GetFileName(path), true);
                 if (o == null) return null;
@@ -69,6 +71,49 @@ namespace UnityEngine
                 return o;
             }
         }
+        // A prefab is a ".prefab" file: a JSON object naming its root's components, each with the serialized field values
+        // it differs in ({"RsUIGlobalWindowMgr": {"ModeDatas": [...]}}); enums by name. The rest is a blank placeholder.
+        static Object Prefab(string file, string name, Type type)
+        {
+            var go = (GameObject)Placeholders.Blank(typeof(GameObject), name, true);
+            using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
+                foreach (JsonProperty p in doc.RootElement.EnumerateObject())
+                {
+                    Type t = null;
+                    foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies()) t = t ?? a.GetType(p.Name);
+                    if (t == null || !typeof(Component).IsAssignableFrom(t)) Debug.LogError("Prefab " + file + ": no component " + p.Name);
+                    else Overwrite(go.GetComponent(t), p.Value);
+                }
+            return type == typeof(GameObject) || type == typeof(Object) ? go : go.GetComponent(type);
+        }
+
+        static void Overwrite(object target, JsonElement e)
+        {
+            foreach (JsonProperty p in e.EnumerateObject())
+            {
+                FieldInfo f = target.GetType().GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (f == null) Debug.LogError("Prefab: " + target.GetType() + " has no field " + p.Name);
+                else f.SetValue(target, Read(f.FieldType, p.Value));
+            }
+        }
+
+        static object Read(Type t, JsonElement e)
+        {
+            if (t == typeof(string)) return e.GetString();
+            if (t.IsEnum) return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString()) : Enum.ToObject(t, e.GetInt64());
+            if (t.IsPrimitive) return Convert.ChangeType(e.ToString(), t, System.Globalization.CultureInfo.InvariantCulture);
+            if (t.IsArray)
+            {
+                Array a = Array.CreateInstance(t.GetElementType(), e.GetArrayLength());
+                int i = 0;
+                foreach (JsonElement x in e.EnumerateArray()) a.SetValue(Read(t.GetElementType(), x), i++);
+                return a;
+            }
+            object o = Activator.CreateInstance(t, true);
+            Overwrite(o, e);
+            return o;
+        }
+
         static bool IsImage(string f) { string e = Path.GetExtension(f).ToLowerInvariant(); return e == ".png" || e == ".jpg" || e == ".jpeg"; }
 
         public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
@@ -115,8 +160,12 @@ namespace UnityEngine
         // a child holding the component, or a blank asset.
         internal static void FillWiring(Component c)
         {
-            GameObject go = c.m_GameObject;
-            if (go.m_FillDepth >= MaxFillDepth) return;
+            if (c.m_GameObject.m_FillDepth < MaxFillDepth) Fill(c, c.m_GameObject, 0);
+        }
+
+        // a [Serializable] object's own fields (e.g. a prefab reference held in one) are wiring too
+        static void Fill(object c, GameObject go, int nesting)
+        {
             for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -129,7 +178,11 @@ namespace UnityEngine
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(ft);
                     else if (!typeof(Object).IsAssignableFrom(ft))
                     {
-                        if (ft.IsClass && !ft.IsAbstract && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null) value = Activator.CreateInstance(ft);
+                        if (ft.IsClass && !ft.IsAbstract && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null)
+                        {
+                            value = Activator.CreateInstance(ft);
+                            if (nesting < MaxFillDepth) Fill(value, go, nesting + 1);
+                        }
                     }
                     else if (f.IsDefined(typeof(HideInInspector), true)) continue;
                     else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))

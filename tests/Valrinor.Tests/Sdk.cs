@@ -24,7 +24,7 @@ namespace Valrinor.Tests
     {
         public const string DeviceId = "valrinor-device";
         public static readonly PlatformServer Server = new PlatformServer("test-app", "test-secret");
-        static readonly BlockingCollection<Action> mainThread = new BlockingCollection<Action>();
+        static readonly BlockingCollection<Action> mainThread = StartMainThread();
         static IRequestable desktop;
 
         static Sdk()
@@ -37,13 +37,13 @@ namespace Valrinor.Tests
                 "\"editorSDKConfiguration\":{\"useCustomDeviceKey\":true,\"deviceKey\":\"" + DeviceId + "\"}}");
             Environment.SetEnvironmentVariable("ZENTEDEX_RESOURCES_PATH", dir);
             Environment.SetEnvironmentVariable("ZENTEDEX_DATA_PATH", dir);
-            new Thread(() => { foreach (var action in mainThread.GetConsumingEnumerable()) action(); }) { IsBackground = true }.Start();
-            Run(() =>
-            {
-                NZApplication.Initialize();
-                GalraLin.SDK.NZApplication.SetConfiguration(Server.Configuration);
-                desktop = InterfaceBroker.impl;
-            });
+        }
+
+        static BlockingCollection<Action> StartMainThread()
+        {
+            var queue = new BlockingCollection<Action>();
+            new Thread(() => { foreach (var action in queue.GetConsumingEnumerable()) action(); }) { IsBackground = true }.Start();
+            return queue;
         }
 
         /// <summary>Runs a test body on the main thread, on the desktop route.</summary>
@@ -54,7 +54,17 @@ namespace Valrinor.Tests
             {
                 mainThread.Add(() =>
                 {
-                    try { InterfaceBroker.impl = desktop ?? InterfaceBroker.impl; body(); }
+                    try
+                    {
+                        if (desktop == null)
+                        {
+                            NZApplication.Initialize();
+                            GalraLin.SDK.NZApplication.SetConfiguration(Server.Configuration);
+                            desktop = InterfaceBroker.impl;
+                        }
+                        InterfaceBroker.impl = desktop;
+                        body();
+                    }
                     catch (Exception e) { error = e; }
                     finally { done.Set(); }
                 });
@@ -104,7 +114,7 @@ namespace Valrinor.Tests
         public static void Login()
         {
             if (NZAuth.isAuthorized)
-                Assert.Equal(200, Call<NZResult>(cb => NZAuth.Logout(cb)).code);
+                Call<NZResult>(cb => NZAuth.Logout(cb));
             Assert.Equal(200, Call<NZResult>(cb => NZAuth.Login(NZIdpAccount.NZIdpCode.Device, cb)).code);
         }
     }

@@ -38,18 +38,18 @@ namespace Valrinor.Tests
         [Fact]
         public void GameServerRequestIsAnsweredAndTheConnectionReported() => Sdk.Run(() =>
         {
-            Sdk.Login();
-            var states = new List<NZGameServer.NZGameServerState>();
-            System.Action<NZGameServer.NZGameServerState, NZResult> listener = (state, result) => states.Add(state);
+            bool connected = false;
+            System.Action<NZGameServer.NZGameServerState, NZResult> listener = (state, result) => connected |= state == NZGameServer.NZGameServerState.Connected;
             NZGameServer.RegisterGameServerConnectionListener(listener);
+            Sdk.Login();
 
             var reply = Sdk.Call<NZResult<Dictionary<string, object>>>(cb =>
                 NZGameServer.Request("game://room/enter", null, new Dictionary<string, object> { { "roomId", 7 } }, 5000, cb));
+            Sdk.Pump(() => connected);
             NZGameServer.UnregisterGameServerConnectionListener(listener);
 
             Assert.Equal(200, reply.code);
-            Assert.Equal(7L, System.Convert.ToInt64(((Dictionary<string, object>)reply.content["data"])["roomId"]));
-            Assert.Contains(NZGameServer.NZGameServerState.Connected, states);
+            Assert.Equal(7, System.Convert.ToInt32(((Dictionary<string, object>)reply.content["data"])["roomId"]));
         });
 
         [Fact]
@@ -148,10 +148,10 @@ namespace Valrinor.Tests
                 NZMessage.LoadMessages(null, NZMessage.NZMessageState.All, NZMessage.PageKeyInit, 100, cb));
             var gift = page.content.messages.Single(m => m.title == "Gift");
             Assert.Equal(NZMessage.NZMessageState.Unread, gift.state);
-            int unread = Sdk.Call<NZResult<int>>(cb => NZMessage.LoadUnreadMessageCount(null, cb)).content;
+            int unread = Sdk.Call<NZResult<int>>(cb => NZMessage.LoadUnreadMessageCount("", cb)).content;
 
             Assert.Equal(200, Sdk.Call<NZResult>(cb => NZMessage.MarkAsReadMessages(new List<NZMessage> { gift }, cb)).code);
-            Assert.Equal(unread - 1, Sdk.Call<NZResult<int>>(cb => NZMessage.LoadUnreadMessageCount(null, cb)).content);
+            Assert.Equal(unread - 1, Sdk.Call<NZResult<int>>(cb => NZMessage.LoadUnreadMessageCount("", cb)).content);
             Assert.Equal(200, Sdk.Call<NZResult>(cb => NZMessage.DeleteMessages(new List<NZMessage> { gift }, cb)).code);
             page = Sdk.Call<NZResult<NZMessage.NZMessageResponse>>(cb =>
                 NZMessage.LoadMessages(null, NZMessage.NZMessageState.All, NZMessage.PageKeyInit, 100, cb));

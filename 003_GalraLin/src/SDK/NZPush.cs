@@ -15,6 +15,7 @@ namespace GalraLin.SDK
         /// <summary>
         /// Options never set report false; a null option makes ContainsKey throw.
         /// </summary>
+        [ResponseId("enable")]
         public static bool IsEnablePush(string pushOption)
         {
             if(!states.ContainsKey(pushOption))

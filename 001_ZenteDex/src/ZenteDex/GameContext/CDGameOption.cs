@@ -105,6 +105,6 @@ public class CDGameOption : Context
 
 
     [XmlElement]
-    public string LastUserID = "GuestUser";                                    //로그인 사용자 ID
+    public string LastUserID = string.Empty;                                   //로그인 사용자 ID
 }
 }

@@ -154,6 +154,8 @@ namespace ZenteDex.Network
             {
 				LitJson.JsonMapper.RegisterImporter<System.Int32, System.Int64>(int32imp);
                 LitJson.JsonMapper.RegisterImporter<float, double>(doubleimp);
+                // the LitJson package writes a set as an object of its properties: it is a list (RsDBCashPromotion.DoneList)
+                LitJson.JsonMapper.RegisterExporter<HashSet<int>>((set, writer) => { writer.WriteArrayStart(); foreach (int id in set) writer.Write(id); writer.WriteArrayEnd(); });
                 isInitLitJson = true;
             }
         }
@@ -177,13 +179,14 @@ namespace ZenteDex.Network
         }
 
         /// <summary>
-        /// Same allowScan off/on bracket as ToJson around LitJson deserialization.
+        /// Same allowScan off/on bracket as ToJson around deserialization. Reading is Newtonsoft.Json's: the LitJson
+        /// package writes non-string dictionary keys (RsDBUser.FieldDic, int/long/enum-keyed packets) but cannot read them back.
         /// </summary>
         public static T ToObject<T>(string json)
         {
             SafeValueTick.allowScan = false;
             InitLitJson();
-            T ret = JsonMapper.ToObject<T>(json);
+            T ret = Newtonsoft.Json.JsonConvert.DeserializeObject<T>(json, new Newtonsoft.Json.JsonSerializerSettings { ObjectCreationHandling = Newtonsoft.Json.ObjectCreationHandling.Replace });
             SafeValueTick.allowScan = true;
             return ret;
         }
@@ -192,7 +195,7 @@ namespace ZenteDex.Network
         {
             SafeValueTick.allowScan = false;
             InitLitJson();
-            object ret = JsonMapper.ToObject(json, type);
+            object ret = Newtonsoft.Json.JsonConvert.DeserializeObject(json, type, new Newtonsoft.Json.JsonSerializerSettings { ObjectCreationHandling = Newtonsoft.Json.ObjectCreationHandling.Replace });
             SafeValueTick.allowScan = true;
             return ret;
         }

@@ -1,0 +1,22 @@
+// The start: does the Unity player's part (load the first scene, run frames) and reads the player's input from the console.
+using System;
+
+namespace ZenteDex.Start
+{
+	public static class Program
+	{
+		public static int Main()
+		{
+			if (Environment.GetEnvironmentVariable("ZDBG") != null) RsDebug.BaseDrawMask = (eRsDebug)ulong.MaxValue; // TEMP
+			Player player = new Player();
+			player.Boot();
+			Console.WriteLine(player.Show());
+			Console.WriteLine("commands: show | click <Window> <Handler> | type <Window> <Input> <text> | quit");
+			string line;
+			while (!player.Quit && (line = Console.ReadLine()) != null)
+				Console.WriteLine(player.Execute(line));
+			player.Execute("quit");
+			return 0;
+		}
+	}
+}
