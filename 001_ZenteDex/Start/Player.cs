@@ -1,7 +1,6 @@
 // The Unity player's part for the game: the scenes the code loads by name with the start scripts they held,
 // the frame loop, and the player's input (a click on a window's handler, text into a UIInput, the screen).
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
@@ -35,6 +34,8 @@ namespace ZenteDex.Start
 				new GameObject("ObjectManager").AddComponent<ObjectManager>();
 				new GameObject("RsFieldSkinManager").AddComponent<RsFieldSkinManager>();
 				new GameObject("FieldBalloon").AddComponent<RsUIPanelFieldBalloon>();
+				new GameObject("ObjectPoolManager").AddComponent<ObjectPoolManager>();
+				new GameObject("RsInputManager").AddComponent<RsInputManager>();
 			});
 		}
 
@@ -53,6 +54,8 @@ namespace ZenteDex.Start
 			{
 				PlayerLoopStandIn.RunFrame();
 				System.Threading.Thread.Sleep(1);	// the SDK's requests run on their own threads
+				if (PlayerLoopStandIn.QuitRequested)
+					break;
 				idle = Busy() || status != (status = RsGlobalGameStatusMgr.Get.CurrentStatus) ? 0 : idle + 1;
 			}
 			Quit |= PlayerLoopStandIn.QuitRequested;
@@ -128,10 +131,8 @@ namespace ZenteDex.Start
 		{
 			StringBuilder screen = new StringBuilder();
 			screen.Append("[status ").Append(RsGlobalGameStatusMgr.IsInstancing ? RsGlobalGameStatusMgr.Get.CurrentStatus.ToString() : "-").Append(']');
-			if (Environment.GetEnvironmentVariable("ZDBG") != null && RsUIGlobalWindowMgr.IsInstancing) screen.Append("\nTEMP modes=" + RsUIGlobalWindowMgr.Get.ModeDatas.Length + " wins=" + RsUIGlobalWindowMgr.Get.WindowDatas.Length + " bundle=" + RsLoadAsset.Instance.buildinfo.IsBundleLoad+ " mode=" + RsUIMode.Current);
 			foreach (RsUIWindow w in UnityEngine.Object.FindObjectsOfType<RsUIWindow>())
 			{
-				if (Environment.GetEnvironmentVariable("ZDBG") != null) screen.Append("\nTEMP " + w.GetType().Name + " " + w.CurUIState + " " + w.gameObject.activeInHierarchy);
 				if (!w.IsShowWindow)
 					continue;
 				screen.Append('\n').Append(w.GetType().Name).Append(':');

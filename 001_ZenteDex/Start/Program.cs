@@ -7,7 +7,6 @@ namespace ZenteDex.Start
 	{
 		public static int Main()
 		{
-			if (Environment.GetEnvironmentVariable("ZDBG") != null) RsDebug.BaseDrawMask = (eRsDebug)ulong.MaxValue; // TEMP
 			Player player = new Player();
 			player.Boot();
 			Console.WriteLine(player.Show());

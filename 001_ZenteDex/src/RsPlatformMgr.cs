@@ -253,7 +253,8 @@ public class RsPlatformMgr : MonoBehaviour
 		}
 		else if (!DoLocalLogin() && RsNetwork.Get.Kind != eRsNetworkKind.Client)
 		{
-			// A platform that cannot start here (no platform servers on this desktop) leaves the local login.
+			// A platform that cannot start here (no platform servers on this desktop) leaves the local login
+			// (DoLocalLogin); the failure is shown only when that neither shows the input nor logs in locally.
 			Failed_PlatformStart(startResult.code);
 		}
 	}

@@ -82,22 +82,23 @@ namespace UnityEngine
                     Type t = null;
                     foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies()) t = t ?? a.GetType(p.Name);
                     if (t == null || !typeof(Component).IsAssignableFrom(t)) Debug.LogError("Prefab " + file + ": no component " + p.Name);
-                    else Overwrite(go.GetComponent(t), p.Value);
+                    else Overwrite(go.GetComponent(t), p.Value, go);
                 }
             return type == typeof(GameObject) || type == typeof(Object) ? go : go.GetComponent(type);
         }
 
-        static void Overwrite(object target, JsonElement e)
+        static void Overwrite(object target, JsonElement e, GameObject go)
         {
             foreach (JsonProperty p in e.EnumerateObject())
             {
                 FieldInfo f = target.GetType().GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (f == null) Debug.LogError("Prefab: " + target.GetType() + " has no field " + p.Name);
-                else f.SetValue(target, Read(f.FieldType, p.Value));
+                else f.SetValue(target, Read(f.FieldType, p.Value, go));
             }
         }
 
-        static object Read(Type t, JsonElement e)
+        // a component value is a child holding it; a [Serializable] object's other wiring is filled with blanks
+        static object Read(Type t, JsonElement e, GameObject go)
         {
             if (t == typeof(string)) return e.GetString();
             if (t.IsEnum) return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString()) : Enum.ToObject(t, e.GetInt64());
@@ -106,11 +107,26 @@ namespace UnityEngine
             {
                 Array a = Array.CreateInstance(t.GetElementType(), e.GetArrayLength());
                 int i = 0;
-                foreach (JsonElement x in e.EnumerateArray()) a.SetValue(Read(t.GetElementType(), x), i++);
+                foreach (JsonElement x in e.EnumerateArray()) a.SetValue(Read(t.GetElementType(), x, go), i++);
                 return a;
             }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var l = (System.Collections.IList)Activator.CreateInstance(t);
+                foreach (JsonElement x in e.EnumerateArray()) l.Add(Read(t.GetGenericArguments()[0], x, go));
+                return l;
+            }
+            if (typeof(Component).IsAssignableFrom(t))
+            {
+                GameObject child = new GameObject(t.Name) { m_Placeholder = true };
+                child.transform.SetParent(go.transform, false);
+                Component c = child.GetComponent(t);
+                Overwrite(c, e, child);
+                return c;
+            }
             object o = Activator.CreateInstance(t, true);
-            Overwrite(o, e);
+            Overwrite(o, e, go);
+            Placeholders.Fill(o, go, 1);
             return o;
         }
 
@@ -164,7 +180,7 @@ namespace UnityEngine
         }
 
         // a [Serializable] object's own fields (e.g. a prefab reference held in one) are wiring too
-        static void Fill(object c, GameObject go, int nesting)
+        internal static void Fill(object c, GameObject go, int nesting)
         {
             for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
             {

@@ -2525,7 +2525,7 @@ namespace ZenteDex.Network
 
         public static string GetRandomProfileUrl()
         {
-            return string.Format("http://203.0.113.10:8802/MHDC/Profiles/user{0:00}.jpg", RsNetRandom.CreateRandomNumber(1, 42));
+            return string.Format("{0}/MHDC/Profiles/user{1:00}.jpg", RsNetworkDefine.ImageUrl, RsNetRandom.CreateRandomNumber(1, 42));
         }
 
         #endregion

@@ -10,6 +10,9 @@ namespace ZenteDex.Network
 
         public static string Url = Environment.GetEnvironmentVariable("ZENTEDEX_HTTP_URL") ?? "http://localhost:10005/myroom";
 
+        // The profile image server the local server hands out (setting ZENTEDEX_IMAGE_URL, by default this machine).
+        public static string ImageUrl = Environment.GetEnvironmentVariable("ZENTEDEX_IMAGE_URL") ?? "http://localhost:8802";
+
         public static string GetURI(string subUrl)
         {
             return subUrl;

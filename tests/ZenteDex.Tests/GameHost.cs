@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+using ZenteDex.Start;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ZenteDex.Tests
+{
+	/// <summary>
+	/// The game as a player meets it, through the start (ZenteDex.Start.Player): a new local user in the room, status
+	/// Playing. The game and the Unity stand-in are static, so one game runs per test process (its data path a new
+	/// folder) and tests run one at a time; each host sends the previous user back to login (the game's ReLogin) and signs a new
+	/// local user up through the login window, the prologue's account creation and the login bonus.
+	/// </summary>
+	public sealed class GameHost
+	{
+		static Player s_Player;
+
+		public Player Player { get { return s_Player; } }
+		public string UserID { get; private set; }
+		public string NickName { get; private set; }
+
+		public static eRsGameStatus Status { get { return RsGlobalGameStatusMgr.Get.CurrentStatus; } }
+
+		public GameHost()
+		{
+			ToLoginWindow();
+			string id = Guid.NewGuid().ToString("N").Substring(0, 8);
+			UserID = "user" + id;
+			NickName = "Nick" + id;
+			Do("type RsUIWindowLoginMain InputName " + UserID);
+			Do("click RsUIWindowLoginMain OnButton_LoginToLocal");
+			Do("type RsUIWindowAccountCreate InputNickName " + NickName);
+			Do("click RsUIWindowAccountCreate OnClickCreateComplete");
+			Do("click RsUIWindowLoginBonusWeekly CloseWindow");
+			Assert.Equal(eRsGameStatus.Playing, Status);
+		}
+
+		/// <summary>Boots the game on first use; later, returns to login (ReLogin: task groups stopped, users saved). Ends at the login window.</summary>
+		public static Player ToLoginWindow()
+		{
+			if (s_Player == null)
+			{
+				Environment.SetEnvironmentVariable("ZENTEDEX_DATA_PATH", Path.Combine(Path.GetTempPath(), "zentedex-tests", Guid.NewGuid().ToString("N")));
+				s_Player = new Player();
+				s_Player.Boot();
+			}
+			else
+			{
+				RsGlobalGameStatusMgr.Get.CurrentStatus = eRsGameStatus.ReLogin;
+				s_Player.RunUntilIdle();
+			}
+			Assert.Equal(eRsGameStatus.Login, Status);
+			return s_Player;
+		}
+
+		/// <summary>A typed line of the player (click, type, show); returns the screen after it.</summary>
+		public string Do(string line)
+		{
+			return s_Player.Execute(line);
+		}
+
+		/// <summary>Runs frames until the condition holds (false if it does not within maxFrames).</summary>
+		public static bool PumpUntil(Func<bool> condition, int maxFrames = 3000)
+		{
+			for (int i = 0; i < maxFrames && !condition(); i++)
+			{
+				PlayerLoopStandIn.RunFrame();
+				Thread.Sleep(1);
+			}
+			return condition();
+		}
+	}
+}

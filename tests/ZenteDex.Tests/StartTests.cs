@@ -1,0 +1,46 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+using ZenteDex.Network;
+using ZenteDex.Start;
+
+namespace ZenteDex.Tests
+{
+	public class StartTests
+	{
+		[Fact]
+		public void NewLocalUser_CreatesCharacterThroughPrologue_ThenLogsStraightIntoTheRoom()
+		{
+			Player player = GameHost.ToLoginWindow();
+			string userId = "player" + System.Guid.NewGuid().ToString("N").Substring(0, 6);
+
+			Assert.Contains("RsUIWindowLoginMain", player.Execute("show"));
+			// an empty name is refused
+			Assert.Contains("InValid PlayerID!!", player.Execute("click RsUIWindowLoginMain OnButton_LoginToLocal"));
+			GameHost.ToLoginWindow();
+			player.Execute("type RsUIWindowLoginMain InputName " + userId);
+			string screen = player.Execute("click RsUIWindowLoginMain OnButton_LoginToLocal");
+			Assert.Contains("[status Prologue]", screen);
+			Assert.Contains("RsUIWindowAccountCreate", screen);
+
+			// a blank nickname is refused by the window, a valid one creates the character
+			Assert.Contains("RsUIMessageBox", player.Execute("click RsUIWindowAccountCreate OnClickCreateComplete"));
+			player.Execute("click RsUIMessageBox OnButtonOk");
+			player.Execute("type RsUIWindowAccountCreate InputNickName Alice");
+			screen = player.Execute("click RsUIWindowAccountCreate OnClickCreateComplete");
+			Assert.Contains("RsUIWindowLoginBonusWeekly", screen);
+			Assert.Contains("[status Playing]", player.Execute("click RsUIWindowLoginBonusWeekly CloseWindow"));
+			Assert.Equal("Alice", RsGlobalUserMgr.Get.MyData.Profile.NickName);
+
+			// log out (saves the local users), then the same name logs straight into the room
+			RsGlobalGameStatusMgr.Get.CurrentStatus = eRsGameStatus.LogOut;
+			player.RunUntilIdle();
+			Assert.Contains(userId, File.ReadAllText(Path.Combine(Application.persistentDataPath, "LocalUserData.xml")));
+			player.Execute("type RsUIWindowLoginMain InputName " + userId);
+			screen = player.Execute("click RsUIWindowLoginMain OnButton_LoginToLocal");
+			Assert.Contains("[status Playing]", screen);
+			Assert.DoesNotContain("RsUIWindowAccountCreate", screen);
+			Assert.Equal("Alice", RsGlobalUserMgr.Get.MyData.Profile.NickName);
+		}
+	}
+}
