@@ -3,3 +3,4 @@ INSERT INTO FarmData (FarmId, FarmType, MakeType, GatherUIType, ItemId, ResId, I
 (1, 2, 1, 1, 2001, 'farm_1', 'item_1001', 'Farm 1', 'Farm 1', 1, '1', '1', 0, 5, '1', 1, 1, 60, 3, 10, '1001', '3', 0, '1001', '1', '0', 100, '1', '100', '1001', '1', '100', 1, 1),
 (2, 2, 1, 1, 2001, 'farm_2', 'item_1002', 'Farm 2', 'Farm 2', 1, '1', '1', 0, 10, '1', 1, 1, 120, 3, 10, '1002', '3', 0, '1002', '1', '0', 100, '1', '100', '1002', '1', '100', 1, 2);
 UPDATE FarmData SET Name_Kor = Name_Eng, Name_Jpn = Name_Eng, Desc_Kor = Desc_Eng, Desc_Jpn = Desc_Eng;
+UPDATE FarmData SET IsHeartBalloon = 1 WHERE FarmId = 1;

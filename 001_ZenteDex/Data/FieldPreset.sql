@@ -2,4 +2,5 @@ CREATE TABLE FieldPreset (FieldId INTEGER DEFAULT 0, ZoneId INTEGER DEFAULT 0, C
 INSERT INTO FieldPreset (FieldId, ZoneId, CreateIndex, ItemId, TileCoordX, TileCoordY) VALUES
 (1, 101, 1, 3099, 2, 2),
 (1, 101, 2, 2001, 5, 2),
-(1, 101, 3, 2101, 2, 6);
+(1, 101, 3, 2101, 2, 6),
+(1, 101, 4, 2111, 8, 2);

@@ -14,3 +14,4 @@ INSERT INTO GameFeed (Value, Desc_Eng) VALUES
 (12, 'SHARE'),
 (13, 'FORTUNE');
 UPDATE GameFeed SET Desc_Kor = Desc_Eng, Desc_Jpn = Desc_Eng;
+UPDATE GameFeed SET Tag = '#{0}|#{0}|#{0}';

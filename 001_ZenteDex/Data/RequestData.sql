@@ -3,4 +3,6 @@ INSERT INTO RequestData (RequestId, RequestType, NpcId, RequestItemId, RequestIt
 (1, 1, 2, 1001, 2, 'Request 1', 'Thanks 1', 'hi01', 'happy01', 2, 50, 1, 10);
 INSERT INTO RequestData (RequestId, RequestType, NpcId, RequestItemId, RequestItemValue, NpcScript_Eng, NpcThankScript_Eng, AnimName, ThankAnimName, RewType1, RewStatusValue1, RewType2, RewGfValue2) VALUES
 (2, 1, 1, 1002, 1, 'Request 2', 'Thanks 2', 'hi01', 'happy01', 2, 80, 6, 20);
+INSERT INTO RequestData (RequestId, RequestType, NpcId, RequestMinLv, RequestItemId, RequestItemValue, NpcScript_Eng, NpcThankScript_Eng, AnimName, ThankAnimName, RewType1, RewStatusValue1) VALUES
+(3, 1, 1, 2, 1101, 1, 'Request 3', 'Thanks 3', 'hi01', 'happy01', 2, 30);
 UPDATE RequestData SET NpcScript_Kor = NpcScript_Eng, NpcScript_Jpn = NpcScript_Eng, NpcThankScript_Kor = NpcThankScript_Eng, NpcThankScript_Jpn = NpcThankScript_Eng;

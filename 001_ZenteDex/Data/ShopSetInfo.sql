@@ -1,4 +1,4 @@
 CREATE TABLE ShopSetInfo (ShopSetId INTEGER DEFAULT 0, BannerResName TEXT DEFAULT '', IconResName TEXT DEFAULT '', PreviewResName TEXT DEFAULT '', Name_Kor TEXT DEFAULT '', Name_Eng TEXT DEFAULT '', Name_Jpn TEXT DEFAULT '', Desc_Kor TEXT DEFAULT '', Desc_Eng TEXT DEFAULT '', Desc_Jpn TEXT DEFAULT '', BuyPriceType INTEGER DEFAULT 0, BuyPriceValue INTEGER DEFAULT 0, SaleRate INTEGER DEFAULT 0, IconTag INTEGER DEFAULT 0, IsKor INTEGER DEFAULT 0, IsEng INTEGER DEFAULT 0, IsJpn INTEGER DEFAULT 0, IsShow INTEGER DEFAULT 0, StartDate TEXT DEFAULT '', EndDate TEXT DEFAULT '');
-INSERT INTO ShopSetInfo (ShopSetId, BannerResName, IconResName, PreviewResName, Name_Eng, Desc_Eng, BuyPriceType, BuyPriceValue, IsKor, IsEng, IsJpn, IsShow) VALUES
-(1, 'set_1', 'set_1', 'set_1', 'Set 1', 'Set 1', 0, 150, 1, 1, 1, 1);
+INSERT INTO ShopSetInfo (ShopSetId, BannerResName, IconResName, PreviewResName, Name_Eng, Desc_Eng, BuyPriceType, BuyPriceValue, IsKor, IsEng, IsJpn, IsShow, StartDate, EndDate) VALUES
+(1, 'set_1.png', 'set_1.png', 'set_1.png', 'Set 1', 'Set 1', 0, 150, 1, 1, 1, 1, '2017-01-01 00:00:00', '2099-12-31 00:00:00');
 UPDATE ShopSetInfo SET Name_Kor = Name_Eng, Name_Jpn = Name_Eng, Desc_Kor = Desc_Eng, Desc_Jpn = Desc_Eng;

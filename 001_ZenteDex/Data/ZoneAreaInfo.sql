@@ -1,4 +1,5 @@
 CREATE TABLE ZoneAreaInfo (ZoneId INTEGER DEFAULT 0, AreaId INTEGER DEFAULT 0, AreaKind INTEGER DEFAULT 0, IsWall INTEGER DEFAULT 0, StartX INTEGER DEFAULT 0, StartY INTEGER DEFAULT 0, EndX INTEGER DEFAULT 0, EndY INTEGER DEFAULT 0, PlaceableTileCount INTEGER DEFAULT 0);
 INSERT INTO ZoneAreaInfo (ZoneId, AreaId, AreaKind, StartX, StartY, EndX, EndY, PlaceableTileCount) VALUES
 (101, 1, 0, 0, 0, 9, 19, 200),
-(102, 2, 0, 10, 0, 19, 19, 200);
+(102, 2, 0, 10, 0, 19, 19, 200),
+(201, 3, 0, 0, 0, 19, 19, 400);

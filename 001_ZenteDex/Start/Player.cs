@@ -31,11 +31,19 @@ namespace ZenteDex.Start
 				GameObject camera = new GameObject("MainCamera");
 				camera.tag = "MainCamera";
 				camera.AddComponent<CameraCtrl>();
-				new GameObject("ObjectManager").AddComponent<ObjectManager>();
+				ObjectManager objectManager = new GameObject("ObjectManager").AddComponent<ObjectManager>();
+				EditAreaCtrl editArea = objectManager.EditArea.AddComponent<EditAreaCtrl>();
+				for (int i = 0; i < editArea.arrows.Length; i++)
+					editArea.arrows[i] = new GameObject("Arrow").AddComponent<tk2dSprite>();
+				new GameObject("Viewmode").AddComponent<RsUIWindowViewmode>();
+				RsObjectHandler roomChar = new GameObject("RoomChar").AddComponent<RsObjectHandler>();
+				roomChar.DisplayType = RsObjectHandler.eDisplay.MyChar;
+				roomChar.IsUniqueRoomChar = true;
 				new GameObject("RsFieldSkinManager").AddComponent<RsFieldSkinManager>();
 				new GameObject("FieldBalloon").AddComponent<RsUIPanelFieldBalloon>();
 				new GameObject("ObjectPoolManager").AddComponent<ObjectPoolManager>();
 				new GameObject("RsInputManager").AddComponent<RsInputManager>();
+				new GameObject("ResultObjMgr").AddComponent<RsUIPanelResultObjMgr>();
 			});
 		}
 
@@ -63,6 +71,9 @@ namespace ZenteDex.Start
 
 		static bool Busy()
 		{
+			// the login's task group waits for the player to close the login bonus (RsTask_CashPromotionLogin)
+			if (RsGlobalUserMgr.IsInstancing && RsGlobalUserMgr.Get.MyData != null && RsGlobalUserMgr.Get.MyData.LoginBonus.isShowLoginBonusWindow)
+				return false;
 			foreach (RsTaskGroup group in UnityEngine.Object.FindObjectsOfType<RsTaskGroup>())
 				if (group.CurrentState == RsTaskGroup.eState.Begin || group.CurrentState == RsTaskGroup.eState.Doing)
 					return true;

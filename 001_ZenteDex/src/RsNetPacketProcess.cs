@@ -3914,6 +3914,11 @@ public static class RsNetPacketProcess
 				info.eng = iter.IsEng;
 				info.jpn = iter.IsJpn;
 
+				info.show = iter.IsShow;
+				DateTime date;
+				if (DateTime.TryParse(iter.StartDate, out date)) info.startDate = RsUtil.DateTimeToUnixTimeStamp(date);
+				if (DateTime.TryParse(iter.EndDate, out date)) info.endDate = RsUtil.DateTimeToUnixTimeStamp(date);
+
 				sendData.shopSetInfos.Add(info);
 			}
 		}

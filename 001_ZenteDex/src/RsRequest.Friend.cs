@@ -13,7 +13,7 @@ public static partial class RsRequest
 {
     static List<int> CurrentSummaryList = null;
     static string CurrentSearchText = null;
-	private static RsDisplayResultInfo DisplayResultInfo;
+	private static RsDisplayResultInfo DisplayResultInfo = new RsDisplayResultInfo();
 
 	/// <summary>
 	/// Valrinor market-search response. Server summaries are merged with the item ids kept in

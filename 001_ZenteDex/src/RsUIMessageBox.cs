@@ -262,10 +262,15 @@ public class RsUIMessageBox : RsUIWindow
 				return false;
 		}
 
-		// A null callback keeps the previously stored callback rather than clearing it.
+		// A null callback clears the stored one, so a pooled box closed without an answer does not
+		// run its earlier callback on this use.
 		if (ReceiveFun != null)
 		{
 			DelegateFunc = new OnDelegateEvenHandler(ReceiveFun);
+		}
+		else
+		{
+			DelegateFunc = null;
 		}
 
 		EventExecuteUpdateInfo();

@@ -21,7 +21,7 @@ public class RsUIWindowFriendRoomTop : RsUIWindow
     RsUILayoutGroup HorizontalGroup;
     [HideInInspector] public UIToggle ToggleFriend;
     [HideInInspector] public UIToggle ToggleMyVisitor;
-    private List<ValrinorFriendInfo> ValrinorFriends;
+    private List<ValrinorFriendInfo> ValrinorFriends = new List<ValrinorFriendInfo>();
     public UIToggle ToggleSort;
     
     bool bReqVisitlist = false;

@@ -211,6 +211,8 @@ public class RsUIWindowItemUpgradeResult : RsUIWindow
         }
 
         RsGlobalUserMgr.Get.MyData.UpdateByItemUpgradeResult(res);
+        // This server replaces the object under a new key, so the room's placed object is replaced too.
+        RsTask.Get.AddTaskAtNext(new RsTask_SettingField(RsGlobalUserMgr.Get.MyData.Home.CurrentField, eRsSettingFieldOption.CharIsShow, res.FieldModifiedInfo));
 
         CDFieldObject temp = RsGlobalUserMgr.Get.MyData.Home.CurrentField.GetFieldObjectByFieldObjectUniqueKey(res.FieldObject_Uniquekey);
 

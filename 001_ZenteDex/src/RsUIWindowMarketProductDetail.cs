@@ -105,7 +105,7 @@ public class RsUIWindowMarketProductDetail : RsUIWindow
             itemCount = CurrentValrinorSale.itemCount;
             saleID = CurrentValrinorSale.saleId;
             // The gold check requires gold ≥ itemPrice × cancel rate; with price 1000 and rate
-            // 0.1, 100 gold is needed. It is computed only for a Valrinor sale.
+            // 0.1, 100 gold is needed.
             isGoldState = (RsGlobalUserMgr.Get.MyData.Profile.Gold >= CurrentValrinorSale.itemPrice * RsServerConstants.Get.MARKET_CANCEL_RATE);
         }
         else if (CurrentMarketItem != null)
@@ -113,6 +113,7 @@ public class RsUIWindowMarketProductDetail : RsUIWindow
             itemId = CurrentMarketItem.ItemId;
             itemCount = CurrentMarketItem.ItemCount;
             uniqueKey = CurrentMarketItem.UniqueKey;
+            isGoldState = (RsGlobalUserMgr.Get.MyData.Profile.Gold >= CurrentMarketItem.RewardAllValue * RsServerConstants.Get.MARKET_CANCEL_RATE);
         }
 
         // For an unknown item id, this logs and sends no request.

@@ -133,7 +133,8 @@ public class RsUIWindowShopSetBuyInfo : RsUIWindow
 		bool isPayment = RsGlobalUserMgr.Get.MyData.Profile.PaymentPrice
 			(
 				(Ref_PriceType)ShopSetInfo.buyPriceType,
-				(int)finalPrice
+				(int)finalPrice,
+				true
 			);
 
 		if ( isPayment != false )

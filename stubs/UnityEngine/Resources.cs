@@ -72,19 +72,35 @@ namespace UnityEngine
             }
         }
         // A prefab is a ".prefab" file: a JSON object naming its root's components, each with the serialized field values
-        // it differs in ({"RsUIGlobalWindowMgr": {"ModeDatas": [...]}}); enums by name. The rest is a blank placeholder.
+        // it differs in ({"RsUIGlobalWindowMgr": {"ModeDatas": [...]}}); enums by name; "children": child objects written
+        // the same way. The rest is a blank placeholder.
         static Object Prefab(string file, string name, Type type)
         {
             var go = (GameObject)Placeholders.Blank(typeof(GameObject), name, true);
             using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
-                foreach (JsonProperty p in doc.RootElement.EnumerateObject())
-                {
-                    Type t = null;
-                    foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies()) t = t ?? a.GetType(p.Name);
-                    if (t == null || !typeof(Component).IsAssignableFrom(t)) Debug.LogError("Prefab " + file + ": no component " + p.Name);
-                    else Overwrite(go.GetComponent(t), p.Value, go);
-                }
+                Components(go, doc.RootElement, file);
             return type == typeof(GameObject) || type == typeof(Object) ? go : go.GetComponent(type);
+        }
+
+        static void Components(GameObject go, JsonElement e, string file)
+        {
+            foreach (JsonProperty p in e.EnumerateObject())
+            {
+                if (p.Name == "children")
+                {
+                    foreach (JsonElement c in p.Value.EnumerateArray())
+                    {
+                        GameObject child = new GameObject("child") { m_Placeholder = true };
+                        child.transform.SetParent(go.transform, false);
+                        Components(child, c, file);
+                    }
+                    continue;
+                }
+                Type t = null;
+                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies()) t = t ?? a.GetType(p.Name);
+                if (t == null || !typeof(Component).IsAssignableFrom(t)) Debug.LogError("Prefab " + file + ": no component " + p.Name);
+                else Overwrite(go.GetComponent(t), p.Value, go);
+            }
         }
 
         static void Overwrite(object target, JsonElement e, GameObject go)

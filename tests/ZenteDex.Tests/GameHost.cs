@@ -50,6 +50,10 @@ namespace ZenteDex.Tests
 			}
 			else
 			{
+				// message boxes an earlier test left open are dismissed (Ok on the invalid-name one quits the game)
+				foreach (RsUIMessageBox box in UnityEngine.Object.FindObjectsOfType<RsUIMessageBox>())
+					if (box.IsShowWindow)
+						box.OnButtonCancel();
 				RsGlobalGameStatusMgr.Get.CurrentStatus = eRsGameStatus.ReLogin;
 				s_Player.RunUntilIdle();
 			}

@@ -1,6 +1,7 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using ZenteDex.GameData;
 using ZenteDex.Network;
 using ZenteDex.Start;
 
@@ -41,6 +42,20 @@ namespace ZenteDex.Tests
 			Assert.Contains("[status Playing]", screen);
 			Assert.DoesNotContain("RsUIWindowAccountCreate", screen);
 			Assert.Equal("Alice", RsGlobalUserMgr.Get.MyData.Profile.NickName);
+		}
+
+		[Fact]
+		public void MessageBox_ClosedWithoutAnAnswer_DoesNotRunItsCallbackWhenReused()
+		{
+			Player player = GameHost.ToLoginWindow();
+			int answers = 0;
+			RsUIMessageBox box = RsString.MsgBox(Ref_FreeBundleString.NZGameServer_Error, (msgBox, result) => answers++, 1);
+			box.CloseMsgBox();	// as a window that closes the box it asked with
+			player.RunUntilIdle();
+			// the pool hands the same box out for a notice without a callback
+			box.Show(Ref_MessageBox.Max, Type_MessageBoxKind.Ok, "notice", null, null, null, false, null);
+			box.OnButtonOk();
+			Assert.Equal(0, answers);
 		}
 	}
 }

@@ -12,7 +12,9 @@ namespace ZenteDex.Tests
 		[Fact]
 		public void KakaoLogin_StartsThePlatformAndLogsIntoTheGameServerThroughTheSdk()
 		{
-			using (PlatformServer server = new PlatformServer("test-app", "test-secret"))
+			// the server lives as long as the test process: the SDK's connections to it outlive this test, and a server
+			// going away would send the game reconnecting in the middle of later tests
+			PlatformServer server = new PlatformServer("test-app", "test-secret");
 			{
 				// the platform settings (read once by the SDK, so given here in full) pointing at the stand-in
 				var configuration = new Dictionary<string, object>(server.Configuration)

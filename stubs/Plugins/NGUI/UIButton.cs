@@ -118,11 +118,12 @@ public class UIToggle : MonoBehaviour
     public static UIToggle current;
     public int group;
     public List<EventDelegate> onChange = new List<EventDelegate>();
+    public bool startsActive;
     bool mIsActive;
 
     public bool value { get { return mIsActive; } set { Set(value); } }
 
-    void Awake() { all.Add(this); }
+    void Awake() { all.Add(this); mIsActive = startsActive; }
     void OnDestroy() { all.Remove(this); }
 
     void OnClick()

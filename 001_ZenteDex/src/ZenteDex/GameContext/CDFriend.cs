@@ -311,6 +311,8 @@ namespace ZenteDex.GameContext
             {
                 if( AddBlockFriend( FriendId ) == false )
                     return false;
+                // as on the server, blocking also ends following
+                RemoveFriend( FriendId );
             }
             else if( ( EditState & REQ_PROFILE_EDIT_FRIEND.eEditState.RemoveBlock ) == REQ_PROFILE_EDIT_FRIEND.eEditState.RemoveBlock )
             {

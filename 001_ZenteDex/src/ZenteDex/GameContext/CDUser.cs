@@ -83,6 +83,7 @@ namespace ZenteDex.GameContext
             GFInfo.SetByDB(dbUser.GFInfo);
             Achievement.SetByDB(dbUser.Achievement);
             Tutorial.SetByDB(dbUser.Tutorial);
+            CDMarket.Get.SetByDB(dbUser.Market);
 
             IsInit = true;
         }
@@ -241,10 +242,15 @@ namespace ZenteDex.GameContext
         /// </summary>
         public void UpdateByCheat(RES_CHEAT_COMMAND res)
         {
+            // The fields are not rebuilt: the room's placed objects hold the current field objects (opened zones come in zoneOpenDic).
             if (res.dbUser != null)
-                SetByDB(res.dbUser);
-            else
-                Home.UpdateByCheatZoneOpen(res);
+            {
+                Profile.SetByDB(res.dbUser.Profile);
+                LevelInfo.SetByDB(res.dbUser.LevelInfo);
+                Inventory.SetByDB(res.dbUser.Inventory);
+                Quest.SetByDB(res.dbUser.Quest);
+            }
+            Home.UpdateByCheatZoneOpen(res);
         }
         #endregion
 

@@ -520,7 +520,7 @@ namespace ZenteDex.GameData
         BUYUSERADD,                         // 유저에게 추가 구매
         BUYIAP,                             // 인앱 결제 구매
         Max,
-        NORMAL = BUYEDITMODE, BUYFIELDADD = BUYEDITMODE, BUYSHOP = BUYINVENADD, MAX = Max,  // other names the callers use
+        NORMAL = BUYEDITMODE, BUYFIELDADD = BUYEDITMODE, BUYSHOP = BUYEDITMODE, MAX = Max,  // other names the callers use
         PAY_POINT_SATISFY_CONDITION = Max + 1,  // buyable only within the deco point range
     }
 

@@ -4,7 +4,7 @@ namespace ZenteDex.Network
 {
     public class RES_REQUEST_PASS_WAIT_TIME : Res_Base
     {
-        public bool IsPassRequest;
+        public bool IsPassRequest = true;
         public eRequestType Update_RequestType;
         public long Update_RequestUniqueKey;
         public RsDBRequestItem AddRequestItem;

@@ -30,6 +30,7 @@ namespace ZenteDex.Network
 			// The listings dictionary is deep-copied so the clone and the source never share or
 			// mutate the same entries.
 			obj.m_MyMarketProducts = RsNetFunction.DeepCopyDictionary<long, RsDBMarketItem>(this.m_MyMarketProducts);
+			obj.m_MarketExpandId = new SafeInt(MarketExpandId);
 			
 			return obj;
 		}

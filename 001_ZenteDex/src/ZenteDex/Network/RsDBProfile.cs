@@ -137,6 +137,11 @@ namespace ZenteDex.Network
 			// the source, which is harmless because strings are immutable.
 			obj.UserID = String.Copy(UserID);
 			obj.NickName = String.Copy(NickName);
+			// the safe values are objects: the copy gets its own, so a request that is refused after changing it changes nothing here
+			obj.m_Gold = new SafeInt64(Gold); obj.m_Heart = new SafeInt(Heart); obj.m_Cash_Free = new SafeInt(Cash_Free); obj.m_Cash_Pay = new SafeInt(Cash_Pay);
+			obj.m_DecoPoint = new SafeInt(DecoPoint); obj.m_DecoBonusRate = new SafeInt(DecoBonusRate); obj.m_PlusDecoPoint = new SafeInt(PlusDecoPoint); obj.m_MinusDecoPoint = new SafeInt(MinusDecoPoint);
+			obj.m_Gender = new SafeInt(Gender); obj.m_Rank = new SafeInt(Rank); obj.m_StarTreeID = new SafeInt(StarTreeID);
+			obj.m_Followers = new SafeInt(Followers); obj.m_Following = new SafeInt(Following); obj.m_TodayVisited = new SafeInt(TodayVisited);
 			return obj;
 		}
 
