@@ -1,8 +1,10 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using ZenteDex.Network;
 using ZenteDex.Start;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -59,6 +61,30 @@ namespace ZenteDex.Tests
 			}
 			Assert.Equal(eRsGameStatus.Login, Status);
 			return s_Player;
+		}
+
+		/// <summary>The local server's stored copy of a user (the Client kind's server side); the logged-in user by default.</summary>
+		public static RsDBUser Server(string userId = null)
+		{
+			RsDBUser user = null;
+			RsGlobalLocalDBMgr.IsLocalDbAvailable = true;	// as the in-process server opens the store
+			try { RsGlobalLocalDBMgr.Get.UserDB.GetData(userId ?? RsNetwork.Get.UserID, ref user); }
+			finally { RsGlobalLocalDBMgr.IsLocalDbAvailable = false; }
+			return user;
+		}
+
+		/// <summary>What a cheat button of the console sends (RsUICheatHandler), run until idle.</summary>
+		public static void Cheat(string command)
+		{
+			RsUIMode.WindowCheatConsole.RequestCheatCommand(command);
+			s_Player.RunUntilIdle();
+		}
+
+		/// <summary>A request the UI would send, run until idle; returns the screen.</summary>
+		public static string Run(IEnumerator request)
+		{
+			RsTask.Get.Request(request);
+			return s_Player.Execute("show");
 		}
 
 		/// <summary>A typed line of the player (click, type, show); returns the screen after it.</summary>

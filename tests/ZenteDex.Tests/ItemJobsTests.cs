@@ -4,6 +4,8 @@ using ZenteDex.GameContext;
 using ZenteDex.GameData;
 using ZenteDex.Network;
 
+using static ZenteDex.Tests.GameHost;
+
 namespace ZenteDex.Tests
 {
 	/// <summary>The item jobs: crafting, field-object upgrade, selling, using, dyeing, inventory and dress-room extension, dressing and body parts.</summary>
@@ -23,23 +25,6 @@ namespace ZenteDex.Tests
 		}
 
 		static CDUser My { get { return RsGlobalUserMgr.Get.MyData; } }
-
-		// the local user store, the Client kind's server side
-		RsDBUser Server()
-		{
-			RsDBUser user = null;
-			RsGlobalLocalDBMgr.IsLocalDbAvailable = true;
-			try { RsGlobalLocalDBMgr.Get.UserDB.GetData(m_Host.UserID, ref user); }
-			finally { RsGlobalLocalDBMgr.IsLocalDbAvailable = false; }
-			return user;
-		}
-
-		// what a cheat button of the console does (RsUICheatHandler)
-		void Cheat(string message)
-		{
-			RsUIMode.WindowCheatConsole.RequestCheatCommand(message);
-			m_Host.Do("show");
-		}
 
 		static RsPlacementObject Furniture(CDFieldObject obj) { return ObjectManager.instance.GetFurnitureByClientKey(obj.FieldObject_ClientKey); }
 

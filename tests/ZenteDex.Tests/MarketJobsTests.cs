@@ -4,6 +4,8 @@ using Xunit;
 using ZenteDex.GameContext;
 using ZenteDex.Network;
 
+using static ZenteDex.Tests.GameHost;
+
 namespace ZenteDex.Tests
 {
 	/// <summary>The player market and the requests (NPC and player orders), as one signed-up local user; trades with a second one.</summary>
@@ -15,30 +17,7 @@ namespace ZenteDex.Tests
 
 		static CDUser My { get { return RsGlobalUserMgr.Get.MyData; } }
 
-		void Run(IEnumerator request)
-		{
-			RsTask.Get.Request(request);
-			host.Player.RunUntilIdle();
-		}
-
-		void Cheat(string command)
-		{
-			RsUIMode.WindowCheatConsole.RequestCheatCommand(command);
-			host.Player.RunUntilIdle();
-		}
-
 		void SetGold(long gold) { Cheat("gold." + (gold - Server().Profile.Gold)); }
-
-		static RsDBUser Server(string userId)
-		{
-			RsGlobalLocalDBMgr.IsLocalDbAvailable = true;
-			RsDBUser user = null;
-			RsGlobalLocalDBMgr.Get.UserDB.GetData(userId, ref user);
-			RsGlobalLocalDBMgr.IsLocalDbAvailable = false;
-			return user;
-		}
-
-		RsDBUser Server() { return Server(RsNetwork.Get.UserID); }
 
 		// the room again, no message box left open; logged in as the fixture's user
 		void Back()

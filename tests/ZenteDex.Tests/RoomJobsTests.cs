@@ -5,6 +5,8 @@ using ZenteDex.GameContext;
 using ZenteDex.GameData;
 using ZenteDex.Network;
 
+using static ZenteDex.Tests.GameHost;
+
 namespace ZenteDex.Tests
 {
 	/// <summary>The room's jobs: edit mode, fields, zones, skins, the farm plot, food tables.</summary>
@@ -36,12 +38,6 @@ namespace ZenteDex.Tests
 			try { Assert.True(RsNetFunction.GetUserInfo(userId ?? RsNetwork.Get.UserID, ref dbUser)); }
 			finally { RsGlobalLocalDBMgr.IsLocalDbAvailable = false; }
 			return dbUser;
-		}
-
-		void Cheat(string command)
-		{
-			RsUIMode.WindowCheatConsole.RequestCheatCommand(command);
-			m_Host.Player.RunUntilIdle();
 		}
 
 		// the zone's open window (a touch on the zone's balloon), paid in gold

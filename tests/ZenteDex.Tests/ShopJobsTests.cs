@@ -4,6 +4,8 @@ using Xunit;
 using ZenteDex.GameContext;
 using ZenteDex.Network;
 
+using static ZenteDex.Tests.GameHost;
+
 namespace ZenteDex.Tests
 {
 	/// <summary>The shops (normal, NPC, sets, edit-mode buying) and the cash promotions, as one signed-up local user.</summary>
@@ -15,31 +17,9 @@ namespace ZenteDex.Tests
 
 		static CDUser My { get { return RsGlobalUserMgr.Get.MyData; } }
 
-		void Run(IEnumerator request)
-		{
-			RsTask.Get.Request(request);
-			host.Player.RunUntilIdle();
-		}
-
-		// the cheat console's command (REQ_CHEAT_COMMAND), e.g. gold to an exact amount
-		void Cheat(string command)
-		{
-			RsUIMode.WindowCheatConsole.RequestCheatCommand(command);
-			host.Player.RunUntilIdle();
-		}
-
 		void SetGold(long gold) { Cheat("gold." + (gold - Server().Profile.Gold)); }
 
 		void SetCash(int cash) { Cheat("cash_f." + (cash - Server().Profile.Cash_Free)); }
-
-		RsDBUser Server()
-		{
-			RsGlobalLocalDBMgr.IsLocalDbAvailable = true;
-			RsDBUser user = null;
-			RsGlobalLocalDBMgr.Get.UserDB.GetData(host.UserID, ref user);
-			RsGlobalLocalDBMgr.IsLocalDbAvailable = false;
-			return user;
-		}
 
 		// the room again, no message box left open
 		void Back()

@@ -7,6 +7,8 @@ using ZenteDex.GameContext;
 using ZenteDex.GameData;
 using ZenteDex.Network;
 
+using static ZenteDex.Tests.GameHost;
+
 namespace ZenteDex.Tests
 {
 	/// <summary>Profile, friends and timeline jobs of a local user (Client kind); a second local user signed up first is the friend.</summary>
@@ -34,26 +36,7 @@ namespace ZenteDex.Tests
 			u = users;
 		}
 
-		// the room scene's own character (a scene object that the start does not create)
 		static CDProfile My { get { return RsGlobalUserMgr.Get.MyData.Profile; } }
-
-		static RsDBUser Server(string userId)
-		{
-			RsGlobalLocalDBMgr.IsLocalDbAvailable = true;
-			try
-			{
-				RsDBUser dbUser = null;
-				RsGlobalLocalDBMgr.Get.UserDB.GetData(userId, ref dbUser);
-				return dbUser;
-			}
-			finally { RsGlobalLocalDBMgr.IsLocalDbAvailable = false; }
-		}
-
-		string Run(IEnumerator request)
-		{
-			RsTask.Get.Request(request);
-			return u.Me.Do("show");
-		}
 
 		string Show(eRsWindowType window)
 		{
