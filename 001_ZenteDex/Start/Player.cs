@@ -1,6 +1,9 @@
 // The Unity player's part for the game: the scenes the code loads by name with the start scripts they held,
-// the frame loop, and the player's input (a click on a window's handler, text into a UIInput, the screen).
+// the frame loop, and the player's input (a click on a window's control, text into a UIInput, a touch on a field
+// object, a drag from a window onto one, the screen).
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
@@ -10,6 +13,7 @@ namespace ZenteDex.Start
 	public class Player
 	{
 		public const int MaxFrames = 6000, IdleFrames = 150;
+		public const string Commands = "commands: show | click <Window> <Control> | type <Window> <Input> <text> | touch <Object> | drag <Window> <Control> <Object> | quit";
 		public bool Quit { get; private set; }
 
 		// scene name -> the start scripts it held; the first one is the scene the player loads
@@ -28,8 +32,10 @@ namespace ZenteDex.Start
 				GameObject go = new GameObject("Start");
 				go.AddComponent<RsInitGame>();
 				go.AddComponent<RsStartRoom>();
-				GameObject camera = new GameObject("MainCamera");
+				GameObject camera = new GameObject("Room_Camera");
 				camera.tag = "MainCamera";
+				camera.transform.position = new Vector3(0f, 0f, -100f);
+				camera.AddComponent<UICamera>();	// touches that hit no widget fall through to the room's camera
 				camera.AddComponent<CameraCtrl>();
 				ObjectManager objectManager = new GameObject("ObjectManager").AddComponent<ObjectManager>();
 				EditAreaCtrl editArea = objectManager.EditArea.AddComponent<EditAreaCtrl>();
@@ -93,9 +99,11 @@ namespace ZenteDex.Start
 					if (!Quit) PlayerLoopStandIn.Quit();
 					Quit = true;
 					return "bye";
-				case "click": result = words.Length == 3 ? Click(words[1], words[2]) : "usage: click <Window> <Handler>"; break;
+				case "click": result = words.Length == 3 ? Click(words[1], words[2]) : "usage: click <Window> <Control>"; break;
 				case "type": result = words.Length >= 3 ? TypeText(words[1], words[2], words.Length == 4 ? words[3] : "") : "usage: type <Window> <Input> <text>"; break;
-				default: return "commands: show | click <Window> <Handler> | type <Window> <Input> <text> | quit";
+				case "touch": result = words.Length == 2 ? Touch(words[1]) : "usage: touch <Object>"; break;
+				case "drag": result = words.Length == 4 ? Drag(words[1], words[2], words[3]) : "usage: drag <Window> <Control> <Object>"; break;
+				default: return Commands;
 			}
 			RunUntilIdle();
 			return result == null ? Show() : result + "\n" + Show();
@@ -111,18 +119,106 @@ namespace ZenteDex.Start
 			return found;
 		}
 
-		// what NGUI's EventDelegate wired in the prefab does: calls a public handler of the window
-		public static string Click(string window, string handler)
+		// a named child object of the window, or "<Component>#<n>": the n-th live object under it holding that component (a list's slot)
+		public static GameObject FindControl(RsUIWindow w, string control)
+		{
+			GameObject shown = Controls(w).FirstOrDefault(c => c.Key == control).Value;
+			if (shown != null)
+				return shown;
+			int hash = control.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(control.Substring(hash + 1), out int n))
+			{
+				Component[] found = Array.FindAll(w.GetComponentsInChildren<Component>(), c => c.GetType().Name == control.Substring(0, hash));
+				return n >= 1 && n <= found.Length ? found[n - 1].gameObject : null;
+			}
+			foreach (Transform t in w.GetComponentsInChildren<Transform>())
+				if (t.name == control && t != w.transform)
+					return t.gameObject;
+			return null;
+		}
+
+		// a control clicked as NGUI's UICamera delivers it (the OnClick message, UIButton.onClick); else a public handler of
+		// the window (what an EventDelegate wired to the window does)
+		public static string Click(string window, string control)
 		{
 			RsUIWindow w = FindWindow(window);
 			if (w == null)
 				return "no window " + window;
-			MethodInfo m = w.GetType().GetMethod(handler, BindingFlags.Public | BindingFlags.Instance, null, System.Type.EmptyTypes, null);
+			GameObject go = FindControl(w, control);
+			if (go != null)
+			{
+				UICamera.Click(go);
+				return "clicked " + window + " " + control;
+			}
+			MethodInfo m = w.GetType().GetMethod(control, BindingFlags.Public | BindingFlags.Instance, null, System.Type.EmptyTypes, null);
 			if (m == null)
-				return window + " has no handler " + handler;
+				return window + " has no control " + control;
 			try { m.Invoke(w, null); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
-			return "clicked " + window + "." + handler;
+			return "clicked " + window + "." + control;
+		}
+
+		// the field objects a touch can reach (furniture, plots, NPCs, with a collider) and the balloons over them, by name
+		// ("<name>#<n>" for the n-th of the same name)
+		static List<KeyValuePair<string, Component>> FieldObjects()
+		{
+			var list = new List<KeyValuePair<string, Component>>();
+			var named = new Dictionary<string, int>();
+			foreach (Component c in RsFieldDepthChecker.SettingDepthDic.Values.SelectMany(l => l).Where(d => d.GetComponentsInChildren<Collider>(true).Length > 0).Cast<Component>()
+				.Concat(UnityEngine.Object.FindObjectsOfType<RsUIFieldBalloon>().Where(b => b.CurrentKind != ZenteDex.GameData.Ref_BalloonIconType.Max)))
+			{
+				if (!c || !c.gameObject.activeInHierarchy)
+					continue;
+				int n = named.TryGetValue(c.name, out int seen) ? seen + 1 : 1;
+				named[c.name] = n;
+				list.Add(new KeyValuePair<string, Component>(n == 1 ? c.name : c.name + "#" + n, c));
+			}
+			return list;
+		}
+
+		static Component FindFieldObject(string name)
+		{
+			return FieldObjects().FirstOrDefault(o => o.Key == name).Value;
+		}
+
+		// where a field object shows on the screen: its collider's centre through the room's camera
+		static Vector3 ScreenPoint(Component o)
+		{
+			return Camera.main.WorldToScreenPoint(o.GetComponentsInChildren<Collider>(true)[0].bounds.center);
+		}
+
+		// a balloon is a widget (NGUI's click); a field object is pressed and released at its screen point, which the
+		// input manager reads from Input and casts into the field
+		public string Touch(string name)
+		{
+			Component o = FindFieldObject(name);
+			if (o == null)
+				return "no field object " + name;
+			if (o is RsUIFieldBalloon)
+				UICamera.Click(o.gameObject);
+			else
+			{
+				Vector3 p = ScreenPoint(o);
+				PlayerLoopStandIn.Pointer(p, true);
+				PlayerLoopStandIn.RunFrame();
+				PlayerLoopStandIn.Pointer(p, false);
+				PlayerLoopStandIn.RunFrame();
+			}
+			return "touched " + name;
+		}
+
+		// a window's drag-drop item dragged onto a field object and dropped there, as NGUI's UIDragDropItem is
+		public string Drag(string window, string control, string target)
+		{
+			RsUIWindow w = FindWindow(window);
+			GameObject item = w == null ? null : FindControl(w, control);
+			Component o = FindFieldObject(target);
+			if (item == null || o == null)
+				return w == null ? "no window " + window : item == null ? window + " has no control " + control : "no field object " + target;
+			Vector3 p = ScreenPoint(o);
+			PlayerLoopStandIn.Pointer(p, false);
+			UICamera.Drag(item, p);
+			return "dragged " + control + " to " + target;
 		}
 
 		// text typed into a window's UIInput (its field of that name)
@@ -137,7 +233,8 @@ namespace ZenteDex.Start
 			return window + "." + input + " = " + ui.value;
 		}
 
-		// the screen: the shown windows and their labels' text
+		// the screen: the shown windows with their labels' text, under each its controls (named buttons, toggles, inputs,
+		// drag-drop items) and list slots with theirs, and the field objects that can be touched
 		public string Show()
 		{
 			StringBuilder screen = new StringBuilder();
@@ -146,12 +243,50 @@ namespace ZenteDex.Start
 			{
 				if (!w.IsShowWindow)
 					continue;
+				List<KeyValuePair<string, GameObject>> controls = Controls(w);
 				screen.Append('\n').Append(w.GetType().Name).Append(':');
-				foreach (UILabel label in w.GetComponentsInChildren<UILabel>())
-					if (!string.IsNullOrEmpty(label.text))
-						screen.Append(" \"").Append(label.text.Replace('\n', ' ')).Append('"');
+				Labels(screen, w.gameObject, controls.Select(c => c.Value.transform));
+				foreach (KeyValuePair<string, GameObject> c in controls)
+				{
+					screen.Append("\n  ").Append(c.Key).Append(':');
+					Labels(screen, c.Value, Enumerable.Empty<Transform>());
+				}
 			}
+			List<KeyValuePair<string, Component>> field = FieldObjects();
+			if (field.Count > 0)
+				screen.Append("\nfield: ").Append(string.Join(" ", field.Select(o => o.Key)));
 			return screen.ToString();
+		}
+
+		// a window's controls (buttons, toggles, inputs, drag-drop items, by name) and the slots its lists show
+		// ("<slot type>#<n>"), in the window's order; what is inside one is part of it
+		static List<KeyValuePair<string, GameObject>> Controls(RsUIWindow w)
+		{
+			var controls = new List<KeyValuePair<string, GameObject>>();
+			var slots = new Dictionary<string, int>();
+			foreach (Transform t in w.GetComponentsInChildren<Transform>())
+			{
+				if (t == w.transform || controls.Any(c => t.IsChildOf(c.Value.transform)))
+					continue;
+				// (GetComponents: asking a placeholder for one component would make it)
+				RsUILayoutDrawItem slot = t.GetComponents<RsUILayoutDrawItem>().FirstOrDefault();
+				if (slot != null && slot.OwnerItem != null)
+				{
+					string type = slot.GetType().Name;
+					slots[type] = slots.TryGetValue(type, out int n) ? n + 1 : 1;
+					controls.Add(new KeyValuePair<string, GameObject>(type + "#" + slots[type], t.gameObject));
+				}
+				else if (t.GetComponents<UIButton>().Length + t.GetComponents<UIToggle>().Length + t.GetComponents<UIInput>().Length + t.GetComponents<UIDragDropItem>().Length > 0)
+					controls.Add(new KeyValuePair<string, GameObject>(t.name, t.gameObject));
+			}
+			return controls;
+		}
+
+		static void Labels(StringBuilder screen, GameObject go, IEnumerable<Transform> except)
+		{
+			foreach (UILabel label in go.GetComponentsInChildren<UILabel>())
+				if (!string.IsNullOrEmpty(label.text) && !except.Any(t => label.transform.IsChildOf(t)))
+					screen.Append(" \"").Append(label.text.Replace('\n', ' ')).Append('"');
 		}
 	}
 }

@@ -10,7 +10,7 @@ namespace ZenteDex.Start
 			Player player = new Player();
 			player.Boot();
 			Console.WriteLine(player.Show());
-			Console.WriteLine("commands: show | click <Window> <Handler> | type <Window> <Input> <text> | quit");
+			Console.WriteLine(Player.Commands);
 			string line;
 			while (!player.Quit && (line = Console.ReadLine()) != null)
 				Console.WriteLine(player.Execute(line));

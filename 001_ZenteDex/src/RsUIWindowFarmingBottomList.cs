@@ -175,7 +175,7 @@ public class RsUIWindowFarmingBottomList : RsUIWindow
 		CDFieldObject fieldObject = placementObject.contextData;
 		if (fieldObject.CurrentFarm == null || fieldObject.CurrentFarm.Farm_ID > 0 || fieldObject.CurrentFarm.CurrentStatus != CDFarm.eStatus.Ready)
 			return;
-		if (RsRequest.FarmingSelectState != RsRequest.eFarmingSelectState.End)
+		if (RsRequest.FarmingSelectState != RsRequest.eFarmingSelectState.None)
 			return;
 
 		DBC_ItemData itemData = fieldObject.ItemData;

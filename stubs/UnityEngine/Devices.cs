@@ -13,15 +13,22 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
     }
 
+    // The pointer (mouse button 0) is the one the start presses and releases (PlayerLoopStandIn.Pointer); each frame
+    // reports it as Unity does: held, pressed this frame, released this frame.
     public static class Input
     {
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        internal static Vector3 s_Position;
+        internal static bool s_Pressing, s_Held, s_Down, s_Up;
+
+        internal static void NextFrame() { s_Down = s_Pressing && !s_Held; s_Up = !s_Pressing && s_Held; s_Held = s_Pressing; }
+
+        public static Vector3 mousePosition { get { return s_Position; } }
         public static int touchCount { get { return 0; } }
         public static Touch[] touches { get { return new Touch[0]; } }
         public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
+        public static bool GetMouseButton(int button) { return button == 0 && s_Held; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && s_Down; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && s_Up; }
         public static float GetAxis(string axisName) { return 0f; }
         public static bool GetKey(KeyCode key) { return false; }
         public static bool GetKeyDown(KeyCode key) { return false; }
@@ -65,13 +72,34 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
+        // a collider of no known shape (a blank one) is a unit box
+        public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+
+        // the ray against the collider's world bounds (slab test)
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = default(RaycastHit);
+            if (!enabled || !gameObject.activeInHierarchy) return false;
+            Bounds b = bounds;
+            float near = 0f, far = maxDistance;
+            for (int i = 0; i < 3; i++)
+            {
+                float o = ray.origin[i], d = ray.direction[i], lo = b.min[i], hi = b.max[i];
+                if (Mathf.Abs(d) < 1e-6f) { if (o < lo || o > hi) return false; continue; }
+                float t1 = (lo - o) / d, t2 = (hi - o) / d;
+                near = Mathf.Max(near, Mathf.Min(t1, t2));
+                far = Mathf.Min(far, Mathf.Max(t1, t2));
+                if (near > far) return false;
+            }
+            hitInfo = new RaycastHit { point = ray.GetPoint(near), distance = near, collider = this };
+            return true;
+        }
     }
     public class BoxCollider : Collider
     {
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
+        public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale)); } }
     }
     public class MeshCollider : Collider
     {

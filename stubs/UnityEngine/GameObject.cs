@@ -18,6 +18,7 @@ namespace UnityEngine
         internal bool m_DontDestroy;
         internal bool m_Placeholder;    // stands in for prefab or scene content: components on demand, wiring filled
         internal int m_FillDepth;
+        internal bool m_Instance;       // the root of an instantiated copy
         int m_Layer;
 
         public GameObject() : this("New Game Object") { }
@@ -116,11 +117,24 @@ namespace UnityEngine
             return null;
         }
 
-        // A placeholder answers every request for a concrete component type with a blank one.
+        // A placeholder answers every request for a concrete component type with a blank one, but for a type that an
+        // object above it in the same instance of a prefab holds: that one is what a look up the parents
+        // (RsUtil.FindInParents) is after.
         Component OrOnDemand(Component c, Type type)
         {
-            if ((object)c == null && m_Placeholder && !m_Destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) c = AddComponent(type);
+            if ((object)c == null && m_Placeholder && !m_Destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !AboveHolds(type)) c = AddComponent(type);
             return c;
+        }
+
+        bool AboveHolds(Type type)
+        {
+            if (m_Instance) return false;
+            for (Transform t = m_Transform.m_Parent; (object)t != null; t = t.m_Parent)
+            {
+                if ((object)t.m_GameObject.Find(type) != null) return true;
+                if (t.m_GameObject.m_Instance) break;
+            }
+            return false;
         }
 
         public Component GetComponent(Type type) { return OrOnDemand(Find(type), type); }

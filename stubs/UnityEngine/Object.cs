@@ -100,6 +100,7 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject root = CloneTree(srcGo, map);
             root.name = srcGo.name + "(Clone)";
+            root.m_Instance = true;
             root.m_Building = true;
             foreach (KeyValuePair<Object, Object> kv in map)
                 if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, kv.Value, map, 0);

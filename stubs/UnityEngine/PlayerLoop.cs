@@ -28,6 +28,8 @@ namespace UnityEngine
         public static void LoadScene(string name) { Engine.LoadSceneNow(name, false); }
         public static void RunFrame() { Engine.RunFrame(); }
         public static void RunFrames(int count) { for (int i = 0; i < count; i++) Engine.RunFrame(); }
+        // the player's pointer: pressed or released at a screen point, reported by Input from the next frame
+        public static void Pointer(Vector3 screenPosition, bool pressed) { Input.s_Position = screenPosition; Input.s_Pressing = pressed; }
         // immediate-mode GUI (OnGUI): texts drawn in the last frame ("[OK]" = a button, "<text>" = a text field),
         // and a button press / typed text answered by the matching GUILayout.Button / TextField of the next frame
         public static string[] GuiTexts { get { return GUI.s_Drawn.ToArray(); } }
@@ -413,6 +415,7 @@ namespace UnityEngine
             s_Delta = s_UnscaledDelta * Time.timeScale;
             s_Time += s_Delta;
             s_Frame++;
+            Input.NextFrame();
 
             RunStarts();
             s_InFixed = true;

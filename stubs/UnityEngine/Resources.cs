@@ -73,7 +73,7 @@ namespace UnityEngine
         }
         // A prefab is a ".prefab" file: a JSON object naming its root's components, each with the serialized field values
         // it differs in ({"RsUIGlobalWindowMgr": {"ModeDatas": [...]}}); enums by name; "children": child objects written
-        // the same way. The rest is a blank placeholder.
+        // the same way, each with its "name"; a reference to an object is a string (see Read). The rest is a blank placeholder.
         static Object Prefab(string file, string name, Type type)
         {
             var go = (GameObject)Placeholders.Blank(typeof(GameObject), name, true);
@@ -82,25 +82,30 @@ namespace UnityEngine
             return type == typeof(GameObject) || type == typeof(Object) ? go : go.GetComponent(type);
         }
 
+        // an object's own components come before its children's, so a child's reference to a parent's component finds it
         static void Components(GameObject go, JsonElement e, string file)
         {
             foreach (JsonProperty p in e.EnumerateObject())
             {
-                if (p.Name == "children")
-                {
-                    foreach (JsonElement c in p.Value.EnumerateArray())
-                    {
-                        GameObject child = new GameObject("child") { m_Placeholder = true };
-                        child.transform.SetParent(go.transform, false);
-                        Components(child, c, file);
-                    }
-                    continue;
-                }
-                Type t = null;
-                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies()) t = t ?? a.GetType(p.Name);
-                if (t == null || !typeof(Component).IsAssignableFrom(t)) Debug.LogError("Prefab " + file + ": no component " + p.Name);
-                else Overwrite(go.GetComponent(t), p.Value, go);
+                if (p.Name == "name") go.name = p.Value.GetString();
+                else if (p.Name == "children") continue;
+                else if (ComponentType(p.Name) is Type t) Overwrite(go.Find(t) ?? go.AddComponent(t), p.Value, go);
+                else Debug.LogError("Prefab " + file + ": no component " + p.Name);
             }
+            if (e.TryGetProperty("children", out JsonElement children))
+                foreach (JsonElement c in children.EnumerateArray())
+                {
+                    GameObject child = new GameObject("child") { m_Placeholder = true };
+                    child.transform.SetParent(go.transform, false);
+                    Components(child, c, file);
+                }
+        }
+
+        static Type ComponentType(string name)
+        {
+            Type t = null;
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies()) t = t ?? a.GetType(name) ?? a.GetType("UnityEngine." + name);
+            return t != null && typeof(Component).IsAssignableFrom(t) ? t : null;
         }
 
         static void Overwrite(object target, JsonElement e, GameObject go)
@@ -108,7 +113,10 @@ namespace UnityEngine
             foreach (JsonProperty p in e.EnumerateObject())
             {
                 FieldInfo f = target.GetType().GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (f == null) Debug.LogError("Prefab: " + target.GetType() + " has no field " + p.Name);
+                // a component's object may list its other components by type name
+                if (f == null && target is Component && ComponentType(p.Name) is Type other) Overwrite(go.Find(other) ?? go.AddComponent(other), p.Value, go);
+                else if (f == null) Debug.LogError("Prefab: " + target.GetType() + " has no field " + p.Name);
+                else if (p.Value.ValueKind == JsonValueKind.Object && f.GetValue(target) is Component c && c) Overwrite(c, p.Value, c.gameObject);
                 else f.SetValue(target, Read(f.FieldType, p.Value, go));
             }
         }
@@ -117,6 +125,9 @@ namespace UnityEngine
         static object Read(Type t, JsonElement e, GameObject go)
         {
             if (t == typeof(string)) return e.GetString();
+            // a reference: "dir/name" is that asset (another prefab), a component's type name is that component of this object or its parents
+            if (e.ValueKind == JsonValueKind.String && typeof(Object).IsAssignableFrom(t))
+                return e.GetString().Contains('/') ? Load(e.GetString(), t) : ComponentType(e.GetString()) is Type ct ? go.GetComponentInParent(ct) : null;
             if (t.IsEnum) return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString()) : Enum.ToObject(t, e.GetInt64());
             if (t.IsPrimitive) return Convert.ChangeType(e.ToString(), t, System.Globalization.CultureInfo.InvariantCulture);
             if (t.IsArray)

@@ -79,6 +79,7 @@ namespace UnityEngine
         public Transform root { get { Transform t = this; while ((object)t.m_Parent != null) t = t.m_Parent; return t; } }
         public int childCount { get { return m_Children.Count; } }
         public Transform GetChild(int index) { return m_Children[index]; }
+        public bool IsChildOf(Transform parent) { for (Transform t = this; (object)t != null; t = t.m_Parent) if (t == parent) return true; return false; }
 
         public Transform Find(string n)
         {

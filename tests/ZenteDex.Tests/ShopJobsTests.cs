@@ -41,20 +41,28 @@ namespace ZenteDex.Tests
 			return host.Do("click RsUIWindowItemInfo OnButton_ItemBuying");
 		}
 
+		// a line of the screen: the window or control it starts with
+		static string Line(string screen, string start)
+		{
+			return screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(start)) ?? "";
+		}
+
 		[Fact]
 		public void NormalShop_BuyToInventory_PaysGoldAndAddsTheItem()
 		{
 			Back();
 			SetGold(1000);
 			int count = My.GetItemCurrentCount(2001);
-			RsUIMode.Begin(eRsUIMode.Shop_Main);
-			Assert.Contains("RsUIWindowShop:", host.Do("show"));
+			Assert.Contains("\"1000\"", Line(host.Do("show"), "RsUIWindowRoomTop:"));
 
-			string screen = BuyThroughItemInfo(Goods_BuyPlaceType.NormalShop_Inven, 1);
+			// the menu's shop button, the goods' slot, the item window's buy button, the message's ok
+			Assert.Contains("\"Item 2001\"", Line(host.Do("click RsUIWindowMainMenu Shop"), "RsUILayoutShopSlot#1:"));
+			host.Do("click RsUIWindowShop RsUILayoutShopSlot#1");
+			Assert.Contains("Shop_Buy_Inven_Success", host.Do("click RsUIWindowItemInfo Buy"));
+			host.Do("click RsUIMessageBox m_Type1_Button_Ok");
 
-			Assert.Contains("Shop_Buy_Inven_Success", screen);
-			Assert.Equal(950, My.Profile.Gold);
-			Assert.Equal(count + 1, My.GetItemCurrentCount(2001));
+			Assert.Contains("\"950\"", Line(host.Do("click RsUIWindowShop Close"), "RsUIWindowRoomTop:"));
+			Assert.Contains(host.Do("click RsUIWindowMainMenu Inventory").Split('\n'), l => l.Contains("RsUILayoutInventorySlot#") && l.Contains("\"Item 2001\""));
 			RsDBUser server = Server();
 			Assert.Equal(950, server.Profile.Gold);
 			Assert.Equal(count + 1, server.GetItemCurrentCount(2001));
@@ -66,11 +74,12 @@ namespace ZenteDex.Tests
 			Back();
 			SetGold(10);
 			int count = My.GetItemCurrentCount(2001);
-			RsUIMode.Begin(eRsUIMode.Shop_Main);
+			host.Do("click RsUIWindowMainMenu Shop");
+			host.Do("click RsUIWindowShop RsUILayoutShopSlot#1");
 
-			BuyThroughItemInfo(Goods_BuyPlaceType.NormalShop_Inven, 1);
+			string screen = host.Do("click RsUIWindowItemInfo Buy");
 
-			Assert.NotNull(ZenteDex.Start.Player.FindWindow("RsUIMessageBox"));
+			Assert.Contains("RsUIMessageBox:", screen);
 			Assert.Equal(10, My.Profile.Gold);
 			Assert.Equal(count, My.GetItemCurrentCount(2001));
 			Assert.Equal(10, Server().Profile.Gold);

@@ -90,9 +90,12 @@ public class NguiBaseBinding : MonoBehaviour
         return first;
     }
 
+    // fixes the context only once one of the named type is found above (a window may get its parent later)
     protected void FixingContextData(string path, string contextType, ref NguiDataContext context)
     {
-        if (context == null) context = GetContextByType(path, contextType, null);
+        NguiDataContext found = context == null ? GetContextByType(path, contextType, null) : null;
+        Context ctx = found != null ? found.GetContext<Context>() : null;
+        if (ctx != null && (string.IsNullOrEmpty(contextType) || ctx.GetType().Name == contextType || ctx.GetType().FullName == contextType)) context = found;
     }
 
     protected void FillNumericProperties(Dictionary<Type, Property> properties, string path, string contextType, NguiDataContext context)
@@ -177,10 +180,9 @@ public class NguiTextBinding : NguiValueBinding
 
     protected virtual void ApplyNewValue(string newValue)
     {
-        UILabel label = GetComponent<UILabel>();
-        if (label != null) label.text = newValue;
-        UIInput input = GetComponent<UIInput>();
-        if (input != null) input.value = newValue;
+        // (GetComponents: asking a blank placeholder for a component would make one)
+        foreach (UILabel label in GetComponents<UILabel>()) label.text = newValue;
+        foreach (UIInput input in GetComponents<UIInput>()) input.value = newValue;
     }
 }
 

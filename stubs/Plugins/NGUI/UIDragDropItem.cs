@@ -1,5 +1,5 @@
 // A small replacement of NGUI written for this project: the drag-and-drop hooks the project's items
-// override, and the drop root. No pointer drags here; StopDragging ends a drag that is under way.
+// override, the drag messages that drive them (UICamera.Drag), and the drop root.
 using UnityEngine;
 
 public class UIDragDropItem : MonoBehaviour
@@ -7,6 +7,11 @@ public class UIDragDropItem : MonoBehaviour
     protected bool mDragging;
 
     protected virtual void Awake() { }
+
+    // NGUI's drag messages (see UICamera.Drag)
+    protected virtual void OnDragStart() { if (enabled && !mDragging) OnDragDropStart(); }
+    protected virtual void OnDrag(Vector2 delta) { if (mDragging) OnDragDropMove(delta); }
+    protected virtual void OnDragEnd() { StopDragging(UICamera.hoveredObject); }
     protected virtual void OnClone(GameObject original) { }
     protected virtual void OnDragDropStart() { mDragging = true; }
     protected virtual void OnDragDropMove(Vector2 delta) { transform.localPosition += new Vector3(delta.x, delta.y, 0f); }

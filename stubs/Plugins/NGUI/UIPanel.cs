@@ -1,9 +1,9 @@
 // A small replacement of NGUI written for this project: panels keep alpha, depth and clipping fields,
-// UIRoot its height, UICamera the input state and events. Nothing is drawn and no ray is cast.
+// UIRoot its height, UICamera the input state and events. Nothing is drawn and no ray is cast into the widgets.
 //
-// Delivering a click (what a touch on a collider does in NGUI): UICamera.Click(gameObject) raises
-// UICamera.onClickEvent, then sends the "OnClick" message to that object (UIButton runs its onClick
-// delegates, UIToggle flips its value, the project's own OnClick handlers run).
+// Delivering a click (what a touch on a collider does in NGUI): UICamera.Click(gameObject) sends the
+// "OnClick" message to that object (UIButton runs its onClick delegates, UIToggle flips its value, the
+// project's own OnClick handlers run), then raises UICamera.onClickEvent.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -80,13 +80,26 @@ public class UICamera : MonoBehaviour
     public static MouseOrTouch currentTouch = new MouseOrTouch();
     public static int currentTouchID = -1;
     public static GameObject selectedObject;
+    public static GameObject hoveredObject;
     public static GameObject fallThrough;
+    static int s_PressFrame = -1;
 
     public bool debug;
 
     void Awake()
     {
         if (current == null) current = this;
+    }
+
+    // A press of the pointer (Input): no ray is cast into the widgets, so it lands on the fall-through object (the
+    // room's camera) as a touch on the field does; handled once a frame by the first camera that updates.
+    void Update()
+    {
+        if (s_PressFrame == Time.frameCount || !(Input.GetMouseButtonDown(0) || Input.GetMouseButtonUp(0))) return;
+        s_PressFrame = Time.frameCount;
+        bool pressed = Input.GetMouseButtonDown(0);
+        if (pressed) selectedObject = hoveredObject = fallThrough;
+        if (onPressEvent != null) onPressEvent(fallThrough, pressed);
     }
 
     public enum eClear { All }
@@ -108,8 +121,26 @@ public class UICamera : MonoBehaviour
         if (go == null || !go.activeInHierarchy) return;
         selectedObject = go;
         currentTouchID = -1;
-        if (onClickEvent != null) onClickEvent(go);
+        // the clicked object answers first, then the others hear of the click (a window that closes on a click
+        // elsewhere closes after the button's own handler ran)
         go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        if (onClickEvent != null) onClickEvent(go);
+    }
+
+    // A widget pressed, dragged to the pointer's position (the drop point, a screen point) and released there: the
+    // messages NGUI sends; over the field the release lands on the fall-through object.
+    public static void Drag(GameObject go, Vector3 dropPoint)
+    {
+        if (go == null || !go.activeInHierarchy) return;
+        selectedObject = go;
+        currentTouch.pos = dropPoint;
+        go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        go.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
+        hoveredObject = fallThrough;
+        go.SendMessage("OnDrag", (Vector2)dropPoint, SendMessageOptions.DontRequireReceiver);
+        go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+        go.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
+        if (hoveredObject != null) hoveredObject.SendMessage("OnDrop", go, SendMessageOptions.DontRequireReceiver);
     }
 }
 
