@@ -49,6 +49,7 @@ namespace ZenteDex.Start
 
 		public void Boot()
 		{
+			Platform.Configure();
 			RegisterScenes();
 			PlayerLoopStandIn.LoadScene("Splash");
 			RunUntilIdle();

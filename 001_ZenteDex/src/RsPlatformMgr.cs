@@ -543,6 +543,7 @@ public class RsPlatformMgr : MonoBehaviour
 
 	public void DoPlatformLoginDevice()
 	{
+		StartCoroutine(_PlatformLogin(NZIdpAccount.NZIdpCode.Device, false));
 	}
 
 	private IEnumerator _PlatformLogin(string idpCode, bool retry)

@@ -3,7 +3,7 @@
 // {status, desc, content}), the infodesk and open-API HTTP endpoints and the game-server WebSocket,
 // all on one free port of 127.0.0.1. It keeps its players, tokens, coupons, scores, promotions and
 // mail in memory and answers each request from them. Point the SDK at it with
-// GalraLin.SDK.NZApplication.SetConfiguration(server.Configuration).
+// GalraLin.SDK.NZApplication.SetConfiguration(server.Configuration). Program.cs runs it as a program.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -58,14 +58,18 @@ namespace Platform
         /// <summary>Every request received: uri (game-server ones prefixed "game:") and body.</summary>
         public readonly ConcurrentQueue<KeyValuePair<string, JsonObject>> Received = new ConcurrentQueue<KeyValuePair<string, JsonObject>>();
 
-        public PlatformServer(string appId, string appSecret)
+        /// <summary>Listens on 127.0.0.1 at the port given; 0 takes a free one.</summary>
+        public PlatformServer(string appId, string appSecret, int port = 0)
         {
             AppId = appId;
             AppSecret = appSecret;
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            if (port == 0)
+            {
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+            }
             host = "127.0.0.1:" + port;
             http = new HttpServer(IPAddress.Loopback, port);
             http.Log.Output = (data, file) => { };
@@ -74,6 +78,12 @@ namespace Platform
             http.AddWebSocketService("/session", () => new SessionService(this));
             http.AddWebSocketService("/game", () => new GameService(this));
             http.Start();
+        }
+
+        /// <summary>Where it listens (what the start's ZENTEDEX_PLATFORM_URL names).</summary>
+        public string Url
+        {
+            get { return "http://" + host; }
         }
 
         /// <summary>The SDK settings that point it here.</summary>

@@ -1,5 +1,6 @@
+using System;
+using System.IO;
 using System.Linq;
-using System.Collections.Generic;
 using Platform;
 using Xunit;
 using ZenteDex.Network;
@@ -9,37 +10,46 @@ namespace ZenteDex.Tests
 {
 	public class ValrinorLoginTests
 	{
+		// the stand-in as its program starts it (the app of the game's shared settings), on a free port; it lives as long as
+		// the test process: the SDK's connections to it outlive a test, and a server going away would send the game
+		// reconnecting in the middle of later tests
+		static readonly PlatformServer Server = Platform.Program.Start(0);
+
 		[Fact]
-		public void KakaoLogin_StartsThePlatformAndLogsIntoTheGameServerThroughTheSdk()
+		public void GuestLogin_SignsInOnThePlatformAndLogsIntoTheGameServerThroughTheSdk()
 		{
-			// the server lives as long as the test process: the SDK's connections to it outlive this test, and a server
-			// going away would send the game reconnecting in the middle of later tests
-			PlatformServer server = new PlatformServer("test-app", "test-secret");
-			{
-				// the platform settings (read once by the SDK, so given here in full) pointing at the stand-in
-				var configuration = new Dictionary<string, object>(server.Configuration)
-				{
-					{ "appId", "test-app" }, { "appSecret", "test-secret" }, { "appVersion", "1.0.0" }, { "market", "GooglePlay" },
-					{ "serverType", "alpha" }, { "serverZone", "kr" }, { "useGameFramework", true },
-				};
-				GalraLin.SDK.NZApplication.SetConfiguration(configuration);
-				Player player = GameHost.ToLoginWindow();
+			LogIn("OnButton_LoginGuest");
+		}
 
-				player.Execute("click RsUIWindowLoginMain OnButton_LoginToServer");
-				Assert.Contains(server.Received, r => r.Key == "http:/v2/app");
+		[Fact]
+		public void KakaoLogin_SignsInOnThePlatformAndLogsIntoTheGameServerThroughTheSdk()
+		{
+			LogIn("OnButton_LoginKakao");
+		}
 
-				// the Kakao login signs in on the platform, then the game logs into its server as that player
-				Player.Click("RsUIWindowLoginMain", "OnButton_LoginKakao");
-				Assert.True(GameHost.PumpUntil(() => server.Received.Any(r => r.Key == "game:myhome_game://v1/session/login2")));
-				Assert.Equal(eRsNetworkKind.Valrinor, RsNetwork.Get.Kind);
-				Assert.Contains(server.Received, r => r.Key == "auth://v2/auth/loginValrinorDevice3");
-				Assert.False(string.IsNullOrEmpty(RsNetwork.Get.UserID));
+		// The game started with the start's setting naming the stand-in: the platform start reaches it, the login button
+		// signs in there, and the game logs into its server as that player.
+		static void LogIn(string button)
+		{
+			File.Delete("valrinor.conf");	// the SDK's saved sign-in (in the working directory) from an earlier run
+			Server.Received.Clear();
+			Environment.SetEnvironmentVariable("ZENTEDEX_PLATFORM_URL", Server.Url);
+			Player player = GameHost.ToLoginWindow();
+			ZenteDex.Start.Platform.Configure();	// what the start does as it boots, for a game that an earlier test booted
 
-				// the game server stand-in only echoes: sign out of the platform (the game's logout), back to the login window
-				RsPlatformMgr.Get.DoLogout(false);
-				Assert.True(GameHost.PumpUntil(() => GameHost.Status == eRsGameStatus.Login));
-				GameHost.ToLoginWindow();
-			}
+			player.Execute("click RsUIWindowLoginMain OnButton_LoginToServer");
+			Assert.Contains(Server.Received, r => r.Key == "http:/v2/app");
+
+			Player.Click("RsUIWindowLoginMain", button);
+			Assert.True(GameHost.PumpUntil(() => Server.Received.Any(r => r.Key == "game:myhome_game://v1/session/login2")));
+			Assert.Equal(eRsNetworkKind.Valrinor, RsNetwork.Get.Kind);
+			string deviceId = (string)Server.Received.Last(r => r.Key == "auth://v2/auth/loginValrinorDevice3").Value["deviceId"];
+			Assert.Equal(Server.PlayerIdOf(deviceId), RsNetwork.Get.UserID);	// the game plays as the platform's player
+
+			// the game server stand-in only echoes: sign out of the platform (the game's logout), back to the login window
+			RsPlatformMgr.Get.DoLogout(false);
+			Assert.True(GameHost.PumpUntil(() => GameHost.Status == eRsGameStatus.Login));
+			GameHost.ToLoginWindow();
 		}
 	}
 }
