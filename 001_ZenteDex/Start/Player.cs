@@ -55,6 +55,7 @@ namespace ZenteDex.Start
 
 		public void Boot()
 		{
+			Platform.Configure();
 			RegisterScenes();
 			PlayerLoopStandIn.LoadScene("Splash");
 			RunUntilIdle();
