@@ -110,6 +110,8 @@ namespace ZenteDex.Tests
 		// the farm plot of field 1 (item 2001; farm 1: 5 gold, 60 s, 1 cash to finish, gives 3 x 1001 and 10 exp)
 		static RsPlacementObject Plot() { return ObjectManager.instance.GetFurnituresByItemId(2001).Single(); }
 		static CDFarm Farm { get { return Plot().contextData.CurrentFarm; } }
+		// still growing: the first stage lasts only 3 of the 60 s, and the client's timer runs with the frames
+		static void Growing() { Assert.Contains(Farm.CurrentStatus, new[] { CDFarm.eStatus.Produce1, CDFarm.eStatus.Produce2 }); }
 		static RsDBFieldObject ServerPlot() { return ServerUser().Home.GetFieldObjectByUniqueKey(Plot().contextData.FieldObject_UniqueKey); }
 
 		// what the farming bottom list does when a seed is dragged onto the plot
@@ -168,7 +170,7 @@ namespace ZenteDex.Tests
 			long gold = My.Profile.Gold;
 			Assert.True(Plant());
 			Assert.Equal(1, Farm.Farm_ID);
-			Assert.Equal(CDFarm.eStatus.Produce1, Farm.CurrentStatus);
+			Growing();
 			Assert.Equal(gold - 5, My.Profile.Gold);
 			Assert.Equal(1, ServerPlot().FarmInfo.Farm_ID);
 		}
@@ -216,7 +218,7 @@ namespace ZenteDex.Tests
 			Cheat("cash_f.-" + My.Profile.Cash);
 			Assert.Contains("RsUIMessageBox", FinishNow());
 			Refused(m_Host.Do("click RsUIMessageBox OnButtonOk"));	// the not-enough-cash message
-			Assert.Equal(CDFarm.eStatus.Produce1, Farm.CurrentStatus);
+			Growing();
 			Assert.Equal(eRsFarmState.Producing, ServerPlot().FarmInfo.FarmState);
 		}
 
@@ -303,6 +305,7 @@ namespace ZenteDex.Tests
 			new GameHost();	// a new user follows the friend and visits
 			RsTask.Get.Request(RsRequest._Edit_Friend(friendId, REQ_PROFILE_EDIT_FRIEND.eEditState.AddFriend));
 			m_Host.Player.RunUntilIdle();
+			m_Host.Do("click RsUIMessageBox OnButtonOk");	// the follow's success message: left open, a later Ok could land on it
 			RsTask.Get.Request(RsRequest._User_Visit(friendId));
 			m_Host.Player.RunUntilIdle();
 			Assert.True(ObjectManager.instance.isFriendHome);
