@@ -110,14 +110,31 @@ namespace ZenteDex.Start
 			return result == null ? Show() : result + "\n" + Show();
 		}
 
+		// the order windows were shown in (a pooled window, such as a message box, is shown again as a new one)
+		static readonly Dictionary<RsUIWindow, int> s_Shown = new Dictionary<RsUIWindow, int>();
+		static int s_ShowCount;
+		static Player()
+		{
+			RsUIWindow.OnWindowStateChanged += (window, type, before, now) =>
+			{
+				if (now == RsUIWindow.UIState.ShowAction || (now == RsUIWindow.UIState.Show && before != RsUIWindow.UIState.ShowAction))
+					s_Shown[window] = ++s_ShowCount;
+			};
+		}
+
 		// the live window of that type that was shown last
 		public static RsUIWindow FindWindow(string type)
 		{
 			RsUIWindow found = null;
 			foreach (RsUIWindow w in UnityEngine.Object.FindObjectsOfType<RsUIWindow>())
-				if (w.GetType().Name == type && w.IsShowWindow)
+				if (w.GetType().Name == type && w.IsShowWindow && (found == null || Shown(w) > Shown(found)))
 					found = w;
 			return found;
+		}
+
+		static int Shown(RsUIWindow w)
+		{
+			return s_Shown.TryGetValue(w, out int order) ? order : 0;
 		}
 
 		// a named child object of the window, or "<Component>#<n>": the n-th live object under it holding that component (a list's slot)
