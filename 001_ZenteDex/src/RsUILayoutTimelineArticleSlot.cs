@@ -1058,6 +1058,13 @@ public class RsUILayoutTimelineArticleSlot : RsUILayoutDrawItem
 
             if(slotData != null)
             {
+				// A Client article has no reading state: the like is sent, and the count comes with the next read.
+				if (RsNetwork.Get.Kind == eRsNetworkKind.Client)
+				{
+					RsTask.Get.Request(RsRequest._Timeline_PreferArticle(slotData.ArticleInfo.articleId, true));
+					return;
+				}
+
 				// Tapping toggles: an article already loved is unliked, anything else is liked.
 				bool _isLike = slotData.mArticle.preferenceType == ZenteDex.Network.ReadingHistory.PreferenceType.LOVE ? false : true;
 

@@ -178,6 +178,11 @@ public class RsUIWindowQuestMain : RsUIWindow
         }
     }
 
+    // the three step rows' pass buttons
+    public void OnButton_StepPass1() { OnButton_StepPass(0); }
+    public void OnButton_StepPass2() { OnButton_StepPass(1); }
+    public void OnButton_StepPass3() { OnButton_StepPass(2); }
+
     public void OnButton_Complete()
     {
         if (!CDQuestMain.Get.IsEnableComplate)

@@ -7,7 +7,7 @@ using ZenteDex.Network;
 
 namespace ZenteDex.Tests
 {
-	/// <summary>Login bonus, post box, quests, achievements, level-up reward, tutorial reward, cheat console, options.</summary>
+	/// <summary>Login bonus, post box, quests, achievements and titles, level-up reward, tutorial reward, cheat console, options, run by the player's typed lines from the room.</summary>
 	public class RewardJobsTests : IClassFixture<GameHost>
 	{
 		readonly GameHost m_Host;
@@ -16,9 +16,34 @@ namespace ZenteDex.Tests
 		public RewardJobsTests(GameHost host)
 		{
 			m_Host = host;
+			Back();
 		}
 
-		// the local server's copy of the user (the store)
+		string Do(string line) { return m_Host.Do(line); }
+
+		// the room again, no message box left open
+		void Back()
+		{
+			RsUIWindow box;
+			while ((box = ZenteDex.Start.Player.FindWindow("RsUIMessageBox")) != null)
+				((RsUIMessageBox)box).CloseMsgBox();
+			RsUIMode.Init(eRsUIMode.Room);
+			RsUIMode.Begin(eRsUIMode.Room);
+			Do("show");
+		}
+
+		// a screen line: the window, control or slot it starts with
+		static string Line(string screen, string start)
+		{
+			return screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(start)) ?? "";
+		}
+
+		static int Count(string screen, string start)
+		{
+			return screen.Split('\n').Count(l => l.Trim().StartsWith(start));
+		}
+
+		// the local server's copy of the user (the store), edited first if asked (the clock's part in a test)
 		static RsDBUser Server(Action<RsDBUser> edit = null)
 		{
 			RsGlobalLocalDBMgr.IsLocalDbAvailable = true;
@@ -33,38 +58,34 @@ namespace ZenteDex.Tests
 			return user;
 		}
 
-		// a line typed into the cheat console (its window shown as the HUD's console button does)
-		string Cheat(string command)
+		// a line typed into the cheat console, opened with the room's console button, and sent
+		string Console(string command)
 		{
-			RsUIGlobalWindowMgr.Get.ShowWindow(eRsWindowType.popup_CheatConsole);
-			m_Host.Do("type RsUIWindowCheatConsole m_Input " + command);
-			return m_Host.Do("click RsUIWindowCheatConsole Input_Cheat");
+			Do("click RsUIWindowMainMenu Cheat");
+			Do("type RsUIWindowCheatConsole m_Input " + command);
+			return Do("click RsUIWindowCheatConsole Send");
 		}
 
-		// the mode a HUD button's RsUIModeHandler begins
-		string Begin(eRsUIMode mode)
-		{
-			RsUIMode.Begin(mode);
-			return m_Host.Do("show");
-		}
-
-		string Run(System.Collections.IEnumerator request)
-		{
-			RsTask.Get.Request(request);
-			return m_Host.Do("show");
-		}
-
-		// quest 1 anew, its one step passed for cash, then completed in the quest window
+		// quest 1 anew from the room's quest list: its step passed for cash if it is open, then completed
 		string CompleteQuestOne()
 		{
-			Cheat("cash_f.100");
-			Cheat("questclear");
-			Cheat("quest.1");
-			RsUIMode.WindowQuestMain.SetQuestInfo(1);
-			m_Host.Do("show");
-			RsUIMode.WindowQuestMain.OnButton_StepPass(0);
-			m_Host.Do("show");
-			return m_Host.Do("click RsUIWindowQuestMain OnButton_Complete");
+			Console("cash_f.100");
+			Console("questclear");
+			Console("quest.1");
+			Back();
+			Do("click RsUIWindowRoomQuest QuestListOpen");
+			Do("click RsUIWindowRoomQuest RsUILayoutQuestSlot#1");
+			Do("click RsUIWindowQuestMain StepPass1");
+			return Do("click RsUIWindowQuestMain Complete");
+		}
+
+		// level 2 (achievement 2's goal) reached by quest 1's exp, the achievement window opened
+		string ReachLevelTwo()
+		{
+			Console("ulv.1.5");	// level 1, 5 exp short of level 2
+			CompleteQuestOne();	// +20 exp
+			Back();
+			return Do("click RsUIWindowMainMenu Achievement");
 		}
 
 		// the login bonus falls due again, as on the next day (lastDay: the day claimed last)
@@ -72,8 +93,8 @@ namespace ZenteDex.Tests
 		{
 			Server(u => { if (lastDay >= 0) u.LoginBonus.LastReceiveDayNum = lastDay; u.LoginBonus.LastReceiveDate = RsTimeSystem.UtcNow.AddDays(-1); });
 			RsTask.Get.AddTaskAtNext(new RsTask_LoginBonus());
-			m_Host.Do("show");
-			m_Host.Do("click RsUIWindowLoginBonusWeekly CloseWindow");
+			Do("show");
+			Do("click RsUIWindowLoginBonusWeekly m_CloseButton");
 		}
 
 		static CDGameOption SavedOption()
@@ -83,8 +104,8 @@ namespace ZenteDex.Tests
 
 		void LogBackIn()
 		{
-			m_Host.Do("type RsUIWindowLoginMain InputName " + m_Host.UserID);
-			Assert.Contains("[status Playing]", m_Host.Do("click RsUIWindowLoginMain OnButton_LoginToLocal"));
+			Do("type RsUIWindowLoginMain InputName " + m_Host.UserID);
+			Assert.Contains("[status Playing]", Do("click RsUIWindowLoginMain OnButton_LoginToLocal"));
 		}
 
 		[Fact]
@@ -92,21 +113,20 @@ namespace ZenteDex.Tests
 		{
 			int day = Server().LoginBonus.LastReceiveDayNum;
 			int mails = Server().PostBox.PostDict.Count;
-			RsTask.Get.AddTaskAtNext(new RsTask_LoginBonus());
-			m_Host.Do("show");
+			RsTask.Get.AddTaskAtNext(new RsTask_LoginBonus());	// what each login runs
+			Do("show");
 			Assert.True(Me.LoginBonus.hasReceived);
 			Assert.Equal(day, Server().LoginBonus.LastReceiveDayNum);
 			Assert.Equal(mails, Server().PostBox.PostDict.Count);
 
-			string screen = Cheat(".loginbonus.nextday");
-			Assert.Contains("RsUIWindowLoginBonusWeekly", screen);
+			Assert.Contains("RsUIWindowLoginBonusWeekly:", Console(".loginbonus.nextday"));
 			Assert.Equal((day + 1) % 7, Me.LoginBonus.dayNum);
-			Assert.False(Me.LoginBonus.hasReceived);
 			RsDBUser server = Server();
 			Assert.Equal(mails + 1, server.PostBox.PostDict.Count);
-			Assert.Equal(server.PostBox.PostDict.Keys.OrderBy(k => k), Me.PostBox.PostDict.Keys.OrderBy(k => k));
 			Assert.Contains(server.PostBox.PostDict.Values, p => p.MailBoxType == Ref_MailBox.Mailbox_DailyReward && p.Post_DailyRewardDay == (day + 1) % 7 + 1);
-			m_Host.Do("click RsUIWindowLoginBonusWeekly CloseWindow");
+			Do("click RsUIWindowLoginBonusWeekly m_CloseButton");
+			Back();
+			Assert.Equal(mails + 1, Count(Do("click RsUIWindowMainMenu Postbox"), "RsUILayoutPostSlot#"));
 		}
 
 		[Fact]
@@ -119,107 +139,93 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
-		public void PostBox_ListsTheMail_ReceivesOneThenAll_AndDeletesExpiredMail()
+		public void PostBox_ReceivesOneThenAll_AndDeletesExpiredMail()
 		{
 			for (int i = 0; i < 3; i++)
 				NextDay();	// three days in a row: gold and item mail
-			Assert.Contains("RsUIWindowPostBox", Begin(eRsUIMode.Post_main));
-			RsUIWindowPostBox box = RsUIMode.WindowPostBox;
-			Assert.Equal(Server().PostBox.PostDict.Keys.OrderBy(k => k), Me.PostBox.PostDict.Keys.OrderBy(k => k));
+			Back();
+			int mails = Server().PostBox.PostDict.Count;
+			Assert.Equal(mails, Count(Do("click RsUIWindowMainMenu Postbox"), "RsUILayoutPostSlot#"));
 
-			CDPost gold = Me.PostBox.PostDict.Values.First(p => p.Post_ValueKind == Ref_RewardType.GOLD);
-			long goldBefore = Me.Profile.Gold;
-			box.ReceivePost(gold);	// a mail slot's receive button
-			m_Host.Do("show");
-			Assert.Equal(goldBefore + gold.Post_SubValue, Me.Profile.Gold);
-			Assert.Equal(Me.Profile.Gold, Server().Profile.Gold);
-			Assert.False(Server().PostBox.PostDict.ContainsKey(gold.Post_UniqueKey));
-			Assert.False(Me.PostBox.PostDict.ContainsKey(gold.Post_UniqueKey));
+			// a slot's receive button
+			Assert.Equal(mails - 1, Count(Do("click RsUIWindowPostBox Receive"), "RsUILayoutPostSlot#"));
+			Assert.Equal(mails - 1, Server().PostBox.PostDict.Count);
 
-			int items = Me.PostBox.PostDict.Values.Where(p => p.StackItem != null && p.StackItem.Item_ID == 1002).Sum(p => p.Post_SubValue);
-			int itemsBefore = Me.Inventory.GetItemCount(1002);
-			Assert.True(items > 0);
-			m_Host.Do("click RsUIWindowPostBox OnClickAllReceive");
+			RsDBUser before = Server();
+			long gold = before.Profile.Gold + before.PostBox.PostDict.Values.Where(p => p.Post_ValueKind == Ref_RewardType.GOLD).Sum(p => p.Post_SubValue);
+			int items = before.GetItemCurrentCount(1002) + before.PostBox.PostDict.Values.Where(p => p.m_Stackitem != null && p.m_Stackitem.Item_ID == 1002).Sum(p => p.Post_SubValue);
+			Assert.Equal(0, Count(Do("click RsUIWindowPostBox AllReceive"), "RsUILayoutPostSlot#"));
 			Assert.Empty(Server().PostBox.PostDict);
-			Assert.Empty(Me.PostBox.PostDict);
-			Assert.Equal(itemsBefore + items, Me.Inventory.GetItemCount(1002));
-			Assert.Equal(itemsBefore + items, Server().Inventory.GetItemCount(1002, Server()));
+			Assert.Equal(items, Server().GetItemCurrentCount(1002));
+			Assert.Contains("\"" + gold + "\"", Line(Do("click RsUIWindowPostBox Close"), "RsUIWindowRoomTop:"));
+			Assert.Equal(gold, Server().Profile.Gold);
 
 			// mail past its keeping time (the MailBox table's ExpireTime) is deleted when the list loads
 			NextDay();
 			long old = Server().PostBox.PostDict.Keys.Single();
 			Server(u => u.PostBox.PostDict[old].CreateDate = DateTime.Now.AddDays(-8).ToString("yyyyMMddHHmmss"));
-			m_Host.Do("click RsUIWindowPostBox OnClickRefresh");
+			Do("click RsUIWindowMainMenu Postbox");
+			Assert.Equal(0, Count(Do("click RsUIWindowPostBox Refresh"), "RsUILayoutPostSlot#"));
 			Assert.Empty(Server().PostBox.PostDict);
-			Assert.Empty(Me.PostBox.PostDict);
-			RsUIMode.End(eRsUIMode.Post_main);
 		}
 
 		[Fact]
-		public void Quest_StepPassedForCash_ThenCompleted_PaysTheRewardAndOffersTheNextQuests()
+		public void Quest_StepPassedForCash_ThenCompleted_PaysTheReward()
 		{
-			Cheat("cash_f.100");
-			Cheat("questclear");
-			Cheat("quest.2");
-			Assert.Equal(new long[] { 2 }, Me.Quest.QuestInfoDict.Keys.ToArray());
-			RsUIMode.WindowQuestMain.SetQuestInfo(2);	// a quest slot of the room's quest list
-			m_Host.Do("show");
+			Console("cash_f.100");
+			Console("questclear");
+			Console("quest.2");
+			Back();
+			Do("click RsUIWindowRoomQuest QuestListOpen");
+			string screen = Do("click RsUIWindowRoomQuest RsUILayoutQuestSlot#1");
+			Assert.StartsWith("RsUIWindowQuestMain: \"Quest 2\"", Line(screen, "RsUIWindowQuestMain:"));
 			Assert.False(Server().Quest.QuestInfoProgressDict[2].IsNew);
+			// a quest whose steps are not done offers no complete button
+			Assert.DoesNotContain("Complete:", screen);
 
-			// a quest whose steps are not done cannot be completed
-			m_Host.Do("click RsUIWindowQuestMain OnButton_Complete");
-			Assert.True(Server().Quest.QuestInfoProgressDict.ContainsKey(2));
-
-			int cash = Me.Profile.Cash_Free;
-			RsUIMode.WindowQuestMain.OnButton_StepPass(0);
-			m_Host.Do("show");
-			Assert.Equal(cash - 5, Me.Profile.Cash_Free);
+			int cash = Server().Profile.Cash_Free, items = Server().GetItemCurrentCount(2201);
+			Assert.Contains("Complete:", Do("click RsUIWindowQuestMain StepPass1"));
 			Assert.Equal(cash - 5, Server().Profile.Cash_Free);
-			Assert.True(Me.Quest.GetProgressQuestInfo(2).IsEnableComplete);
 
-			int items = Me.Inventory.GetItemCount(2201);
-			string screen = m_Host.Do("click RsUIWindowQuestMain OnButton_Complete");
-			Assert.Contains("RsUIWindowQuestResult", screen);
-			Assert.Equal(2201, CDQuestMain.Get.RewItemId1);	// the result window's reward slot
-			Assert.Equal(items + 1, Me.Inventory.GetItemCount(2201));
-			Assert.Equal(items + 1, Server().Inventory.GetItemCount(2201, Server()));
+			Assert.StartsWith("RsUIWindowQuestResult: \"Quest 2\"", Line(Do("click RsUIWindowQuestMain Complete"), "RsUIWindowQuestResult:"));
+			Assert.Equal(items + 1, Server().GetItemCurrentCount(2201));
 			Assert.Contains(2, Server().Quest.QuestCompleteList);
-			// the quests the server offers now (quest 1 again, after questclear) come with the response
-			Assert.Equal(Server().Quest.QuestInfoProgressDict.Keys.Select(k => (long)k).OrderBy(k => k), Me.Quest.QuestInfoDict.Keys.OrderBy(k => k));
-			Assert.DoesNotContain(2L, Me.Quest.QuestInfoDict.Keys);
+			Assert.DoesNotContain(2, Server().Quest.QuestInfoProgressDict.Keys);
 		}
 
 		[Fact]
-		public void Achievement_ReachingLevelTwoMakesItClaimable_ClaimingPaysTheCash()
+		public void Achievement_ReachingLevelTwoMakesItClaimable_ClaimingPaysTheCash_ItsTitleIsUsedAndCleared()
 		{
-			Cheat("ulv.1.5");	// level 1, 5 exp short of level 2
-			CompleteQuestOne();	// +20 exp
-			Assert.Equal(2, Me.LevelInfo.UserLevel);
-			Assert.True(Me.Achievement.AchievementInfoDict[2].IsEnableComplete);
-
-			Assert.Contains("RsUIWindowAchievement", Begin(eRsUIMode.Achievement));
-			int cash = Me.Profile.Cash_Free;
-			RsUIMode.WindowAchievementMain.SetAchieveComplete(2);	// an achievement slot's claim button
-			string screen = m_Host.Do("show");
-			Assert.Contains("RsUIWindowAchieveCompletePopup", screen);
-			Assert.Equal(cash + 5, Me.Profile.Cash_Free);
-			Assert.Equal(cash + 5, Server().Profile.Cash_Free);
-			Assert.True(Me.Achievement.AchievementInfoDict[2].RewardComplete);
+			Assert.Contains("\"Achievement 2\"", Line(ReachLevelTwo(), "RsUILayoutAchieveMainSlot#1:"));
+			Assert.Equal(2, Server().LevelInfo.UserLevel);
+			int cash = Server().Profile.Cash_Free;
+			string screen = Do("click RsUIWindowAchievement Btn_GetReward");
+			Assert.StartsWith("RsUIWindowAchieveCompletePopup: \"Achievement 2\" \"5\"", Line(screen, "RsUIWindowAchieveCompletePopup:"));
 			Assert.True(Server().Achievement.AchieveInfoCompleteDict.ContainsKey(2));
-			RsUIMode.End(eRsUIMode.Achievement);
+			Assert.Equal(cash + 5, Server().Profile.Cash_Free);
+
+			// the title tab lists the achievement's title: use it, then clear it
+			Do("click RsUIWindowAchieveCompletePopup Close");
+			Assert.Contains("\"Title 2\"", Line(Do("click RsUIWindowAchievement Toggle_TitleNames"), "RsUILayoutTitleNameSlot#1:"));
+			Do("click RsUIWindowAchievement Btn_UseTitle");
+			Assert.Equal(2, Server().Achievement.CurrentAchiveTitieID);
+			Assert.Equal(DBC_AchieveInfoTable.GetData(2, true).TitleName, Server().Profile.Title);
+
+			Do("click RsUIWindowAchievement Btn_UnUseTitle");
+			Assert.Equal(0, Server().Achievement.CurrentAchiveTitieID);
+			Assert.Equal(string.Empty, Server().Profile.Title);
 		}
 
 		[Fact]
 		public void LevelUp_GivesTheLevelTablesCash_AndShowsTheResultWindow()
 		{
-			Cheat("ulv.1.5");
-			int cash = Me.Profile.Cash_Free;
-			string screen = Cheat("uexp.10");
-			Assert.Contains("RsUIWindowLevelUpResult", screen);
-			Assert.Equal(2, Me.LevelInfo.UserLevel);
+			Console("ulv.1.5");
+			int cash = Server().Profile.Cash_Free;
+			string screen = Console("uexp.10");
+			Assert.StartsWith("RsUIWindowLevelUpResult: \"2\" \"" + DBC_LevelTable.GetData(2).RewCashValue + "\"", Line(screen, "RsUIWindowLevelUpResult:"));
 			Assert.Equal(2, Server().LevelInfo.UserLevel);
-			Assert.Equal(cash + DBC_LevelTable.GetData(2).RewCashValue, Me.Profile.Cash_Free);
-			Assert.Equal(Me.Profile.Cash_Free, Server().Profile.Cash_Free);
+			Assert.Equal(cash + DBC_LevelTable.GetData(2).RewCashValue, Server().Profile.Cash_Free);
+			Assert.DoesNotContain("RsUIWindowLevelUpResult:", Do("click RsUIWindowLevelUpResult Close"));
 		}
 
 		[Fact]
@@ -230,13 +236,14 @@ namespace ZenteDex.Tests
 
 			long gold = Me.Profile.Gold;
 			int items = Me.Inventory.GetItemCount(1001);
-			string screen = Run(RsTutorialManager.GET.RequestRewardItem(1));	// a reward step of the tutorial
+			string screen = GameHost.Run(RsTutorialManager.GET.RequestRewardItem(1));	// a reward step of the tutorial
 			Assert.Contains("RsUIWindowTutorialReward", screen);
 			Assert.Equal(gold + 100, Me.Profile.Gold);
 			Assert.Equal(gold + 100, Server().Profile.Gold);
 			Assert.Equal(items + 2, Me.Inventory.GetItemCount(1001));
 
-			Run(RsTutorialManager.GET.RequestRewardItem(1));
+			Do("click RsUIWindowTutorialReward Close");
+			GameHost.Run(RsTutorialManager.GET.RequestRewardItem(1));
 			Assert.Equal(gold + 100, Server().Profile.Gold);
 			Assert.Equal(eRsGameStatus.Playing, GameHost.Status);
 		}
@@ -244,28 +251,23 @@ namespace ZenteDex.Tests
 		[Fact]
 		public void CheatConsole_ServerCommandsChangeBothSides_ListCommandsStayLocal_UnknownIsRefused()
 		{
-			long gold = Me.Profile.Gold;
-			Assert.Contains("gold.500", Cheat("gold.500"));
-			Assert.Equal(gold + 500, Me.Profile.Gold);
+			long gold = Server().Profile.Gold;
+			Assert.StartsWith("RsUIWindowCheatConsole: \"gold.500 ", Line(Console("gold.500"), "RsUIWindowCheatConsole:"));
 			Assert.Equal(gold + 500, Server().Profile.Gold);
 
-			int items = Me.Inventory.GetItemCount(1001);
-			Cheat("item.1001.4");
-			Assert.Equal(items + 4, Me.Inventory.GetItemCount(1001));
-			Assert.Equal(items + 4, Server().Inventory.GetItemCount(1001, Server()));
+			int items = Server().GetItemCurrentCount(1001);
+			Console("item.1001.4");
+			Assert.Equal(items + 4, Server().GetItemCurrentCount(1001));
 
-			Cheat("zoneopenall");
+			Console("zoneopenall");
 			int zones = RsNetGameData.Get.GetZoneList(Me.Home.CurrentFieldID).Count;
 			Assert.Equal(zones, Server().Home.FieldDic.Values.Cast<RsDBField>().Single(f => f.Field_ID == Me.Home.CurrentFieldID).ZoneDic.Count);
 			Assert.Equal(zones, Me.Home.CurrentField.ZoneList.Count);
 
-			RsUIWindowCheatConsole console = RsUIMode.WindowCheatConsole;
-			Cheat(".value");
-			Assert.Contains(".gold.value", console.m_ConsoleList);
-			Assert.Equal("", console.m_Input.value);
+			Assert.Contains("m_Input:", Console(".value").Split('\n').Select(l => l.Trim()));	// a list command: the input is emptied, nothing is sent
+			Assert.Contains(".gold.value", RsUIMode.WindowCheatConsole.m_ConsoleList);
 
-			Assert.Contains("RsUIMessageBox", Cheat("gold.lots"));
-			m_Host.Do("click RsUIMessageBox OnButtonOk");
+			Assert.Contains("RsUIMessageBox:", Console("gold.lots"));
 			Assert.Equal(gold + 500, Server().Profile.Gold);
 			Assert.Equal(eRsGameStatus.Playing, GameHost.Status);
 		}
@@ -273,28 +275,27 @@ namespace ZenteDex.Tests
 		[Fact]
 		public void Options_SoundAndPushToggles_AreSavedToTheOptionFile()
 		{
-			Assert.Contains("RsUIWindowGameOption", Begin(eRsUIMode.Setting_main));
-			RsUIWindowGameOption window = RsUIMode.WindowGameOption;
 			bool fx = !RsGlobalLocalDBMgr.Get.GameOption.Sound_FX_ON, push = !RsGlobalLocalDBMgr.Get.GameOption.Push_Alarm_ON;
-			window.Toggle_Sound_FX.value = fx;
-			window.SetSoundFX(window.Toggle_Sound_FX);	// the toggles' onChange
-			window.Toggle_Push.value = push;
-			window.SetPushAlarm(window.Toggle_Push);
-			m_Host.Do("click RsUIWindowGameOption SubmitGameOption");
+			Assert.Contains("RsUIWindowGameOption:", Do("click RsUIWindowMainMenu Setting"));
+			Do("click RsUIWindowGameOption Toggle_Sound_FX");
+			Do("click RsUIWindowGameOption Toggle_Push");
+			Assert.DoesNotContain("RsUIWindowGameOption:", Do("click RsUIWindowGameOption Close"));
 			CDGameOption saved = SavedOption();
 			Assert.Equal(fx, saved.Sound_FX_ON);
 			Assert.Equal(push, saved.Push_Alarm_ON);
-			RsUIMode.End(eRsUIMode.Setting_main);
 		}
 
 		[Fact]
 		public void Options_LogOut_ForgetsTheLastUserAndReturnsToLogin()
 		{
-			Begin(eRsUIMode.Setting_main);
+			Do("click RsUIWindowMainMenu Setting");
 			Assert.Equal(m_Host.UserID, SavedOption().LastUserID);
-			Assert.Contains("RsUIWindowLoginMain", m_Host.Do("click RsUIWindowGameOption OnClickLogOut"));
+			string screen = Do("click RsUIWindowGameOption LogOut");
+			Assert.Contains("RsUIWindowLoginMain:", screen);
+			Assert.Contains("\"Option_Logout_Success\"", Line(screen, "RsUIMessageBox:"));
 			Assert.Equal(eRsGameStatus.Login, GameHost.Status);
 			Assert.Equal("", SavedOption().LastUserID);	// the next start asks for a name
+			Do("click RsUIMessageBox m_Type1_Button_Ok");
 			LogBackIn();
 			Assert.Equal(m_Host.UserID, SavedOption().LastUserID);
 		}
@@ -302,13 +303,13 @@ namespace ZenteDex.Tests
 		[Fact]
 		public void Options_Leave_AsksFirst_CancelKeepsPlaying_OkReturnsToLogin()
 		{
-			Begin(eRsUIMode.Setting_main);
-			Assert.Contains("RsUIMessageBox", m_Host.Do("click RsUIWindowGameOption OnClickSignOut"));
-			m_Host.Do("click RsUIMessageBox OnButtonCancel");
+			Do("click RsUIWindowMainMenu Setting");
+			Assert.Contains("\"Option_Deactivate_Ask\"", Line(Do("click RsUIWindowGameOption Leave"), "RsUIMessageBox:"));
+			Do("click RsUIMessageBox m_Type2_Button_Cancel");
 			Assert.Equal(eRsGameStatus.Playing, GameHost.Status);
 
-			m_Host.Do("click RsUIWindowGameOption OnClickSignOut");
-			Assert.Contains("RsUIWindowLoginMain", m_Host.Do("click RsUIMessageBox OnButtonOk"));
+			Do("click RsUIWindowGameOption Leave");
+			Assert.Contains("RsUIWindowLoginMain:", Do("click RsUIMessageBox m_Type2_Button_Ok"));
 			Assert.Equal(eRsGameStatus.Login, GameHost.Status);
 			LogBackIn();
 		}

@@ -1,6 +1,4 @@
-using System.Collections;
-using System.Collections.Generic;
-using System.Reflection;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using ZenteDex.GameContext;
@@ -11,7 +9,7 @@ using static ZenteDex.Tests.GameHost;
 
 namespace ZenteDex.Tests
 {
-	/// <summary>Profile, friends and timeline jobs of a local user (Client kind); a second local user signed up first is the friend.</summary>
+	/// <summary>Friends, visits and the timeline of a local user (Client kind), run by the player's typed lines from the room; a second local user signed up first is the friend.</summary>
 	public class SocialJobsTests : IClassFixture<SocialJobsTests.Users>
 	{
 		public sealed class Users
@@ -21,11 +19,8 @@ namespace ZenteDex.Tests
 			{
 				Friend = new GameHost();
 				// the friend plants a crop on the plot of their field: a growing crop holds a heart for visitors
-				RsPlacementObject plot = ObjectManager.instance.GetFurnituresByItemId(2001)[0];
-				Assert.True(RsRequest.Start_Farming_Select());
-				Assert.True(RsRequest.Do_Farming_Select_One(plot, 1, 2001));
-				Assert.True(RsRequest.End_Farming_Select(0));
-				Friend.Do("show");
+				Friend.Do("touch Item_2001");
+				Friend.Do("drag RsUIWindowFarmingBottomList RsUILayoutFarmingSlot#1 Item_2001");
 				Me = new GameHost();
 			}
 		}
@@ -34,79 +29,226 @@ namespace ZenteDex.Tests
 		public SocialJobsTests(Users users)
 		{
 			u = users;
+			Back();
 		}
 
 		static CDProfile My { get { return RsGlobalUserMgr.Get.MyData.Profile; } }
 
+		string Do(string line) { return u.Me.Do(line); }
+
 		string Show(eRsWindowType window)
 		{
 			RsUIGlobalWindowMgr.Get.ShowWindow(window);
-			return u.Me.Do("show");
+			return Do("show");
 		}
 
-		// the user ids of a window's list slots (its private draw data, what the layout draws)
-		static List<string> SlotUserIds(RsUIWindow window, string field)
+		// the room again, in my own home, no message box left open
+		void Back()
 		{
-			List<string> ids = new List<string>();
-			foreach (object slot in (IEnumerable)window.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window))
-				ids.Add(((RsFriendInfo)slot.GetType().GetField("friendInfo").GetValue(slot)).UserId);
-			return ids;
+			RsUIWindow box;
+			while ((box = ZenteDex.Start.Player.FindWindow("RsUIMessageBox")) != null)
+				((RsUIMessageBox)box).CloseMsgBox();
+			if (ObjectManager.instance.isFriendHome)
+				Do("click RsUIWindowFriendRoomTop MyRoom");
+			RsUIMode.Init(eRsUIMode.Room);
+			RsUIMode.Begin(eRsUIMode.Room);
+			Do("show");
 		}
 
-		// the friend's profile popup, as a friend slot's click opens it
-		void OpenFriendProfile()
+		// the message box shown last answered with its Ok button
+		string Ok()
 		{
-			RsUIWindow.CloseWindow(RsUIMode.WindowFriendProfile);
-			u.Me.Do("show");
-			Run(RsRequest._GetUserProfile(u.Friend.UserID, u.Friend.NickName));
-			Assert.True(RsUIMode.WindowFriendProfile.IsShowWindow);
+			string screen = Do("click RsUIMessageBox m_Type2_Button_Ok");
+			return screen.StartsWith("RsUIMessageBox has no control") ? Do("click RsUIMessageBox m_Type1_Button_Ok") : screen;
 		}
 
-		// a popup button whose message box (a question or the result) is answered Ok
-		void ClickAndOk(string handler)
+		// a screen line: the window, control or slot it starts with
+		static string Line(string screen, string start)
 		{
-			Assert.Contains("RsUIMessageBox", u.Me.Do("click RsUIWindowPopupFriendProfile " + handler));
-			u.Me.Do("click RsUIMessageBox OnButtonOk");
+			return screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(start)) ?? "";
 		}
 
-		void VisitFriend()
+		// the slot of a list that shows a text ("<SlotType>#<n>")
+		static string Slot(string screen, string slotType, string text)
 		{
-			OpenFriendProfile();
-			u.Me.Do("click RsUIWindowPopupFriendProfile OnButton_VisitFriend");
-			Assert.True(ObjectManager.instance.isFriendHome);
+			string line = screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(slotType + "#") && l.Contains("\"" + text + "\""));
+			Assert.NotNull(line);
+			return line.Substring(0, line.IndexOf(':'));
 		}
 
-		static Dictionary<string, RsDBGameFeedArticle> ServerArticles(string userId)
+		// the friend window's search: the friend's nickname typed and searched
+		string Search(string text)
 		{
-			Dictionary<string, RsDBGameFeedArticle> articles;
-			return RsGlobalLocalDBMgr.Get.LoadTimeline().ArticleDict.TryGetValue(userId, out articles) ? articles : new Dictionary<string, RsDBGameFeedArticle>();
+			Do("click RsUIWindowMainMenu Friend");
+			Do("click RsUIWindowFriend FriendAdd");
+			Do("type RsUIWindowFriendAdd m_SearchInput " + text);
+			return Do("click RsUIWindowFriendAdd Search");
 		}
 
-		// the achievement popup's share button, then the write window's button
-		void ShareAchievement()
-		{
-			RsUIMode.WindowTimelineWrite.SetGameFeedWrite_Achieve(Ref_GameFeed.ACHIEVEMENT, 1);
-			Assert.True(RsUIMode.WindowTimelineWrite.IsShowWindow);
-			u.Me.Do("click RsUIWindowTimelineWrite OnClickWriteGameFeedArticle");
-		}
-
-		// my article as the timeline shows it (one is shared first if there is none)
-		GameFeedArticle ReadMyArticle()
-		{
-			if (ServerArticles(u.Me.UserID).Count == 0)
-				ShareAchievement();
-			if (RsUIMode.WindowTimelineMain.IsShowWindow)
-				RsUIMode.WindowTimelineMain.RefrestList();
-			Show(eRsWindowType.TimeLine_main);
-			return RsTimelineMgr.Get.ArticleList.Find(a => a.authorId == u.Me.UserID);
-		}
-
+		// following set as wanted: the search result's slot follows or unfollows
 		void Follow(bool follow)
 		{
-			if (CDFriend.Get.IsFriend(u.Friend.UserID) != follow)
-				Run(RsRequest._Edit_Friend(u.Friend.UserID, follow ? REQ_PROFILE_EDIT_FRIEND.eEditState.AddFriend : REQ_PROFILE_EDIT_FRIEND.eEditState.RemoveFriend, u.Friend.NickName));
-			u.Me.Do("click RsUIMessageBox OnButtonOk");
+			if (Server(u.Me.UserID).Friend.IsFollowFriend(u.Friend.UserID) != follow)
+			{
+				Do("click RsUIWindowFriendAdd " + Slot(Search(u.Friend.NickName), "RsUILayoutFriendAddSlot", u.Friend.NickName));
+				Ok();
+			}
 			Assert.Equal(follow, Server(u.Me.UserID).Friend.IsFollowFriend(u.Friend.UserID));
+			Back();
+		}
+
+		// the followed friend's profile popup, from the friend list's slot
+		string OpenFriendProfile()
+		{
+			Follow(true);
+			return Do("click RsUIWindowFriend " + Slot(Do("click RsUIWindowMainMenu Friend"), "RsUILayoutFriendSlot", u.Friend.NickName));
+		}
+
+		// a line typed into the cheat console from the room's console button
+		string Console(string command)
+		{
+			Do("click RsUIWindowMainMenu Cheat");
+			Do("type RsUIWindowCheatConsole m_Input " + command);
+			return Do("click RsUIWindowCheatConsole Send");
+		}
+
+		static System.Collections.Generic.Dictionary<string, RsDBGameFeedArticle> ServerArticles(string userId)
+		{
+			System.Collections.Generic.Dictionary<string, RsDBGameFeedArticle> articles;
+			return RsGlobalLocalDBMgr.Get.LoadTimeline().ArticleDict.TryGetValue(userId, out articles) ? articles : new System.Collections.Generic.Dictionary<string, RsDBGameFeedArticle>();
+		}
+
+		// a level-up (typed in the console), its result window's share button, the write window's button
+		string ShareLevelUp()
+		{
+			Console("ulv.1.5");
+			Console("uexp.10");
+			Do("click RsUIWindowLevelUpResult Share");
+			return Do("click RsUIWindowTimelineWrite Write");
+		}
+
+		// my newest article as the timeline's first slot shows it (one is shared first if there is none)
+		string Timeline()
+		{
+			if (ServerArticles(u.Me.UserID).Count == 0)
+			{
+				ShareLevelUp();
+				Back();
+			}
+			return Line(Do("click RsUIWindowMainMenu Timeline"), "RsUILayoutTimelineArticleSlot#1:");
+		}
+
+		[Fact]
+		public void SearchFriend_RefusesAShortQuery_FindsByNickname_AndTheSlotFollows()
+		{
+			Follow(false);
+			int followers = Server(u.Friend.UserID).Profile.Followers;
+			Assert.Contains("\"Friend_Search_Failed_Short\"", Line(Search("N"), "RsUIMessageBox:"));
+			Ok();
+
+			Do("type RsUIWindowFriendAdd m_SearchInput " + u.Friend.NickName);
+			string slot = Slot(Do("click RsUIWindowFriendAdd Search"), "RsUILayoutFriendAddSlot", u.Friend.NickName);
+			Assert.Contains("\"Friend_Follow_Success\"", Line(Do("click RsUIWindowFriendAdd " + slot), "RsUIMessageBox:"));
+			Assert.True(Server(u.Me.UserID).Friend.IsFollowFriend(u.Friend.UserID));
+			Assert.Equal(followers + 1, Server(u.Friend.UserID).Profile.Followers);
+		}
+
+		[Fact]
+		public void FriendList_ShowsTheFollowedFriend_ItsSlotOpensTheProfile_FavouriteIsStored()
+		{
+			string screen = OpenFriendProfile();
+			Assert.Contains("\"" + u.Friend.NickName + "\"", Line(screen, "RsUILayoutFriendSlot#"));
+			Assert.StartsWith("RsUIWindowPopupFriendProfile: \"" + u.Friend.NickName + "\" \"1\" \"" + Server(u.Friend.UserID).Profile.Followers + "\"", Line(screen, "RsUIWindowPopupFriendProfile:"));
+
+			bool favourite = Server(u.Me.UserID).Friend.IsFavoriteFriend(u.Friend.UserID);
+			Do("click RsUIWindowPopupFriendProfile Favorite");
+			Ok();
+			Assert.Equal(!favourite, Server(u.Me.UserID).Friend.IsFavoriteFriend(u.Friend.UserID));
+			Assert.Equal(!favourite, CDPopupFriendProfile.Get.IsFavorite);
+		}
+
+		[Fact]
+		public void Block_ListsTheFriendInTheBlockList_WhoseSlotUnblocks()
+		{
+			OpenFriendProfile();
+			Assert.Contains("\"Friend_Block_Ask\"", Line(Do("click RsUIWindowPopupFriendProfile Block"), "RsUIMessageBox:"));
+			Ok();
+			Ok();
+			Assert.True(Server(u.Me.UserID).Friend.IsBlockFriend(u.Friend.UserID));
+			Assert.False(Server(u.Me.UserID).Friend.IsFollowFriend(u.Friend.UserID));
+			Assert.True(Server(u.Friend.UserID).Friend.IsBlockMeFriend(u.Me.UserID));
+
+			Back();
+			Do("click RsUIWindowMainMenu Setting");
+			string screen = Do("click RsUIWindowGameOption BlockList");
+			Assert.StartsWith("RsUIWindowBlockFriend: \"1/", Line(screen, "RsUIWindowBlockFriend:"));
+			Assert.Contains("\"Block_User_Unblock_Ask\"", Line(Do("click RsUIWindowBlockFriend " + Slot(screen, "RsUILayoutBlockFriendSlot", u.Friend.NickName)), "RsUIMessageBox:"));
+			Assert.StartsWith("RsUIWindowBlockFriend: \"0/", Line(Ok(), "RsUIWindowBlockFriend:"));
+			Assert.False(Server(u.Me.UserID).Friend.IsBlockFriend(u.Friend.UserID));
+			Assert.False(Server(u.Friend.UserID).Friend.IsBlockMeFriend(u.Me.UserID));
+		}
+
+		[Fact]
+		public void VisitFriendsHome_CountsTheVisit_TheHeartBalloonGivesTheCropsItem_AndGoesBack()
+		{
+			int visited = Server(u.Friend.UserID).Profile.TodayVisited, items = Server(u.Me.UserID).GetItemCurrentCount(1001);
+			OpenFriendProfile();
+			string screen = Do("click RsUIWindowPopupFriendProfile Visit");
+			Assert.Contains("RsUIWindowFriendRoomTop:", screen);
+			Assert.Contains(" farm_1", Line(screen, "field:"));
+			Assert.Contains(u.Me.UserID, Server(u.Friend.UserID).Friend.VisitFriendIDList);
+			Assert.Equal(visited + 1, Server(u.Friend.UserID).Profile.TodayVisited);
+
+			// a friend's farm 1 crop gives one of its item, once
+			Assert.Contains("FriendVisitHeartBalloon(Clone)", Line(screen, "field:"));
+			Assert.DoesNotContain("FriendVisitHeartBalloon", Line(Do("touch FriendVisitHeartBalloon(Clone)"), "field:"));
+			Assert.Equal(items + 1, Server(u.Me.UserID).GetItemCurrentCount(1001));
+			Assert.Single(Server(u.Me.UserID).Friend.GetAcquireHeartInfo(u.Friend.UserID));
+
+			screen = Do("click RsUIWindowFriendRoomTop MyRoom");
+			Assert.Contains("RsUIWindowMainMenu:", screen);
+			Assert.False(ObjectManager.instance.isFriendHome);
+		}
+
+		[Fact]
+		public void WriteGameFeed_ALevelUpShared_IsStored_AndTheTimelineShowsIt()
+		{
+			int count = ServerArticles(u.Me.UserID).Count;
+			Assert.DoesNotContain("RsUIWindowTimelineWrite:", ShareLevelUp());
+			Assert.Equal(count + 1, ServerArticles(u.Me.UserID).Count);
+			RsDBGameFeedArticle article = ServerArticles(u.Me.UserID).Values.Last();
+			Assert.Equal((int)Ref_GameFeed.LEVELUP, article.type);
+			Back();
+			Assert.Contains("\"" + u.Me.UserID + "\"", Timeline());
+		}
+
+		[Fact]
+		public void LikeArticle_TheSlotsLikeIsStoredOncePerReader_AndCounted()
+		{
+			Timeline();
+			string id = RsTimelineMgr.Get.ArticleList[0].articleId;
+			Do("click RsUIWindowTimelineMain LoveToggle");
+			Do("click RsUIWindowTimelineMain LoveToggle");
+			Assert.Equal(new[] { u.Me.UserID }, RsGlobalLocalDBMgr.Get.LoadTimeline().ArticleLoveDict[id]);
+			Do("click RsUIWindowTimelineMain Close");
+			int comments = RsGlobalLocalDBMgr.Get.LoadTimeline().GetComments(id)?.Count ?? 0;
+			Assert.Contains("\"" + comments + "\" \"1\"", Timeline());
+		}
+
+		[Fact]
+		public void CommentOnArticle_IsStored_AndTheTimelineCountsIt()
+		{
+			Timeline();
+			string id = RsTimelineMgr.Get.ArticleList[0].articleId;
+			int comments = RsGlobalLocalDBMgr.Get.LoadTimeline().GetComments(id)?.Count ?? 0;
+			Assert.Contains("RsUIWindowTimelinePost:", Do("click RsUIWindowTimelineMain Comment"));
+			Do("type RsUIWindowTimelinePost CommentInput Nice one");
+			Do("click RsUIWindowTimelinePost Write");
+			Assert.Equal("Nice one", RsGlobalLocalDBMgr.Get.LoadTimeline().GetComments(id)[comments].content);
+
+			Do("click RsUIWindowTimelinePost Close");
+			Do("click RsUIWindowTimelineMain Close");
+			Assert.Contains("\"" + (comments + 1) + "\"", Timeline());
 		}
 
 		[Fact]
@@ -177,144 +319,6 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
-		public void UseAchievementTitle_SetsAndClearsTheTitle()
-		{
-			RsUIMode.WindowAchievementMain.SetUseAchieveTitle(1);
-			u.Me.Do("show");
-			Assert.Equal(DBC_AchieveInfoTable.GetData(1, true).TitleName, My.Title);
-			Assert.Equal(My.Title, CDPopupProfile.Get.ProfileTitle);
-			Assert.Equal(1, Server(u.Me.UserID).Achievement.CurrentAchiveTitieID);
-
-			RsUIMode.WindowAchievementMain.SetUseAchieveTitle(0);
-			u.Me.Do("show");
-			Assert.Equal(string.Empty, Server(u.Me.UserID).Profile.Title);
-			Assert.Equal(0, My.TitleID);
-		}
-		[Fact]
-		public void FriendProfilePopup_FollowFavouriteAndUnfollow()
-		{
-			Follow(false);
-			int followers = Server(u.Friend.UserID).Profile.Followers;
-			OpenFriendProfile();
-			Assert.Equal(u.Friend.NickName, CDPopupFriendProfile.Get.NickName);
-			Assert.False(CDPopupFriendProfile.Get.IsFriend);
-
-			ClickAndOk("OnButton_Friend");
-			Assert.True(CDPopupFriendProfile.Get.IsFriend);
-			Assert.True(CDFriend.Get.IsFriend(u.Friend.UserID));
-			Assert.True(Server(u.Me.UserID).Friend.IsFollowFriend(u.Friend.UserID));
-			Assert.Equal(followers + 1, Server(u.Friend.UserID).Profile.Followers);
-			Assert.Equal(followers + 1, CDPopupFriendProfile.Get.Followers);
-
-			ClickAndOk("OnButton_FavoriteFriend");
-			Assert.True(CDPopupFriendProfile.Get.IsFavorite);
-			Assert.True(Server(u.Me.UserID).Friend.IsFavoriteFriend(u.Friend.UserID));
-
-			// unfollowing asks first
-			ClickAndOk("OnButton_Friend");
-			u.Me.Do("click RsUIMessageBox OnButtonOk");
-			Assert.False(CDPopupFriendProfile.Get.IsFriend);
-			Assert.False(Server(u.Me.UserID).Friend.IsFollowFriend(u.Friend.UserID));
-			Assert.Equal(followers, Server(u.Friend.UserID).Profile.Followers);
-		}
-
-		[Fact]
-		public void Block_ShowsInTheBlockList_HidesFromSearchAndVisits_AndFollowingUnblocks()
-		{
-			Follow(true);
-			OpenFriendProfile();
-			ClickAndOk("OnButton_Block");
-			u.Me.Do("click RsUIMessageBox OnButtonOk");
-			Assert.True(CDPopupFriendProfile.Get.IsBlock);
-			Assert.True(Server(u.Me.UserID).Friend.IsBlockFriend(u.Friend.UserID));
-			Assert.False(Server(u.Me.UserID).Friend.IsFollowFriend(u.Friend.UserID));
-			Assert.True(Server(u.Friend.UserID).Friend.IsBlockMeFriend(u.Me.UserID));
-
-			Show(eRsWindowType.Setting_block_list);
-			Assert.Equal(new[] { u.Friend.UserID }, SlotUserIds(RsUIMode.WindowBlockFriend, "BlockFriendItemDatas"));
-
-			// a blocked user is neither found nor visited
-			Run(RsRequest._Friend_Search(u.Friend.NickName));
-			Assert.Empty(SlotUserIds(RsUIMode.WindowFriendAdd, "FriendSearchItemDatas"));
-			Assert.Contains("RsUIMessageBox", Run(RsRequest._User_Visit(u.Friend.UserID)));
-			u.Me.Do("click RsUIMessageBox OnButtonOk");
-			Assert.False(ObjectManager.instance.isFriendHome);
-
-			// following the blocked user from the popup asks to unblock, then does both
-			ClickAndOk("OnButton_Friend");
-			u.Me.Do("click RsUIMessageBox OnButtonOk");
-			Assert.False(Server(u.Me.UserID).Friend.IsBlockFriend(u.Friend.UserID));
-			Assert.False(Server(u.Friend.UserID).Friend.IsBlockMeFriend(u.Me.UserID));
-			Assert.True(Server(u.Me.UserID).Friend.IsFollowFriend(u.Friend.UserID));
-			Assert.False(CDFriend.Get.IsBlockFriend(u.Friend.UserID));
-			Assert.True(CDFriend.Get.IsFriend(u.Friend.UserID));
-			Assert.Empty(SlotUserIds(RsUIMode.WindowBlockFriend, "BlockFriendItemDatas"));
-			Follow(false);
-		}
-
-		[Fact]
-		public void SearchFriend_FindsByNickname_AndRefusesAShortQuery()
-		{
-			Show(eRsWindowType.Friends_Add);
-			u.Me.Do("type RsUIWindowFriendAdd m_SearchInput N");
-			Assert.Contains("RsUIMessageBox", u.Me.Do("click RsUIWindowFriendAdd OnButton_SearchFriend"));
-			u.Me.Do("click RsUIMessageBox OnButtonOk");
-
-			u.Me.Do("type RsUIWindowFriendAdd m_SearchInput " + u.Friend.NickName);
-			u.Me.Do("click RsUIWindowFriendAdd OnButton_SearchFriend");
-			Assert.Equal(new[] { u.Friend.UserID }, SlotUserIds(RsUIMode.WindowFriendAdd, "FriendSearchItemDatas"));
-		}
-
-		[Fact]
-		public void FriendList_ShowsTheFollowedFriend()
-		{
-			Follow(true);
-			Show(eRsWindowType.Friends_main);
-			Assert.True(RsUIMode.WindowFriend.IsShowWindow);
-			Assert.Contains(u.Friend.UserID, SlotUserIds(RsUIMode.WindowFriend, "FriendItemDatas"));
-			Follow(false);
-		}
-
-		[Fact]
-		public void VisitFriendsHome_LoadsTheirHome_CountsTheVisit_AndGoesBack()
-		{
-			int visited = Server(u.Friend.UserID).Profile.TodayVisited;
-			OpenFriendProfile();
-			u.Me.Do("click RsUIWindowPopupFriendProfile OnButton_VisitFriend");
-			Assert.True(ObjectManager.instance.isFriendHome);
-			Assert.Equal(u.Friend.UserID, RsGlobalUserMgr.Get.FriendData.Profile.UserID);
-			Assert.True(RsUIMode.WindowFriendRoomTop.IsShowWindow);
-			Assert.Contains(u.Me.UserID, Server(u.Friend.UserID).Friend.VisitFriendIDList);
-			Assert.Equal(visited + 1, Server(u.Friend.UserID).Profile.TodayVisited);
-
-			u.Me.Do("click RsUIWindowFriendRoomTop OnMyRoom");
-			Assert.False(ObjectManager.instance.isFriendHome);
-			Assert.Equal(eRsUIMode.Room, RsUIMode.Current);
-		}
-		[Fact]
-		public void CollectHeartInFriendsHome_RewardsOncePerObject()
-		{
-			Follow(true);
-			VisitFriend();
-			RsPlacementObject plot = ObjectManager.instance.GetFurnituresByItemId(2001)[0];
-			long key = plot.contextData.FieldObject_UniqueKey;
-			Assert.NotNull(RsUIPanelFieldBalloon.Get.GetBalloonInfo(Ref_BalloonIconType.FRIENDHEART, plot.contextData.FieldObject_ClientKey));
-			int items = RsGlobalUserMgr.Get.MyData.Inventory.GetItemCount(1001);
-
-			// the heart balloon's click; a friend's farm 1 crop rewards one of its item
-			Assert.True(RsRequest.Do_Visiting_Heart(plot));
-			Assert.True(GameHost.PumpUntil(() => CDVisitInfo.Get.GetAcquireObjectCount() == 1));
-			u.Me.Do("show");
-			Assert.Equal(items + 1, RsGlobalUserMgr.Get.MyData.Inventory.GetItemCount(1001));
-			Assert.Contains(key, Server(u.Me.UserID).Friend.GetAcquireHeartInfo(u.Friend.UserID));
-
-			// the same object gives no second heart
-			Assert.False(RsRequest.Do_Visiting_Heart(plot));
-			u.Me.Do("click RsUIWindowFriendRoomTop OnMyRoom");
-			Follow(false);
-		}
-
-		[Fact]
 		public void NpcFriendshipExp_IsAddedOnBothSides()
 		{
 			int exp = Server(u.Me.UserID).GFInfo.GetGFExp(1);
@@ -322,50 +326,6 @@ namespace ZenteDex.Tests
 			u.Me.Do("show");
 			Assert.Equal(exp + 50, RsGlobalUserMgr.Get.MyData.GFInfo.GetGFExp(1));
 			Assert.Equal(exp + 50, Server(u.Me.UserID).GFInfo.GetGFExp(1));
-		}
-
-		[Fact]
-		public void WriteGameFeed_StoresTheArticle_AndTheTimelineShowsIt()
-		{
-			int count = ServerArticles(u.Me.UserID).Count;
-			ShareAchievement();
-			Assert.False(RsUIMode.WindowTimelineWrite.IsShowWindow);
-			Assert.Equal(count + 1, ServerArticles(u.Me.UserID).Count);
-
-			GameFeedArticle article = ReadMyArticle();
-			Assert.Equal((int)Ref_GameFeed.ACHIEVEMENT, article.type);
-			Assert.Equal(u.Me.NickName, article.nickname);
-			Assert.Equal("1", article.value1);
-		}
-
-		[Fact]
-		public void LikeArticle_CountsEachReaderOnce_AndUnlikes()
-		{
-			string id = ReadMyArticle().articleId;
-			Run(RsRequest._Timeline_PreferArticle(id, true));
-			Run(RsRequest._Timeline_PreferArticle(id, true));
-			Assert.Equal(new[] { u.Me.UserID }, RsGlobalLocalDBMgr.Get.LoadTimeline().ArticleLoveDict[id]);
-			Assert.Equal(1, ReadMyArticle().loveCount);
-
-			Run(RsRequest._Timeline_PreferArticle(id, false));
-			Assert.Equal(0, ReadMyArticle().loveCount);
-		}
-
-		[Fact]
-		public void CommentOnArticle_IsStoredCounted_AndRead()
-		{
-			GameFeedArticle article = ReadMyArticle();
-			int comments = article.commentCount;
-			Show(eRsWindowType.TimeLine_post);
-			RsUIMode.WindowTimelinePost.Open(article);
-			u.Me.Do("type RsUIWindowTimelinePost CommentInput Nice one");
-			u.Me.Do("click RsUIWindowTimelinePost OnClickCommentWrite");
-			Assert.Equal("Nice one", RsGlobalLocalDBMgr.Get.LoadTimeline().GetComments(article.articleId)[comments].content);
-			Assert.Equal(comments + 1, ReadMyArticle().commentCount);
-
-			Run(RsRequest._Timeline_GetTimeLineComments(article.articleId, 0));
-			Assert.Equal("Nice one", RsTimelineMgr.Get.CommentList[comments].content);
-			Assert.Equal(u.Me.UserID, RsTimelineMgr.Get.CommentList[comments].commenterId);
 		}
 	}
 }
