@@ -267,7 +267,9 @@ namespace ZenteDex.Start
 				foreach (KeyValuePair<string, GameObject> c in controls)
 				{
 					screen.Append("\n  ").Append(c.Key).Append(':');
-					Labels(screen, c.Value, Enumerable.Empty<Transform>());
+					foreach (UIToggle toggle in c.Value.GetComponents<UIToggle>())
+						screen.Append(toggle.value ? " (on)" : " (off)");
+					Labels(screen, c.Value, controls.Where(o => o.Value != c.Value && o.Value.transform.IsChildOf(c.Value.transform)).Select(o => o.Value.transform));
 				}
 			}
 			List<KeyValuePair<string, Component>> field = FieldObjects();
@@ -277,33 +279,41 @@ namespace ZenteDex.Start
 		}
 
 		// a window's controls (buttons, toggles, inputs, drag-drop items, by name) and the slots its lists show
-		// ("<slot type>#<n>"), in the window's order; what is inside one is part of it
+		// ("<slot type>#<n>"; a control in a slot is "<slot type>#<n>/<name>"), in the window's order; what is inside a
+		// control is part of it, and a slot its list does not use (a pooled one) is not shown
 		static List<KeyValuePair<string, GameObject>> Controls(RsUIWindow w)
 		{
 			var controls = new List<KeyValuePair<string, GameObject>>();
-			var slots = new Dictionary<string, int>();
+			var slots = new List<KeyValuePair<string, Transform>>();
+			var pooled = new List<Transform>();
+			var count = new Dictionary<string, int>();
 			foreach (Transform t in w.GetComponentsInChildren<Transform>())
 			{
-				if (t == w.transform || controls.Any(c => t.IsChildOf(c.Value.transform)))
+				if (t == w.transform || pooled.Any(p => t.IsChildOf(p)) || controls.Any(c => t.IsChildOf(c.Value.transform) && !slots.Any(sl => sl.Value == c.Value.transform)))
 					continue;
 				// (GetComponents: asking a placeholder for one component would make it)
 				RsUILayoutDrawItem slot = t.GetComponents<RsUILayoutDrawItem>().FirstOrDefault();
-				if (slot != null && slot.OwnerItem != null)
+				string inSlot = slots.LastOrDefault(sl => t.IsChildOf(sl.Value)).Key;
+				if (slot != null && slot.OwnerItem == null)
+					pooled.Add(t);
+				else if (slot != null && inSlot == null)
 				{
 					string type = slot.GetType().Name;
-					slots[type] = slots.TryGetValue(type, out int n) ? n + 1 : 1;
-					controls.Add(new KeyValuePair<string, GameObject>(type + "#" + slots[type], t.gameObject));
+					count[type] = count.TryGetValue(type, out int n) ? n + 1 : 1;
+					slots.Add(new KeyValuePair<string, Transform>(type + "#" + count[type], t));
+					controls.Add(new KeyValuePair<string, GameObject>(type + "#" + count[type], t.gameObject));
 				}
 				else if (t.GetComponents<UIButton>().Length + t.GetComponents<UIToggle>().Length + t.GetComponents<UIInput>().Length + t.GetComponents<UIDragDropItem>().Length > 0)
-					controls.Add(new KeyValuePair<string, GameObject>(t.name, t.gameObject));
+					controls.Add(new KeyValuePair<string, GameObject>(inSlot == null ? t.name : inSlot + "/" + t.name, t.gameObject));
 			}
 			return controls;
 		}
 
+		// the labels' text, but those of the controls given and of pooled slots
 		static void Labels(StringBuilder screen, GameObject go, IEnumerable<Transform> except)
 		{
 			foreach (UILabel label in go.GetComponentsInChildren<UILabel>())
-				if (!string.IsNullOrEmpty(label.text) && !except.Any(t => label.transform.IsChildOf(t)))
+				if (!string.IsNullOrEmpty(label.text) && !except.Any(t => label.transform.IsChildOf(t)) && !label.GetComponentsInParent<RsUILayoutDrawItem>().Any(slot => slot.OwnerItem == null))
 					screen.Append(" \"").Append(label.text.Replace('\n', ' ')).Append('"');
 		}
 	}

@@ -117,6 +117,8 @@ namespace UnityEngine
                 if (f == null && target is Component && ComponentType(p.Name) is Type other) Overwrite(go.Find(other) ?? go.AddComponent(other), p.Value, go);
                 else if (f == null) Debug.LogError("Prefab: " + target.GetType() + " has no field " + p.Name);
                 else if (p.Value.ValueKind == JsonValueKind.Object && f.GetValue(target) is Component c && c) Overwrite(c, p.Value, c.gameObject);
+                // an object field's object: written as a child is (its components, its children)
+                else if (p.Value.ValueKind == JsonValueKind.Object && f.GetValue(target) is GameObject g && g) Components(g, p.Value, g.name);
                 else f.SetValue(target, Read(f.FieldType, p.Value, go));
             }
         }

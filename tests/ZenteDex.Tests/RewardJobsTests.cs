@@ -40,7 +40,7 @@ namespace ZenteDex.Tests
 
 		static int Count(string screen, string start)
 		{
-			return screen.Split('\n').Count(l => l.Trim().StartsWith(start));
+			return screen.Split('\n').Count(l => System.Text.RegularExpressions.Regex.IsMatch(l.Trim(), "^" + start + "\\d+:"));
 		}
 
 		// the local server's copy of the user (the store), edited first if asked (the clock's part in a test)
