@@ -7,3 +7,5 @@ INSERT INTO ShopGoods (ShopID, ShopType, TabID, ItemId, ItemValue, BuyMethodType
 INSERT INTO ShopGoods (ShopID, ShopType, TabID, ItemId, ItemValue, BuyMethodType, StockTime, DailyRate, IsAppointed, IsPass, PassPriceType, PassPriceValue) VALUES
 (11, 3, 301, 1002, 5, 1, 600, '10|10|10|10|10|10|10', '1|1|1|1|1|1|1', 1, 1, 1),
 (12, 3, 301, 4001, 1, 1, 600, '10|10|10|10|10|10|10', '0|0|0|0|0|0|0', 1, 1, 1);
+INSERT INTO ShopGoods (ShopID, ShopType, TabID, ItemId, ItemValue) VALUES
+(21, 2, 203, 5001, 1);

@@ -5,8 +5,9 @@ using EZData;
 
 /// <summary>
 /// The states move from NoChange to WaitResultObj on SettingBegin. They then go to ZeroResultObj on
-/// SetTargetByOriginal, animate in Update, and finish in ForceUpdate. SetValue works only in
-/// NoChange, and SetTargetValue only outside it.
+/// SetTargetByOriginal, animate in Update, and finish in ForceUpdate, whose SetValue snaps the display
+/// and returns to NoChange. SetValue works only in NoChange or ForceUpdate, and SetTargetValue only
+/// outside NoChange.
 /// </summary>
 public class CDHudValue : EZData.Context
 {
@@ -43,10 +44,11 @@ public class CDHudValue : EZData.Context
 
     public virtual bool SetValue(long value)
     {
-        if( Status == eRsHudStatus.NoChange )
+        if( Status == eRsHudStatus.NoChange || Status == eRsHudStatus.ForceUpdate )
         {
             // Snaps with no animation. Start, target and display are set equal, so UpdateValue
             // finds nothing to do.
+            Status = eRsHudStatus.NoChange;
             TargetValue = value;
 			StartValue = value;
             DisplayValue = value;
@@ -108,8 +110,7 @@ public class CDHudValue : EZData.Context
                     }
                     else
                     {
-                        // After this SetValue is a no-op, because Status is no longer NoChange.
-                        // The display already equals data.
+                        // The display already equals data; SetValue ends the counter in NoChange.
                         Status = eRsHudStatus.ForceUpdate;
                         SetValue(data);
                     }
@@ -160,8 +161,7 @@ public class CDHudValue : EZData.Context
         if (Status == eRsHudStatus.WaitResultObj)
         {
             Status = eRsHudStatus.ForceUpdate;
-            // Here Status is ForceUpdate, so SetValue does not apply and the display keeps its
-            // last value.
+            // In ForceUpdate, SetValue snaps the display to the source and ends in NoChange.
             SetValue(GetOriginalValue());
         }
     }

@@ -256,7 +256,7 @@ public class RsUILayoutShopNpcSlot : RsUILayoutDrawItem
 
 								// The currency comes from the price-type row's Value, not straight
 								// from PassPriceType.
-								if( RsGlobalUserMgr.Get.MyData.Profile.PaymentPrice((Ref_PriceType)preData.Value, itemSlotData.ShopNpcItem.GetShopGoodsData().PassPriceValue) == true )
+								if( RsGlobalUserMgr.Get.MyData.Profile.PaymentPrice((Ref_PriceType)preData.Value, itemSlotData.ShopNpcItem.GetShopGoodsData().PassPriceValue, true) == true )
 								{
 									RsString.MsgBox(Ref_MessageBox.Cash_Pay_Ask, Res_PassStockEndTime, itemSlotData.ShopNpcItem.GetShopGoodsData().PassPriceValue, preData.Name);
 								}

@@ -216,7 +216,7 @@ public class RsUIWindowShopNpc : RsUIWindow
 	{
 		// This only checks the price is affordable before asking; the actual refresh is the forced
 		// request sent after the player confirms.
-		bool IsPayment = RsGlobalUserMgr.Get.MyData.Profile.PaymentPrice(CDShopNpc.Get.ForceUpdateGoodsPriceType, RsServerConstants.Get.SHOPNPC_GOODSLIST_IMMEDIATELY_UPDATE_PRICE);
+		bool IsPayment = RsGlobalUserMgr.Get.MyData.Profile.PaymentPrice(CDShopNpc.Get.ForceUpdateGoodsPriceType, RsServerConstants.Get.SHOPNPC_GOODSLIST_IMMEDIATELY_UPDATE_PRICE, true);
 		if ( IsPayment != false )
 		{
 			RsString.MsgBox(Ref_MessageBox.Npcshop_Refresh_Ask, Res_ForceUpdateGoods);

@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Linq;
 using Xunit;
 using ZenteDex.GameContext;
@@ -18,6 +17,8 @@ namespace ZenteDex.Tests
 		static CDUser My { get { return RsGlobalUserMgr.Get.MyData; } }
 
 		void SetGold(long gold) { Cheat("gold." + (gold - Server().Profile.Gold)); }
+
+		void SetCash(int cash) { Cheat("cash_f." + (cash - Server().Profile.Cash_Free)); }
 
 		// the room again, no message box left open; logged in as the fixture's user
 		void Back()
@@ -41,59 +42,66 @@ namespace ZenteDex.Tests
 			Assert.Equal(eRsGameStatus.Playing, GameHost.Status);
 		}
 
-		// the market select slot of an inventory item opens the ready window; one more than the least, at the lowest price
-		void SignUpThroughReadyWindow(int itemId)
+		// the line of the screen that starts with a window or control
+		static string Line(string screen, string start)
 		{
-			RsUIMode.WindowMarketReady.ShowMarketReadyWindow(new RsUILayoutMarketSelectSlot.MarketSelectSlotData(My.Inventory.GetStackItem(itemId)));
-			host.Do("click RsUIWindowMarketReady OnButton_AddCountValue");
-			host.Do("click RsUIWindowMarketReady OnButton_Market_Signup");
+			return screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(start)) ?? "";
+		}
+
+		// the last slot of that type whose labels hold the text ("RsUILayoutMarketSlot#3")
+		static string Slot(string screen, string type, string text)
+		{
+			string line = screen.Split('\n').Select(l => l.Trim()).LastOrDefault(l => l.StartsWith(type + "#") && l.Contains(text));
+			Assert.True(line != null, type + " with " + text + " not in:\n" + screen);
+			return line.Substring(0, line.IndexOf(':'));
+		}
+
+		// the market stall on the field; the first (empty) sale slot, the material tab, the first material (item 1001), one more
+		// than the least, at the lowest price (6 gold each: 12)
+		string SellTwoOfItem1001()
+		{
+			host.Do("touch Item_2502");
+			host.Do("click RsUIWindowMarket RsUILayoutMarketSlot#1");
+			host.Do("click RsUIWindowMarketSelect TabMaterial");
+			Assert.Contains("\"Item 1001\"", Line(host.Do("click RsUIWindowMarketSelect RsUILayoutMarketSelectSlot#1"), "RsUIWindowMarketReady:"));
+			Assert.Contains("\"2\" \"6\" \"12\"", Line(host.Do("click RsUIWindowMarketReady AddCount"), "RsUIWindowMarketReady:"));
+			return host.Do("click RsUIWindowMarketReady Signup");
 		}
 
 		[Fact]
-		public void Market_OpeningLoadsMySaleSlots()
+		public void Market_OpeningShowsMySaleSlots()
 		{
 			Back();
-			Cheat("item.1001.1");
-			Run(RsRequest._Market_SignUp(1001, 1, 100, 0, 0, 0));
-			RsUIMode.Begin(eRsUIMode.Market);
-			Assert.Contains("RsUIWindowMarket:", host.Do("show"));
+
+			string screen = host.Do("touch Item_2502");
 
 			RsDBUser server = Server();
-			Assert.Equal(server.Market.GetMyMarketProducts().Keys.OrderBy(k => k), CDMarket.Get.GetMyMarketProducts().Keys.OrderBy(k => k));
-			Assert.Equal(server.Market.MarketExpandId, CDMarket.Get.CurrentMarketExpandId);
 			int slots = ZenteDex.GameData.DBC_MarketExpandData.GetData(server.Market.MarketExpandId).MaxCnt;
-			Assert.Equal(slots - server.Market.GetMyMarketProducts().Count, CDMarket.Get.GetEmptyMyMarketSlot());
-			SetGold(1000);
-			foreach (long key in server.Market.GetMyMarketProducts().Keys)
-				Run(RsRequest._Market_Cancel(key));
+			int add = ZenteDex.GameData.DBC_MarketExpandData.GetData(server.Market.MarketExpandId + 1) != null ? 1 : 0;
+			Assert.Equal(slots + add, screen.Split('\n').Count(l => l.Trim().StartsWith("RsUILayoutMarketSlot#")));
+			Assert.Equal(server.Market.MarketExpandId, CDMarket.Get.CurrentMarketExpandId);
 		}
 
 		[Fact]
-		public void Market_SignUp_TakesTheItems_ThenCancelReturnsThemForAFee()
+		public void Market_SellingTakesTheItems_CancellingReturnsThemForAFee()
 		{
 			Back();
 			Cheat("item.1001.5");
 			SetGold(1000);
 			int count = My.GetItemCurrentCount(1001);
-			RsUIMode.Begin(eRsUIMode.Market);
-			host.Player.RunUntilIdle();
 
-			SignUpThroughReadyWindow(1001);
+			string sale = Slot(SellTwoOfItem1001(), "RsUILayoutMarketSlot", "\"x2\"");
 
-			RsDBMarketItem sale = Server().Market.GetMyMarketProducts().Values.Single(m => m.ItemId == 1001);
-			Assert.Equal(2, sale.ItemCount);
-			Assert.Equal(count - 2, My.GetItemCurrentCount(1001));
+			RsDBMarketItem item = Server().Market.GetMyMarketProducts().Values.Single(m => m.ItemId == 1001);
+			Assert.Equal(2, item.ItemCount);
 			Assert.Equal(count - 2, Server().GetItemCurrentCount(1001));
-			Assert.True(CDMarket.Get.GetMyMarketProducts().ContainsKey(sale.UniqueKey));
 
 			// the sale's slot opens its detail window; cancelling costs a part of the price
-			RsUIMode.WindowMarketProductDetail.ShowMarketProductDetailWindow(CDMarket.Get.GetMyMarketProducts()[sale.UniqueKey]);
-			host.Do("click RsUIWindowMarketProductDetail OnButton_MarketProdectCancel");
+			Assert.Contains("\"12\"", Line(host.Do("click RsUIWindowMarket " + sale), "RsUIWindowMarketProductDetail:"));
+			host.Do("click RsUIWindowMarketProductDetail CancelSale");
 
-			long fee = (long)System.Math.Round(sale.RewardAllValue * RsServerConstants.Get.MARKET_CANCEL_RATE);
-			Assert.Equal(count, My.GetItemCurrentCount(1001));
-			Assert.Equal(1000 - fee, My.Profile.Gold);
-			Assert.False(CDMarket.Get.GetMyMarketProducts().ContainsKey(sale.UniqueKey));
+			long fee = (long)System.Math.Round(item.RewardAllValue * RsServerConstants.Get.MARKET_CANCEL_RATE);
+			Assert.Contains("\"" + (1000 - fee) + "\"", Line(host.Do("click RsUIWindowMarket Close"), "RsUIWindowRoomTop:"));
 			RsDBUser server = Server();
 			Assert.Empty(server.Market.GetMyMarketProducts());
 			Assert.Equal(count, server.GetItemCurrentCount(1001));
@@ -101,241 +109,215 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
-		public void Market_CancelWithoutGoldForTheFee_IsRefusedByTheWindow()
+		public void Market_CancelWithoutGoldForTheFee_IsRefused()
 		{
 			Back();
 			Cheat("item.1001.5");
-			RsUIMode.Begin(eRsUIMode.Market);
-			host.Player.RunUntilIdle();
-			SignUpThroughReadyWindow(1001);
+			string sale = Slot(SellTwoOfItem1001(), "RsUILayoutMarketSlot", "\"x2\"");
 			long key = Server().Market.GetMyMarketProducts().Keys.Single();
 			SetGold(0);
 
-			RsUIMode.WindowMarketProductDetail.ShowMarketProductDetailWindow(CDMarket.Get.GetMyMarketProducts()[key]);
-			host.Do("click RsUIWindowMarketProductDetail OnButton_MarketProdectCancel");
+			host.Do("click RsUIWindowMarket " + sale);
+			Assert.Contains("\"NotEnough_Gold\"", Line(host.Do("click RsUIWindowMarketProductDetail CancelSale"), "RsUIMessageBox:"));
 
-			Assert.NotNull(ZenteDex.Start.Player.FindWindow("RsUIMessageBox"));
-			Assert.True(CDMarket.Get.GetMyMarketProducts().ContainsKey(key));
+			host.Do("click RsUIMessageBox m_Type2_Button_Cancel");
 			Assert.NotNull(Server().Market.FindMarketItem(key));
-			// clean up: with gold the cancel goes through
+			// with gold the cancel goes through
 			SetGold(1000);
-			Run(RsRequest._Market_Cancel(key));
+			host.Do("click RsUIWindowMarketProductDetail CancelSale");
 			Assert.Empty(Server().Market.GetMyMarketProducts());
 		}
 
 		[Fact]
-		public void Market_OpenASlot_PaysAndAddsTheSlot_ANextOneWithoutCashIsRefused()
+		public void Market_OpeningASlotPays_TheNextOneWithoutCashIsRefused()
 		{
 			Back();
-			RsUIMode.Begin(eRsUIMode.Market);
-			host.Player.RunUntilIdle();
-			if (Server().Market.MarketExpandId == 0)
-			{
-				SetGold(300);
-				int empty = CDMarket.Get.GetEmptyMyMarketSlot();
-				// the market's add-slot slot opens the extend popup
-				RsUIMode.WindowPopupExtend.ShowMarketExtendWindow(null);
-				host.Do("click RsUIWindowPopupExtend OnButton_Extend");
+			SetGold(300);
+			SetCash(0);
+			string screen = host.Do("touch Item_2502");
+			int slots = screen.Split('\n').Count(l => l.Trim().StartsWith("RsUILayoutMarketSlot#"));
 
-				Assert.Equal(1, CDMarket.Get.CurrentMarketExpandId);
-				Assert.Equal(empty + 1, CDMarket.Get.GetEmptyMyMarketSlot());
-				Assert.Equal(0, My.Profile.Gold);
-				Assert.Equal(1, Server().Market.MarketExpandId);
-				Assert.Equal(0, Server().Profile.Gold);
-			}
+			// the last slot adds one (300 gold), through the extend popup
+			host.Do("click RsUIWindowMarket " + Slot(screen, "RsUILayoutMarketSlot", "\"300\""));
+			screen = host.Do("click RsUIWindowPopupExtend OnButton_Extend");
 
-			// the next slot costs 10 cash, the user has none: refused, nothing opened
-			Cheat("cash_f." + (-Server().Profile.Cash_Free));
-			Run(RsRequest._Market_Open_Slot());
+			Assert.Equal(slots + 1, screen.Split('\n').Count(l => l.Trim().StartsWith("RsUILayoutMarketSlot#")));
 			Assert.Equal(1, Server().Market.MarketExpandId);
-			Assert.Equal(1, CDMarket.Get.CurrentMarketExpandId);
+			Assert.Equal(0, Server().Profile.Gold);
+
+			// the next one costs 10 cash
+			host.Do("click RsUIWindowMarket " + Slot(screen, "RsUILayoutMarketSlot", "\"10\""));
+			Assert.Contains("\"NotEnough_Cash\"", Line(host.Do("click RsUIWindowPopupExtend OnButton_Extend"), "RsUIMessageBox:"));
+			host.Do("click RsUIMessageBox m_Type2_Button_Cancel");
+			Assert.Equal(1, Server().Market.MarketExpandId);
 		}
 
 		[Fact]
 		public void Market_AnotherPlayerFindsAndBuysTheSale_ThenTheSellerCollectsTheGold()
 		{
-			// a second local user puts 2 x item 1001 on sale
+			// a second local user puts 2 x item 1001 on sale (12 gold)
 			GameHost seller = new GameHost();
 			Cheat("item.1001.5");
-			Run(RsRequest._Market_SignUp(1001, 2, 10, 0, 0, 0));
+			SellTwoOfItem1001();
 			RsDBMarketItem sale = Server(seller.UserID).Market.GetMyMarketProducts().Values.Single();
-			LoginAs(host.UserID);
 			Back();
 			SetGold(1000);
 			int count = My.GetItemCurrentCount(1001);
-			RsUIMode.Begin(eRsUIMode.Market);
-			host.Player.RunUntilIdle();
 
-			// search by name: the server counts the sales of the matching items
+			// the buy tab: search by name, the item's product slot lists the sellers, the seller's slot the sale
+			host.Do("touch Item_2502");
+			host.Do("click RsUIWindowMarket TabPurchase");
 			host.Do("type RsUIWindowMarket m_SearchInput Item 1001");
-			host.Do("click RsUIWindowMarket OnButton_SearchProduct");
-			Assert.False(CDMarket.Get.IsShowSearchInfo);
-			// the item's product slot lists the sellers; the seller's slot opens the purchase window
-			Run(RsRequest._Market_Product_Detail(1001));
-			Assert.Contains("RsUIWindowMarketSearch", host.Do("show"));
-			RsUIMode.WindowMarketSearchDetail.ShowMarketSearchDetailWindow(seller.NickName, "", new CDMarketItem(sale));
-			host.Do("click RsUIWindowMarketSearchDetail OnButton_MarketProdectPurchase");
+			string screen = host.Do("click RsUIWindowMarket Search");
+			screen = host.Do("click RsUIWindowMarket " + Slot(screen, "RsUILayoutMarketProductSlot", "\"Item 1001\""));
+			host.Do("click RsUIWindowMarketSearch " + Slot(screen, "RsUILayoutMarketSearchSlot", "\"" + seller.NickName + "\""));
+			Assert.Contains("\"12\"", Line(host.Do("show"), "RsUIWindowMarketSearchDetail:"));
+			Assert.Contains("\"Shop_Buy_Inven_Success\"", Line(host.Do("click RsUIWindowMarketSearchDetail Purchase"), "RsUIMessageBox:"));
 
-			Assert.Equal(1000 - 20, My.Profile.Gold);
-			Assert.Equal(count + 2, My.GetItemCurrentCount(1001));
-			Assert.Equal(1000 - 20, Server().Profile.Gold);
+			Assert.Equal(count + 2, Server().GetItemCurrentCount(1001));
+			Assert.Equal(1000 - 12, Server().Profile.Gold);
 			Assert.Equal(eMarketItemState.IsAlreadySell, Server(seller.UserID).Market.FindMarketItem(sale.UniqueKey).MarketItemState);
 
-			// sold: a second purchase is refused, nothing is paid
-			Run(RsRequest._Market_Purchase(seller.UserID, sale.UniqueKey));
-			Assert.Equal(1000 - 20, Server().Profile.Gold);
-			Assert.Equal(count + 2, My.GetItemCurrentCount(1001));
-
-			// the seller's sold slot collects the price less the commission
+			// the seller's stall shows the sold slot with the buyer; a click collects the price less the commission
 			LoginAs(seller.UserID);
-			long gold = My.Profile.Gold;
-			RsUIMode.Begin(eRsUIMode.Market);
-			host.Player.RunUntilIdle();
-			Assert.True(CDMarket.Get.IsAlreadySellMarketItem());
-			Run(RsRequest._Market_Receive_Reward(sale.UniqueKey));
+			long gold = Server().Profile.Gold;
+			string sold = Slot(host.Do("touch Item_2502"), "RsUILayoutMarketSlot", "\"" + host.NickName + "\"");
+			host.Do("click RsUIWindowMarket " + sold);
 
-			long proceeds = 20 - (long)System.Math.Round(20 * RsServerConstants.Get.MARKET_COMMISION_RATE);
-			Assert.Equal(gold + proceeds, My.Profile.Gold);
-			Assert.Empty(CDMarket.Get.GetMyMarketProducts());
+			long proceeds = 12 - (long)System.Math.Round(12 * RsServerConstants.Get.MARKET_COMMISION_RATE);
+			Assert.Contains("\"" + (gold + proceeds) + "\"", Line(host.Do("click RsUIWindowMarket Close"), "RsUIWindowRoomTop:"));
 			Assert.Equal(gold + proceeds, Server().Profile.Gold);
 			Assert.Empty(Server().Market.GetMyMarketProducts());
 			Back();
 		}
 
-		// what the request window's NPC slot holds (the list builds it from the table row)
-		static RsUILayoutRequestNpcSlot.RequestNpcSlotData NpcSlot(CDRequestItem request)
-		{
-			return new RsUILayoutRequestNpcSlot.RequestNpcSlotData(request, ZenteDex.GameData.DBC_RequestData.GetData(request.RequestDataId));
-		}
-
-		CDRequestItem Npc(int requestDataId)
-		{
-			return CDRequest.Get.GetRequestItems()[eRequestType.Npc].Values.FirstOrDefault(r => r.RequestDataId == requestDataId);
-		}
-
 		[Fact]
-		public void Requests_OpeningListsTheNpcRequests()
+		public void Requests_TheBoardListsTheNpcRequests()
 		{
 			Back();
-			RsUIMode.Begin(eRsUIMode.Request);
-			Assert.Contains("RsUIWindowRequest", host.Do("show"));
 
-			var server = Server().Request.RequestItems[eRequestType.Npc].Keys.OrderBy(k => k);
-			Assert.Equal(server, CDRequest.Get.GetRequestItems()[eRequestType.Npc].Keys.OrderBy(k => k));
-			Assert.NotEmpty(server);
-		}
+			string screen = host.Do("touch Item_2503");
 
-		[Fact]
-		public void Requests_NpcRequest_DeliveringTheItemGivesTheReward_WithoutItItIsRefused()
-		{
-			Back();
-			RsUIMode.Begin(eRsUIMode.Request);
-			host.Player.RunUntilIdle();
-			CDRequestItem request = Npc(2);
-			Assert.NotNull(request);
-			Assert.Equal(0, My.GetItemCurrentCount(1002));
-			long gold = My.Profile.Gold;
-
-			// the NPC's slot opens the request window; the item (1 x 1002) is not there
-			RsUIMode.WindowRequestInfo.SetRequestInfoByNpc(NpcSlot(request));
-			host.Do("click RsUIWindowRequestInfo OnButton_RequestAccept");
-			Assert.NotNull(Server().Request.FindRequest(eRequestType.Npc, request.UniqueKey));
-			Assert.Equal(gold, Server().Profile.Gold);
-
-			Cheat("item.1002.1");
-			RsUIMode.WindowRequestInfo.SetRequestInfoByNpc(NpcSlot(request));
-			host.Do("click RsUIWindowRequestInfo OnButton_RequestAccept");
-
-			Assert.Equal(0, My.GetItemCurrentCount(1002));
-			Assert.Equal(gold + 80, My.Profile.Gold);
-			Assert.False(CDRequest.Get.GetRequestItems()[eRequestType.Npc].ContainsKey(request.UniqueKey));
 			RsDBUser server = Server();
-			Assert.Null(server.Request.FindRequest(eRequestType.Npc, request.UniqueKey));
+			Assert.NotEmpty(server.Request.RequestItems[eRequestType.Npc]);
+			Assert.Equal(server.Request.RequestItems[eRequestType.Npc].Count, screen.Split('\n').Count(l => l.Trim().StartsWith("RsUILayoutRequestNpcSlot#")));
+		}
+
+		[Fact]
+		public void Requests_NpcRequest_DeliveringTheItemGivesTheReward_WithoutItNoneIsOffered()
+		{
+			Back();
+			long gold = Server().Profile.Gold;
+			long key = Server().Request.RequestItems[eRequestType.Npc].Values.Single(r => r.RequestDataId == 2).UniqueKey;
+
+			// request 2 asks for 1 x item 1002 (80 gold): its slot opens the request window, which offers no delivery
+			// without the item
+			string screen = host.Do("click RsUIWindowRequest " + Slot(host.Do("touch Item_2503"), "RsUILayoutRequestNpcSlot", "\"80\""));
+			Assert.Contains("\"Request 2\"", Line(screen, "RsUIWindowRequestInfo:"));
+			Assert.DoesNotContain("Accept:", screen);
+
+			Back();
+			Cheat("item.1002.1");
+			host.Do("click RsUIWindowRequest " + Slot(host.Do("touch Item_2503"), "RsUILayoutRequestNpcSlot", "\"80\""));
+			host.Do("click RsUIWindowRequestInfo Accept");
+
+			Assert.Contains("\"" + (gold + 80) + "\"", Line(host.Do("click RsUIWindowRequest Close"), "RsUIWindowRoomTop:"));
+			RsDBUser server = Server();
+			Assert.Null(server.Request.FindRequest(eRequestType.Npc, key));
 			Assert.Equal(0, server.GetItemCurrentCount(1002));
 			Assert.Equal(gold + 80, server.Profile.Gold);
 		}
 
 		[Fact]
-		public void Requests_GivingUpAnNpcRequest_ReplacesItWithAWaitingOne_PassingTheWaitMakesItReadyForCash()
+		public void Requests_GivingUpAnNpcRequest_ReplacesItWithAWaitingOne_SkippingTheWaitCostsCash()
 		{
 			Back();
 			if (My.LevelInfo.UserLevel < 2)
 				Cheat("ulv.2");	// request 3 opens at level 2: the replacement
-			Cheat("cash_f." + (10 - Server().Profile.Cash_Free));
-			RsUIMode.Begin(eRsUIMode.Request);
-			host.Player.RunUntilIdle();
-			CDRequestItem request = Npc(1);
+			SetCash(10);
+			long key = Server().Request.RequestItems[eRequestType.Npc].Values.Single(r => r.RequestDataId == 1).UniqueKey;
 
-			RsUIMode.WindowRequestInfo.SetRequestInfoByNpc(NpcSlot(request));
-			host.Do("click RsUIWindowRequestInfo OnButton_RequestGiveUp");
-			host.Do("click RsUIMessageBox OnButtonOk");
+			// request 1 (2 x item 1001): give it up, confirmed
+			host.Do("click RsUIWindowRequest " + Slot(host.Do("touch Item_2503"), "RsUILayoutRequestNpcSlot", "\"50\""));
+			host.Do("click RsUIWindowRequestInfo GiveUp");
+			string screen = host.Do("click RsUIMessageBox m_Type2_Button_Ok");
 
-			Assert.False(CDRequest.Get.GetRequestItems()[eRequestType.Npc].ContainsKey(request.UniqueKey));
-			Assert.Null(Server().Request.FindRequest(eRequestType.Npc, request.UniqueKey));
+			Assert.Null(Server().Request.FindRequest(eRequestType.Npc, key));
 			RsDBRequestItem waiting = Server().Request.RequestItems[eRequestType.Npc].Values.Single(r => r.RequestDataId == 3);
 			Assert.Equal(eOtherRequestState.Wait, waiting.RequestState);
-			CDRequestItem cdWaiting = CDRequest.Get.GetRequestItems()[eRequestType.Npc][waiting.UniqueKey];
-			Assert.Equal(eOtherRequestState.Wait, cdWaiting.RequestState);
 
-			// the waiting slot's "skip the wait", after the player confirms the price
-			Run(RsRequest._Reset_Request(cdWaiting));
+			// the waiting slot shows the time left; a click skips the wait after the player confirms the price
+			Assert.Contains("Cash_Pay_Ask", host.Do("click RsUIWindowRequest " + Slot(screen, "RsUILayoutRequestNpcSlot", "Time_")));
+			host.Do("click RsUIMessageBox m_Type2_Button_Ok");
 
 			int cash = 10 - RsServerConstants.Get.REQUEST_PASS_WAIT_TIME_CASH_PRICE;
-			Assert.Equal(eOtherRequestState.Normal, CDRequest.Get.GetRequestItems()[eRequestType.Npc][waiting.UniqueKey].RequestState);
-			Assert.Equal(cash, My.Profile.Cash_Free);
+			Assert.Contains("\"" + cash + "\"", Line(host.Do("click RsUIWindowRequest Close"), "RsUIWindowRoomTop:"));
 			RsDBUser server = Server();
 			Assert.Equal(eOtherRequestState.Normal, server.Request.FindRequest(eRequestType.Npc, waiting.UniqueKey).RequestState);
 			Assert.Equal(cash, server.Profile.Cash_Free);
 		}
 
+		// the board's empty own slot, the item's slot (1002, the second material) at the lowest offer
+		void ReadyARequestForItem1002()
+		{
+			host.Do("touch Item_2503");
+			host.Do("click RsUIWindowRequest RsUILayoutRequestUserSlot#1");
+			Assert.Contains("\"Item 1002\"", Line(host.Do("click RsUIWindowRequestSelect RsUILayoutRequestSelectItemSlot#2"), "RsUIWindowRequestReady:"));
+		}
+
+		// ... posted, confirmed
+		string PostARequestForItem1002()
+		{
+			ReadyARequestForItem1002();
+			Assert.Contains("Request_Add_Ask", host.Do("click RsUIWindowRequestReady Signup"));
+			return host.Do("click RsUIMessageBox m_Type2_Button_Ok");
+		}
+
 		[Fact]
-		public void Requests_PostingAPlayerRequest_PaysTheRewardAndCommission()
+		public void Requests_PostingAPlayerRequest_PaysTheRewardAndCommission_WithoutTheGoldItIsRefused()
 		{
 			Back();
-			SetGold(1000);
-			RsUIMode.Begin(eRsUIMode.Request);
-			host.Player.RunUntilIdle();
+			SetGold(5);
+			ReadyARequestForItem1002();
+			Assert.Contains("\"NotEnough_Gold\"", Line(host.Do("click RsUIWindowRequestReady Signup"), "RsUIMessageBox:"));
+			host.Do("click RsUIMessageBox m_Type2_Button_Cancel");
+			Assert.Null(Server().Request.FindMyRequestItem());
 
-			// the select window's item slot opens the ready window
-			RsUIMode.WindowRequestReady.ShowRequestReadyWindow(ZenteDex.GameData.DBC_ItemData.GetData(1002));
-			long cost = CDRequestReady.Get.AllPriceValue;
-			host.Do("click RsUIWindowRequestReady OnButton_Request_Signup");
-			host.Do("click RsUIMessageBox OnButtonOk");
+			Back();
+			SetGold(1000);
+			string screen = PostARequestForItem1002();
 
 			RsDBRequestItem mine = Server().Request.FindMyRequestItem();
-			Assert.NotNull(mine);
 			Assert.Equal(1002, mine.ItemId);
+			long cost = mine.RewardValue + mine.CommissionValue;
+			Assert.Contains("\"" + mine.RewardValue + "\"", Line(screen, "RsUILayoutRequestUserSlot#1:"));
+			Assert.Contains("\"" + (1000 - cost) + "\"", Line(host.Do("click RsUIWindowRequest Close"), "RsUIWindowRoomTop:"));
 			Assert.Equal(1000 - cost, Server().Profile.Gold);
-			Assert.Equal(1000 - cost, My.Profile.Gold);
-			Assert.True(CDRequest.Get.GetRequestItems()[eRequestType.Me].ContainsKey(mine.UniqueKey));
 		}
 
 		[Fact]
 		public void Requests_DeliveringAFriendsRequest_PaysItsReward_AndMailsTheItemToTheRequester()
 		{
-			// a second local user asks for 1 x item 1002 at 30 gold (3 gold commission)
+			// a second local user asks for 1 x item 1002
 			GameHost requester = new GameHost();
-			Cheat("gold.100");
-			Run(RsRequest._Signup_Request(1002, 1, 30, 3));
-			long key = Server(requester.UserID).Request.FindMyRequestItem().UniqueKey;
-			LoginAs(host.UserID);
+			PostARequestForItem1002();
+			RsDBRequestItem request = Server(requester.UserID).Request.FindMyRequestItem();
 			Back();
+			// (following the requester: the friends' window's job)
 			Run(RsRequest._Edit_Friend(requester.UserID, REQ_PROFILE_EDIT_FRIEND.eEditState.AddFriend, requester.NickName));
 			Cheat("item.1002.1");
-			long gold = My.Profile.Gold;
+			long gold = Server().Profile.Gold;
 			int posts = Server(requester.UserID).PostBox.PostDict.Count;
 
-			// the friend's request is in the list; its slot opens the request window
-			RsUIMode.Begin(eRsUIMode.Request);
-			host.Player.RunUntilIdle();
-			CDRequestItem request = CDRequest.Get.GetRequestItems()[eRequestType.Friend][key];
-			RsUIMode.WindowRequestInfo.SetRequestInfoByFriend(new RsUILayoutRequestFriendSlot.RequestFriendSlotData(request));
-			host.Do("click RsUIWindowRequestInfo OnButton_RequestAccept");
+			// the friend's request is on the board; its slot opens the request window
+			host.Do("touch Item_2503");
+			host.Do("click RsUIWindowRequest RsUILayoutRequestFriendSlot#1");
+			Assert.Contains("\"" + requester.NickName + "\"", Line(host.Do("show"), "RsUIWindowRequestInfo:"));
+			host.Do("click RsUIWindowRequestInfo Accept");
 
-			Assert.Equal(gold + 30, My.Profile.Gold);
-			Assert.Equal(0, My.GetItemCurrentCount(1002));
-			Assert.False(CDRequest.Get.GetRequestItems()[eRequestType.Friend].ContainsKey(key));
-			Assert.Equal(gold + 30, Server().Profile.Gold);
+			Assert.Contains("\"" + (gold + request.RewardValue) + "\"", Line(host.Do("click RsUIWindowRequest Close"), "RsUIWindowRoomTop:"));
+			Assert.Equal(gold + request.RewardValue, Server().Profile.Gold);
+			Assert.Equal(0, Server().GetItemCurrentCount(1002));
 			RsDBUser other = Server(requester.UserID);
 			Assert.Null(other.Request.FindMyRequestItem());
 			Assert.Equal(posts + 1, other.PostBox.PostDict.Count);

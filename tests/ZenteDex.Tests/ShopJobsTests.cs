@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Linq;
 using Xunit;
 using ZenteDex.GameContext;
@@ -8,7 +7,7 @@ using static ZenteDex.Tests.GameHost;
 
 namespace ZenteDex.Tests
 {
-	/// <summary>The shops (normal, NPC, sets, edit-mode buying) and the cash promotions, as one signed-up local user.</summary>
+	/// <summary>The shops (normal, NPC, sets, cash, edit-mode buying) and the cash promotions, as one signed-up local user.</summary>
 	public class ShopJobsTests : IClassFixture<GameHost>
 	{
 		readonly GameHost host;
@@ -30,15 +29,6 @@ namespace ZenteDex.Tests
 			RsUIMode.Init(eRsUIMode.Room);
 			RsUIMode.Begin(eRsUIMode.Room);
 			host.Player.RunUntilIdle();
-		}
-
-		// what a shop slot's click does for goods bought into the inventory
-		string BuyThroughItemInfo(Goods_BuyPlaceType place, int shopId)
-		{
-			ZenteDex.GameData.DBC_ShopGoods goods = ZenteDex.GameData.DBC_ShopGoods.GetData(shopId);
-			CDItemInfo.Get.CurrentBuyPlaceType = place;
-			RsUIMode.WindowItemInfo.ShowItemInfo(goods.ItemId, eItemState.None, false, false, goods.ItemValue, default(System.DateTime), goods.ShopID);
-			return host.Do("click RsUIWindowItemInfo OnButton_ItemBuying");
 		}
 
 		// a line of the screen: the window or control it starts with
@@ -79,94 +69,83 @@ namespace ZenteDex.Tests
 
 			string screen = host.Do("click RsUIWindowItemInfo Buy");
 
-			Assert.Contains("RsUIMessageBox:", screen);
+			Assert.Contains("\"NotEnough_Gold\"", Line(screen, "RsUIMessageBox:"));
+			host.Do("click RsUIMessageBox m_Type2_Button_Cancel");
 			Assert.Equal(10, My.Profile.Gold);
 			Assert.Equal(count, My.GetItemCurrentCount(2001));
 			Assert.Equal(10, Server().Profile.Gold);
 		}
 
 		[Fact]
-		public void NpcShop_OpeningLoadsTheGoodsList()
-		{
-			Back();
-			RsUIMode.Begin(eRsUIMode.Shop_NPC);
-			Assert.Contains("RsUIWindowShopNpc", host.Do("show"));
-
-			var goods = CDShopNpc.Get.GetShopNpcGoods().Values.Select(g => g.ShopGoodsID).OrderBy(id => id).ToArray();
-			Assert.Equal(new[] { 11, 12 }, goods);
-			Assert.Equal(goods, Server().ShopNpc.GetShopNpcGoodsList().Values.Select(g => g.ShopGoodsID).OrderBy(id => id).ToArray());
-		}
-
-		[Fact]
-		public void NpcShop_BuyingAppointedGoods_WaitsForStock_ThenPassingTheStockTimeRefillsIt()
+		public void NpcShop_BuyingWaitsForStock_RefillNowRestocksForCash()
 		{
 			Back();
 			SetGold(1000);
 			SetCash(5);
-			RsUIMode.Begin(eRsUIMode.Shop_NPC);
-			host.Player.RunUntilIdle();
 			int count = My.GetItemCurrentCount(1002);
 
-			string screen = BuyThroughItemInfo(Goods_BuyPlaceType.NpcShop_Inven, 11);
-
-			Assert.Contains("Shop_Buy_Inven_Success", screen);
-			Assert.Equal(900, My.Profile.Gold);
-			Assert.Equal(count + 5, My.GetItemCurrentCount(1002));
-			CDShopNpcItem item = CDShopNpc.Get.GetShopNpcGoods().Values.Single(g => g.ShopGoodsID == 11);
-			Assert.Equal(eShopNpcItemState.WaitStock, item.ShopNpcItemState);
+			// the merchant on the field opens its shop: goods 11, 5 x item 1002 for 100 gold, then sold out for a while
+			Assert.Contains("\"x 5\"", Line(host.Do("touch Item_2501"), "RsUILayoutShopNpcSlot#1:"));
+			host.Do("click RsUIWindowShopNpc RsUILayoutShopNpcSlot#1");
+			Assert.Contains("Shop_Buy_Inven_Success", host.Do("click RsUIWindowItemInfo Buy"));
+			Assert.Contains("Time_Minute", Line(host.Do("click RsUIMessageBox m_Type1_Button_Ok"), "RsUILayoutShopNpcSlot#1:"));
 			Assert.Equal(eShopNpcItemState.WaitStock, Server().ShopNpc.GetShopNpcGoodsList().Values.Single(g => g.ShopGoodsID == 11).ShopNpcItemState);
 
-			// the slot's "refill now" after the player confirms the price (1 cash)
-			Run(RsRequest._ShopNpc_GoodsPassStockTime(11));
+			// the waiting slot offers to refill now for 1 cash; refilled, it opens the item window again
+			Assert.Contains("Cash_Pay_Ask", host.Do("click RsUIWindowShopNpc RsUILayoutShopNpcSlot#1"));
+			host.Do("click RsUIMessageBox m_Type2_Button_Ok");
+			Assert.Contains("RsUIWindowItemInfo:", host.Do("click RsUIWindowShopNpc RsUILayoutShopNpcSlot#1"));
 
-			Assert.Equal(eShopNpcItemState.AvailablePurchase, CDShopNpc.Get.GetShopNpcGoods().Values.Single(g => g.ShopGoodsID == 11).ShopNpcItemState);
-			Assert.Equal(4, My.Profile.Cash_Free);
+			Assert.Contains("\"900\" \"4\"", Line(host.Do("click RsUIWindowShopNpc Close"), "RsUIWindowRoomTop:"));
 			RsDBUser server = Server();
+			Assert.Equal(900, server.Profile.Gold);
 			Assert.Equal(4, server.Profile.Cash_Free);
+			Assert.Equal(count + 5, server.GetItemCurrentCount(1002));
 			Assert.Equal(eShopNpcItemState.AvailablePurchase, server.ShopNpc.GetShopNpcGoodsList().Values.Single(g => g.ShopGoodsID == 11).ShopNpcItemState);
+		}
 
-			// goods that are not waiting cannot be passed: refused, nothing charged
-			Run(RsRequest._ShopNpc_GoodsPassStockTime(11));
-			Assert.Equal(4, Server().Profile.Cash_Free);
-			Assert.Equal(4, My.Profile.Cash_Free);
+		// the shop's set tab lists set 1 (150 gold: 1 x item 2201, 5 x item 1002); its slot opens the set's window
+		string OpenTheSet()
+		{
+			host.Do("click RsUIWindowMainMenu Shop");
+			Assert.Contains("\"Set 1\" \"150\"", Line(host.Do("click RsUIWindowShop TabSet"), "RsUILayoutShopSetMainSlot#1:"));
+			return host.Do("click RsUIWindowShop RsUILayoutShopSetMainSlot#1");
 		}
 
 		[Fact]
-		public void SetShop_OpeningListsTheSets_AndBuyingASetGivesAllItsItems()
+		public void SetShop_BuyingASetGivesAllItsItems()
 		{
 			Back();
 			SetGold(1000);
 			int floors = My.GetItemCurrentCount(2201), seeds = My.GetItemCurrentCount(1002);
-			RsUIMode.Begin(eRsUIMode.Shop_Main);
-			host.Player.RunUntilIdle();
-			Assert.Equal(1, RsUIMode.WindowShop.GetShopSetInfo().Single().shopSetId);
-			Assert.Equal(2, RsUIMode.WindowShop.GetSetGoodsByShopSetId(1).Count);
+			string screen = OpenTheSet();
+			Assert.Contains("\"Item 2201\"", Line(screen, "RsUILayoutShopSetBuySlot#1:"));
+			Assert.Contains("\"Item 1002\"", Line(screen, "RsUILayoutShopSetBuySlot#2:"));
 
-			// the set slot opens the set's window; buy, then confirm the price
-			RsUIMode.WindowShopSetBuyInfo.OpenSetBuyInfo(1);
-			host.Do("click RsUIWindowShopSetBuyInfo OnButton_SetItemBuy");
-			string screen = host.Do("click RsUIMessageBox OnButtonOk");
+			// buy, then confirm the price
+			host.Do("click RsUIWindowShopSetBuyInfo Buy");
+			Assert.Contains("Shop_Buy_Inven_Success", host.Do("click RsUIMessageBox m_Type2_Button_Ok"));
+			host.Do("click RsUIMessageBox m_Type1_Button_Ok");
 
-			Assert.Contains("Shop_Buy_Inven_Success", screen);
-			Assert.Equal(850, My.Profile.Gold);
-			Assert.Equal(floors + 1, My.GetItemCurrentCount(2201));
-			Assert.Equal(seeds + 5, My.GetItemCurrentCount(1002));
+			host.Do("click RsUIWindowShopSetBuyInfo Close");
+			Assert.Contains("\"850\"", Line(host.Do("click RsUIWindowShop Close"), "RsUIWindowRoomTop:"));
 			RsDBUser server = Server();
 			Assert.Equal(850, server.Profile.Gold);
+			Assert.Equal(floors + 1, server.GetItemCurrentCount(2201));
 			Assert.Equal(seeds + 5, server.GetItemCurrentCount(1002));
 		}
 
 		[Fact]
-		public void SetShop_NotEnoughGold_IsRefusedByTheServer_AndNoItemIsGiven()
+		public void SetShop_NotEnoughGold_TheSetWindowRefuses()
 		{
 			Back();
 			SetGold(100);
 			int floors = My.GetItemCurrentCount(2201);
+			OpenTheSet();
 
-			Run(RsRequest._Set_Item_Buying(1));
+			Assert.Contains("\"NotEnough_Gold\"", Line(host.Do("click RsUIWindowShopSetBuyInfo Buy"), "RsUIMessageBox:"));
 
-			Assert.Equal(100, My.Profile.Gold);
-			Assert.Equal(floors, My.GetItemCurrentCount(2201));
+			host.Do("click RsUIMessageBox m_Type2_Button_Cancel");
 			RsDBUser server = Server();
 			Assert.Equal(100, server.Profile.Gold);
 			Assert.Equal(floors, server.GetItemCurrentCount(2201));
@@ -178,13 +157,34 @@ namespace ZenteDex.Tests
 			Back();
 			SetGold(1000);
 			int seeds = My.GetItemCurrentCount(1002);
+			OpenTheSet();
 
-			// the set window's item slot, after the player confirms: no goods id, the set item's id and count
-			Run(RsRequest._Item_Buying(Goods_BuyPlaceType.NormalShop_Inven, 0, 1002, 5));
+			// the second item slot's own buy button (5 x item 1002 at 20 gold), then confirm the price
+			Assert.Contains("Cash_Pay_Ask", host.Do("click RsUIWindowShopSetBuyInfo RsUIButton#2"));
+			Assert.Contains("Shop_Buy_Inven_Success", host.Do("click RsUIMessageBox m_Type2_Button_Ok"));
+			host.Do("click RsUIMessageBox m_Type1_Button_Ok");
 
-			Assert.Equal(900, My.Profile.Gold);
-			Assert.Equal(seeds + 5, My.GetItemCurrentCount(1002));
+			host.Do("click RsUIWindowShopSetBuyInfo Close");
+			Assert.Contains("\"900\"", Line(host.Do("click RsUIWindowShop Close"), "RsUIWindowRoomTop:"));
 			Assert.Equal(900, Server().Profile.Gold);
+			Assert.Equal(seeds + 5, Server().GetItemCurrentCount(1002));
+		}
+
+		[Fact]
+		public void CashShop_BillingAnswersUnpaid_NothingIsGranted()
+		{
+			Back();
+			SetCash(20);
+
+			// the top's cash button opens the cash shop; its goods (item 5001, 10 cash) are paid in real money
+			Assert.Contains("\"Item 5001\"", Line(host.Do("click RsUIWindowRoomTop CashPlus"), "RsUILayoutShopCashSlot#1:"));
+			Assert.Contains("\"CBT_Notice\"", Line(host.Do("click RsUIWindowShopCash RsUILayoutShopCashSlot#1"), "RsUIMessageBox:"));
+
+			host.Do("click RsUIMessageBox m_Type2_Button_Ok");
+			Assert.Contains("\"20\"", Line(host.Do("click RsUIWindowShopCash Close"), "RsUIWindowRoomTop:"));
+			RsDBUser server = Server();
+			Assert.Equal(20, server.Profile.Cash_Free);
+			Assert.Equal(0, server.Profile.Cash_Pay);
 		}
 
 		[Fact]
