@@ -25,9 +25,9 @@ INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPrice
 (2301, 'item_2301', 'Item 2301', 'Item 2301', 0, 40, 0, 10, 99, 2, 0, 1, 1, 'Item_2301', 1, 1, 1, 1, 2, '0', '50', 1, '1002', '1', 1, 1, 1, 1, 2, 1, 2301);
 INSERT INTO ItemData (ItemId, ItemGroupId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPriceValue, SellPriceType, SellPriceValue, MaxStack, Grade, ItemType, UseAloneType, PlaceType, IsFloor, IsGround, ResId, PlaceWidth, PlaceHeight, DecoPoint, Upgradeable, OpenDataId, OpenValue, ReqItemId, ReqItemValue, IsPass, PassPriceType, PassPriceValue, GrowthTime, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
 (2111, 2, 'item_2111', 'Item 2111', 'Item 2111', 0, 50, 0, 10, 99, 1, 2, 0, 0, 1, 1, 'Item_2111', 1, 1, 1, 1, '1', '1', NULL, NULL, 0, 0, 0, 0, 1, 1, 1, 1, 2, 1, 2111),
-(2112, 2, 'item_2112', 'Item 2112', 'Item 2112', 0, 100, 0, 20, 99, 2, 2, 0, 0, 1, 1, 'Item_2111', 1, 1, 2, 1, '1', '1', '1001', '1', 1, 1, 5, 1, 1, 1, 1, 1, 2, 1, 2112),
-(2113, 2, 'item_2113', 'Item 2113', 'Item 2113', 0, 100, 0, 30, 99, 3, 2, 0, 0, 1, 1, 'Item_2111', 1, 1, 3, 1, '1', '1', '1001', '1', 1, 1, 5, 1, 1, 1, 1, 1, 2, 1, 2113),
-(2114, 2, 'item_2114', 'Item 2114', 'Item 2114', 0, 100, 0, 40, 99, 4, 2, 0, 0, 1, 1, 'Item_2111', 1, 1, 4, 1, '1', '1', '1001', '1', 1, 1, 5, 1, 1, 1, 1, 1, 2, 1, 2114),
+(2112, 2, 'item_2112', 'Item 2112', 'Item 2112', 0, 100, 0, 20, 99, 2, 2, 0, 0, 1, 1, 'Item_2111', 1, 1, 2, 1, '1', '1', '1001', '1', 1, 1, 5, 5, 1, 1, 1, 1, 2, 1, 2112),
+(2113, 2, 'item_2113', 'Item 2113', 'Item 2113', 0, 100, 0, 30, 99, 3, 2, 0, 0, 1, 1, 'Item_2111', 1, 1, 3, 1, '1', '1', '1001', '1', 1, 1, 5, 5, 1, 1, 1, 1, 2, 1, 2113),
+(2114, 2, 'item_2114', 'Item 2114', 'Item 2114', 0, 100, 0, 40, 99, 4, 2, 0, 0, 1, 1, 'Item_2111', 1, 1, 4, 1, '1', '1', '1001', '1', 1, 1, 5, 5, 1, 1, 1, 1, 2, 1, 2114),
 (4101, 0, 'item_4101', 'Item 4101', 'Item 4101', 0, 10, 0, 5, 99, 0, 1, 3, 0, 0, 0, 'Item_4101', 0, 0, 0, 0, NULL, NULL, NULL, NULL, 0, 0, 0, 0, 1, 1, 1, 1, 4, 1, 4101);
 INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPriceValue, SellPriceType, SellPriceValue, MaxStack, ItemType, PlaceType, PlaceSkinType, ResId, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
 (2401, 'item_2401', 'Item 2401', 'Item 2401', 0, 30, 0, 10, 99, 2, 1, 1, 'Item_2401', 1, 1, 1, 1, 2, 1, 2401);

@@ -5,8 +5,8 @@ using EZData;
 
 /// <summary>
 /// The states move from NoChange to WaitResultObj on SettingBegin. They then go to ZeroResultObj on
-/// SetTargetByOriginal, animate in Update, and finish in ForceUpdate. SetValue works only in
-/// NoChange, and SetTargetValue only outside it.
+/// SetTargetByOriginal, animate in Update, and finish in ForceUpdate, which is NoChange again. SetValue
+/// works only in NoChange, and SetTargetValue only outside it.
 /// </summary>
 public class CDHudValue : EZData.Context
 {
@@ -108,8 +108,7 @@ public class CDHudValue : EZData.Context
                     }
                     else
                     {
-                        // After this SetValue is a no-op, because Status is no longer NoChange.
-                        // The display already equals data.
+                        // Back to NoChange; the display already equals data.
                         Status = eRsHudStatus.ForceUpdate;
                         SetValue(data);
                     }
@@ -160,8 +159,7 @@ public class CDHudValue : EZData.Context
         if (Status == eRsHudStatus.WaitResultObj)
         {
             Status = eRsHudStatus.ForceUpdate;
-            // Here Status is ForceUpdate, so SetValue does not apply and the display keeps its
-            // last value.
+            // ForceUpdate is NoChange, so the display snaps to the real value.
             SetValue(GetOriginalValue());
         }
     }

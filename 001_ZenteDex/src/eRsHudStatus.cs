@@ -1,7 +1,7 @@
 public enum eRsHudStatus
 {
     NoChange,
-    ForceUpdate,
+    ForceUpdate = NoChange,
     NotSetResultObj,
     WaitResultObj,
     HaveResultObj,

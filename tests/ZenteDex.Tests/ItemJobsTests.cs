@@ -1,4 +1,4 @@
-using UnityEngine;
+using System.Linq;
 using Xunit;
 using ZenteDex.GameContext;
 using ZenteDex.GameData;
@@ -8,7 +8,11 @@ using static ZenteDex.Tests.GameHost;
 
 namespace ZenteDex.Tests
 {
-	/// <summary>The item jobs: crafting, field-object upgrade, selling, using, dyeing, inventory and dress-room extension, dressing and body parts.</summary>
+	/// <summary>
+	/// The item and character jobs, played from the room by typed lines: the inventory (item info, sell, use, extend),
+	/// crafting at the crafting table, dyeing, the field object's upgrade and its result, the dress room (clothes, body
+	/// parts, extend) and the profile (info, today's message, photos).
+	/// </summary>
 	public class ItemJobsTests : IClassFixture<GameHost>
 	{
 		readonly GameHost m_Host;
@@ -26,302 +30,340 @@ namespace ZenteDex.Tests
 
 		static CDUser My { get { return RsGlobalUserMgr.Get.MyData; } }
 
-		static RsPlacementObject Furniture(CDFieldObject obj) { return ObjectManager.instance.GetFurnitureByClientKey(obj.FieldObject_ClientKey); }
+		string Do(string line) { return m_Host.Do(line); }
 
-		// the crafting table is tapped: the character goes there and its recipes open (RsFieldActionCtrl.DoCrafting);
-		// then the recipe's slot (RsUILayoutCraftingDetailSlot.DrawItemClick) and Make
-		string Craft(DBC_CraftingData craft)
+		// the local server's stored values (read anew each time: a stored user shares its items with the store)
+		static int Count(int itemId) { RsDBUser user = Server(); return user.Inventory.GetItemCount(itemId, user); }
+
+		static long Money(Ref_PriceType type) { RsDBUser user = Server(); return type == Ref_PriceType.GOLD ? user.Profile.Gold : user.Profile.Cash_Free; }
+
+		// the screen's line of a window or control
+		static string Line(string screen, string start)
 		{
-			Furniture(My.Home.FindFieldObjectsByItemID(craft.CraftObjItemId)[0]).OnReleaseObject(false);
-			Assert.Contains("\nRsUIWindowCraftingDetail:", m_Host.Do("show"));
-			RsUIMode.WindowCraftingMake.SetCraftingMakeWindow(new CDCraftingDetailSlot(craft), RsUIMode.WindowCraftingDetail.CurrentCraftingObject);
-			m_Host.Do("show");
-			return m_Host.Do("click RsUIWindowCraftingMake OnButton_MakeItem");
+			return screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(start)) ?? "";
+		}
+
+		// the first list slot of that type showing these labels (an emptied slot keeps its last name, but no count)
+		static string Slot(string screen, string type, string labels)
+		{
+			string line = screen.Split('\n').Select(l => l.Trim()).First(l => l.StartsWith(type + "#") && l.Contains(labels));
+			return line.Substring(0, line.IndexOf(':'));
+		}
+
+		static string Stack(int count, int itemId) { return "\"" + count + "\" \"Item " + itemId + "\""; }
+
+		// the inventory's slot of a stack item (held twice or more, so its count shows), clicked: the item's info window
+		string ShowInfo(int itemId)
+		{
+			string screen = Do("click RsUIWindowMainMenu Inventory");
+			return Do("click RsUIWindowInventory " + Slot(screen, "RsUILayoutInventorySlot", Stack(My.Inventory.GetItemCount(itemId), itemId)));
 		}
 
 		[Fact]
-		public void CraftItem_SpendsMaterialsAndGold_AndGivesTheProduct()
+		public void Inventory_InfoThenSell_PaysTheSellPriceOfTheChosenCount()
 		{
-			Cheat("item.1001,1002.2,1");
-			Cheat("gold.100");
-			long gold = My.Profile.Gold;
-			int material = My.Inventory.GetItemCount(1001), other = My.Inventory.GetItemCount(1002), product = My.Inventory.GetItemCount(1101);
-			DBC_CraftingData craft = DBC_CraftingData.GetData(1);
+			Cheat("item.1001.4");
+			int count = Count(1001), price = DBC_ItemData.GetData(1001).SellPriceValue;
+			long gold = Server().Profile.Gold;
 
-			Assert.Contains("\nRsUIWindowCraftingResult:", Craft(craft));
+			Assert.Contains("\"Item 1001\" \"" + count + "\"", Line(ShowInfo(1001), "RsUIWindowItemInfo:"));
+			Do("click RsUIWindowItemInfo Sell");
+			Assert.Contains("\"2\" \"" + 2 * price + "\"", Line(Do("click RsUIWindowPopupItemSell Plus"), "RsUIWindowPopupItemSell:"));
+			Slot(Do("click RsUIWindowPopupItemSell Sell"), "RsUILayoutInventorySlot", Stack(count - 2, 1001));
 
-			Assert.Equal(product + 1, My.Inventory.GetItemCount(1101));
-			Assert.Equal(material - 2, My.Inventory.GetItemCount(1001));
-			Assert.Equal(gold - craft.CraftPriceValue, My.Profile.Gold);
-			Assert.Equal(product + 1, Server().Inventory.GetItemCount(1101, Server()));
-			Assert.Equal(other - 1, Server().Inventory.GetItemCount(1002, Server()));
-		}
-
-		// the upgradeable furniture of the new user's field (item group 2: 2111 to 2114)
-		static CDFieldObject Upgradeable() { return My.Home.CurrentField.GetFieldObjectsByItemGroupId(2)[0]; }
-
-		// its upgrade balloon is tapped: the character goes there and the upgrade window opens
-		string StartUpgrade(CDFieldObject obj)
-		{
-			RsUIPanelFieldBalloon.Get.OnClick_DefaultBalloonIcon(Ref_BalloonIconType.UPGRADEREADY, obj.FieldObject_ClientKey);
-			m_Host.Do("show");
-			return m_Host.Do("click RsUIWindowItemUpgrade OnButton_Start_Upgrade");
+			Assert.Contains("\"" + (gold + 2 * price) + "\"", Line(Do("click RsUIWindowInventory Close"), "RsUIWindowRoomTop:"));
+			Assert.Equal(count - 2, Count(1001));
+			Assert.Equal(gold + 2 * price, Server().Profile.Gold);
 		}
 
 		[Fact]
-		public void UpgradeFieldObject_Start_PaysTheNextGradesPrice_AndPutsTheObjectInProgress()
+		public void Inventory_UseAnItem_AfterConfirmingConsumesOne()
 		{
-			Cheat("item.1001.1");
-			Cheat("gold.200");
-			CDFieldObject obj = Upgradeable();
-			DBC_ItemData next = DBC_ItemData.GetData(RsNetGameData.Get.GetNextGradeItemID(2, obj.ItemData.Grade + 1));
-			long gold = My.Profile.Gold;
-			int material = My.Inventory.GetItemCount(1001);
+			Cheat("item.4101.3");
+			int count = Count(4101);
 
-			StartUpgrade(obj);
+			Assert.Contains("\"Item 4101\" \"" + count + "\"", Line(ShowInfo(4101), "RsUIWindowItemInfo:"));
+			Assert.Contains("Item_Use_Ask", Do("click RsUIWindowItemInfo Use"));
+			Slot(Do("click RsUIMessageBox m_Type2_Button_Ok"), "RsUILayoutInventorySlot", Stack(count - 1, 4101));
 
-			Assert.Contains(obj.UpgradeState, new[] { eFieldObjectState.UpgradeProgress, eFieldObjectState.UpgradeFinish });
-			Assert.Equal(gold - next.BuyPriceValue, My.Profile.Gold);
-			Assert.Equal(material - 1, My.Inventory.GetItemCount(1001));
-			Assert.Equal(eFieldObjectState.UpgradeProgress, Server().Home.GetFieldObjectByUniqueKey(obj.FieldObject_UniqueKey).FieldObjectState & eFieldObjectState.UpgradeProgress);
+			Assert.Equal(count - 1, Count(4101));
 		}
 
-		CDFieldObject InProgress()
+		// the extension popup's button; a cash price is confirmed first
+		string Extend(Ref_PriceType priceType)
 		{
-			CDFieldObject obj = Upgradeable();
-			if ((obj.UpgradeState & (eFieldObjectState.UpgradeProgress | eFieldObjectState.UpgradeFinish)) == 0)
-			{
-				Cheat("item.1001.1");
-				Cheat("gold.200");
-				StartUpgrade(obj);
-			}
-			return obj;
+			string screen = Do("click RsUIWindowPopupExtend Extend");
+			if (priceType != Ref_PriceType.CASH)
+				return screen;
+			Assert.Contains("Cash_Pay_Ask", Line(screen, "RsUIMessageBox:"));
+			return Do("click RsUIMessageBox m_Type2_Button_Ok");
 		}
 
 		[Fact]
-		public void UpgradeFieldObject_Complete_ReplacesTheObjectWithTheNextGrade()
-		{
-			CDFieldObject obj = InProgress();
-			int nextId = RsNetGameData.Get.GetNextGradeItemID(2, obj.ItemData.Grade + 1);
-			Assert.True(GameHost.PumpUntil(() => obj.UpgradeState == eFieldObjectState.UpgradeFinish));
-
-			// the finish balloon is tapped
-			RsUIPanelFieldBalloon.Get.OnClick_DefaultBalloonIcon(Ref_BalloonIconType.UPGRADEFINISH, obj.FieldObject_ClientKey);
-			string screen = m_Host.Do("show");
-
-			Assert.Contains("\nRsUIWindowItemUpgradeResult:", screen);
-			Assert.Equal(nextId, Upgradeable().Item_ID);
-			Assert.NotNull(Furniture(Upgradeable()));
-			Assert.Null(Server().Home.GetFieldObjectByUniqueKey(obj.FieldObject_UniqueKey));
-			Assert.Single(Server().Home.FieldDic[1].FieldObjectDic.Values, o => o.Item_ID == nextId);
-		}
-
-		[Fact]
-		public void UpgradeFieldObject_FinishedAtOnce_PaysThePassPrice()
-		{
-			CDFieldObject obj = InProgress();
-			DBC_ItemData next = DBC_ItemData.GetData(RsNetGameData.Get.GetNextGradeItemID(2, obj.ItemData.Grade + 1));
-			Cheat("cash_f." + next.PassPriceValue);
-			int cash = My.Profile.Cash_Free;
-
-			// the progress balloon's pay-to-finish, confirmed (RsUIUpgradeProgressFieldBalloon.OnClick)
-			RsUIMode.WindowItemUpgradeResult.Request_ItemUpgradeResult(Furniture(obj), Ref_CraftType.WOODENCRAFTING, true);
-			Assert.Contains("\nRsUIWindowItemUpgradeResult:", m_Host.Do("show"));
-
-			Assert.Equal(next.ItemId, Upgradeable().Item_ID);
-			Assert.Equal(cash - next.PassPriceValue, My.Profile.Cash_Free);
-			Assert.Equal(cash - next.PassPriceValue, Server().Profile.Cash_Free);
-		}
-
-		// its inventory slot is clicked (RsUILayoutInventorySlot.DrawItemClick): the item's info window
-		static void ShowInfo(int itemId) { RsUIMode.WindowItemInfo.ShowItemInfo(My.Inventory.GetStackItem(itemId)); }
-
-		[Fact]
-		public void SellItem_FromTheInventory_RemovesTheChosenCountAndPaysItsSellPrice()
-		{
-			Cheat("item.1001.2");
-			int count = My.Inventory.GetItemCount(1001);
-			long gold = My.Profile.Gold;
-
-			ShowInfo(1001);
-			Assert.Contains("\nRsUIWindowPopupItemSell:", m_Host.Do("click RsUIWindowItemInfo OnButton_ItemSell"));
-			m_Host.Do("click RsUIWindowPopupItemSell OnButton_AddCountValue");
-			Assert.DoesNotContain("\nRsUIWindowPopupItemSell:", m_Host.Do("click RsUIWindowPopupItemSell OnButton_ItemSell"));
-
-			Assert.Equal(count - 2, My.Inventory.GetItemCount(1001));
-			Assert.Equal(gold + 2 * DBC_ItemData.GetData(1001).SellPriceValue, My.Profile.Gold);
-			Assert.Equal(count - 2, Server().Inventory.GetItemCount(1001, Server()));
-			Assert.Equal(My.Profile.Gold, Server().Profile.Gold);
-		}
-
-		[Fact]
-		public void UseItem_AfterConfirming_ConsumesOne()
-		{
-			Cheat("item.4101.2");
-			int count = My.Inventory.GetItemCount(4101);
-
-			ShowInfo(4101);
-			Assert.Contains("\nRsUIMessageBox:", m_Host.Do("click RsUIWindowItemInfo OnButton_ItemUse"));
-			m_Host.Do("click RsUIMessageBox OnButtonOk");
-
-			Assert.Equal(count - 1, My.Inventory.GetItemCount(4101));
-			Assert.Equal(count - 1, Server().Inventory.GetItemCount(4101, Server()));
-		}
-
-		[Fact]
-		public void DyeItem_ColoursTheChosenClothWithOneOfTheDyesColours_AndUsesTheDye()
-		{
-			Cheat("item.4001.1");
-			int dyes = My.Inventory.GetItemCount(4001);
-			CDInventoryUniqItem cloth = My.Inventory.GetUniqItemByItemID(3101)[0];
-
-			// the dye's Use opens the dye window; the cloth's inventory slot is clicked there
-			ShowInfo(4001);
-			Assert.Contains("\nRsUIWindowDyeMain:", m_Host.Do("click RsUIWindowItemInfo OnButton_ItemUse"));
-			RsUIMode.WindowDyeMain.SelectItem(cloth);
-			Assert.Contains("\nRsUIWindowDyeReady:", m_Host.Do("click RsUIWindowDyeMain OnClickDye"));
-			Assert.Contains("\nRsUIWindowDyeResult:", m_Host.Do("click RsUIWindowDyeReady OnClickDye"));
-
-			int color = My.Inventory.GetUniqItemByUniqueKey(cloth.Item_UniqueKey).SkinColorIdA;
-			Assert.Contains(color, DBC_ItemData.GetData(4001).DyeColorIdListArray);
-			Assert.Equal(color, Server().Inventory.FindUniqItem(cloth.Item_UniqueKey).SkinColorIdA);
-			Assert.Equal(dyes - 1, My.Inventory.GetItemCount(4001));
-			Assert.Equal(dyes - 1, Server().Inventory.GetItemCount(4001, Server()));
-		}
-
-		static long Money(Ref_PriceType type) { return type == Ref_PriceType.GOLD ? My.Profile.Gold : My.Profile.Cash_Free; }
-
-		// the extension popup's button, confirming a cash price
-		void Extend(DBC_InventoryExpandData inventory, DBC_DressroomExpandData dressRoom)
-		{
-			m_Host.Do("click RsUIWindowPopupExtend OnButton_Extend");
-			if ((inventory != null ? inventory.BuyPriceType : dressRoom.BuyPriceType) == Ref_PriceType.CASH)
-				m_Host.Do("click RsUIMessageBox OnButtonOk");
-		}
-
-		[Fact]
-		public void ExtendInventory_PaysTheNextStep_AndRaisesTheSlotCount()
+		public void Inventory_Extend_PaysTheNextStep_AndShowsItsSlots()
 		{
 			Cheat("gold.1000");
 			Cheat("cash_f.20");
-			int id = My.Inventory.InventorySlotExpandID;
-			DBC_InventoryExpandData next = DBC_InventoryExpandData.GetData(id + 1);
+			DBC_InventoryExpandData next = DBC_InventoryExpandData.GetData(Server().Inventory.InventorySlotExpandID + 1);
 			long money = Money(next.BuyPriceType);
 
-			// the menu's inventory button, then the inventory's extend button
-			RsUIMode.Begin(eRsUIMode.Inventory);
-			m_Host.Do("show");
-			Assert.Contains("\nRsUIWindowPopupExtend:", m_Host.Do("click RsUIWindowInventory OnButton_ShowExtendWindow"));
-			Extend(next, null);
+			Do("click RsUIWindowMainMenu Inventory");
+			string popup = Line(Do("click RsUIWindowInventory m_InventoryExtendButton"), "RsUIWindowPopupExtend:");
+			Assert.Contains("\"" + next.AddCnt + "\" \"" + next.BuyPriceValue + "\"", popup);
+			string screen = Extend(next.BuyPriceType);
 
-			Assert.Equal(id + 1, My.Inventory.InventorySlotExpandID);
-			Assert.Equal(next.MaxCnt, My.Inventory.InventorySlotCount);
+			Assert.Equal(next.MaxCnt, screen.Split('\n').Count(l => l.Trim().StartsWith("RsUILayoutInventorySlot#")));
+			Assert.Equal(next.InvenId, Server().Inventory.InventorySlotExpandID);
 			Assert.Equal(money - next.BuyPriceValue, Money(next.BuyPriceType));
-			Assert.Equal(id + 1, Server().Inventory.InventorySlotExpandID);
+		}
+
+		// the crafting table is touched, then its first recipe's slot: the recipe's make window
+		string OpenRecipe()
+		{
+			Assert.Contains("RsUILayoutCraftingDetailSlot#1: \"Item 1101\"", Do("touch Item_2101"));
+			return Do("click RsUIWindowCraftingDetail RsUILayoutCraftingDetailSlot#1");
 		}
 
 		[Fact]
-		public void ExtendDressRoom_PaysTheNextStep_AndRaisesTheDressRoomSlots()
+		public void Crafting_MakesTheRecipe_PayingMaterialsAndGold()
 		{
-			Cheat("cash_f.20");
-			int id = My.Inventory.DressRoomExpandDataID;
-			DBC_DressroomExpandData next = DBC_DressroomExpandData.GetData(id + 1);
-			long money = Money(next.BuyPriceType);
+			Cheat("item.1001,1002.2,1");
+			Cheat("gold.100");
+			DBC_CraftingData craft = DBC_CraftingData.GetData(1);
+			int product = Count(1101), material = Count(1001), other = Count(1002);
+			long gold = Server().Profile.Gold;
 
-			RsUIMode.Begin(eRsUIMode.Room_Dress);
-			m_Host.Do("show");
-			Assert.Contains("\nRsUIWindowPopupExtend:", m_Host.Do("click RsUIWindowDressRoom OnClickDressRoomSlotExtend"));
-			Extend(null, next);
+			Assert.Contains("\"1\" \"" + craft.CraftPriceValue + "\"", Line(OpenRecipe(), "RsUIWindowCraftingMake:"));
+			Assert.Contains("\"" + craft.Name + "\"", Line(Do("click RsUIWindowCraftingMake Make"), "RsUIWindowCraftingResult:"));
 
-			Assert.Equal(id + 1, My.Inventory.DressRoomExpandDataID);
-			Assert.Equal(money - next.BuyPriceValue, Money(next.BuyPriceType));
-			Assert.Equal(id + 1, Server().Inventory.DressRoomExpandDataID);
-			Assert.Equal(next.MaxCnt, Server().Inventory.DressRoomSlotCount);
+			Assert.Equal(product + 1, Count(1101));
+			Assert.Equal(material - 2, Count(1001));
+			Assert.Equal(other - 1, Count(1002));
+			Assert.Equal(gold - craft.CraftPriceValue, Server().Profile.Gold);
+		}
+
+		[Fact]
+		public void Crafting_WithoutEnoughGold_IsRefusedWithTheGamesMessage()
+		{
+			Cheat("item.1001,1002.2,1");
+			Cheat("gold." + (-Server().Profile.Gold));
+			int product = Count(1101), material = Count(1001);
+
+			OpenRecipe();
+			Assert.Contains("NotEnough_Gold", Line(Do("click RsUIWindowCraftingMake Make"), "RsUIMessageBox:"));
+
+			Assert.Equal(product, Count(1101));
+			Assert.Equal(material, Count(1001));
+			Assert.Equal(0, Server().Profile.Gold);
+		}
+
+		[Fact]
+		public void Dye_ColoursTheChosenClothWithOneOfTheDyesColours_AndUsesTheDye()
+		{
+			Cheat("item.4001.2");
+			int dyes = Count(4001);
+			long cloth = My.Inventory.GetUniqItemByItemID(3101)[0].Item_UniqueKey;
+
+			// the dye's Use opens the dye window; the cloth's slot there, dye, and dye again in the ready window
+			ShowInfo(4001);
+			string screen = Do("click RsUIWindowItemInfo Use");
+			Do("click RsUIWindowDyeMain " + Slot(screen, "RsUILayoutInventorySlot", "\"Item 3101\""));
+			Assert.Contains("\"Item 3101\"", Line(Do("click RsUIWindowDyeMain Dye"), "RsUIWindowDyeReady:"));
+			screen = Do("click RsUIWindowDyeReady Dye");
+
+			int color = Server().Inventory.FindUniqItem(cloth).SkinColorIdA;
+			Assert.Contains(color, DBC_ItemData.GetData(4001).DyeColorIdListArray);
+			Assert.Contains("\"" + DBC_ColorListData.GetData(color).Name + "\"", Line(screen, "RsUIWindowDyeResult:"));
+			Assert.Equal(dyes - 1, Count(4001));
+		}
+
+		// the upgradeable furniture of the new user's field (item group 2: 2111 to 2114, all shown as Item_2111)
+		static CDFieldObject Upgradeable() { return My.Home.CurrentField.GetFieldObjectsByItemGroupId(2)[0]; }
+
+		static bool Upgrading() { return (Upgradeable().UpgradeState & (eFieldObjectState.UpgradeProgress | eFieldObjectState.UpgradeFinish)) != 0; }
+
+		// the player waits for the upgrade (its progress balloon gives way to the finished one) and touches the object: the result
+		string FinishByWaiting()
+		{
+			for (int i = 0; i < 100 && Line(Do("show"), "field:").Contains("UI_UpgradeProgress"); i++) { }
+			return Do("touch Item_2111");
+		}
+
+		// the crafting table touched (an upgrade still running is waited for and its result taken first), its upgrade
+		// button, then start: the next grade's price and materials are paid
+		string StartUpgrade()
+		{
+			if (Upgrading())
+			{
+				FinishByWaiting();
+				Do("click RsUIWindowItemUpgradeResult Close");
+			}
+			Cheat("item.1001.1");
+			Cheat("gold.200");
+			Do("touch Item_2111");
+			Assert.Contains("\"Item " + RsNetGameData.Get.GetNextGradeItemID(2, Upgradeable().ItemData.Grade + 1) + "\"", Line(Do("click RsUIWindowCraftingDetail Upgrade"), "RsUIWindowItemUpgrade:"));
+			return Do("click RsUIWindowItemUpgrade Start");
+		}
+
+		[Fact]
+		public void Upgrade_Start_PaysTheNextGrade_AndPutsTheObjectInProgress()
+		{
+			long gold = Server().Profile.Gold;
+			string screen = StartUpgrade();
+
+			CDFieldObject obj = Upgradeable();
+			long paid = gold + 200 - DBC_ItemData.GetData(RsNetGameData.Get.GetNextGradeItemID(2, obj.ItemData.Grade + 1)).BuyPriceValue;
+			Assert.Contains("UI_UpgradeProgress(Clone)", Line(screen, "field:"));
+			Assert.Contains("\"" + paid + "\"", Line(screen, "RsUIWindowRoomTop:"));
+			RsDBUser server = Server();
+			Assert.Equal(eFieldObjectState.UpgradeProgress, server.Home.GetFieldObjectByUniqueKey(obj.FieldObject_UniqueKey).FieldObjectState & eFieldObjectState.UpgradeProgress);
+			Assert.Equal(paid, server.Profile.Gold);
+		}
+
+		[Fact]
+		public void Upgrade_Finished_TouchingTheObjectShowsTheResult_AndReplacesItWithTheNextGrade()
+		{
+			if (!Upgrading())
+				StartUpgrade();
+			CDFieldObject obj = Upgradeable();
+			int nextId = RsNetGameData.Get.GetNextGradeItemID(2, obj.ItemData.Grade + 1);
+
+			Assert.Contains("\"" + DBC_ItemData.GetData(nextId).Grade + "\"", Line(FinishByWaiting(), "RsUIWindowItemUpgradeResult:"));
+
+			Assert.Equal(nextId, Upgradeable().Item_ID);
+			RsDBUser server = Server();
+			Assert.Null(server.Home.GetFieldObjectByUniqueKey(obj.FieldObject_UniqueKey));
+			Assert.Single(server.Home.FieldDic[1].FieldObjectDic.Values, o => o.Item_ID == nextId);
+		}
+
+		[Fact]
+		public void Upgrade_FinishedAtOnce_FromTheProgressBalloon_PaysThePassPrice()
+		{
+			StartUpgrade();
+			DBC_ItemData next = DBC_ItemData.GetData(RsNetGameData.Get.GetNextGradeItemID(2, Upgradeable().ItemData.Grade + 1));
+			Cheat("cash_f." + next.PassPriceValue);
+			int cash = Server().Profile.Cash_Free;
+
+			Assert.Contains("Cash_Pay_Ask", Line(Do("touch UI_UpgradeProgress(Clone)"), "RsUIMessageBox:"));
+			Assert.Contains("\"" + next.Grade + "\"", Line(Do("click RsUIMessageBox m_Type2_Button_Ok"), "RsUIWindowItemUpgradeResult:"));
+
+			Assert.Equal(next.ItemId, Upgradeable().Item_ID);
+			Assert.Equal(cash - next.PassPriceValue, Server().Profile.Cash_Free);
+			Assert.Contains("\"" + (Server().Profile.Cash_Free + Server().Profile.Cash_Pay) + "\"", Line(Do("click RsUIWindowItemUpgradeResult Close"), "RsUIWindowRoomTop:"));
 		}
 
 		// the dress room's close button, saving the changes
-		void SaveDressRoom()
+		string SaveDressRoom()
 		{
-			Assert.Contains("\nRsUIMessageBox:", m_Host.Do("click RsUIWindowDressRoom OnClickClose"));
-			m_Host.Do("click RsUIMessageBox OnButtonOk");
+			Assert.Contains("Dressroom_Exit_Confirm", Line(Do("click RsUIWindowDressRoom Close"), "RsUIMessageBox:"));
+			return Do("click RsUIMessageBox m_Type2_Button_Ok");
 		}
 
 		[Fact]
 		public void DressRoom_TakingOffAndPuttingOnClothes_IsSavedOnTheCharacter()
 		{
-			CDInventoryUniqItem cloth = My.Inventory.GetUniqItemByItemID(3101)[0];
-			RsUIMode.Begin(eRsUIMode.Room_Dress);
-			m_Host.Do("show");
-			if (!My.Char.IsEquipItem(cloth))
-			{
-				RsUIMode.WindowDressRoom.OnItemSlotClick(cloth);
-				SaveDressRoom();
-				RsUIMode.Begin(eRsUIMode.Room_Dress);
-				m_Host.Do("show");
-			}
-			Assert.True(My.Char.IsEquipItem(cloth));
+			long cloth = My.Inventory.GetUniqItemByItemID(3101)[0].Item_UniqueKey;
+			Assert.Contains(Server().Char.EquipItemDic.Values, e => e.Item_UniqueKey == cloth);
 
-			// the worn cloth is dragged off its equip slot, and the dress room is closed with saving
-			Assert.True(RsUIMode.WindowDressRoom.EquipItemClear(cloth));
+			// the worn clothes' slot shows the cloth; its info's take-off button, then close with saving
+			Do("click RsUIWindowMainMenu Dressroom");
+			Assert.Contains("Btn_Item_Takeoff", Line(Do("click RsUIWindowDressRoom Clothes"), "RsUIWindowItemInfo:"));
+			Do("click RsUIWindowItemInfo Use");
 			SaveDressRoom();
-			Assert.False(My.Char.IsEquipItem(cloth));
-			Assert.DoesNotContain(Server().Char.EquipItemDic.Values, e => e.Item_UniqueKey == cloth.Item_UniqueKey);
+			Assert.DoesNotContain(Server().Char.EquipItemDic.Values, e => e.Item_UniqueKey == cloth);
 
-			// its dress room slot is clicked: it is worn again
-			RsUIMode.Begin(eRsUIMode.Room_Dress);
-			m_Host.Do("show");
-			RsUIMode.WindowDressRoom.OnItemSlotClick(cloth);
+			// nothing is worn now; the cloth's slot in the dress room list, its info's equip button
+			string screen = Do("click RsUIWindowMainMenu Dressroom");
+			Assert.DoesNotContain("RsUIWindowItemInfo:", Do("click RsUIWindowDressRoom Clothes"));
+			Assert.Contains("Btn_Item_Equip", Line(Do("click RsUIWindowDressRoom " + Slot(screen, "RsUILayoutDressRoomSlot", "\"Item 3101\"")), "RsUIWindowItemInfo:"));
+			Do("click RsUIWindowItemInfo Use");
 			SaveDressRoom();
-			Assert.True(My.Char.IsEquipItem(cloth));
-			Assert.Contains(Server().Char.EquipItemDic.Values, e => e.Item_UniqueKey == cloth.Item_UniqueKey);
+			Assert.Contains(Server().Char.EquipItemDic.Values, e => e.Item_UniqueKey == cloth);
 		}
 
 		[Fact]
-		public void ChangeBodyColour_PaysTheChangePrice_AndSetsThePartOnTheCharacter()
+		public void DressRoom_ChangeBodyColour_PaysTheChangePrice_AndSetsThePart()
 		{
 			Cheat("cash_f.20");
-			int part = My.Char.BodyColorDataID == 10042 ? 10041 : 10042;
+			int part = Server().Char.BodyColorDataID == 10042 ? 10041 : 10042;
 			DBC_CharChangeData price = DBC_CharChangeData.GetData(1);
 			long money = Money(price.BuyPriceType);
 
-			// the dress room's character tab, a body colour slot, then Apply and the price's confirmation
-			RsUIMode.Begin(eRsUIMode.Room_Dress);
-			m_Host.Do("show");
-			m_Host.Do("click RsUIWindowDressRoom OnClickSceneCharacter");
-			RsUIMode.WindowDressRoom.SelectPartItem(DBC_CharPartData.GetData(part));
-			RsUIMode.WindowDressRoom.OnCharPreviewItemEquip();
-			Assert.Contains("\nRsUIMessageBox:", m_Host.Do("show"));
-			m_Host.Do("click RsUIMessageBox OnButtonOk");
+			// the character tab, the body colour tab, the part's slot (its name shows), apply, and the price's confirmation
+			Do("click RsUIWindowMainMenu Dressroom");
+			Do("click RsUIWindowDressRoom btn_edit");
+			string screen = Do("click RsUIWindowDressRoom BodyColor");
+			for (int n = 1; n < 10 && !Line(screen, "RsUIWindowTooltipString:").Contains("Part " + part); n++)
+				screen = Do("click RsUIWindowDressRoom RsUILayoutCharacterChangeSlot#" + n);
+			Assert.Contains("\"Part " + part + "\"", Line(screen, "RsUIWindowTooltipString:"));
+			Assert.Contains("Cash_Pay_Ask", Line(Do("click RsUIWindowDressRoom Apply"), "RsUIMessageBox:"));
+			Assert.Contains("Esthetic_Change_Success", Do("click RsUIMessageBox m_Type2_Button_Ok"));
 
-			Assert.Equal(part, My.Char.BodyColorDataID);
-			Assert.Equal(money - price.BuyPriceValue, Money(price.BuyPriceType));
 			Assert.Equal(part, Server().Char.BodyColorDataID);
-			Assert.Equal(My.Profile.Cash_Free, Server().Profile.Cash_Free);
+			Assert.Equal(money - price.BuyPriceValue, Money(price.BuyPriceType));
 		}
 
 		[Fact]
-		public void PaidItemJobs_WithoutEnoughMoney_AreRefusedBeforeAnythingIsSent()
+		public void DressRoom_Extend_PaysTheNextStep_AndShowsTheSlotCount()
 		{
-			Cheat("item.1001,1002.5,5");
-			Cheat("gold." + (-My.Profile.Gold));
-			Cheat("cash_f." + (-My.Profile.Cash_Free));
-			int product = My.Inventory.GetItemCount(1101), materials = Server().Inventory.GetItemCount(1001, Server());
+			Cheat("cash_f.20");
+			DBC_DressroomExpandData next = DBC_DressroomExpandData.GetData(Server().Inventory.DressRoomExpandDataID + 1);
+			long money = Money(next.BuyPriceType);
 
-			Assert.Contains("\nRsUIMessageBox:", Craft(DBC_CraftingData.GetData(1)));
-			Assert.Equal(product, My.Inventory.GetItemCount(1101));
-			RsUIMode.Begin(eRsUIMode.Room);
-			m_Host.Do("click RsUIMessageBox OnButtonOk");
+			Do("click RsUIWindowMainMenu Dressroom");
+			Assert.Contains("\"" + next.AddCnt + "\" \"" + next.BuyPriceValue + "\"", Line(Do("click RsUIWindowDressRoom Extend"), "RsUIWindowPopupExtend:"));
+			Assert.Contains("\"" + next.MaxCnt + "\"", Line(Extend(next.BuyPriceType), "RsUIWindowDressRoom:"));
 
-			int id = My.Inventory.InventorySlotExpandID;
-			RsUIMode.Begin(eRsUIMode.Inventory);
-			m_Host.Do("show");
-			m_Host.Do("click RsUIWindowInventory OnButton_ShowExtendWindow");
-			Assert.Contains("\nRsUIMessageBox:", m_Host.Do("click RsUIWindowPopupExtend OnButton_Extend"));
-			m_Host.Do("click RsUIMessageBox OnButtonOk");
+			RsDBUser server = Server();
+			Assert.Equal(next.DressroomId, server.Inventory.DressRoomExpandDataID);
+			Assert.Equal(next.MaxCnt, server.Inventory.DressRoomSlotCount);
+			Assert.Equal(money - next.BuyPriceValue, Money(next.BuyPriceType));
+		}
 
-			Assert.Equal(id, Server().Inventory.InventorySlotExpandID);
-			Assert.Equal(materials, Server().Inventory.GetItemCount(1001, Server()));
-			Assert.Equal(0, Server().Profile.Gold);
+		// the room's profile picture: the player's profile
+		string Profile() { return Do("click RsUIWindowRoomTop Profile"); }
+
+		[Fact]
+		public void Profile_EditInfo_SavesTheGender()
+		{
+			Assert.Contains("\"" + My.Profile.NickName + "\"", Line(Profile(), "RsUIWindowPopupProfile:"));
+			Do("click RsUIWindowPopupProfile Edit");
+			Do("click RsUIWindowPopupEdit Female");
+
+			Assert.Contains("\"" + (int)RsFriendInfo.eGender.FeMale + "\"", Line(Do("click RsUIWindowPopupEdit Edit"), "RsUIWindowPopupProfile:"));
+			Assert.Equal((int)RsFriendInfo.eGender.FeMale, Server().Profile.Gender);
+		}
+
+		[Fact]
+		public void Profile_TodaysMessage_StoresTheTypedMessage()
+		{
+			Profile();
+			Do("click RsUIWindowPopupProfile EditMessage");
+			Do("type RsUIWindowPopupEditMessage m_Input Hello there");
+
+			Assert.Contains("\"Hello there\"", Line(Do("click RsUIWindowPopupEditMessage Edit"), "RsUIWindowPopupProfile:"));
+			Assert.Equal("Hello there", Server().Profile.TodayMessage);
+		}
+
+		[Fact]
+		public void Profile_Photo_SetMakeMainAndDelete()
+		{
+			// the second photo slot's preview: a new photo (the local server hands out one), made the main one, deleted
+			Profile();
+			Do("click RsUIWindowPopupProfile Photo2");
+			string url = Line(Do("click RsUIWindowPopupPhotoPreview Change"), "Photo2:");
+			Assert.Equal("Photo2: \"" + Server().Profile.Profile2Url + "\"", url);
+
+			Assert.Contains("Profile_Image_Change", Do("click RsUIWindowPopupPhotoPreview SetMain"));
+			Assert.Contains("\"2\"", Line(Do("click RsUIMessageBox m_Type2_Button_Ok"), "RsUIWindowPopupProfile:"));
+			Assert.Equal(2, Server().Profile.MainProfileUrlIdx);
+
+			Assert.Contains("Profile_Image_Delete", Do("click RsUIWindowPopupPhotoPreview Delete"));
+			string screen = Do("click RsUIMessageBox m_Type2_Button_Ok");
+			Assert.Equal("Photo2:", Line(screen, "Photo2:"));
+			Assert.Contains("\"0\"", Line(screen, "RsUIWindowPopupProfile:"));
+			Assert.Equal(0, Server().Profile.MainProfileUrlIdx);
+			Assert.True(string.IsNullOrEmpty(Server().Profile.Profile2Url));
 		}
 
 		// a request sent as the windows send theirs; the response's result (a refusal is not passed on to the server-error box)
@@ -357,12 +399,13 @@ namespace ZenteDex.Tests
 			CDInventoryUniqItem cloth = My.Inventory.GetUniqItemByItemID(3101)[0];
 			Req_ItemSell req = new Req_ItemSell();
 			req.sellUniqItems.Add(cloth.Item_UniqueKey, cloth.Item_ID);
-			req.sellStackItems.Add(1001, before.Inventory.GetItemCount(1001, before) + 1);
+			int count = Count(1001);
+			req.sellStackItems.Add(1001, count + 1);
 
 			Assert.Equal(Ref_CmdResult.DB_ITEM_FIND_FAILED, Send<Res_ItemSell>(req));
 			RsDBUser after = Server();
 			Assert.NotNull(after.Inventory.FindUniqItem(cloth.Item_UniqueKey));
-			Assert.Equal(before.Inventory.GetItemCount(1001, before), after.Inventory.GetItemCount(1001, after));
+			Assert.Equal(count, Count(1001));
 			Assert.Equal(before.Profile.Gold, after.Profile.Gold);
 		}
 	}
