@@ -5,9 +5,8 @@ using EZData;
 
 /// <summary>
 /// The states move from NoChange to WaitResultObj on SettingBegin. They then go to ZeroResultObj on
-/// SetTargetByOriginal, animate in Update, and finish in ForceUpdate, whose SetValue snaps the display
-/// and returns to NoChange. SetValue works only in NoChange or ForceUpdate, and SetTargetValue only
-/// outside NoChange.
+/// SetTargetByOriginal, animate in Update, and finish in ForceUpdate, which is NoChange again. SetValue
+/// works only in NoChange, and SetTargetValue only outside it.
 /// </summary>
 public class CDHudValue : EZData.Context
 {
@@ -44,11 +43,10 @@ public class CDHudValue : EZData.Context
 
     public virtual bool SetValue(long value)
     {
-        if( Status == eRsHudStatus.NoChange || Status == eRsHudStatus.ForceUpdate )
+        if( Status == eRsHudStatus.NoChange )
         {
             // Snaps with no animation. Start, target and display are set equal, so UpdateValue
             // finds nothing to do.
-            Status = eRsHudStatus.NoChange;
             TargetValue = value;
 			StartValue = value;
             DisplayValue = value;
@@ -110,7 +108,7 @@ public class CDHudValue : EZData.Context
                     }
                     else
                     {
-                        // The display already equals data; SetValue ends the counter in NoChange.
+                        // Back to NoChange; the display already equals data.
                         Status = eRsHudStatus.ForceUpdate;
                         SetValue(data);
                     }
@@ -161,7 +159,7 @@ public class CDHudValue : EZData.Context
         if (Status == eRsHudStatus.WaitResultObj)
         {
             Status = eRsHudStatus.ForceUpdate;
-            // In ForceUpdate, SetValue snaps the display to the source and ends in NoChange.
+            // ForceUpdate is NoChange, so the display snaps to the real value.
             SetValue(GetOriginalValue());
         }
     }
