@@ -3,7 +3,8 @@ INSERT INTO ShopGoods (ShopID, ShopType, TabID, ItemId, ItemValue, BuyMethodType
 (1, 1, 101, 2001, 1, 1),
 (2, 1, 103, 2101, 1, 1),
 (3, 1, 103, 2201, 1, 1),
-(4, 1, 103, 2101, 1, 0);
+(4, 1, 103, 2101, 1, 0),
+(5, 1, 101, 2301, 1, 0);
 INSERT INTO ShopGoods (ShopID, ShopType, TabID, ItemId, ItemValue, BuyMethodType, StockTime, DailyRate, IsAppointed, IsPass, PassPriceType, PassPriceValue) VALUES
 (11, 3, 301, 1002, 5, 1, 600, '10|10|10|10|10|10|10', '1|1|1|1|1|1|1', 1, 1, 1),
 (12, 3, 301, 4001, 1, 1, 600, '10|10|10|10|10|10|10', '0|0|0|0|0|0|0', 1, 1, 1);

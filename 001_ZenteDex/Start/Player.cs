@@ -13,7 +13,7 @@ namespace ZenteDex.Start
 	public class Player
 	{
 		public const int MaxFrames = 6000, IdleFrames = 150;
-		public const string Commands = "commands: show | click <Window> <Control> | type <Window> <Input> <text> | touch <Object> | drag <Window> <Control> <Object> | quit";
+		public const string Commands = "commands: show | click <Window> <Control> | type <Window> <Input> <text> | touch <Object> [hold] | drag <Window> <Control> <Object> | quit";
 		public bool Quit { get; private set; }
 
 		// scene name -> the start scripts it held; the first one is the scene the player loads
@@ -41,11 +41,24 @@ namespace ZenteDex.Start
 				EditAreaCtrl editArea = objectManager.EditArea.AddComponent<EditAreaCtrl>();
 				for (int i = 0; i < editArea.arrows.Length; i++)
 					editArea.arrows[i] = new GameObject("Arrow").AddComponent<tk2dSprite>();
-				new GameObject("Viewmode").AddComponent<RsUIWindowViewmode>();
+				// the view-mode window, shown with the room: a button for each view leads on to the next one
+				RsUIWindowViewmode viewmode = new GameObject("Viewmode").AddComponent<RsUIWindowViewmode>();
+				foreach (RoomViewModeButtonType type in Enum.GetValues(typeof(RoomViewModeButtonType)))
+				{
+					GameObject button = new GameObject(type.ToString());
+					button.transform.SetParent(viewmode.transform, false);
+					button.AddComponent<UIButton>();
+					button.AddComponent<RsUIRoomViewModeHandler>().type = type;
+				}
+				viewmode.Invoke("ShowWindow", 0f);
 				RsObjectHandler roomChar = new GameObject("RoomChar").AddComponent<RsObjectHandler>();
 				roomChar.DisplayType = RsObjectHandler.eDisplay.MyChar;
 				roomChar.IsUniqueRoomChar = true;
-				new GameObject("RsFieldSkinManager").AddComponent<RsFieldSkinManager>();
+				// the zones' skin slots are widgets of the room's interface, beside the view-mode buttons
+				RsFieldSkinManager skins = new GameObject("RsFieldSkinManager").AddComponent<RsFieldSkinManager>();
+				skins.transform.SetParent(viewmode.transform, false);
+				skins.slotPrefab = (GameObject)Resources.Load("ui/Room_Skin_Slot");
+				UnityEngine.Object.Destroy(skins.selectedSkinSlot.gameObject);	// no slot is chosen yet
 				new GameObject("FieldBalloon").AddComponent<RsUIPanelFieldBalloon>();
 				new GameObject("ObjectPoolManager").AddComponent<ObjectPoolManager>();
 				new GameObject("RsInputManager").AddComponent<RsInputManager>();
@@ -102,7 +115,7 @@ namespace ZenteDex.Start
 					return "bye";
 				case "click": result = words.Length == 3 ? Click(words[1], words[2]) : "usage: click <Window> <Control>"; break;
 				case "type": result = words.Length >= 3 ? TypeText(words[1], words[2], words.Length == 4 ? words[3] : "") : "usage: type <Window> <Input> <text>"; break;
-				case "touch": result = words.Length == 2 ? Touch(words[1]) : "usage: touch <Object>"; break;
+				case "touch": result = words.Length == 2 || words.Length == 3 && words[2] == "hold" ? Touch(words[1], words.Length == 3) : "usage: touch <Object> [hold]"; break;
 				case "drag": result = words.Length == 4 ? Drag(words[1], words[2], words[3]) : "usage: drag <Window> <Control> <Object>"; break;
 				default: return Commands;
 			}
@@ -206,8 +219,8 @@ namespace ZenteDex.Start
 		}
 
 		// a balloon is a widget (NGUI's click); a field object is pressed and released at its screen point, which the
-		// input manager reads from Input and casts into the field
-		public string Touch(string name)
+		// input manager reads from Input and casts into the field; "hold" keeps it pressed as long as a long press lasts
+		public string Touch(string name, bool hold = false)
 		{
 			Component o = FindFieldObject(name);
 			if (o == null)
@@ -219,6 +232,8 @@ namespace ZenteDex.Start
 				Vector3 p = ScreenPoint(o);
 				PlayerLoopStandIn.Pointer(p, true);
 				PlayerLoopStandIn.RunFrame();
+				for (float held = 0f; hold && held < Constants.FIELD_OBJECT_LONG_TOUCH_DURATION + 0.2f; held += PlayerLoopStandIn.FrameTime)
+					PlayerLoopStandIn.RunFrame();
 				PlayerLoopStandIn.Pointer(p, false);
 				PlayerLoopStandIn.RunFrame();
 			}

@@ -5,8 +5,8 @@ using EZData;
 
 /// <summary>
 /// The states move from NoChange to WaitResultObj on SettingBegin. They then go to ZeroResultObj on
-/// SetTargetByOriginal, animate in Update, and finish in ForceUpdate. SetValue works only in
-/// NoChange, and SetTargetValue only outside it.
+/// SetTargetByOriginal, animate in Update, and finish in ForceUpdate, whose SetValue brings them back
+/// to NoChange. SetValue works only in NoChange and ForceUpdate, and SetTargetValue only outside NoChange.
 /// </summary>
 public class CDHudValue : EZData.Context
 {
@@ -43,10 +43,11 @@ public class CDHudValue : EZData.Context
 
     public virtual bool SetValue(long value)
     {
-        if( Status == eRsHudStatus.NoChange )
+        if( Status == eRsHudStatus.NoChange || Status == eRsHudStatus.ForceUpdate )
         {
             // Snaps with no animation. Start, target and display are set equal, so UpdateValue
-            // finds nothing to do.
+            // finds nothing to do; a forced update ends the change.
+            Status = eRsHudStatus.NoChange;
             TargetValue = value;
 			StartValue = value;
             DisplayValue = value;
@@ -108,8 +109,7 @@ public class CDHudValue : EZData.Context
                     }
                     else
                     {
-                        // After this SetValue is a no-op, because Status is no longer NoChange.
-                        // The display already equals data.
+                        // The display already equals data; the forced SetValue ends the change.
                         Status = eRsHudStatus.ForceUpdate;
                         SetValue(data);
                     }
@@ -160,8 +160,6 @@ public class CDHudValue : EZData.Context
         if (Status == eRsHudStatus.WaitResultObj)
         {
             Status = eRsHudStatus.ForceUpdate;
-            // Here Status is ForceUpdate, so SetValue does not apply and the display keeps its
-            // last value.
             SetValue(GetOriginalValue());
         }
     }

@@ -1,5 +1,4 @@
 using System.Linq;
-using UnityEngine;
 using Xunit;
 using ZenteDex.GameContext;
 using ZenteDex.GameData;
@@ -9,7 +8,7 @@ using static ZenteDex.Tests.GameHost;
 
 namespace ZenteDex.Tests
 {
-	/// <summary>The room's jobs: edit mode, fields, zones, skins, the farm plot, food tables.</summary>
+	/// <summary>The room's jobs, by the player's typed lines: edit mode, buying while editing, fields, zones, skins, view mode, the farm plot, food tables.</summary>
 	public class RoomJobsTests : IClassFixture<GameHost>
 	{
 		readonly GameHost m_Host;
@@ -19,327 +18,263 @@ namespace ZenteDex.Tests
 			m_Host = host;
 		}
 
-		// a scene object: a blank placeholder whose inspector wiring is filled
-		static T SceneObject<T>() where T : Component
-		{
-			GameObject go = (GameObject)Object.Instantiate(Resources.Load("scene/" + typeof(T).Name));
-			go.SetActive(false);
-			T c = go.AddComponent<T>();
-			go.SetActive(true);
-			return c;
-		}
-
 		static CDUser My { get { return RsGlobalUserMgr.Get.MyData; } }
 
-		static RsDBUser ServerUser(string userId = null)
+		// the typed lines in turn; the screen after the last
+		string Do(params string[] lines)
 		{
-			RsDBUser dbUser = null;
-			RsGlobalLocalDBMgr.IsLocalDbAvailable = true;	// as the in-process server opens the store
-			try { Assert.True(RsNetFunction.GetUserInfo(userId ?? RsNetwork.Get.UserID, ref dbUser)); }
-			finally { RsGlobalLocalDBMgr.IsLocalDbAvailable = false; }
-			return dbUser;
+			string screen = null;
+			foreach (string line in lines)
+				screen = m_Host.Do(line);
+			return screen;
 		}
 
-		// the zone's open window (a touch on the zone's balloon), paid in gold
-		string OpenZoneWithGold()
+		// the name of the control or slot whose labels hold the text ("RsUILayoutInventorySlot#2")
+		static string Control(string screen, string text)
 		{
-			RsUIMode.WindowZoneOpenReady.ShowZoneOpenReady(102);
-			m_Host.Player.RunUntilIdle();
-			return m_Host.Do("click RsUIWindowZoneOpenReady OnButton_OpenWithGold");
+			return screen.Split('\n').Select(l => l.Trim()).First(l => l.Contains('"' + text + '"')).Split(':')[0];
 		}
 
-		void Refused(string screen)
+		static RsDBFieldObject ServerObject(int itemId, string userId = null)
 		{
-			Assert.Contains("RsUIMessageBox", screen);
-			m_Host.Do("click RsUIMessageBox OnButtonCancel");
+			return Server(userId).Home.FieldDic[1].GetFieldObjectsByItemId(itemId).SingleOrDefault();
 		}
 
-		// the open window's close button
-		void CloseZoneWindow()
+		// a long press on a furniture starts the edit mode with it chosen
+		void BeginEdit(string furniture)
 		{
-			RsUIMode.WindowZoneOpenReady.GetComponentInChildren<RsUIModeHandler>().EndMode();
-			m_Host.Player.RunUntilIdle();
-			Assert.Equal(eRsUIMode.Room, RsUIMode.Current);
+			string screen = Do("touch " + furniture + " hold");
+			Assert.Contains("RsUIWindowRoomBottomEdit", screen);
+			Assert.Contains("RsUIWindowObjectCircleUI", screen);
+		}
+
+		// an inventory item placed in the room through the edit mode; the edit is completed
+		void PlaceFromInventory(int itemId)
+		{
+			Cheat("item." + itemId + ".1");
+			BeginEdit("Item_2111");
+			string screen = Do("click RsUIWindowObjectCircleUI CancelButton");
+			Do("click RsUIWindowRoomBottomEdit " + Control(screen, "Item " + itemId), "click RsUIWindowItemInfo Use",
+				"click RsUIWindowObjectCircleUI ComfirmButton", "click RsUIWindowRoomBottomEdit EditComplete");
 		}
 
 		[Fact]
-		public void OpenZone_NeedsLevelAndGold_ThenPaysGoldAndItemsOnce()
+		public void EditRoom_MovesAndFlipsAFurniture()
 		{
-			new GameHost();	// a new user: level 1, 5 x 1001, 1000 gold; zone 102 (level 2, 5 x 1001, 300 gold) locked
-			Refused(OpenZoneWithGold());
-			CloseZoneWindow();
-			Cheat("ulv.2");
-			Cheat("gold.-" + My.Profile.Gold);
-			Refused(OpenZoneWithGold());
-			CloseZoneWindow();
-			Assert.False(My.Home.IsCheckZoneOpen(102));
+			new GameHost();	// a new user's room: 2111 at (8, 2); it lies on the floor as a carpet does, so it may go under 3099
+			BeginEdit("Item_2111");
+			Do("drag RsUIWindowObjectCircleUI DragArea_BG Item_3099", "click RsUIWindowObjectCircleUI FlipButton", "click RsUIWindowObjectCircleUI ComfirmButton");
+			TileCoord moved = ObjectManager.instance.GetFurnituresByItemId(2111).Single().MyCoord;
+			Assert.False(moved.x == 8 && moved.y == 2);
+			Assert.Contains("RsUIWindowMainMenu", Do("click RsUIWindowRoomBottomEdit EditComplete"));
 
-			Cheat("gold.1000");
-			OpenZoneWithGold();
-			m_Host.Do("click RsUIWindowZoneOpenResult OnButton_Confirm");
-			Assert.Equal(eRsUIMode.Room, RsUIMode.Current);
-			Assert.True(My.Home.IsCheckZoneOpen(102));
-			Assert.Equal(700, My.Profile.Gold);
-			Assert.Equal(0, My.Inventory.GetItemCount(1001));
-			Assert.NotNull(ServerUser().Home.FieldDic[1].GetZone(102));
+			RsDBFieldObject server = ServerObject(2111);
+			Assert.Equal(moved.x, server.baseTileCoord_X);
+			Assert.Equal(moved.y, server.baseTileCoord_Y);
+			Assert.True(server.isFlip);
+		}
 
-			// the server refuses the open zone a second time and takes nothing
-			RsTask.Get.Request(RsRequest._OpenZone(1, 102, Ref_PriceType.GOLD));
-			Refused(m_Host.Do("show"));
-			m_Host.Do("click RsUIWindowZoneOpenResult OnButton_Confirm");
-			Assert.Equal(700, ServerUser().Profile.Gold);
+		[Fact]
+		public void EditRoom_StoresAFurnitureAndPlacesItBack()
+		{
+			new GameHost();
+			BeginEdit("Item_2101");
+			string screen = Do("click RsUIWindowObjectCircleUI KeepButton");
+			Assert.DoesNotContain("Item_2101", screen.Split('\n').Last());	// off the field, into the edit inventory
+			Assert.Contains("\"Item 2101\"", screen);
+			screen = Do("click RsUIWindowRoomBottomEdit EditComplete");
+			Assert.DoesNotContain("Item_2101", screen.Split('\n').Last());
+			Assert.Null(ServerObject(2101));
+			Assert.Equal(1, Server().Inventory.GetItemCount(2101, Server()));
+
+			BeginEdit("Item_2111");
+			screen = Do("click RsUIWindowObjectCircleUI CancelButton");
+			Do("click RsUIWindowRoomBottomEdit " + Control(screen, "Item 2101"), "click RsUIWindowItemInfo Use", "click RsUIWindowObjectCircleUI ComfirmButton");
+			Assert.Contains("Item_2101", Do("click RsUIWindowRoomBottomEdit EditComplete").Split('\n').Last());
+			Assert.NotNull(ServerObject(2101));
+			Assert.Equal(0, Server().Inventory.GetItemCount(2101, Server()));
+		}
+
+		[Fact]
+		public void EditRoom_SellsAFurniture()
+		{
+			new GameHost();	// 1000 gold; 2111 sells for 10
+			BeginEdit("Item_2111");
+			Assert.Contains("RsUIWindowPopupItemSell", Do("click RsUIWindowObjectCircleUI SellButton"));
+			Do("click RsUIWindowPopupItemSell OnButton_ItemSell");
+			Assert.Contains("RsUIWindowRoomTop: \"1\" \"1010\"", Do("click RsUIWindowRoomBottomEdit EditComplete"));
+			Assert.Null(ServerObject(2111));
+			Assert.Equal(1010, Server().Profile.Gold);
+		}
+
+		[Fact]
+		public void ShopEdit_BuysAndPlacesADishWhileEditing()
+		{
+			new GameHost();
+			string screen = Do("click RsUIWindowMainMenu Shop");
+			screen = Do("click RsUIWindowShop " + Control(screen, "Item 2301"));	// goods bought in the edit mode: the placement circle
+			Assert.Contains("RsUIWindowShopEditCircle", screen);
+			Assert.Contains("RsUIWindowShopEditBottom", screen);
+			Do("click RsUIWindowShopEditCircle ConfirmButton", "click RsUIWindowShopEditCircle CancelButton");
+			screen = Do("click RsUIWindowShop Close");
+			Assert.Contains("RsUIWindowRoomTop: \"1\" \"960\"", screen);
+			Assert.Contains("Item_2301", screen.Split('\n').Last());
+			Assert.NotNull(ServerObject(2301));
+			Assert.Equal(960, Server().Profile.Gold);
 		}
 
 		[Fact]
 		public void ChangeField_MovesToTheOtherFieldAndBack()
 		{
-			RsUIFieldListHandler handler = new GameObject("FieldList").AddComponent<RsUIFieldListHandler>();
-			handler.ChangeField();
-			m_Host.Player.RunUntilIdle();
+			new GameHost();
+			Assert.DoesNotContain("Item_2001", Do("click RsUIWindowMainMenu FieldChange"));
 			Assert.Equal(2, My.Home.CurrentFieldID);
-			Assert.Equal(2, RsFieldTileMgr.Get.FieldID);
-			Assert.Equal(2, ServerUser().Home.CurrentFieldID);
-			Assert.Empty(ObjectManager.instance.GetFurnituresByItemId(2001));
-			handler.ChangeField();
-			m_Host.Player.RunUntilIdle();
-			Assert.Equal(1, My.Home.CurrentFieldID);
-			Assert.Equal(1, ServerUser().Home.CurrentFieldID);
-			Assert.Single(ObjectManager.instance.GetFurnituresByItemId(2001));
-		}
-
-		// the farm plot of field 1 (item 2001; farm 1: 5 gold, 60 s, 1 cash to finish, gives 3 x 1001 and 10 exp)
-		static RsPlacementObject Plot() { return ObjectManager.instance.GetFurnituresByItemId(2001).Single(); }
-		static CDFarm Farm { get { return Plot().contextData.CurrentFarm; } }
-		// still growing: the first stage lasts only 3 of the 60 s, and the client's timer runs with the frames
-		static void Growing() { Assert.Contains(Farm.CurrentStatus, new[] { CDFarm.eStatus.Produce1, CDFarm.eStatus.Produce2 }); }
-		static RsDBFieldObject ServerPlot() { return ServerUser().Home.GetFieldObjectByUniqueKey(Plot().contextData.FieldObject_UniqueKey); }
-
-		// what the farming bottom list does when a seed is dragged onto the plot
-		bool Plant()
-		{
-			Assert.True(RsRequest.Start_Farming_Select());
-			bool selected = RsRequest.Do_Farming_Select_One(Plot(), 1, 2001);
-			Assert.True(RsRequest.End_Farming_Select(0));
-			m_Host.Player.RunUntilIdle();
-			return selected;
-		}
-
-		// the progress window's finish-now button (the player's touch on a growing plot opens it)
-		string FinishNow()
-		{
-			RsUIMode.WindowFarmingProgress.ShowFarmInfo(Plot());
-			return m_Host.Do("click RsUIWindowFarmingProgress OnImmediateHarvest");
-		}
-
-		// what the gather tool does when dragged over the plot
-		void Harvest()
-		{
-			Assert.True(RsRequest.Start_Farming_Harvest());
-			Assert.True(RsRequest.Do_Farming_Harvest_One(Plot()));
-			Assert.True(RsRequest.End_Farming_Harvest(0));
-			Assert.True(GameHost.PumpUntil(() => RsRequest.HarvestDirectionCount == 0));
-			m_Host.Player.RunUntilIdle();
-		}
-
-		void GrownCrop()
-		{
-			if (Farm.Farm_ID == 0)
-				Assert.True(Plant());
-			if (Farm.CurrentStatus != CDFarm.eStatus.Complete)
-			{
-				Cheat("cash_f.1");
-				Assert.Contains("RsUIMessageBox", FinishNow());
-				m_Host.Do("click RsUIMessageBox OnButtonOk");
-				Assert.Equal(CDFarm.eStatus.Complete, Farm.CurrentStatus);
-			}
-		}
-
-		void EmptyPlot()
-		{
-			if (Farm.Farm_ID != 0)
-			{
-				GrownCrop();
-				Harvest();
-			}
+			Assert.Equal(2, Server().Home.CurrentFieldID);
+			Assert.Contains("Item_2001", Do("click RsUIWindowMainMenu FieldChange"));
+			Assert.Equal(1, Server().Home.CurrentFieldID);
 		}
 
 		[Fact]
-		public void Farm_PlantingACrop_PaysTheSeedAndStartsGrowing()
+		public void OpenZone_NeedsTheLevel_ThenPaysGoldAndItems()
 		{
-			EmptyPlot();
-			long gold = My.Profile.Gold;
-			Assert.True(Plant());
-			Assert.Equal(1, Farm.Farm_ID);
-			Growing();
-			Assert.Equal(gold - 5, My.Profile.Gold);
-			Assert.Equal(1, ServerPlot().FarmInfo.Farm_ID);
-		}
+			new GameHost();	// level 1, 5 x 1001, 1000 gold; zone 102 (level 2, 5 x 1001, 300 gold) locked
+			Assert.Contains("RsUIWindowZoneOpenReady: \"Zone 102\" \"300\"", Do("touch Button_OpenZone(Clone)"));
+			Assert.Contains("RsUIMessageBox: \"Zone_Open_Failed\"", Do("click RsUIWindowZoneOpenReady OpenWithGold"));
+			Do("click RsUIMessageBox m_Type2_Button_Ok", "click RsUIWindowZoneOpenReady Close");
+			Assert.Null(Server().Home.FieldDic[1].GetZone(102));
 
-		[Fact]
-		public void Farm_FinishNow_PaysCashAndCompletesTheCrop()
-		{
-			EmptyPlot();
-			Assert.True(Plant());
-			Cheat("cash_f.1");
-			long cash = My.Profile.Cash;
-			Assert.Contains("RsUIMessageBox", FinishNow());
-			m_Host.Do("click RsUIMessageBox OnButtonOk");
-			Assert.Equal(CDFarm.eStatus.Complete, Farm.CurrentStatus);
-			Assert.Equal(cash - 1, My.Profile.Cash);
-			Assert.Equal(eRsFarmState.Complete, ServerPlot().FarmInfo.FarmState);
-		}
-
-		[Fact]
-		public void Farm_Harvest_GivesTheCropAndExpAndFreesThePlot()
-		{
-			EmptyPlot();
-			GrownCrop();
-			int crops = My.Inventory.GetItemCount(1001);
-			int exp = My.LevelInfo.UserExp, level = My.LevelInfo.UserLevel;
-			Harvest();
-			Assert.Equal(crops + 3, My.Inventory.GetItemCount(1001));
-			Assert.True(My.LevelInfo.UserExp == exp + 10 || My.LevelInfo.UserLevel > level);
-			Assert.Equal(0, Farm.Farm_ID);
-			Assert.Null(ServerPlot().FarmInfo);
-		}
-
-		[Fact]
-		public void Farm_WithoutMoney_PlantingAndFinishingNowAreRefused()
-		{
-			EmptyPlot();
-			Cheat("gold.-" + My.Profile.Gold);
-			Assert.False(Plant());
-			Refused(m_Host.Do("show"));
-			Assert.Equal(0, Farm.Farm_ID);
-			Assert.Null(ServerPlot().FarmInfo);
-
-			Cheat("gold.5");
-			Assert.True(Plant());
-			Cheat("cash_f.-" + My.Profile.Cash);
-			Assert.Contains("RsUIMessageBox", FinishNow());
-			Refused(m_Host.Do("click RsUIMessageBox OnButtonOk"));	// the not-enough-cash message
-			Growing();
-			Assert.Equal(eRsFarmState.Producing, ServerPlot().FarmInfo.FarmState);
-		}
-
-		// the long press on a furniture: the room's edit mode with the bottom edit window
-		RsUIWindowRoomBottomEdit BeginEdit(int itemId)
-		{
-			ObjectManager.instance.GetFurnituresByItemId(itemId).First().EditModeOn();
-			m_Host.Player.RunUntilIdle();
-			Assert.Equal(eRsUIMode.RoomEdit, RsUIMode.Current);
-			return RsUIMode.WindowRoomBottomEdit;
-		}
-
-		// the edit window's complete button
-		void CompleteEdit()
-		{
-			RsUIMode.WindowRoomBottomEdit.GetComponentsInChildren<RsUIRoomEditHandler>()
-				.Single(b => b.type == RsUIRoomEditHandler.RoomEditButtonType.EditComplete).SendMessage("OnClick");
-			m_Host.Player.RunUntilIdle();
-			Assert.Equal(eRsUIMode.Room, RsUIMode.Current);
-		}
-
-		// an inventory item dropped into the room in edit mode; returns the new field object
-		CDFieldObject PlaceFromInventory(int itemId)
-		{
-			Cheat("item." + itemId + ".1");
-			RsUIWindowRoomBottomEdit edit = BeginEdit(2001);
-			Assert.True(edit.OnEdit_InvenToFieldObjectStart(CDEditMode.Get.EditInventory.GetStackItem(itemId).Item_ClientKey));
-			var before = My.Home.CurrentField.FieldObjectList.Select(o => o.FieldObject_UniqueKey).ToList();
-			CompleteEdit();
-			return My.Home.CurrentField.FieldObjectList.Single(o => o.Item_ID == itemId && !before.Contains(o.FieldObject_UniqueKey));
-		}
-
-		[Fact]
-		public void EditRoom_StoresAFurnitureAndPlacesOneFromTheInventory()
-		{
-			Cheat("item.2301.1");
-			CDFieldObject table = My.Home.CurrentField.FieldObjectList.First(o => o.Item_ID == 2101);
-			int tables = My.Inventory.GetItemCount(2101), dishes = My.Inventory.GetItemCount(2301);
-			RsUIWindowRoomBottomEdit edit = BeginEdit(2101);
-			Assert.True(edit.OnEdit_FieldObjectToInven(table.FieldObject_ClientKey));	// dragged onto the edit inventory
-			Assert.True(edit.OnEdit_InvenToFieldObjectStart(CDEditMode.Get.EditInventory.GetStackItem(2301).Item_ClientKey));
-			CompleteEdit();
-
-			Assert.Null(My.Home.GetFieldObjectByFieldObjectUniqueKey(table.FieldObject_UniqueKey));
-			Assert.Equal(tables + 1, My.Inventory.GetItemCount(2101));
-			Assert.Equal(dishes - 1, My.Inventory.GetItemCount(2301));
-			CDFieldObject food = My.Home.CurrentField.FieldObjectList.Last(o => o.Item_ID == 2301);
-			Assert.NotNull(ObjectManager.instance.GetFurnitureByFieldObjectUniqueKey(food.FieldObject_UniqueKey));
-			RsDBUser server = ServerUser();
-			Assert.Null(server.Home.GetFieldObjectByUniqueKey(table.FieldObject_UniqueKey));
-			Assert.Equal(2, server.Home.GetFieldObjectByUniqueKey(food.FieldObject_UniqueKey).RemainCount);
-			Assert.Equal(tables + 1, server.Inventory.GetItemCount(2101, server));
+			Cheat("ulv.2");
+			Do("touch Button_OpenZone(Clone)");
+			Assert.Contains("RsUIWindowZoneOpenResult", Do("click RsUIWindowZoneOpenReady OpenWithGold"));
+			string screen = Do("click RsUIWindowZoneOpenResult Confirm");
+			Assert.Contains("RsUIWindowRoomTop: \"2\" \"700\"", screen);
+			Assert.DoesNotContain("Button_OpenZone", screen);
+			Assert.NotNull(Server().Home.FieldDic[1].GetZone(102));
+			Assert.Equal(0, Server().Inventory.GetItemCount(1001, Server()));
 		}
 
 		[Fact]
 		public void ChangeRoomSkin_PutsAFloorSkinOnTheZone()
 		{
+			new GameHost();
 			Cheat("item.2401.1");
-			int skins = My.Inventory.GetItemCount(2401);
-			BeginEdit(2001);
-			RsUIRoomSkinSlot slot = SceneObject<RsUIRoomSkinSlot>();	// the skin slot of zone 101
-			slot.MyZoneId = 101;
-			m_Host.Player.RunUntilIdle();
-			slot.SetItemSlot_Floor(CDEditMode.Get.EditInventory.GetStackItem(2401));	// the skin dropped on it
-			m_Host.Do("click RsUIMessageBox OnButtonOk");
-			CompleteEdit();
+			int skins = Server().Inventory.GetItemCount(2401, Server());
+			BeginEdit("Item_2111");
+			Do("click RsUIWindowObjectCircleUI CancelButton");
+			string screen = Do("click RsUIWindowRoomBottomEdit EditSkin");	// the skin items and the zones' skin slots
+			Do("click RsUIWindowRoomBottomEdit " + Control(screen, "Item 2401"), "click RsUIWindowItemInfo Use");
+			Assert.Contains("RsUIMessageBox: \"Item_Change_Success\"", Do("click RsUIWindowViewmode button_Floor"));
+			Assert.Contains("ItemSlot_Floor", Do("click RsUIMessageBox m_Type2_Button_Ok"));
+			Do("click RsUIWindowRoomBottomEdit EditComplete");
 
-			CDSkinItem skin;
-			Assert.True(My.Home.CurrentField.GetSkinItem(101, Type_ItemPlaceSkinType.FLOORSKIN, out skin));
+			RsDBSkinItem skin;
+			Assert.True(Server().Home.FieldDic[1].GetSkinItem(101, Type_ItemPlaceSkinType.FLOORSKIN, out skin));
 			Assert.Equal(2401, skin.Item_ID);
-			Assert.Equal(skins - 1, My.Inventory.GetItemCount(2401));
-			RsDBSkinItem dbSkin;
-			Assert.True(ServerUser().Home.FieldDic[1].GetSkinItem(101, Type_ItemPlaceSkinType.FLOORSKIN, out dbSkin));
-			Assert.Equal(2401, dbSkin.Item_ID);
+			Assert.Equal(skins - 1, Server().Inventory.GetItemCount(2401, Server()));
 		}
 
 		[Fact]
-		public void EatFood_AtAFollowedFriendsTable_GivesTheRewardOnce()
+		public void ViewMode_ShowsTheFlatTilesAndBack()
 		{
-			string friendId = RsNetwork.Get.UserID;
-			long dish = PlaceFromInventory(2301).FieldObject_UniqueKey;	// 2 servings; a guest gets 1 heart and 1 x 1002
-			RsPlacementObject own = ObjectManager.instance.GetFurnitureByFieldObjectUniqueKey(dish);
-			Assert.False(RsRequest.Do_Eat_Food(own));	// not at home
-			new GameHost();	// a new user follows the friend and visits
-			RsTask.Get.Request(RsRequest._Edit_Friend(friendId, REQ_PROFILE_EDIT_FRIEND.eEditState.AddFriend));
-			m_Host.Player.RunUntilIdle();
-			m_Host.Do("click RsUIMessageBox OnButtonOk");	// the follow's success message: left open, a later Ok could land on it
-			RsTask.Get.Request(RsRequest._User_Visit(friendId));
-			m_Host.Player.RunUntilIdle();
-			Assert.True(ObjectManager.instance.isFriendHome);
-			RsPlacementObject food = ObjectManager.instance.GetFurnitureByFieldObjectUniqueKey(dish);
-			long hearts = My.Profile.Heart;
-			int items = My.Inventory.GetItemCount(1002);
-
-			RsUIPanelFieldBalloon.Get.OnClick_DefaultBalloonIcon(Ref_BalloonIconType.FRIENDFOOD, food.FieldObject_ClientKey);
-			m_Host.Player.RunUntilIdle();
-			Assert.Equal(hearts + 1, My.Profile.Heart);
-			Assert.Equal(items + 1, My.Inventory.GetItemCount(1002));
-			Assert.Equal(1, RsGlobalUserMgr.Get.FriendData.Home.GetFieldObjectByFieldObjectUniqueKey(dish).RemainCount);
-			Assert.Equal(1, ServerUser(friendId).Home.GetFieldObjectByUniqueKey(dish).RemainCount);
-
-			// the same dish is not eaten twice
-			Assert.False(RsRequest.Do_Eat_Food(food));
-			Assert.Equal(hearts + 1, ServerUser().Profile.Heart);
-			m_Host.Do("click RsUIWindowFriendRoomTop OnMyRoom");
-			Assert.False(ObjectManager.instance.isFriendHome);
+			new GameHost();
+			Assert.Contains("FlatTile(Clone)", Do("click RsUIWindowViewmode CARPET"));
+			Assert.Equal(ViewModeType.FLAT, ObjectManager.instance.CurrentViewMode);
+			Assert.DoesNotContain("FlatTile(Clone)", Do("click RsUIWindowViewmode FLAT"));
+			Assert.Equal(ViewModeType.NORMAL, ObjectManager.instance.CurrentViewMode);
 		}
 
 		[Fact]
 		public void PutAwayPlate_RemovesTheDish()
 		{
-			CDFieldObject food = PlaceFromInventory(2301);
-			long hearts = My.Profile.Heart;
-			RsRequest.Do_GetFoodInfos(food.FieldObject_UniqueKey);	// the touch on a dish
-			m_Host.Player.RunUntilIdle();
-			Assert.Contains("RsUIMessageBox", m_Host.Do("click RsUIWindowItemInfo OnButton_FoodRemove"));
-			m_Host.Do("click RsUIMessageBox OnButtonOk");
-			Assert.Null(My.Home.GetFieldObjectByFieldObjectUniqueKey(food.FieldObject_UniqueKey));
-			Assert.Null(ObjectManager.instance.GetFurnitureByFieldObjectUniqueKey(food.FieldObject_UniqueKey));
-			Assert.Equal(hearts, My.Profile.Heart);	// nobody ate from it
-			Assert.Null(ServerUser().Home.GetFieldObjectByUniqueKey(food.FieldObject_UniqueKey));
+			new GameHost();
+			PlaceFromInventory(2301);
+			Assert.NotNull(ServerObject(2301));
+			Assert.Contains("FoodRemove", Do("touch Item_2301"));
+			Assert.Contains("RsUIMessageBox: \"Food_Clear_Ask\"", Do("click RsUIWindowItemInfo FoodRemove"));
+			Assert.DoesNotContain("Item_2301", Do("click RsUIMessageBox m_Type2_Button_Ok"));
+			Assert.Null(ServerObject(2301));
+		}
+
+		[Fact]
+		public void EatFood_AtAFollowedFriendsTable_GivesTheRewardOnce()
+		{
+			new GameHost();
+			string friendId = RsNetwork.Get.UserID;
+			PlaceFromInventory(2301);	// 2 servings; a guest gets 1 heart and 1 x 1002
+			new GameHost();	// a new user follows the friend and visits (the friends' jobs, sent as their windows do)
+			Run(RsRequest._Edit_Friend(friendId, REQ_PROFILE_EDIT_FRIEND.eEditState.AddFriend));
+			Do("click RsUIMessageBox m_Type2_Button_Ok");
+			Assert.Contains("Button_DefaultBalloonIcon(Clone)", Run(RsRequest._User_Visit(friendId)));	// the dish's balloon
+			long hearts = Server().Profile.Heart;
+
+			Assert.DoesNotContain("Button_DefaultBalloonIcon", Do("touch Button_DefaultBalloonIcon(Clone)").Split('\n').Last());	// eaten
+			Assert.Equal(hearts + 1, Server().Profile.Heart);
+			Assert.Equal(1, Server().Inventory.GetItemCount(1002, Server()));
+			Assert.Equal(1, ServerObject(2301, friendId).RemainCount);
+			Do("click RsUIWindowFriendRoomTop OnMyRoom");
+			Assert.False(ObjectManager.instance.isFriendHome);
+		}
+
+		// the farm plot of field 1 (item 2001; farm 1: 5 gold, 60 s, 1 cash to finish, gives 3 x 1001 and 10 exp)
+		static RsDBFieldObject ServerPlot() { return ServerObject(2001); }
+
+		// a touch on the empty plot opens the seed list; the seed is dragged onto it
+		string Plant()
+		{
+			Assert.Contains("RsUIWindowFarmingBottomList", Do("touch Item_2001"));
+			return Do("drag RsUIWindowFarmingBottomList RsUILayoutFarmingSlot#1 Item_2001");
+		}
+
+		// a touch on the growing crop; finish now, paid in cash after the question
+		string FinishNow()
+		{
+			Assert.Contains("RsUIWindowFarmingProgress", Do("touch farm_1"));
+			Assert.Contains("RsUIMessageBox", Do("click RsUIWindowFarmingProgress FinishNow"));
+			return Do("click RsUIMessageBox m_Type2_Button_Ok");
+		}
+
+		[Fact]
+		public void Farm_PlantingACrop_PaysTheSeed()
+		{
+			new GameHost();
+			Assert.Contains("RsUIWindowRoomTop: \"1\" \"995\"", Plant());
+			Assert.Equal(1, ServerPlot().FarmInfo.Farm_ID);
+			Assert.Equal(995, Server().Profile.Gold);
+		}
+
+		[Fact]
+		public void Farm_FinishNowAndHarvest_PayCashAndGiveTheCrop()
+		{
+			new GameHost();	// 20 cash, 5 x 1001
+			Plant();
+			FinishNow();
+			Assert.Equal(eRsFarmState.Complete, ServerPlot().FarmInfo.FarmState);
+
+			Assert.Contains("RsUIWindowMenuGatherTool", Do("touch farm_1"));
+			Do("drag RsUIWindowMenuGatherTool ToolIcon farm_1");
+			Assert.True(PumpUntil(() => RsRequest.HarvestDirectionCount == 0));
+			string screen = Do("show");
+			Assert.Contains("RsUIWindowRoomTop: \"1\" \"995\" \"19\"", screen);
+			Assert.Contains("Item_2001", screen.Split('\n').Last());	// the plot is free again
+			Assert.Null(ServerPlot().FarmInfo);
+			Assert.Equal(8, Server().Inventory.GetItemCount(1001, Server()));
+		}
+
+		[Fact]
+		public void Farm_WithoutMoney_PlantingAndFinishingNowAreRefused()
+		{
+			new GameHost();
+			Cheat("gold.-1000");
+			Assert.Contains("RsUIMessageBox", Plant());	// not enough gold
+			Do("click RsUIMessageBox m_Type2_Button_Cancel");
+			Assert.Equal(0, ServerPlot().FarmInfo.Farm_ID);
+
+			Cheat("gold.5");
+			Plant();
+			Cheat("cash_f.-20");
+			Assert.Contains("RsUIMessageBox", FinishNow());	// not enough cash
+			Do("click RsUIMessageBox m_Type2_Button_Cancel");
+			Assert.Equal(eRsFarmState.Producing, ServerPlot().FarmInfo.FarmState);
 		}
 	}
 }

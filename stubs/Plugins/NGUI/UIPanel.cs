@@ -127,17 +127,20 @@ public class UICamera : MonoBehaviour
         if (onClickEvent != null) onClickEvent(go);
     }
 
-    // A widget pressed, dragged to the pointer's position (the drop point, a screen point) and released there: the
-    // messages NGUI sends; over the field the release lands on the fall-through object.
+    // A widget pressed where it shows (through the camera that draws its layer), dragged to the pointer's position
+    // (the drop point, a screen point) and released there: the messages NGUI sends, the drag's delta the way from the
+    // one point to the other; over the field the release lands on the fall-through object.
     public static void Drag(GameObject go, Vector3 dropPoint)
     {
         if (go == null || !go.activeInHierarchy) return;
+        Camera cam = NGUITools.FindCameraForLayer(go.layer);
+        Vector3 pressPoint = cam != null ? cam.WorldToScreenPoint(go.transform.position) : Vector3.zero;
         selectedObject = go;
         currentTouch.pos = dropPoint;
         go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
         go.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
         hoveredObject = fallThrough;
-        go.SendMessage("OnDrag", (Vector2)dropPoint, SendMessageOptions.DontRequireReceiver);
+        go.SendMessage("OnDrag", (Vector2)(dropPoint - pressPoint), SendMessageOptions.DontRequireReceiver);
         go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
         go.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
         if (hoveredObject != null) hoveredObject.SendMessage("OnDrop", go, SendMessageOptions.DontRequireReceiver);
