@@ -318,7 +318,9 @@ namespace ZenteDex.Start
 					slots.Add(new KeyValuePair<string, Transform>(type + "#" + count[type], t));
 					controls.Add(new KeyValuePair<string, GameObject>(type + "#" + count[type], t.gameObject));
 				}
-				else if (t.GetComponents<UIButton>().Length + t.GetComponents<UIToggle>().Length + t.GetComponents<UIInput>().Length + t.GetComponents<UIDragDropItem>().Length > 0)
+				else if (inSlot == null ? t.GetComponents<UIButton>().Length + t.GetComponents<UIToggle>().Length + t.GetComponents<UIInput>().Length + t.GetComponents<UIDragDropItem>().Length > 0
+					: t.GetComponents<UIButton>().Any(b => b.onClick.Count > 0) || t.GetComponents<UIToggle>().Any(g => g.onChange.Count > 0)
+						|| t.GetComponents<UIInput>().Length + t.GetComponents<UIDragDropItem>().Length > 0)	// in a slot: the wired ones
 					controls.Add(new KeyValuePair<string, GameObject>(inSlot == null ? t.name : inSlot + "/" + t.name, t.gameObject));
 			}
 			return controls;

@@ -52,10 +52,11 @@ namespace ZenteDex.Tests
 			}
 			else
 			{
-				// message boxes an earlier test left open are dismissed (Ok on the invalid-name one quits the game)
+				// message boxes an earlier test left open are closed unanswered (Ok on the invalid-name one quits the game,
+				// and so does Cancel on the platform start's retry)
 				foreach (RsUIMessageBox box in UnityEngine.Object.FindObjectsOfType<RsUIMessageBox>())
 					if (box.IsShowWindow)
-						box.OnButtonCancel();
+						box.CloseMsgBox();
 				RsGlobalGameStatusMgr.Get.CurrentStatus = eRsGameStatus.ReLogin;
 				s_Player.RunUntilIdle();
 			}
@@ -77,6 +78,17 @@ namespace ZenteDex.Tests
 		public static void Cheat(string command)
 		{
 			RsUIMode.WindowCheatConsole.RequestCheatCommand(command);
+			s_Player.RunUntilIdle();
+		}
+
+		/// <summary>The room again, no message box left open.</summary>
+		public static void Back()
+		{
+			RsUIWindow box;
+			while ((box = Player.FindWindow("RsUIMessageBox")) != null)
+				((RsUIMessageBox)box).CloseMsgBox();
+			RsUIMode.Init(eRsUIMode.Room);
+			RsUIMode.Begin(eRsUIMode.Room);
 			s_Player.RunUntilIdle();
 		}
 

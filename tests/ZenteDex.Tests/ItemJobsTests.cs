@@ -112,7 +112,7 @@ namespace ZenteDex.Tests
 			Assert.Contains("\"" + next.AddCnt + "\" \"" + next.BuyPriceValue + "\"", popup);
 			string screen = Extend(next.BuyPriceType);
 
-			Assert.Equal(next.MaxCnt, screen.Split('\n').Count(l => l.Trim().StartsWith("RsUILayoutInventorySlot#")));
+			Assert.Equal(next.MaxCnt, screen.Split('\n').Count(l => System.Text.RegularExpressions.Regex.IsMatch(l.Trim(), @"^RsUILayoutInventorySlot#\d+:")));
 			Assert.Equal(next.InvenId, Server().Inventory.InventorySlotExpandID);
 			Assert.Equal(money - next.BuyPriceValue, Money(next.BuyPriceType));
 		}

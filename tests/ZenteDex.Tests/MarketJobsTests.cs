@@ -25,12 +25,7 @@ namespace ZenteDex.Tests
 		{
 			if (RsNetwork.Get.UserID != host.UserID)
 				LoginAs(host.UserID);
-			RsUIWindow box;
-			while ((box = ZenteDex.Start.Player.FindWindow("RsUIMessageBox")) != null)
-				((RsUIMessageBox)box).CloseMsgBox();
-			RsUIMode.Init(eRsUIMode.Room);
-			RsUIMode.Begin(eRsUIMode.Room);
-			host.Player.RunUntilIdle();
+			GameHost.Back();
 		}
 
 		// an existing local user logs in again (straight into the room)
@@ -139,7 +134,7 @@ namespace ZenteDex.Tests
 
 			// the last slot adds one (300 gold), through the extend popup
 			host.Do("click RsUIWindowMarket " + Slot(screen, "RsUILayoutMarketSlot", "\"300\""));
-			screen = host.Do("click RsUIWindowPopupExtend OnButton_Extend");
+			screen = host.Do("click RsUIWindowPopupExtend Extend");
 
 			Assert.Equal(slots + 1, screen.Split('\n').Count(l => l.Trim().StartsWith("RsUILayoutMarketSlot#")));
 			Assert.Equal(1, Server().Market.MarketExpandId);
@@ -147,7 +142,7 @@ namespace ZenteDex.Tests
 
 			// the next one costs 10 cash
 			host.Do("click RsUIWindowMarket " + Slot(screen, "RsUILayoutMarketSlot", "\"10\""));
-			Assert.Contains("\"NotEnough_Cash\"", Line(host.Do("click RsUIWindowPopupExtend OnButton_Extend"), "RsUIMessageBox:"));
+			Assert.Contains("\"NotEnough_Cash\"", Line(host.Do("click RsUIWindowPopupExtend Extend"), "RsUIMessageBox:"));
 			host.Do("click RsUIMessageBox m_Type2_Button_Cancel");
 			Assert.Equal(1, Server().Market.MarketExpandId);
 		}

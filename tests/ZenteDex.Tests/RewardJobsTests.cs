@@ -5,6 +5,8 @@ using ZenteDex.GameContext;
 using ZenteDex.GameData;
 using ZenteDex.Network;
 
+using static ZenteDex.Tests.GameHost;
+
 namespace ZenteDex.Tests
 {
 	/// <summary>Login bonus, post box, quests, achievements and titles, level-up reward, tutorial reward, cheat console, options, run by the player's typed lines from the room.</summary>
@@ -20,17 +22,6 @@ namespace ZenteDex.Tests
 		}
 
 		string Do(string line) { return m_Host.Do(line); }
-
-		// the room again, no message box left open
-		void Back()
-		{
-			RsUIWindow box;
-			while ((box = ZenteDex.Start.Player.FindWindow("RsUIMessageBox")) != null)
-				((RsUIMessageBox)box).CloseMsgBox();
-			RsUIMode.Init(eRsUIMode.Room);
-			RsUIMode.Begin(eRsUIMode.Room);
-			Do("show");
-		}
 
 		// a screen line: the window, control or slot it starts with
 		static string Line(string screen, string start)

@@ -101,7 +101,7 @@ namespace ZenteDex.Tests
 			new GameHost();	// 1000 gold; 2111 sells for 10
 			BeginEdit("Item_2111");
 			Assert.Contains("RsUIWindowPopupItemSell", Do("click RsUIWindowObjectCircleUI SellButton"));
-			Do("click RsUIWindowPopupItemSell OnButton_ItemSell");
+			Do("click RsUIWindowPopupItemSell Sell");
 			Assert.Contains("RsUIWindowRoomTop: \"1\" \"1010\"", Do("click RsUIWindowRoomBottomEdit EditComplete"));
 			Assert.Null(ServerObject(2111));
 			Assert.Equal(1010, Server().Profile.Gold);

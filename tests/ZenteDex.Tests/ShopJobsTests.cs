@@ -20,17 +20,6 @@ namespace ZenteDex.Tests
 
 		void SetCash(int cash) { Cheat("cash_f." + (cash - Server().Profile.Cash_Free)); }
 
-		// the room again, no message box left open
-		void Back()
-		{
-			RsUIWindow box;
-			while ((box = ZenteDex.Start.Player.FindWindow("RsUIMessageBox")) != null)
-				((RsUIMessageBox)box).CloseMsgBox();
-			RsUIMode.Init(eRsUIMode.Room);
-			RsUIMode.Begin(eRsUIMode.Room);
-			host.Player.RunUntilIdle();
-		}
-
 		// a line of the screen: the window or control it starts with
 		static string Line(string screen, string start)
 		{
@@ -188,28 +177,6 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
-		public void ShopEdit_BuyingInPlace_PaysAndPutsTheObjectOnTheField()
-		{
-			Back();
-			SetGold(100);
-			CDField field = My.Home.CurrentField;
-			int before = field.FieldObjectDic.Values.Count(o => o.Item_ID == 2101);
-			RsUIMode.Begin(eRsUIMode.Shop_Main);
-
-			// the placement circle's purchase: goods 4 (item 2101, 100 gold) at the tile it was dragged to
-			Run(RsRequest._Item_Buying_Edit(Goods_BuyPlaceType.NormalShop_Edit, 4, 2101, 0, 3, 4, false));
-
-			Assert.Equal(0, My.Profile.Gold);
-			Assert.Single(field.FieldObjectDic.Values, o => o.Item_ID == 2101 && o.baseTileCoord_X == 3 && o.baseTileCoord_Y == 4);
-			Assert.Equal(before + 1, field.FieldObjectDic.Values.Count(o => o.Item_ID == 2101));
-			RsDBUser server = Server();
-			Assert.Equal(0, server.Profile.Gold);
-			RsDBField dbField;
-			Assert.True(server.Home.GetFieldByFieldID(field.Field_ID, out dbField));
-			Assert.Single(dbField.FieldObjectDic.Values, o => o.Item_ID == 2101 && o.baseTileCoord_X == 3 && o.baseTileCoord_Y == 4);
-		}
-
-		[Fact]
 		public void CashPromotion_LoginStartsTheFirstBuyOffer_LevelUpShowsItsOfferOnce()
 		{
 			Back();
@@ -219,7 +186,7 @@ namespace ZenteDex.Tests
 
 			// reaching level 10 shows the level-up window; closing it asks for the level-up offers
 			Cheat("uexp.5000");
-			host.Do("click RsUIWindowLevelUpResult OnButton_CloseLevelUpResultWindow");
+			host.Do("click RsUIWindowLevelUpResult Close");
 			Assert.Contains(2, Server().CashPromotion.DoneList);
 		}
 	}

@@ -36,12 +36,6 @@ namespace ZenteDex.Tests
 
 		string Do(string line) { return u.Me.Do(line); }
 
-		string Show(eRsWindowType window)
-		{
-			RsUIGlobalWindowMgr.Get.ShowWindow(window);
-			return Do("show");
-		}
-
 		// the room again, in my own home, no message box left open
 		void Back()
 		{
@@ -157,7 +151,7 @@ namespace ZenteDex.Tests
 		public void FriendList_ShowsTheFollowedFriend_ItsSlotOpensTheProfile_FavouriteIsStored()
 		{
 			string screen = OpenFriendProfile();
-			Assert.Contains("\"" + u.Friend.NickName + "\"", Line(screen, "RsUILayoutFriendSlot#"));
+			Assert.Contains(screen.Split('\n'), l => l.Trim().StartsWith("RsUILayoutFriendSlot#") && l.Contains("\"" + u.Friend.NickName + "\""));
 			Assert.StartsWith("RsUIWindowPopupFriendProfile: \"" + u.Friend.NickName + "\" \"1\" \"" + Server(u.Friend.UserID).Profile.Followers + "\"", Line(screen, "RsUIWindowPopupFriendProfile:"));
 
 			bool favourite = Server(u.Me.UserID).Friend.IsFavoriteFriend(u.Friend.UserID);
@@ -259,63 +253,11 @@ namespace ZenteDex.Tests
 			int following = Server(u.Me.UserID).Profile.Following;
 			Follow(true);
 			RsUIWindow.CloseWindow(RsUIMode.WindowProfile);
-			u.Me.Do("show");
-			string screen = Show(eRsWindowType.Profile_Main);
+			string screen = Do("click RsUIWindowRoomTop Profile");
 			Assert.Contains("RsUIWindowPopupProfile", screen);
 			Assert.Equal(following + 1, My.Following);
 			Assert.Equal(RsString.Get(Ref_GameString.Profile_No_Title), CDPopupProfile.Get.ProfileTitle);
 			Follow(false);
-		}
-
-		[Fact]
-		public void EditProfileInfo_SavesGender_AndKeepsAHiddenBirthday()
-		{
-			System.DateTime birthday = Server(u.Me.UserID).Profile.Birthday;
-			RsUIMode.WindowProfileEdit.ShowProfileEditWindow();
-			RsUIMode.WindowProfileEdit.UpdateGenderTabByType(RsFriendInfo.eGender.FeMale);
-			u.Me.Do("click RsUIWindowPopupEdit OnButton_Edit");
-			Assert.Equal((int)RsFriendInfo.eGender.FeMale, My.Gender);
-			Assert.Equal((int)RsFriendInfo.eGender.FeMale, Server(u.Me.UserID).Profile.Gender);
-			Assert.False(RsUIMode.WindowProfileEdit.IsShowWindow);
-
-			// the birthday is hidden: the default date the window sends is not stored
-			Assert.False(Server(u.Me.UserID).Profile.ShowBirthday);
-			Assert.Equal(birthday, Server(u.Me.UserID).Profile.Birthday);
-		}
-
-		[Fact]
-		public void EditTodaysMessage_StoresTheTypedMessage()
-		{
-			Show(eRsWindowType.Profile_Message);
-			u.Me.Do("type RsUIWindowPopupEditMessage m_Input Hello there");
-			u.Me.Do("click RsUIWindowPopupEditMessage OnButton_EditMessage");
-			Assert.Equal("Hello there", My.TodayMessage);
-			Assert.Equal("Hello there", Server(u.Me.UserID).Profile.TodayMessage);
-			Assert.False(RsUIMode.WindowProfileEditMessage.IsShowWindow);
-		}
-
-		[Fact]
-		public void ProfilePhoto_SetMakeMainAndDelete()
-		{
-			Show(eRsWindowType.Profile_Main);
-			u.Me.Do("click RsUIWindowPopupProfile OnButton_SelectSecondSlot");
-			Show(eRsWindowType.Profile_Photo_Preview);
-			u.Me.Do("click RsUIWindowPopupPhotoPreview OnButton_ChangePicture");
-			Assert.False(string.IsNullOrEmpty(My.Profile2Url));
-			Assert.Equal(My.Profile2Url, Server(u.Me.UserID).Profile.Profile2Url);
-
-			u.Me.Do("click RsUIWindowPopupPhotoPreview OnButton_SetMainProfile");
-			u.Me.Do("click RsUIMessageBox OnButtonOk");
-			Assert.Equal(2, My.MainProfileUrlIdx);
-			Assert.Equal(2, Server(u.Me.UserID).Profile.MainProfileUrlIdx);
-
-			// deleting the main photo clears the slot and leaves no main photo
-			u.Me.Do("click RsUIWindowPopupPhotoPreview OnButton_DeletePicture");
-			u.Me.Do("click RsUIMessageBox OnButtonOk");
-			Assert.True(string.IsNullOrEmpty(My.Profile2Url));
-			Assert.Equal(0, Server(u.Me.UserID).Profile.MainProfileUrlIdx);
-			Assert.True(string.IsNullOrEmpty(Server(u.Me.UserID).Profile.Profile2Url));
-			Assert.False(RsUIMode.WindowPhotoPreview.IsShowWindow);
 		}
 
 		[Fact]

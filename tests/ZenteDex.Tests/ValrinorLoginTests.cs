@@ -49,6 +49,8 @@ namespace ZenteDex.Tests
 			// the game server stand-in only echoes: sign out of the platform (the game's logout), back to the login window
 			RsPlatformMgr.Get.DoLogout(false);
 			Assert.True(GameHost.PumpUntil(() => GameHost.Status == eRsGameStatus.Login));
+			Environment.SetEnvironmentVariable("ZENTEDEX_PLATFORM_URL", null);
+			File.Delete("valrinor.conf");
 			GameHost.ToLoginWindow();
 		}
 	}
