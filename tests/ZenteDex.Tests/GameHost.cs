@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -79,6 +80,16 @@ namespace ZenteDex.Tests
 		{
 			RsUIMode.WindowCheatConsole.RequestCheatCommand(command);
 			s_Player.RunUntilIdle();
+		}
+
+		/// <summary>The player's gold and free cash set through the cheat console's command.</summary>
+		public static void SetGold(long gold) { Cheat("gold." + (gold - Server().Profile.Gold)); }
+		public static void SetCash(int cash) { Cheat("cash_f." + (cash - Server().Profile.Cash_Free)); }
+
+		/// <summary>A line of the screen: the window, control or slot it starts with ("" if none).</summary>
+		public static string Line(string screen, string start)
+		{
+			return screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(start)) ?? "";
 		}
 
 		/// <summary>The room again, no message box left open.</summary>

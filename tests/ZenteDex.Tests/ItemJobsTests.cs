@@ -37,12 +37,6 @@ namespace ZenteDex.Tests
 
 		static long Money(Ref_PriceType type) { RsDBUser user = Server(); return type == Ref_PriceType.GOLD ? user.Profile.Gold : user.Profile.Cash_Free; }
 
-		// the screen's line of a window or control
-		static string Line(string screen, string start)
-		{
-			return screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(start)) ?? "";
-		}
-
 		// the first list slot of that type showing these labels (an emptied slot keeps its last name, but no count)
 		static string Slot(string screen, string type, string labels)
 		{

@@ -16,10 +16,6 @@ namespace ZenteDex.Tests
 
 		static CDUser My { get { return RsGlobalUserMgr.Get.MyData; } }
 
-		void SetGold(long gold) { Cheat("gold." + (gold - Server().Profile.Gold)); }
-
-		void SetCash(int cash) { Cheat("cash_f." + (cash - Server().Profile.Cash_Free)); }
-
 		// the room again, no message box left open; logged in as the fixture's user
 		void Back()
 		{
@@ -35,12 +31,6 @@ namespace ZenteDex.Tests
 			host.Do("type RsUIWindowLoginMain InputName " + userId);
 			host.Do("click RsUIWindowLoginMain OnButton_LoginToLocal");
 			Assert.Equal(eRsGameStatus.Playing, GameHost.Status);
-		}
-
-		// the line of the screen that starts with a window or control
-		static string Line(string screen, string start)
-		{
-			return screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(start)) ?? "";
 		}
 
 		// the last slot of that type whose labels hold the text ("RsUILayoutMarketSlot#3")

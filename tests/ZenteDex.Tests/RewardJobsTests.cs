@@ -23,12 +23,6 @@ namespace ZenteDex.Tests
 
 		string Do(string line) { return m_Host.Do(line); }
 
-		// a screen line: the window, control or slot it starts with
-		static string Line(string screen, string start)
-		{
-			return screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(start)) ?? "";
-		}
-
 		static int Count(string screen, string start)
 		{
 			return screen.Split('\n').Count(l => System.Text.RegularExpressions.Regex.IsMatch(l.Trim(), "^" + start + "\\d+:"));

@@ -16,16 +16,6 @@ namespace ZenteDex.Tests
 
 		static CDUser My { get { return RsGlobalUserMgr.Get.MyData; } }
 
-		void SetGold(long gold) { Cheat("gold." + (gold - Server().Profile.Gold)); }
-
-		void SetCash(int cash) { Cheat("cash_f." + (cash - Server().Profile.Cash_Free)); }
-
-		// a line of the screen: the window or control it starts with
-		static string Line(string screen, string start)
-		{
-			return screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(start)) ?? "";
-		}
-
 		[Fact]
 		public void NormalShop_BuyToInventory_PaysGoldAndAddsTheItem()
 		{

@@ -56,12 +56,6 @@ namespace ZenteDex.Tests
 			return screen.StartsWith("RsUIMessageBox has no control") ? Do("click RsUIMessageBox m_Type1_Button_Ok") : screen;
 		}
 
-		// a screen line: the window, control or slot it starts with
-		static string Line(string screen, string start)
-		{
-			return screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(start)) ?? "";
-		}
-
 		// the slot of a list that shows a text ("<SlotType>#<n>")
 		static string Slot(string screen, string slotType, string text)
 		{
