@@ -266,8 +266,8 @@ namespace ZenteDex.Start
 			return window + "." + input + " = " + ui.value;
 		}
 
-		// the screen: the shown windows with their labels' text, under each its controls (named buttons, toggles, inputs,
-		// drag-drop items) and list slots with theirs, and the field objects that can be touched
+		// the screen: the shown windows with their labels' text, under each its controls (named buttons, toggles with
+		// their state, inputs, drag-drop items; a button that is not enabled is marked) and list slots with theirs, and the field objects that can be touched
 		public string Show()
 		{
 			StringBuilder screen = new StringBuilder();
@@ -284,6 +284,10 @@ namespace ZenteDex.Start
 					screen.Append("\n  ").Append(c.Key).Append(':');
 					foreach (UIToggle toggle in c.Value.GetComponents<UIToggle>())
 						screen.Append(toggle.value ? " (on)" : " (off)");
+					foreach (RsUISwipeToggle toggle in c.Value.GetComponents<RsUISwipeToggle>())
+						screen.Append(toggle.value ? " (on)" : " (off)");
+					if (c.Value.GetComponents<UIButton>().Any(b => !b.isEnabled))
+						screen.Append(" (disabled)");
 					Labels(screen, c.Value, controls.Where(o => o.Value != c.Value && o.Value.transform.IsChildOf(c.Value.transform)).Select(o => o.Value.transform));
 				}
 			}
