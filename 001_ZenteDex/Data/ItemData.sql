@@ -6,35 +6,35 @@ INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPrice
 (1101, 'item_1101', 'Item 1101', 'Item 1101', 0, 60, 0, 30, 99, '1', '1', 0, 'Item_1101', 1, 1, 1, 1, 3, 1, 1101);
 INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPriceValue, SellPriceType, SellPriceValue, MaxStack, ItemType, UseAloneType, DyeColorIdList, ResId, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
 (4001, 'item_4001', 'Item 4001', 'Item 4001', 2, 1, 0, 1, 99, 1, 1, '2|3', 'Item_4001', 1, 1, 1, 1, 4, 1, 4001);
-INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPriceValue, SellPriceType, SellPriceValue, MaxStack, ItemType, FarmType, PlaceType, IsFloor, IsGround, ResId, PlaceWidth, PlaceHeight, DecoPoint, OpenDataId, OpenValue, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
-(2001, 'item_2001', 'Item 2001', 'Item 2001', 0, 50, 0, 10, 99, 2, 2, 2, 1, 1, 'Item_2001', 2, 2, 1, '1', '1', 1, 1, 1, 1, 2, 1, 2001);
-INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPriceValue, SellPriceType, SellPriceValue, MaxStack, ItemType, PlaceType, IsFloor, IsGround, ResId, PlaceWidth, PlaceHeight, DecoPoint, Upgradeable, OpenDataId, OpenValue, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
-(2101, 'item_2101', 'Item 2101', 'Item 2101', 0, 100, 0, 20, 99, 2, 0, 1, 1, 'Item_2101', 2, 2, 2, 0, '1', '1', 1, 1, 1, 1, 2, 1, 2101);
+INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPriceValue, SellPriceType, SellPriceValue, MaxStack, ItemType, FarmType, PlaceType, IsFloor, IsGround, ResId, FloorType, PlaceWidth, PlaceHeight, DecoPoint, OpenDataId, OpenValue, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
+(2001, 'item_2001', 'Item 2001', 'Item 2001', 0, 50, 0, 10, 99, 2, 2, 2, 1, 1, 'Item_2001', 1, 2, 2, 1, '1', '1', 1, 1, 1, 1, 2, 1, 2001);
+INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPriceValue, SellPriceType, SellPriceValue, MaxStack, ItemType, PlaceType, IsFloor, IsGround, ResId, FloorType, PlaceWidth, PlaceHeight, DecoPoint, Upgradeable, OpenDataId, OpenValue, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
+(2101, 'item_2101', 'Item 2101', 'Item 2101', 0, 100, 0, 20, 99, 2, 0, 1, 1, 'Item_2101', 1, 2, 2, 2, 0, '1', '1', 1, 1, 1, 1, 2, 1, 2101);
 INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPriceValue, SellPriceType, SellPriceValue, MaxStack, ItemType, PlaceType, IsFloor, IsGround, ResId, FloorType, PlaceWidth, PlaceHeight, DecoPoint, OpenDataId, OpenValue, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
 (2201, 'item_2201', 'Item 2201', 'Item 2201', 0, 80, 0, 20, 99, 2, 0, 1, 1, 'Item_2201', 1, 2, 2, 5, '1', '1', 1, 1, 1, 1, 2, 1, 2201);
-INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, SellPriceType, MaxStack, ItemType, PlaceType, IsFloor, IsGround, ResId, PlaceWidth, PlaceHeight, DecoPoint, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
-(3000, 'item_3000', 'Item 3000', 'Item 3000', 0, 0, 99, 2, 0, 1, 1, 'Item_3000', 2, 2, 3, 1, 0, 0, 0, 2, 1, 3000),
-(3001, 'item_3001', 'Item 3001', 'Item 3001', 0, 0, 99, 2, 0, 1, 1, 'Item_3001', 2, 2, 3, 1, 0, 0, 0, 2, 1, 3001),
-(3002, 'item_3002', 'Item 3002', 'Item 3002', 0, 0, 99, 2, 0, 1, 1, 'Item_3002', 2, 2, 3, 1, 0, 0, 0, 2, 1, 3002),
-(3003, 'item_3003', 'Item 3003', 'Item 3003', 0, 0, 99, 2, 0, 1, 1, 'Item_3003', 2, 2, 3, 1, 0, 0, 0, 2, 1, 3003),
-(3099, 'item_3099', 'Item 3099', 'Item 3099', 0, 0, 99, 2, 0, 1, 1, 'Item_3099', 2, 2, 3, 1, 0, 0, 0, 2, 1, 3099);
+INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, SellPriceType, MaxStack, ItemType, PlaceType, IsFloor, IsGround, ResId, FloorType, PlaceWidth, PlaceHeight, DecoPoint, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
+(3000, 'item_3000', 'Item 3000', 'Item 3000', 0, 0, 99, 2, 0, 1, 1, 'Item_3000', 1, 2, 2, 3, 1, 0, 0, 0, 2, 1, 3000),
+(3001, 'item_3001', 'Item 3001', 'Item 3001', 0, 0, 99, 2, 0, 1, 1, 'Item_3001', 1, 2, 2, 3, 1, 0, 0, 0, 2, 1, 3001),
+(3002, 'item_3002', 'Item 3002', 'Item 3002', 0, 0, 99, 2, 0, 1, 1, 'Item_3002', 1, 2, 2, 3, 1, 0, 0, 0, 2, 1, 3002),
+(3003, 'item_3003', 'Item 3003', 'Item 3003', 0, 0, 99, 2, 0, 1, 1, 'Item_3003', 1, 2, 2, 3, 1, 0, 0, 0, 2, 1, 3003),
+(3099, 'item_3099', 'Item 3099', 'Item 3099', 0, 0, 99, 2, 0, 1, 1, 'Item_3099', 1, 2, 2, 3, 1, 0, 0, 0, 2, 1, 3099);
 INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPriceValue, SellPriceType, SellPriceValue, MaxStack, IsUnique, ReqBodyType, ItemType, DyeColorIdList, DyeColorRate, ResId, SkinType, SkinName, IsSkinColorA, SkinColorAMeterialType, SkinColorAId, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
 (3101, 'item_3101', 'Item 3101', 'Item 3101', 0, 100, 0, 10, 1, 1, '100', 3, '1|4', '50|50', 'Item_3101', 3, 'cloth_3101', 1, 3, 1, 1, 1, 1, 1, 0, 1, 3101),
 (3102, 'item_3102', 'Item 3102', 'Item 3102', 0, 100, 0, 10, 1, 1, '200', 3, '1|4', '50|50', 'Item_3102', 3, 'cloth_3102', 1, 3, 1, 1, 1, 1, 1, 0, 1, 3102);
-INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPriceValue, SellPriceType, SellPriceValue, MaxStack, ItemType, PlaceType, IsFloor, IsGround, ResId, PlaceWidth, PlaceHeight, DecoPoint, Eatable, EatableCnt, EFBonusRewPriceTypeList, EFBonusRewPriceValueList, EatFriendRewHeartCnt, EatFriendRewId, EatFriendRewCnt, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
-(2301, 'item_2301', 'Item 2301', 'Item 2301', 0, 40, 0, 10, 99, 2, 0, 1, 1, 'Item_2301', 1, 1, 1, 1, 2, '0', '50', 1, '1002', '1', 1, 1, 1, 1, 2, 1, 2301);
-INSERT INTO ItemData (ItemId, ItemGroupId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPriceValue, SellPriceType, SellPriceValue, MaxStack, Grade, ItemType, UseAloneType, PlaceType, IsFloor, IsGround, ResId, PlaceWidth, PlaceHeight, DecoPoint, Upgradeable, OpenDataId, OpenValue, ReqItemId, ReqItemValue, IsPass, PassPriceType, PassPriceValue, GrowthTime, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
-(2111, 2, 'item_2111', 'Item 2111', 'Item 2111', 0, 50, 0, 10, 99, 1, 2, 0, 0, 1, 1, 'Item_2111', 1, 1, 1, 1, '1', '1', NULL, NULL, 0, 0, 0, 0, 1, 1, 1, 1, 2, 1, 2111),
-(2112, 2, 'item_2112', 'Item 2112', 'Item 2112', 0, 100, 0, 20, 99, 2, 2, 0, 0, 1, 1, 'Item_2111', 1, 1, 2, 1, '1', '1', '1001', '1', 1, 1, 5, 5, 1, 1, 1, 1, 2, 1, 2112),
-(2113, 2, 'item_2113', 'Item 2113', 'Item 2113', 0, 100, 0, 30, 99, 3, 2, 0, 0, 1, 1, 'Item_2111', 1, 1, 3, 1, '1', '1', '1001', '1', 1, 1, 5, 5, 1, 1, 1, 1, 2, 1, 2113),
-(2114, 2, 'item_2114', 'Item 2114', 'Item 2114', 0, 100, 0, 40, 99, 4, 2, 0, 0, 1, 1, 'Item_2111', 1, 1, 4, 1, '1', '1', '1001', '1', 1, 1, 5, 5, 1, 1, 1, 1, 2, 1, 2114),
-(4101, 0, 'item_4101', 'Item 4101', 'Item 4101', 0, 10, 0, 5, 99, 0, 1, 3, 0, 0, 0, 'Item_4101', 0, 0, 0, 0, NULL, NULL, NULL, NULL, 0, 0, 0, 0, 1, 1, 1, 1, 4, 1, 4101);
+INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPriceValue, SellPriceType, SellPriceValue, MaxStack, ItemType, PlaceType, IsFloor, IsGround, ResId, FloorType, PlaceWidth, PlaceHeight, DecoPoint, Eatable, EatableCnt, EFBonusRewPriceTypeList, EFBonusRewPriceValueList, EatFriendRewHeartCnt, EatFriendRewId, EatFriendRewCnt, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
+(2301, 'item_2301', 'Item 2301', 'Item 2301', 0, 40, 0, 10, 99, 2, 0, 1, 1, 'Item_2301', 1, 1, 1, 1, 1, 2, '0', '50', 1, '1002', '1', 1, 1, 1, 1, 2, 1, 2301);
+INSERT INTO ItemData (ItemId, ItemGroupId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPriceValue, SellPriceType, SellPriceValue, MaxStack, Grade, ItemType, UseAloneType, PlaceType, IsFloor, IsGround, ResId, FloorType, PlaceWidth, PlaceHeight, DecoPoint, Upgradeable, OpenDataId, OpenValue, ReqItemId, ReqItemValue, IsPass, PassPriceType, PassPriceValue, GrowthTime, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
+(2111, 2, 'item_2111', 'Item 2111', 'Item 2111', 0, 50, 0, 10, 99, 1, 2, 0, 0, 1, 1, 'Item_2111', 1, 1, 1, 1, 1, '1', '1', NULL, NULL, 0, 0, 0, 0, 1, 1, 1, 1, 2, 1, 2111),
+(2112, 2, 'item_2112', 'Item 2112', 'Item 2112', 0, 100, 0, 20, 99, 2, 2, 0, 0, 1, 1, 'Item_2111', 1, 1, 1, 2, 1, '1', '1', '1001', '1', 1, 1, 5, 5, 1, 1, 1, 1, 2, 1, 2112),
+(2113, 2, 'item_2113', 'Item 2113', 'Item 2113', 0, 100, 0, 30, 99, 3, 2, 0, 0, 1, 1, 'Item_2111', 1, 1, 1, 3, 1, '1', '1', '1001', '1', 1, 1, 5, 5, 1, 1, 1, 1, 2, 1, 2113),
+(2114, 2, 'item_2114', 'Item 2114', 'Item 2114', 0, 100, 0, 40, 99, 4, 2, 0, 0, 1, 1, 'Item_2111', 1, 1, 1, 4, 1, '1', '1', '1001', '1', 1, 1, 5, 5, 1, 1, 1, 1, 2, 1, 2114),
+(4101, 0, 'item_4101', 'Item 4101', 'Item 4101', 0, 10, 0, 5, 99, 0, 1, 3, 0, 0, 0, 'Item_4101', 0, 0, 0, 0, 0, NULL, NULL, NULL, NULL, 0, 0, 0, 0, 1, 1, 1, 1, 4, 1, 4101);
 INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPriceValue, SellPriceType, SellPriceValue, MaxStack, ItemType, PlaceType, PlaceSkinType, ResId, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
 (2401, 'item_2401', 'Item 2401', 'Item 2401', 0, 30, 0, 10, 99, 2, 1, 1, 'Item_2401', 1, 1, 1, 1, 2, 1, 2401);
-INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, SellPriceType, MaxStack, ItemType, PlaceType, IsFloor, IsGround, ResId, PlaceWidth, PlaceHeight, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
-(2501, 'item_2501', 'Item 2501', 'Item 2501', 0, 0, 1, 2, 0, 1, 1, 'Item_2501', 2, 2, 1, 0, 0, 0, 2, 1, 2501),
-(2502, 'item_2502', 'Item 2502', 'Item 2502', 0, 0, 1, 2, 0, 1, 1, 'Item_2502', 2, 2, 1, 0, 0, 0, 2, 1, 2502),
-(2503, 'item_2503', 'Item 2503', 'Item 2503', 0, 0, 1, 2, 0, 1, 1, 'Item_2503', 2, 2, 1, 0, 0, 0, 2, 1, 2503);
+INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, SellPriceType, MaxStack, ItemType, PlaceType, IsFloor, IsGround, ResId, FloorType, PlaceWidth, PlaceHeight, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
+(2501, 'item_2501', 'Item 2501', 'Item 2501', 0, 0, 1, 2, 0, 1, 1, 'Item_2501', 1, 2, 2, 1, 0, 0, 0, 2, 1, 2501),
+(2502, 'item_2502', 'Item 2502', 'Item 2502', 0, 0, 1, 2, 0, 1, 1, 'Item_2502', 1, 2, 2, 1, 0, 0, 0, 2, 1, 2502),
+(2503, 'item_2503', 'Item 2503', 'Item 2503', 0, 0, 1, 2, 0, 1, 1, 'Item_2503', 1, 2, 2, 1, 0, 0, 0, 2, 1, 2503);
 INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPriceValue, MaxStack, ItemType, GetPayCashValue, ResId, IsShow, SortIndex) VALUES
 (5001, 'item_5001', 'Item 5001', 'Item 5001', 98, 1100, 1, 101, 10, 'Item_5001', 1, 5001);
 UPDATE ItemData SET Name_Kor = Name_Eng, Name_Jpn = Name_Eng, Desc_Kor = Desc_Eng, Desc_Jpn = Desc_Eng, BuffName_Kor = BuffName_Eng, UseAloneDesc_Kor = UseAloneDesc_Eng, UseAloneDesc_Jpn = UseAloneDesc_Eng;

@@ -1190,7 +1190,8 @@ public class RsGlobalGameStatusMgr : MonoBehaviour
                 RsGlobalUserMgr.Get.MyData.Achievement.SetAchievementInfo(resValrinorSubInfo.changeAchieve,true);
             }
             
-            if(resBase != null && resBase.LevelUpInfo != null )
+            // the cash and item counters wait for the level-up window, which the post handler shows on a level-up only
+            if(resBase != null && resBase.LevelUpInfo != null && resBase.LevelUpInfo.IsLevelUp )
             {
                 CDHudDisplay.SettingBegin(false, false, true, false, true);
             }

@@ -59,10 +59,16 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
-		public void EditRoom_MovesAndFlipsAFurniture()
+		public void EditRoom_MovesAndFlipsAFurniture_NotOntoAnother()
 		{
-			new GameHost();	// a new user's room: 2111 at (8, 2); it lies on the floor as a carpet does, so it may go under 3099
-			BeginEdit("Item_2111");
+			new GameHost();	// a new user's room: 2101 (2 x 2) at (2, 6), the request board at (7, 14), 2111 at (8, 2)
+			BeginEdit("Item_2101");
+			Assert.Contains("ComfirmButton: (disabled)", Do("drag RsUIWindowObjectCircleUI DragArea_BG Item_2503"));
+			Assert.Contains("RsUIWindowObjectCircleUI", Do("click RsUIWindowObjectCircleUI ComfirmButton"));	// no click: still held
+			Do("click RsUIWindowRoomBottomEdit EditComplete");
+			Assert.Equal(6, ServerObject(2101).baseTileCoord_Y);
+
+			BeginEdit("Item_2111");	// dropped beside 3099, on free tiles
 			Do("drag RsUIWindowObjectCircleUI DragArea_BG Item_3099", "click RsUIWindowObjectCircleUI FlipButton", "click RsUIWindowObjectCircleUI ComfirmButton");
 			TileCoord moved = ObjectManager.instance.GetFurnituresByItemId(2111).Single().MyCoord;
 			Assert.False(moved.x == 8 && moved.y == 2);
@@ -98,12 +104,20 @@ namespace ZenteDex.Tests
 		[Fact]
 		public void EditRoom_SellsAFurniture()
 		{
-			new GameHost();	// 1000 gold; 2111 sells for 10
+			new GameHost();	// 1000 gold; 2111 sells for 10; the request board is neither sold nor stored
+			BeginEdit("Item_2503");
+			string screen = Do("click RsUIWindowObjectCircleUI SellButton");
+			Assert.Contains("SellButton: (disabled)", screen);
+			Assert.DoesNotContain("RsUIWindowPopupItemSell", screen);
+			Assert.Contains("KeepButton: (disabled)", screen = Do("click RsUIWindowObjectCircleUI KeepButton"));
+			Assert.Contains("Item_2503", screen.Split('\n').Last());
+			Do("click RsUIWindowObjectCircleUI CancelButton");
 			BeginEdit("Item_2111");
 			Assert.Contains("RsUIWindowPopupItemSell", Do("click RsUIWindowObjectCircleUI SellButton"));
 			Do("click RsUIWindowPopupItemSell Sell");
 			Assert.Contains("RsUIWindowRoomTop: \"1\" \"1010\"", Do("click RsUIWindowRoomBottomEdit EditComplete"));
 			Assert.Null(ServerObject(2111));
+			Assert.NotNull(ServerObject(2503));
 			Assert.Equal(1010, Server().Profile.Gold);
 		}
 
@@ -245,16 +259,17 @@ namespace ZenteDex.Tests
 		[Fact]
 		public void Farm_FinishNowAndHarvest_PayCashAndGiveTheCrop()
 		{
-			new GameHost();	// 20 cash, 5 x 1001
+			new GameHost();	// 20 cash, 5 x 1001; 5 exp short of level 2, whose reward is 1 cash
+			Cheat("ulv.1.5");
 			Plant();
-			FinishNow();
+			Assert.Contains("RsUIWindowRoomTop: \"1\" \"995\" \"19\"", FinishNow());
 			Assert.Equal(eRsFarmState.Complete, ServerPlot().FarmInfo.FarmState);
 
 			Assert.Contains("RsUIWindowMenuGatherTool", Do("touch farm_1"));
 			Do("drag RsUIWindowMenuGatherTool ToolIcon farm_1");
 			Assert.True(PumpUntil(() => RsRequest.HarvestDirectionCount == 0));
-			string screen = Do("show");
-			Assert.Contains("RsUIWindowRoomTop: \"1\" \"995\" \"19\"", screen);
+			string screen = Do("click RsUIWindowLevelUpResult Close");	// the reward's cash flies to the counter
+			Assert.Contains("RsUIWindowRoomTop: \"2\" \"995\" \"20\"", screen);
 			Assert.Contains("Item_2001", screen.Split('\n').Last());	// the plot is free again
 			Assert.Null(ServerPlot().FarmInfo);
 			Assert.Equal(8, Server().Inventory.GetItemCount(1001, Server()));
@@ -272,6 +287,7 @@ namespace ZenteDex.Tests
 			Cheat("gold.5");
 			Plant();
 			Cheat("cash_f.-20");
+			Assert.Contains("RsUIWindowRoomTop: \"1\" \"0\" \"0\"", Do("show"));
 			Assert.Contains("RsUIMessageBox", FinishNow());	// not enough cash
 			Do("click RsUIMessageBox m_Type2_Button_Cancel");
 			Assert.Equal(eRsFarmState.Producing, ServerPlot().FarmInfo.FarmState);

@@ -3,7 +3,8 @@
 //
 // Delivering a click (what a touch on a collider does in NGUI): UICamera.Click(gameObject) sends the
 // "OnClick" message to that object (UIButton runs its onClick delegates, UIToggle flips its value, the
-// project's own OnClick handlers run), then raises UICamera.onClickEvent.
+// project's own OnClick handlers run), then raises UICamera.onClickEvent. A button that is not enabled has its
+// collider off in NGUI, so its object takes no click and no press (nor a drag).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -116,9 +117,18 @@ public class UICamera : MonoBehaviour
         return new List<T>();
     }
 
+    // no touch reaches an object whose button is not enabled (NGUI turns its collider off)
+    static bool TakesTouch(GameObject go)
+    {
+        if (go == null || !go.activeInHierarchy) return false;
+        foreach (UIButton b in go.GetComponents<UIButton>())
+            if (!b.isEnabled) return false;
+        return true;
+    }
+
     public static void Click(GameObject go)
     {
-        if (go == null || !go.activeInHierarchy) return;
+        if (!TakesTouch(go)) return;
         selectedObject = go;
         currentTouchID = -1;
         // the clicked object answers first, then the others hear of the click (a window that closes on a click
@@ -132,7 +142,7 @@ public class UICamera : MonoBehaviour
     // one point to the other; over the field the release lands on the fall-through object.
     public static void Drag(GameObject go, Vector3 dropPoint)
     {
-        if (go == null || !go.activeInHierarchy) return;
+        if (!TakesTouch(go)) return;
         Camera cam = NGUITools.FindCameraForLayer(go.layer);
         Vector3 pressPoint = cam != null ? cam.WorldToScreenPoint(go.transform.position) : Vector3.zero;
         selectedObject = go;
