@@ -61,15 +61,9 @@ namespace ZenteDex.Tests
 		[Fact]
 		public void EditRoom_MovesAndFlipsAFurniture_NotOntoAnother()
 		{
-			new GameHost();	// a new user's room: 2101 (2 x 2) at (2, 6), the request board at (7, 14), 2111 at (8, 2)
-			BeginEdit("Item_2101");
-			Assert.Contains("ComfirmButton: (disabled)", Do("drag RsUIWindowObjectCircleUI DragArea_BG Item_2503"));
-			Assert.Contains("RsUIWindowObjectCircleUI", Do("click RsUIWindowObjectCircleUI ComfirmButton"));	// no click: still held
-			Do("click RsUIWindowRoomBottomEdit EditComplete");
-			Assert.Equal(6, ServerObject(2101).baseTileCoord_Y);
-
-			BeginEdit("Item_2111");	// dropped beside 3099, on free tiles
-			Do("drag RsUIWindowObjectCircleUI DragArea_BG Item_3099", "click RsUIWindowObjectCircleUI FlipButton", "click RsUIWindowObjectCircleUI ComfirmButton");
+			new GameHost();	// a new user's room: 2111 at (8, 2), the NPC shop at (1, 14), 2101 (2 x 2) at (2, 6), the request board at (7, 14)
+			BeginEdit("Item_2111");	// beside the NPC shop, on free tiles
+			Do("drag RsUIWindowObjectCircleUI DragArea_BG Item_2501", "click RsUIWindowObjectCircleUI FlipButton", "click RsUIWindowObjectCircleUI ComfirmButton");
 			TileCoord moved = ObjectManager.instance.GetFurnituresByItemId(2111).Single().MyCoord;
 			Assert.False(moved.x == 8 && moved.y == 2);
 			Assert.Contains("RsUIWindowMainMenu", Do("click RsUIWindowRoomBottomEdit EditComplete"));
@@ -78,6 +72,12 @@ namespace ZenteDex.Tests
 			Assert.Equal(moved.x, server.baseTileCoord_X);
 			Assert.Equal(moved.y, server.baseTileCoord_Y);
 			Assert.True(server.isFlip);
+
+			BeginEdit("Item_2101");	// onto the request board
+			Assert.Contains("ComfirmButton: (disabled)", Do("drag RsUIWindowObjectCircleUI DragArea_BG Item_2503"));
+			Assert.Contains("RsUIWindowObjectCircleUI", Do("click RsUIWindowObjectCircleUI ComfirmButton"));	// no click: still held
+			Do("click RsUIWindowRoomBottomEdit EditComplete");
+			Assert.Equal(6, ServerObject(2101).baseTileCoord_Y);
 		}
 
 		[Fact]
