@@ -23,6 +23,11 @@ namespace ZenteDex.Start
 			{
 				// the scene holds the logo tween inactive: the splash shows it once the movie has played
 				new GameObject("Splash").AddComponent<RsUIRootSplash>().tweenSplahDORTELIX.gameObject.SetActive(false);
+				// and the music player, kept over the scenes (IsDontDestroyOnLoad), with its track (no art: a blank clip)
+				RsBGMPlay bgm = new GameObject("BGMPlay").AddComponent<RsBGMPlay>();
+				GameObject track = new GameObject("BGM");
+				track.transform.SetParent(bgm.transform, false);
+				bgm.AudioSourceList.Add(track.AddComponent<AudioSource>());
 			});
 			PlayerLoopStandIn.RegisterScene("MainLogin", () => new GameObject("Start").AddComponent<RsStartLogin>());
 			PlayerLoopStandIn.RegisterScene("MainPatch", () => new GameObject("Patch").AddComponent<RsUIPatcher>());

@@ -1093,6 +1093,31 @@ public class RsPlatformMgr : MonoBehaviour
 
 	public void DoUnregister()
 	{
+		StartCoroutine(_DoUnregister());
+	}
+
+	private IEnumerator _DoUnregister()
+	{
+		RsUIGlobalCommon.Get.SetActivePacketWaitWindow("_DoUnregister", true);
+		yield return new WaitForEndOfFrame();
+		NZResult unregisterResult = null;
+		NZAuth.Unregister(delegate(NZResult result)
+		{
+			unregisterResult = result;
+		});
+		while (unregisterResult == null)
+		{
+			yield return null;
+		}
+		RsUIGlobalCommon.Get.SetActivePacketWaitWindow("_DoUnregister", false);
+		if (unregisterResult.isSuccess)
+		{
+			RsGlobalGameStatusMgr.Get.CurrentStatus = eRsGameStatus.Leave;
+		}
+		else
+		{
+			RsDebug.LogWarning(eRsDebug.Valrinor, "Platform.DoUnregister failed [ code = {0} ]", unregisterResult.code);
+		}
 	}
 
 	public void ShowNoticeView()

@@ -187,12 +187,19 @@ public static partial class RsRequest
         return eCommonResponse.PassThrough;
     }
 
-    // Leaving unregisters the platform account; the game then returns to the login screen.
+    // Leaving unregisters the platform account (the platform then leaves) or removes the local user from the local
+    // store; the game then returns to the login screen.
     public static void Do_Leave()
     {
         if (RsNetwork.Get.Kind == eRsNetworkKind.Valrinor)
+        {
             RsPlatformMgr.Get.DoUnregister();
+            return;
+        }
 
+        RsGlobalLocalDBMgr.IsLocalDbAvailable = true;
+        RsGlobalLocalDBMgr.Get.UserDB.DelData(RsNetwork.Get.UserID);
+        RsGlobalLocalDBMgr.IsLocalDbAvailable = false;
         RsGlobalGameStatusMgr.Get.CurrentStatus = eRsGameStatus.Leave;
     }
 

@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using ZenteDex.GameData;
@@ -42,6 +44,37 @@ namespace ZenteDex.Tests
 			Assert.Contains("[status Playing]", screen);
 			Assert.DoesNotContain("RsUIWindowAccountCreate", screen);
 			Assert.Equal("Alice", RsGlobalUserMgr.Get.MyData.Profile.NickName);
+		}
+
+		[Fact]
+		public void Leave_RemovesTheLocalUser_TheSameNameThenCreatesAnAccount()
+		{
+			GameHost host = new GameHost();
+			host.Do("click RsUIWindowMainMenu Setting");
+			host.Do("click RsUIWindowGameOption Leave");
+			Assert.Contains("\"Option_Deactivate_Success\"", host.Do("click RsUIMessageBox m_Type2_Button_Ok"));
+			Assert.Null(GameHost.Server(host.UserID));
+			Assert.DoesNotContain(host.UserID, File.ReadAllText(Path.Combine(Application.persistentDataPath, "LocalUserData.xml")));
+
+			host.Do("click RsUIMessageBox m_Type1_Button_Ok");
+			host.Do("type RsUIWindowLoginMain InputName " + host.UserID);
+			string screen = host.Do("click RsUIWindowLoginMain OnButton_LoginToLocal");
+			Assert.Contains("[status Prologue]", screen);
+			Assert.Contains("RsUIWindowAccountCreate", screen);
+		}
+
+		[Fact]
+		public void NpcVisit_WhenItsTimeHasCome_AnNpcIsInTheField_AndItsTouchSaysItsLine()
+		{
+			GameHost.ToLoginWindow();
+			RsGlobalLocalDBMgr.Get.GameOption.NPC_Visit_Time = new DateTime(2000, 1, 1, 0, 0, 0, DateTimeKind.Utc);	// the saved visit time, long past
+			RsGlobalLocalDBMgr.Get.SaveOption();
+			GameHost host = new GameHost();	// into the room, which reads it
+
+			string npc = GameHost.Line(host.Do("show"), "field:").Split(' ').FirstOrDefault(o => o.StartsWith("Npc_"));
+			Assert.NotNull(npc);
+			string name = "Npc " + npc.Substring(4);
+			Assert.Equal("RsUIWindowNPCTalk: \"" + name + "\" \"" + name + " hello\"", GameHost.Line(host.Do("touch " + npc), "RsUIWindowNPCTalk:"));
 		}
 
 		[Fact]
