@@ -2232,6 +2232,7 @@ public static class RsNetPacketProcess
 				dbEater.UserID		= dbUser.Profile.UserID;
 				dbEater.ProfileUrl	= dbUser.Profile.ProfileUrl;
 				dbFieldObject.EaterList.Add(dbEater);
+				dbUser.Friend.AddEatFoodInfo(data.OwnerId, data.FieldObject_UniqueKey);
 
 				DBC_ItemData itemData = dbFieldObject.ItemData;
 				if (itemData.EatFriendRewHeartCnt > 0)

@@ -156,7 +156,7 @@ public class RsUIWindowQuestMain : RsUIWindow
     }
 
     /// <summary>
-    /// 단계를 재화를 내고 완료한다.
+    /// 단계를 재화를 내고 완료한다: 값이 모자라면 알리고, 아니면 값을 묻고 보낸다.
     /// </summary>
     public void OnButton_StepPass(int stepIndex)
     {
@@ -164,6 +164,16 @@ public class RsUIWindowQuestMain : RsUIWindow
         if (stepInfo == null || stepInfo.IsComplete)
             return;
 
+        Ref_PriceType priceType = stepInfo.StepData.PassPriceType;
+        if (!RsGlobalUserMgr.Get.MyData.Profile.PaymentPrice(priceType, stepInfo.GetPassPriceValue(), true))
+            RsUtil.ShowNotEnoughValueMsgBox(priceType);
+        else
+            RsString.MsgBox(Ref_MessageBox.Cash_Pay_Ask, (msgBox, result) => { if (result == Type_MessageBoxResult.Ok) SendStepPass(stepInfo); },
+                stepInfo.GetPassPriceValue(), DBC_PriceType.GetData((int)priceType).Name);
+    }
+
+    private void SendStepPass(CDQuestStepInfo stepInfo)
+    {
         if (RsNetwork.Get.Kind == eRsNetworkKind.Valrinor)
         {
             RsTask.Get.Request(RsRequest._CompleteQuestStepUsingMoneyReq(m_QuestId, stepInfo.StepId));

@@ -61,6 +61,7 @@ namespace ZenteDex.Tests
 			Do("click RsUIWindowRoomQuest QuestListOpen");
 			Do("click RsUIWindowRoomQuest RsUILayoutQuestSlot#1");
 			Do("click RsUIWindowQuestMain StepPass1");
+			Do("click RsUIMessageBox m_Type2_Button_Ok");	// its price asked
 			return Do("click RsUIWindowQuestMain Complete");
 		}
 
@@ -157,7 +158,6 @@ namespace ZenteDex.Tests
 		[Fact]
 		public void Quest_StepPassedForCash_ThenCompleted_PaysTheReward()
 		{
-			Console("cash_f.100");
 			Console("questclear");
 			Console("quest.2");
 			Back();
@@ -168,9 +168,16 @@ namespace ZenteDex.Tests
 			// a quest whose steps are not done offers no complete button
 			Assert.DoesNotContain("Complete:", screen);
 
-			int cash = Server().Profile.Cash_Free, items = Server().GetItemCurrentCount(2201);
-			Assert.Contains("Complete:", Do("click RsUIWindowQuestMain StepPass1"));
-			Assert.Equal(cash - 5, Server().Profile.Cash_Free);
+			// the pass costs 5 cash: refused short of it, the step stays open; else asked, then paid
+			SetCash(2);
+			Assert.Contains("\"NotEnough_Cash\"", Line(Do("click RsUIWindowQuestMain StepPass1"), "RsUIMessageBox:"));
+			Assert.DoesNotContain("Complete:", Do("click RsUIMessageBox m_Type2_Button_Cancel"));
+			Assert.Equal(2, Server().Profile.Cash_Free);
+			SetCash(100);
+			int items = Server().GetItemCurrentCount(2201);
+			Assert.Contains("\"Cash_Pay_Ask\"", Line(Do("click RsUIWindowQuestMain StepPass1"), "RsUIMessageBox:"));
+			Assert.Contains("Complete:", Do("click RsUIMessageBox m_Type2_Button_Ok"));
+			Assert.Equal(95, Server().Profile.Cash_Free);
 
 			Assert.StartsWith("RsUIWindowQuestResult: \"Quest 2\"", Line(Do("click RsUIWindowQuestMain Complete"), "RsUIWindowQuestResult:"));
 			Assert.Equal(items + 1, Server().GetItemCurrentCount(2201));
@@ -189,8 +196,13 @@ namespace ZenteDex.Tests
 			Assert.True(Server().Achievement.AchieveInfoCompleteDict.ContainsKey(2));
 			Assert.Equal(cash + 5, Server().Profile.Cash_Free);
 
+			// the claimed slot now shows the unfinished Achievement 1: no claim button, nothing more is paid
+			Assert.Contains("\"Achievement 1\"", Line(Do("click RsUIWindowAchieveCompletePopup Close"), "RsUILayoutAchieveMainSlot#1:"));
+			Assert.StartsWith("RsUIWindowAchievement has no control", Do("click RsUIWindowAchievement Btn_GetReward"));
+			Assert.False(Server().Achievement.AchieveInfoCompleteDict.ContainsKey(1));
+			Assert.Equal(cash + 5, Server().Profile.Cash_Free);
+
 			// the title tab lists the achievement's title: use it, then clear it
-			Do("click RsUIWindowAchieveCompletePopup Close");
 			Assert.Contains("\"Title 2\"", Line(Do("click RsUIWindowAchievement Toggle_TitleNames"), "RsUILayoutTitleNameSlot#1:"));
 			Do("click RsUIWindowAchievement Btn_UseTitle");
 			Assert.Equal(2, Server().Achievement.CurrentAchiveTitieID);

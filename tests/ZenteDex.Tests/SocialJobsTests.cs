@@ -21,6 +21,11 @@ namespace ZenteDex.Tests
 				// the friend plants a crop on the plot of their field: a growing crop holds a heart for visitors
 				Friend.Do("touch Item_2001");
 				Friend.Do("drag RsUIWindowFarmingBottomList RsUILayoutFarmingSlot#1 Item_2001");
+				// and places a dish (item 2301, 2 servings) from the edit mode's inventory
+				Cheat("item.2301.1");
+				foreach (string line in new[] { "touch Item_2111 hold", "click RsUIWindowObjectCircleUI CancelButton", "click RsUIWindowRoomBottomEdit RsUILayoutInventorySlot#1",
+					"click RsUIWindowItemInfo Use", "click RsUIWindowObjectCircleUI ComfirmButton", "click RsUIWindowRoomBottomEdit EditComplete" })
+					Friend.Do(line);
 				Me = new GameHost();
 			}
 		}
@@ -112,6 +117,7 @@ namespace ZenteDex.Tests
 			Console("ulv.1.5");
 			Console("uexp.10");
 			Do("click RsUIWindowLevelUpResult Share");
+			Do("type RsUIWindowTimelineWrite InputContent Level up");
 			return Do("click RsUIWindowTimelineWrite Write");
 		}
 
@@ -133,9 +139,13 @@ namespace ZenteDex.Tests
 			int followers = Server(u.Friend.UserID).Profile.Followers;
 			Assert.Contains("\"Friend_Search_Failed_Short\"", Line(Search("N"), "RsUIMessageBox:"));
 			Ok();
+			Do("type RsUIWindowFriendAdd m_SearchInput Nobody");
+			Assert.Contains("\"Dsc_search_none\"", Line(Do("click RsUIWindowFriendAdd Search"), "RsUIWindowFriendAdd:"));	// the no-result widget
 
 			Do("type RsUIWindowFriendAdd m_SearchInput " + u.Friend.NickName);
-			string slot = Slot(Do("click RsUIWindowFriendAdd Search"), "RsUILayoutFriendAddSlot", u.Friend.NickName);
+			string screen = Do("click RsUIWindowFriendAdd Search");
+			Assert.DoesNotContain("Dsc_search_none", Line(screen, "RsUIWindowFriendAdd:"));
+			string slot = Slot(screen, "RsUILayoutFriendAddSlot", u.Friend.NickName);
 			Assert.Contains("\"Friend_Follow_Success\"", Line(Do("click RsUIWindowFriendAdd " + slot), "RsUIMessageBox:"));
 			Assert.True(Server(u.Me.UserID).Friend.IsFollowFriend(u.Friend.UserID));
 			Assert.Equal(followers + 1, Server(u.Friend.UserID).Profile.Followers);
@@ -199,6 +209,20 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
+		public void EatFood_TheFriendsDishIsEatenOnce_ASecondVisitOffersItNoMore()
+		{
+			OpenFriendProfile();
+			Assert.Contains("Button_DefaultBalloonIcon(Clone)", Line(Do("click RsUIWindowPopupFriendProfile Visit"), "field:"));
+			Do("touch Button_DefaultBalloonIcon(Clone)");
+			long hearts = Server(u.Me.UserID).Profile.Heart;
+			Back();
+			OpenFriendProfile();
+			Assert.DoesNotContain("Button_DefaultBalloonIcon", Line(Do("click RsUIWindowPopupFriendProfile Visit"), "field:"));
+			Assert.Equal(hearts, Server(u.Me.UserID).Profile.Heart);
+			Assert.Equal(1, Server(u.Friend.UserID).Home.FieldDic[1].GetFieldObjectsByItemId(2301).Single().RemainCount);
+		}
+
+		[Fact]
 		public void WriteGameFeed_ALevelUpShared_IsStored_AndTheTimelineShowsIt()
 		{
 			int count = ServerArticles(u.Me.UserID).Count;
@@ -206,8 +230,11 @@ namespace ZenteDex.Tests
 			Assert.Equal(count + 1, ServerArticles(u.Me.UserID).Count);
 			RsDBGameFeedArticle article = ServerArticles(u.Me.UserID).Values.Last();
 			Assert.Equal((int)Ref_GameFeed.LEVELUP, article.type);
+			Assert.Equal("Level up", article.content);	// the typed text
 			Back();
-			Assert.Contains("\"" + u.Me.UserID + "\"", Timeline());
+			string slot = Timeline();
+			Assert.Contains("\"" + u.Me.UserID + "\"", slot);
+			Assert.Contains("\"Level up\"", slot);
 		}
 
 		[Fact]

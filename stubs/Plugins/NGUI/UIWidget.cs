@@ -132,7 +132,7 @@ public class UILabel : UIWidget
 {
     public enum Effect { None, Shadow, Outline }
 
-    string mText = "";
+    [SerializeField] string mText = "";
     public string text { get { return mText; } set { mText = value ?? ""; } }
     public Color effectColor = Color.black;
     public Effect effectStyle;
