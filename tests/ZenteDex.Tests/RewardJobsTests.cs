@@ -296,19 +296,5 @@ namespace ZenteDex.Tests
 			LogBackIn();
 			Assert.Equal(m_Host.UserID, SavedOption().LastUserID);
 		}
-
-		[Fact]
-		public void Options_Leave_AsksFirst_CancelKeepsPlaying_OkReturnsToLogin()
-		{
-			Do("click RsUIWindowMainMenu Setting");
-			Assert.Contains("\"Option_Deactivate_Ask\"", Line(Do("click RsUIWindowGameOption Leave"), "RsUIMessageBox:"));
-			Do("click RsUIMessageBox m_Type2_Button_Cancel");
-			Assert.Equal(eRsGameStatus.Playing, GameHost.Status);
-
-			Do("click RsUIWindowGameOption Leave");
-			Assert.Contains("RsUIWindowLoginMain:", Do("click RsUIMessageBox m_Type2_Button_Ok"));
-			Assert.Equal(eRsGameStatus.Login, GameHost.Status);
-			LogBackIn();
-		}
 	}
 }

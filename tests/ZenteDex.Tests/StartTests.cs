@@ -47,10 +47,13 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
-		public void Leave_RemovesTheLocalUser_TheSameNameThenCreatesAnAccount()
+		public void Leave_AsksFirst_CancelKeepsPlaying_OkRemovesTheLocalUser_TheSameNameThenCreatesAnAccount()
 		{
 			GameHost host = new GameHost();
 			host.Do("click RsUIWindowMainMenu Setting");
+			Assert.Contains("\"Option_Deactivate_Ask\"", GameHost.Line(host.Do("click RsUIWindowGameOption Leave"), "RsUIMessageBox:"));
+			host.Do("click RsUIMessageBox m_Type2_Button_Cancel");
+			Assert.Equal(eRsGameStatus.Playing, GameHost.Status);
 			host.Do("click RsUIWindowGameOption Leave");
 			Assert.Contains("\"Option_Deactivate_Success\"", host.Do("click RsUIMessageBox m_Type2_Button_Ok"));
 			Assert.Null(GameHost.Server(host.UserID));
