@@ -505,6 +505,8 @@ public static partial class RsRequest
         RsGlobalUserMgr.Get.MyData.Profile.SetByDB(res.money);
         CDEditMode.Get.EditProfile.SetByDB(res.money);
 
+        if (RsUIMode.WindowDressRoom.isActiveAndEnabled)
+            RsUIMode.WindowDressRoom.UpdateDressItemList();
         RsUIGlobalWindowMgr.Get.ShowWindow(eRsWindowType.invenroty_popup_expand, false);
 
         // Runs last, once ids, slot counts and money are all updated.
@@ -536,6 +538,8 @@ public static partial class RsRequest
         CDEditMode.Get.EditProfile.PaymentPrice(res.priceType, res.priceValue, false); // 수정시에 가격 지불
         RsGlobalUserMgr.Get.MyData.Profile.PaymentPrice(res.priceType, res.priceValue, false);
 
+        if (RsUIMode.WindowDressRoom.isActiveAndEnabled)
+            RsUIMode.WindowDressRoom.UpdateDressItemList();
         RsUIGlobalWindowMgr.Get.ShowWindow(eRsWindowType.invenroty_popup_expand, false);
 
         RsGlobalUserMgr.Get.MyData.LateUpdateInfo();

@@ -68,10 +68,11 @@ public class RsUILayoutTextSlot : RsUILayoutDrawItem
 
     public void OnDrawItemClick()
     {
-        if (OwnerDrawData != null)
+        // A tapped value is brought to the middle of its picker, where the edit window reads it.
+        RsUILayoutScrollView picker = mLayoutSystem as RsUILayoutScrollView;
+        if (picker != null && OwnerItem != null)
         {
-            // The text data is fetched but not used, so a tap has no effect.
-            TextData textData = OwnerDrawData as TextData;
+            picker.FocusLayoutRect(OwnerItem, eRsLayoutAlign.Center);
         }
     }
 }

@@ -44,6 +44,12 @@ namespace ZenteDex.Tests
 			return line.Substring(0, line.IndexOf(':'));
 		}
 
+		// how many slots of that type the screen shows
+		static int SlotCount(string screen, string type)
+		{
+			return screen.Split('\n').Count(l => System.Text.RegularExpressions.Regex.IsMatch(l.Trim(), "^" + type + @"#\d+:"));
+		}
+
 		static string Stack(int count, int itemId) { return "\"" + count + "\" \"Item " + itemId + "\""; }
 
 		// the inventory's slot of a stack item (held twice or more, so its count shows), clicked: the item's info window
@@ -106,7 +112,7 @@ namespace ZenteDex.Tests
 			Assert.Contains("\"" + next.AddCnt + "\" \"" + next.BuyPriceValue + "\"", popup);
 			string screen = Extend(next.BuyPriceType);
 
-			Assert.Equal(next.MaxCnt, screen.Split('\n').Count(l => System.Text.RegularExpressions.Regex.IsMatch(l.Trim(), @"^RsUILayoutInventorySlot#\d+:")));
+			Assert.Equal(next.MaxCnt, SlotCount(screen, "RsUILayoutInventorySlot"));
 			Assert.Equal(next.InvenId, Server().Inventory.InventorySlotExpandID);
 			Assert.Equal(money - next.BuyPriceValue, Money(next.BuyPriceType));
 		}
@@ -152,15 +158,17 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
-		public void Dye_ColoursTheChosenClothWithOneOfTheDyesColours_AndUsesTheDye()
+		public void Dye_ColoursTheChosenClothWithOneOfTheDyesColours_AndUsesTheDye_ThenExitLeavesIt()
 		{
 			Cheat("item.4001.2");
 			int dyes = Count(4001);
 			long cloth = My.Inventory.GetUniqItemByItemID(3101)[0].Item_UniqueKey;
 
-			// the dye's Use opens the dye window; the cloth's slot there, dye, and dye again in the ready window
+			// the dye's Use opens the dye window (dye with no cloth chosen does nothing); the cloth's slot there, dye, and
+			// dye again in the ready window
 			ShowInfo(4001);
 			string screen = Do("click RsUIWindowItemInfo Use");
+			Assert.DoesNotContain("RsUIWindowDyeReady:", Do("click RsUIWindowDyeMain Dye"));
 			Do("click RsUIWindowDyeMain " + Slot(screen, "RsUILayoutInventorySlot", "\"Item 3101\""));
 			Assert.Contains("\"Item 3101\"", Line(Do("click RsUIWindowDyeMain Dye"), "RsUIWindowDyeReady:"));
 			screen = Do("click RsUIWindowDyeReady Dye");
@@ -169,6 +177,10 @@ namespace ZenteDex.Tests
 			Assert.Contains(color, DBC_ItemData.GetData(4001).DyeColorIdListArray);
 			Assert.Contains("\"" + DBC_ColorListData.GetData(color).Name + "\"", Line(screen, "RsUIWindowDyeResult:"));
 			Assert.Equal(dyes - 1, Count(4001));
+
+			// Ok closes the result, Exit leaves the dye window
+			Assert.DoesNotContain("RsUIWindowDyeResult:", Do("click RsUIWindowDyeResult Ok"));
+			Assert.Equal("", Line(Do("click RsUIWindowDyeMain Exit"), "RsUIWindowDye"));
 		}
 
 		// the upgradeable furniture of the new user's field (item group 2: 2111 to 2114, all shown as Item_2111)
@@ -184,8 +196,9 @@ namespace ZenteDex.Tests
 		}
 
 		// the crafting table touched (an upgrade still running is waited for and its result taken first), its upgrade
-		// button, then start: the next grade's price and materials are paid
-		string StartUpgrade()
+		// button, then start: the next grade's price and materials are paid (with pass, the cash for finishing it at once is
+		// given first: the upgrade's real-time wait runs from the start)
+		string StartUpgrade(bool pass = false)
 		{
 			if (Upgrading())
 			{
@@ -194,6 +207,8 @@ namespace ZenteDex.Tests
 			}
 			Cheat("item.1001.1");
 			Cheat("gold.200");
+			if (pass)
+				Cheat("cash_f." + DBC_ItemData.GetData(RsNetGameData.Get.GetNextGradeItemID(2, Upgradeable().ItemData.Grade + 1)).PassPriceValue);
 			Do("touch Item_2111");
 			Assert.Contains("\"Item " + RsNetGameData.Get.GetNextGradeItemID(2, Upgradeable().ItemData.Grade + 1) + "\"", Line(Do("click RsUIWindowCraftingDetail Upgrade"), "RsUIWindowItemUpgrade:"));
 			return Do("click RsUIWindowItemUpgrade Start");
@@ -233,9 +248,8 @@ namespace ZenteDex.Tests
 		[Fact]
 		public void Upgrade_FinishedAtOnce_FromTheProgressBalloon_PaysThePassPrice()
 		{
-			StartUpgrade();
+			StartUpgrade(true);
 			DBC_ItemData next = DBC_ItemData.GetData(RsNetGameData.Get.GetNextGradeItemID(2, Upgradeable().ItemData.Grade + 1));
-			Cheat("cash_f." + next.PassPriceValue);
 			int cash = Server().Profile.Cash_Free;
 
 			Assert.Contains("Cash_Pay_Ask", Line(Do("touch UI_UpgradeProgress(Clone)"), "RsUIMessageBox:"));
@@ -306,7 +320,9 @@ namespace ZenteDex.Tests
 
 			Do("click RsUIWindowMainMenu Dressroom");
 			Assert.Contains("\"" + next.AddCnt + "\" \"" + next.BuyPriceValue + "\"", Line(Do("click RsUIWindowDressRoom Extend"), "RsUIWindowPopupExtend:"));
-			Assert.Contains("\"" + next.MaxCnt + "\"", Line(Extend(next.BuyPriceType), "RsUIWindowDressRoom:"));
+			string screen = Extend(next.BuyPriceType);
+			Assert.Contains("\"" + next.MaxCnt + "\"", Line(screen, "RsUIWindowDressRoom:"));
+			Assert.Equal(next.MaxCnt, SlotCount(screen, "RsUILayoutDressRoomSlot"));
 
 			RsDBUser server = Server();
 			Assert.Equal(next.DressroomId, server.Inventory.DressRoomExpandDataID);
@@ -317,15 +333,35 @@ namespace ZenteDex.Tests
 		// the room's profile picture: the player's profile
 		string Profile() { return Do("click RsUIWindowRoomTop Profile"); }
 
+		// a birthday picker's slot showing that value tapped: the value comes to the picker's middle, which the window reads
+		// (the year's slots come first, then the month's, then the day's: a value's last slot is the day's)
+		string Tap(string screen, int value, bool day)
+		{
+			var slots = screen.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("RsUILayoutTextSlot#") && l.EndsWith(": \"" + value + "\""));
+			string slot = day ? slots.Last() : slots.First();
+			return Do("click RsUIWindowPopupEdit " + slot.Substring(0, slot.IndexOf(':')));
+		}
+
 		[Fact]
-		public void Profile_EditInfo_SavesTheGender()
+		public void Profile_EditInfo_SavesTheGenderAndBirthday_AndRefusesAnImpossibleDate()
 		{
 			Assert.Contains("\"" + My.Profile.NickName + "\"", Line(Profile(), "RsUIWindowPopupProfile:"));
 			Do("click RsUIWindowPopupProfile Edit");
 			Do("click RsUIWindowPopupEdit Female");
 
+			// the birthday shown, February, the day picker tapped on to the 31st: refused; then March
+			string screen = Tap(Do("click RsUIWindowPopupEdit ShowBirthday"), 2, false);
+			for (int day = 3; day <= 31; day += 2)
+				screen = Tap(screen, day, true);
+			Assert.Contains("Profile_Birthday_Error", Line(Do("click RsUIWindowPopupEdit Edit"), "RsUIMessageBox:"));
+			Tap(Do("click RsUIMessageBox m_Type2_Button_Ok"), 3, false);
+
 			Assert.Contains("\"" + (int)RsFriendInfo.eGender.FeMale + "\"", Line(Do("click RsUIWindowPopupEdit Edit"), "RsUIWindowPopupProfile:"));
-			Assert.Equal((int)RsFriendInfo.eGender.FeMale, Server().Profile.Gender);
+			RsDBProfile server = Server().Profile;
+			Assert.Equal((int)RsFriendInfo.eGender.FeMale, server.Gender);
+			Assert.True(server.ShowBirthday);
+			Assert.Equal((3, 31), (server.Birthday.Month, server.Birthday.Day));
+			Assert.Equal(server.Birthday, My.Profile.Birthday);
 		}
 
 		[Fact]
@@ -333,7 +369,8 @@ namespace ZenteDex.Tests
 		{
 			Profile();
 			Do("click RsUIWindowPopupProfile EditMessage");
-			Do("type RsUIWindowPopupEditMessage m_Input Hello there");
+			// the characters left fall as the text is typed
+			Assert.Contains("\"" + (RsServerConstants.Get.USER_GREETING_TEXT_MAX - 11) + "\"", Line(Do("type RsUIWindowPopupEditMessage m_Input Hello there"), "RsUIWindowPopupEditMessage:"));
 
 			Assert.Contains("\"Hello there\"", Line(Do("click RsUIWindowPopupEditMessage Edit"), "RsUIWindowPopupProfile:"));
 			Assert.Equal("Hello there", Server().Profile.TodayMessage);
