@@ -396,6 +396,19 @@ public class RsGlobalGameStatusMgr : MonoBehaviour
                         InitGameComponent();
                         break;
                     case eRsGameStatus.GameServerConnect:
+                        // The messages that follow the login are kept until _PlayingStart runs them
+                        // (ExecuteLater) in the room.
+                        RsGameServerMessage.Get.SetExecuteKind<GoodsDiscountRateInfoGsm>(eGSMExecuteKind.SaveValue);
+                        RsGameServerMessage.Get.SetExecuteKind<FriendInfosGsm>(eGSMExecuteKind.SaveValue);
+                        RsGameServerMessage.Get.SetExecuteKind<BlockingIdsGsm>(eGSMExecuteKind.SaveValue);
+                        RsGameServerMessage.Get.SetExecuteKind<BlockerIdsGsm>(eGSMExecuteKind.SaveValue);
+                        RsGameServerMessage.Get.SetExecuteKind<UserRequestResultGsm>(eGSMExecuteKind.SaveValue);
+                        RsGameServerMessage.Get.SetExecuteKind<UserMarketSalesGsm>(eGSMExecuteKind.SaveValue);
+                        RsGameServerMessage.Get.SetExecuteKind<FoodInfosGsm>(eGSMExecuteKind.SaveValue);
+                        RsGameServerMessage.Get.SetExecuteKind<UserAchievementInfoGsm>(eGSMExecuteKind.SaveValue);
+                        RsGameServerMessage.Get.SetExecuteKind<UserTutorialsGsm>(eGSMExecuteKind.SaveValue);
+                        RsGameServerMessage.Get.SetExecuteKind<TimelineInfoGsm>(eGSMExecuteKind.SaveValue);
+                        RsGameServerMessage.Get.SetExecuteKind<GuestBookInfoGsm>(eGSMExecuteKind.SaveValue);
                         // An empty UserID cannot log in; the only way forward is quitting the app.
                         if (string.IsNullOrEmpty(RsNetwork.Get.UserID) == false)
                             RsRequest.Do_Login ( false );

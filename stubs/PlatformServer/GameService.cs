@@ -1,7 +1,12 @@
 // Part of the platform server stand-in (see PlatformServer.cs): one game-server WebSocket
-// connection. The game's own server is not rebuilt: after the login carried in "?prereq=", each
-// request is answered with the server time and the request body as its data.
+// connection. The game's own server is not rebuilt and keeps no game rules: after the login
+// carried in "?prereq=", the login answers with a new player's data in its plainest form (level 1,
+// nothing owned, the first field with its first zone) and the time to the next daily reset (UTC
+// midnight); the daily reset answers that time again; the login's extra request is followed by the
+// game-server messages the game waits for, each empty; every other request is answered with the
+// server time and empty data.
 using System;
+using System.Collections.Generic;
 using System.Text;
 using System.Threading;
 using System.Text.Json.Nodes;
@@ -14,6 +19,7 @@ namespace Platform
     {
         readonly PlatformServer server;
         bool authorized;
+        string playerId;
 
         internal GameService(PlatformServer server)
         {
@@ -28,6 +34,7 @@ namespace Platform
             var frame = JsonNode.Parse(login).AsArray();
             var body = frame.Count > 2 ? frame[2].AsObject() : new JsonObject();
             authorized = server.IsGameLoginValid(body);
+            playerId = (string)body["playerId"];
             server.Record("game:" + (frame.Count > 0 ? (string)frame[0] : ""), body);
             // Answered a moment later: the websocket-sharp client stops reading if a frame arrives
             // while it is still opening.
@@ -45,9 +52,101 @@ namespace Platform
             var content = authorized ? new JsonObject
             {
                 ["utcNow"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
-                ["data"] = body == null ? null : body.DeepClone(),
+                ["data"] = Answer(uri),
             } : null;
             Send(PlatformServer.Frame(uri, frame[1], authorized ? 200 : 401, authorized ? "OK" : "Unauthorized", content));
+            if (authorized && uri == "myhome_game://v1/session/loginExtra")
+            {
+                // pushed with a transaction number no request has (the SDK's are never 0)
+                foreach (var message in Messages)
+                    Send(new JsonArray("myhome_game://v1/gsm/" + message.Key, new JsonObject { ["txNo"] = 0 }, message.Value.DeepClone()).ToJsonString());
+            }
         }
+
+        JsonObject Answer(string uri)
+        {
+            switch (uri)
+            {
+                case "myhome_game://v1/session/login2":
+                    return new JsonObject
+                    {
+                        ["intervalNextDailyReset"] = ToNextDailyReset(),
+                        ["dailyReset"] = false,
+                        ["gmPopUpInducingPurchaseList"] = new JsonArray(),
+                        ["periodicQuests"] = new JsonArray(),
+                        ["periodicAchievements"] = new JsonArray(),
+                        ["userInfo"] = new JsonObject
+                        {
+                            ["profile"] = Profile(),
+                            // the tutorials are the game's (its local kind plays them); this player has them behind
+                            ["gameData"] = new JsonObject { ["playerId"] = playerId, ["level"] = 1, ["completedAllTutorial"] = 2 },
+                            ["stackItemInventory"] = new JsonObject(),
+                            ["dressroomItems"] = new JsonObject(),
+                            ["equipedDressroomItems"] = new JsonObject(),
+                            ["npcGoodFeelExps"] = new JsonObject(),
+                            ["quests"] = new JsonObject(),
+                        },
+                        ["userFieldData"] = new JsonObject
+                        {
+                            ["playerId"] = playerId,
+                            ["fields"] = new JsonArray(new JsonObject { ["fieldId"] = server.StartFieldId }),
+                            ["zones"] = new JsonArray(new JsonObject { ["fieldId"] = server.StartFieldId, ["zoneId"] = server.StartZoneId }),
+                            ["fieldObjects"] = new JsonArray(),
+                        },
+                    };
+                case "myhome_game://v1/session/resetDailyUserGameData":
+                    return new JsonObject { ["intervalNextDailyReset"] = ToNextDailyReset() };
+            }
+            string empty;
+            return (JsonObject)JsonNode.Parse(Empty.TryGetValue(uri, out empty) ? empty : "{}");
+        }
+
+        // What a new player has where the game reads a list: nothing.
+        static readonly Dictionary<string, string> Empty = new Dictionary<string, string>
+        {
+            { "myhome_game://v1/promotion/checkInGamePromotion", "{\"rewards\": [], \"dailyRewardHistory\": [], \"dailyRewardMaster\": []}" },
+            { "myhome_game://v1/shop/get/npcshopgoods", "{\"money\": {}, \"npcShopItems\": []}" },
+        };
+
+        JsonObject Profile()
+        {
+            var profile = (JsonObject)server.StartLook.DeepClone();
+            profile["playerId"] = playerId;
+            profile["nickname"] = playerId;
+            profile["level"] = 1;
+            return profile;
+        }
+
+        static long ToNextDailyReset()
+        {
+            var now = DateTimeOffset.UtcNow;
+            return (long)(new DateTimeOffset(now.UtcDateTime.Date.AddDays(1), TimeSpan.Zero) - now).TotalMilliseconds;
+        }
+
+        // The messages a new player's login brings: nothing held, no friends, no counts.
+        static readonly JsonObject Messages = new JsonObject
+        {
+            ["GoodsDiscountRateInfoGsm"] = new JsonObject { ["goodsDiscountRateInfo"] = new JsonObject() },
+            ["FriendInfosGsm"] = new JsonObject { ["npcs"] = new JsonArray(), ["friendInfos"] = new JsonArray() },
+            ["BlockingIdsGsm"] = new JsonObject { ["blockingIds"] = new JsonArray() },
+            ["BlockerIdsGsm"] = new JsonObject { ["blockerIds"] = new JsonArray() },
+            ["UserRequestResultGsm"] = new JsonObject
+            {
+                ["userRequestResult"] = new JsonObject { ["myRequests"] = new JsonArray(), ["friendRequests"] = new JsonArray(), ["npcRequests"] = new JsonArray() },
+            },
+            ["UserMarketSalesGsm"] = new JsonObject { ["sales"] = new JsonArray() },
+            ["FoodInfosGsm"] = new JsonObject { ["foodInfos"] = new JsonArray() },
+            ["UserAchievementInfoGsm"] = new JsonObject
+            {
+                ["userAchievementInfo"] = new JsonObject
+                {
+                    ["processingUserAchievementMap"] = new JsonObject(), ["completedUserAchievementMap"] = new JsonObject(),
+                    ["rewardedUserAchievementMap"] = new JsonObject(), ["endedUserAchievementMap"] = new JsonObject(),
+                },
+            },
+            ["UserTutorialsGsm"] = new JsonObject { ["userTutorials"] = new JsonArray() },
+            ["TimelineInfoGsm"] = new JsonObject { ["loginInfo"] = new JsonObject { ["playerNoticeCount"] = 0, ["guestBookNoticeCount"] = 0, ["guestBookUnreadCount"] = 0 } },
+            ["GuestBookInfoGsm"] = new JsonObject { ["recentGuestBooks"] = new JsonArray() },
+        };
     }
 }

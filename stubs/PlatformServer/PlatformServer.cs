@@ -49,6 +49,14 @@ namespace Platform
         public long HeartbeatIntervalMs = 120 * 1000;
         public long SessionTimeoutMs = 10 * 1000;
         public int SeasonSeq = 1;
+        /// <summary>A new player's home and look on the game server: the game data's first field and its first zone, its
+        /// first character with that character's default parts.</summary>
+        public int StartFieldId = 1, StartZoneId = 101;
+        public JsonObject StartLook = new JsonObject
+        {
+            ["characterId"] = 100, ["hairSkinId"] = 10011, ["hairColorId"] = 10021, ["bodyColorId"] = 10041,
+            ["faceSkinId"] = 10051, ["eyeColorId"] = 10001, ["clothSkinId"] = 10031,
+        };
         public int MailboxSize = 100;
         public JsonArray Notices = new JsonArray();
         public JsonObject AppOption = new JsonObject();

@@ -41,12 +41,16 @@ namespace ZenteDex.Tests
 			Assert.Contains(Server.Received, r => r.Key == "http:/v2/app");
 
 			Player.Click("RsUIWindowLoginMain", button);
-			Assert.True(GameHost.PumpUntil(() => Server.Received.Any(r => r.Key == "game:myhome_game://v1/session/login2")));
+			Assert.True(GameHost.PumpUntil(() => GameHost.Status == eRsGameStatus.Playing, 6000));
 			Assert.Equal(eRsNetworkKind.Valrinor, RsNetwork.Get.Kind);
 			string deviceId = (string)Server.Received.Last(r => r.Key == "auth://v2/auth/loginValrinorDevice3").Value["deviceId"];
 			Assert.Equal(Server.PlayerIdOf(deviceId), RsNetwork.Get.UserID);	// the game plays as the platform's player
+			// in the room as the game server's new player: level 1, no gold, cash or hearts, the player's name over the character
+			string screen = player.Execute("show");
+			Assert.Equal("RsUIWindowRoomTop: \"1\" \"0\" \"0\" \"0\"", GameHost.Line(screen, "RsUIWindowRoomTop:"));
+			Assert.Equal("RsUIWindowBalloonDialog: \"" + RsNetwork.Get.UserID + "\"", GameHost.Line(screen, "RsUIWindowBalloonDialog:"));
 
-			// the game server stand-in only echoes: sign out of the platform (the game's logout), back to the login window
+			// sign out of the platform (the game's logout), back to the login window
 			RsPlatformMgr.Get.DoLogout(false);
 			Assert.True(GameHost.PumpUntil(() => GameHost.Status == eRsGameStatus.Login));
 			Environment.SetEnvironmentVariable("ZENTEDEX_PLATFORM_URL", null);
