@@ -211,6 +211,8 @@ namespace Platform
                 case "auth://v2/zat/refreshToken":
                     CheckZat(player, body);
                     return IssueZat(player);
+                case "auth://v2/zat/connect":
+                    return Connect(player, body);
                 case "auth://v2/zat/logout":
                     CheckZat(player, body);
                     player.Zat = null;
@@ -334,6 +336,16 @@ namespace Platform
             var content = IssueZat(player);
             content["player"] = new JsonObject { ["playerId"] = player.Id, ["idpId"] = player.IdpId };
             return content;
+        }
+
+        JsonObject Connect(Player player, JsonObject body)
+        {
+            CheckZat(player, body);
+            string userId = (string)body["userId"], token;
+            // the IdP's sign-in on this desktop is the device's (see DeviceLogin)
+            if (userId == null || !deviceTokens.TryGetValue(userId, out token) || token != (string)body["accessToken"])
+                throw new Refusal(401, "Invalid IdP token");
+            return new JsonObject();
         }
 
         JsonObject IssueZat(Player player)

@@ -179,16 +179,37 @@ namespace GalraLin.Tests
         }
 
         [Fact]
-        public void GameServerConnectsOnLoginAndAnswersRequests()
+        public void GameServerConnectsOnLoginAnswersRequestsAndPushesItsMessages()
         {
             Sdk.Login();
+            var pushed = new List<string>();
+            System.Action<string, Dictionary<string, object>> listener = (uri, body) => pushed.Add(uri);
+            NZGameServer.RegisterGameServerMessageListener(listener);
 
-            var (result, content) = Sdk.Call<(NZResult, Dictionary<string, object>)>(cb => NZGameServer.Request("game://shop/buy",
-                null, new Dictionary<string, object> { { "itemId", 7 } }, 5000, (r, c) => cb((r, c))));
+            var (result, content) = Sdk.Call<(NZResult, Dictionary<string, object>)>(cb => NZGameServer.Request("myhome_game://v1/session/loginExtra",
+                null, new Dictionary<string, object>(), 5000, (r, c) => cb((r, c))));
+            Sdk.Pump(() => pushed.Any(uri => uri.EndsWith("/GuestBookInfoGsm")));
+            NZGameServer.UnregisterGameServerMessageListener(listener);
 
             Assert.Equal(200, result.code);
-            Assert.Equal(7L, ((Dictionary<string, object>)content["data"])["itemId"]);
+            Assert.IsType<Dictionary<string, object>>(content["data"]);
+            Assert.Contains(pushed, uri => uri.EndsWith("/FriendInfosGsm"));
             Assert.Equal(NZLocalPlayer.currentPlayer.playerId, (string)Sdk.Server.Received.Last(r => r.Key == "game:session://v2/app/login").Value["playerId"]);
+        }
+
+        [Fact]
+        public void ConnectLinksTheIdpAccountToTheSignedInPlayerOnly()
+        {
+            Sdk.Login();
+            Assert.Equal(200, Sdk.Call(cb => NZAuth.Connect("kakao2", cb)).code);
+            var link = Sdk.Server.Received.Last(r => r.Key == "auth://v2/zat/connect").Value;
+            Assert.Equal(NZLocalPlayer.currentPlayer.playerId, (string)link["playerId"]);
+            Assert.Equal("kakao2", (string)link["idpCode"]);
+
+            Assert.Equal(200, Sdk.Call(cb => NZAuth.Logout(cb)).code);
+            int links = Sdk.Count("auth://v2/zat/connect");
+            Assert.Equal(NZResult.NZResultCode.NotAuthorized, Sdk.Call(cb => NZAuth.Connect("kakao2", cb)).code);
+            Assert.Equal(links, Sdk.Count("auth://v2/zat/connect"));
         }
     }
 }

@@ -44,12 +44,12 @@ namespace Valrinor.Tests
             Sdk.Login();
 
             var reply = Sdk.Call<NZResult<Dictionary<string, object>>>(cb =>
-                NZGameServer.Request("game://room/enter", null, new Dictionary<string, object> { { "roomId", 7 } }, 5000, cb));
+                NZGameServer.Request("myhome_game://v1/session/resetDailyUserGameData", null, new Dictionary<string, object>(), 5000, cb));
             Sdk.Pump(() => connected);
             NZGameServer.UnregisterGameServerConnectionListener(listener);
 
             Assert.Equal(200, reply.code);
-            Assert.Equal(7, System.Convert.ToInt32(((Dictionary<string, object>)reply.content["data"])["roomId"]));
+            Assert.True(System.Convert.ToInt64(((Dictionary<string, object>)reply.content["data"])["intervalNextDailyReset"]) > 0);
         });
 
         [Fact]

@@ -16,20 +16,33 @@ namespace ZenteDex.Tests
 		static readonly PlatformServer Server = Platform.Program.Start(0);
 
 		[Fact]
-		public void GuestLogin_SignsInOnThePlatformAndLogsIntoTheGameServerThroughTheSdk()
+		public void GuestLogin_SignsInOnThePlatformAndPlaysInTheRoomAsTheGameServersPlayer()
 		{
 			LogIn("OnButton_LoginGuest");
+			LogOut();
 		}
 
 		[Fact]
-		public void KakaoLogin_SignsInOnThePlatformAndLogsIntoTheGameServerThroughTheSdk()
+		public void KakaoLogin_SignsInOnThePlatformAndPlaysInTheRoomAsTheGameServersPlayer()
 		{
 			LogIn("OnButton_LoginKakao");
+			LogOut();
+		}
+
+		[Fact]
+		public void AccountLink_LinksTheGuestToKakaoOnThePlatform()
+		{
+			Player player = LogIn("OnButton_LoginGuest");
+			player.Execute("click RsUIWindowMainMenu Setting");
+			string screen = player.Execute("click RsUIWindowGameOption LogOut");	// a guest's logout offers the link
+			Assert.Equal("RsUIMessageBox: \"Guestuser_Kakao_Connect_Success\"", GameHost.Line(screen, "RsUIMessageBox:"));
+			Assert.Equal(RsNetwork.Get.UserID, (string)Server.Received.Last(r => r.Key == "auth://v2/zat/connect").Value["playerId"]);
+			LogOut();
 		}
 
 		// The game started with the start's setting naming the stand-in: the platform start reaches it, the login button
-		// signs in there, and the game logs into its server as that player.
-		static void LogIn(string button)
+		// signs in there, the game logs into its server as that player and plays in the room.
+		static Player LogIn(string button)
 		{
 			File.Delete("valrinor.conf");	// the SDK's saved sign-in (in the working directory) from an earlier run
 			Server.Received.Clear();
@@ -49,8 +62,13 @@ namespace ZenteDex.Tests
 			string screen = player.Execute("show");
 			Assert.Equal("RsUIWindowRoomTop: \"1\" \"0\" \"0\" \"0\"", GameHost.Line(screen, "RsUIWindowRoomTop:"));
 			Assert.Equal("RsUIWindowBalloonDialog: \"" + RsNetwork.Get.UserID + "\"", GameHost.Line(screen, "RsUIWindowBalloonDialog:"));
+			return player;
+		}
 
-			// sign out of the platform (the game's logout), back to the login window
+		// sign out of the platform (the game's logout), back to the login window
+		static void LogOut()
+		{
+			GameHost.Back();
 			RsPlatformMgr.Get.DoLogout(false);
 			Assert.True(GameHost.PumpUntil(() => GameHost.Status == eRsGameStatus.Login));
 			Environment.SetEnvironmentVariable("ZENTEDEX_PLATFORM_URL", null);

@@ -664,6 +664,40 @@ namespace GalraLin.Internal
 		}
 
 		/// <summary>
+		/// Account link request: the signed-in player (its zat) takes an IdP account, given as the IdP's user id and
+		/// access token.
+		/// </summary>
+		/// <returns> NZSessionReqeust if completed, null otherwise. </returns>
+		public static NZSessionRequest ConnectRequest(NZAuthData authData, string idpCode, string userId, string accessToken)
+		{
+			try
+			{
+				if (authData == null || !authData.IsValid())
+				{
+					return null;
+				}
+
+				string uri = "auth://v2/zat/connect";
+				Dictionary<string, object> body = new Dictionary<string, object>();
+				body.Add(keyAppId, NZCore.instance.configuration.appId);
+				body.Add(keyAppSecret, NZCore.instance.configuration.appSecret);
+				body.Add(keyPlayerId, authData.playerId);
+				body.Add(keyZAT, authData.valrinorAccessToken);
+				body.Add(keyIdpCode, idpCode);
+				body.Add("userId", userId);
+				body.Add(keyAccessToken, accessToken);
+
+				return new NZSessionRequest(uri, body);
+			}
+			catch (System.Exception e)
+			{
+				NZDebug.Exception(e);
+			}
+
+			return null;
+		}
+
+		/// <summary>
 		/// Coupon use request.
 		/// </summary>
 		/// <returns> NZSessionReqeust if completed, null otherwise. </returns>

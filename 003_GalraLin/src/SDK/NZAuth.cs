@@ -128,6 +128,41 @@ namespace GalraLin.SDK
 			});
 		}
 
+		/// <summary>
+		/// Links an IdP account to the signed-in player (a guest keeps its player under that IdP). On this desktop an
+		/// IdP signs in with the device, as Login does, so the device's account is linked under the IdP code given;
+		/// the player goes on signing in as before.
+		/// </summary>
+		public static void Connect(string idpCode, Action<NZResult> callback)
+		{
+			if (NZCore.instance.AssertCallback(!String.IsNullOrEmpty(idpCode), new NZResult(9999, "Not supported idp code"), callback))
+			{
+				return;
+			}
+			if (NZCore.instance.AssertCallback(NZCore.instance.isAuthorized, new NZResult(NZResult.NZResultCode.NotAuthorized), callback))
+			{
+				return;
+			}
+
+			NZDeviceAuth.Login((bool isLogin, string userId, string accessToken) =>
+			{
+				if (isLogin)
+				{
+					NZCore.instance.SendRequest(NZSessionRequest.ConnectRequest(NZCore.instance.authData, idpCode, userId, accessToken), (result, content) =>
+					{
+						if (callback != null)
+						{
+							callback(result);
+						}
+					});
+				}
+				else if (callback != null)
+				{
+					callback(new NZResult(4010, "Device login fail"));
+				}
+			});
+		}
+
 #if ZN_CODE_GEN_PUBLIC
 		/// <summary>
 		/// 인프라스트럭쳐로부터 로그아웃.
