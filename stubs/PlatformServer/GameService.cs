@@ -7,6 +7,7 @@
 // server time and empty data.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Text.Json.Nodes;
@@ -51,8 +52,8 @@ namespace Platform
             server.Record("game:" + uri, body);
             var content = authorized ? new JsonObject
             {
-                ["utcNow"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
-                ["data"] = Answer(uri),
+                ["utcNow"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
+                ["data"] = Answer(uri, body ?? new JsonObject()),
             } : null;
             Send(PlatformServer.Frame(uri, frame[1], authorized ? 200 : 401, authorized ? "OK" : "Unauthorized", content));
             if (authorized && uri == "myhome_game://v1/session/loginExtra")
@@ -63,7 +64,7 @@ namespace Platform
             }
         }
 
-        JsonObject Answer(string uri)
+        JsonObject Answer(string uri, JsonObject body)
         {
             switch (uri)
             {
@@ -96,6 +97,19 @@ namespace Platform
                     };
                 case "myhome_game://v1/session/resetDailyUserGameData":
                     return new JsonObject { ["intervalNextDailyReset"] = ToNextDailyReset() };
+                case "myhome_game://v1/timeline/writeGuestBook":
+                    return new JsonObject { ["guestBook"] = server.Keep(server.GuestBooks, "guestBookId", new JsonObject
+                    {
+                        ["hostId"] = (string)body["hostId"], ["guestId"] = (string)body["guestId"], ["playerId"] = (string)body["guestId"],
+                        ["nickname"] = (string)body["nickname"], ["level"] = (int?)body["level"], ["type"] = (string)body["type"],
+                        ["content"] = (string)body["content"],
+                    }) };
+                case "myhome_social://v1/guestbook/getGuestBooks":
+                    return new JsonObject { ["guestBooks"] = server.Find(server.GuestBooks, b => (string)b["hostId"] == (string)body["hostId"] && (string)b["type"] != "NOTICE",
+                        (int)body["offset"], (int)body["limit"]) };
+                case "myhome_social://v1/guestbook/getGuestNotice":
+                    return new JsonObject { ["guestBook"] = server.Find(server.GuestBooks, b => (string)b["hostId"] == (string)body["hostId"] && (string)b["type"] == "NOTICE", 0, 1)
+                        .FirstOrDefault()?.DeepClone() };
             }
             string empty;
             return (JsonObject)JsonNode.Parse(Empty.TryGetValue(uri, out empty) ? empty : "{}");

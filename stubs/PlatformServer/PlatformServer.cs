@@ -141,6 +141,28 @@ namespace Platform
             lock (sync) return players.Values.Where(p => p.IdpId == deviceId).Select(p => p.Id).FirstOrDefault();
         }
 
+        /// <summary>What players wrote through the game server (guest books, ...), newest last.</summary>
+        internal readonly List<JsonObject> GuestBooks = new List<JsonObject>();
+
+        /// <summary>Keeps an entry written through the game server under a new id (idKey) with its time; returns a copy.</summary>
+        internal JsonObject Keep(List<JsonObject> entries, string idKey, JsonObject entry)
+        {
+            lock (sync)
+            {
+                entry[idKey] = (++lastId).ToString();
+                entry["regTime"] = Now();
+                entries.Add(entry);
+                return (JsonObject)entry.DeepClone();
+            }
+        }
+
+        /// <summary>Copies of the entries that match, newest first, from offset, at most limit.</summary>
+        internal JsonArray Find(List<JsonObject> entries, Func<JsonObject, bool> match, int offset, int limit)
+        {
+            lock (sync)
+                return new JsonArray(entries.Where(match).Reverse().Skip(offset).Take(limit).Select(e => e.DeepClone()).ToArray());
+        }
+
         internal void Record(string uri, JsonObject body)
         {
             Received.Enqueue(new KeyValuePair<string, JsonObject>(uri, body));

@@ -40,6 +40,21 @@ namespace ZenteDex.Tests
 			LogOut();
 		}
 
+		[Fact]
+		public void GuestBook_WritesOnTheGameServerAndReadsItBack()
+		{
+			Player player = LogIn("OnButton_LoginGuest");
+			player.Execute("click RsUIWindowMainMenu GuestBook");
+			player.Execute("click RsUIWindowGuestBookMain Write");
+			player.Execute("type RsUIWindowGuestBookWrite Input_Message Hello guests");
+			player.Execute("click RsUIWindowGuestBookWrite Write");
+			player.Execute("click RsUIMessageBox m_Type2_Button_Ok");
+			string screen = player.Execute("click RsUIWindowGuestBookMain Refresh");	// the guest book read again from the server
+			Assert.StartsWith("RsUILayoutGuestBookSlot#1: \"" + RsNetwork.Get.UserID + "\" \"1\" \"Hello guests\"", GameHost.Line(screen, "RsUILayoutGuestBookSlot#1:"));
+			Assert.Equal(RsNetwork.Get.UserID, (string)Server.Received.Last(r => r.Key == "game:myhome_social://v1/guestbook/getGuestBooks").Value["hostId"]);
+			LogOut();
+		}
+
 		// The game started with the start's setting naming the stand-in: the platform start reaches it, the login button
 		// signs in there, the game logs into its server as that player and plays in the room.
 		static Player LogIn(string button)
