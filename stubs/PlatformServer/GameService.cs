@@ -78,7 +78,7 @@ namespace Platform
                         ["periodicAchievements"] = new JsonArray(),
                         ["userInfo"] = new JsonObject
                         {
-                            ["profile"] = Profile(),
+                            ["profile"] = server.GameProfile(playerId),
                             // the tutorials are the game's (its local kind plays them); this player has them behind
                             ["gameData"] = new JsonObject { ["playerId"] = playerId, ["level"] = 1, ["completedAllTutorial"] = 2 },
                             ["stackItemInventory"] = new JsonObject(),
@@ -97,6 +97,35 @@ namespace Platform
                     };
                 case "myhome_game://v1/session/resetDailyUserGameData":
                     return new JsonObject { ["intervalNextDailyReset"] = ToNextDailyReset() };
+                case "myhome_game://v1/social/getFriendInfo":
+                    string objectId = (string)body["objectPlayerId"];
+                    var profile = server.GameProfile(objectId);
+                    return new JsonObject
+                    {
+                        ["friendInfo"] = new JsonObject
+                        {
+                            ["briefProfile"] = profile.DeepClone(), ["profile"] = profile,
+                            ["socialInfo"] = new JsonObject { ["relationType"] = "NONE", ["contents"] = new JsonObject(), ["counts"] = new JsonObject() },
+                        },
+                        ["todayVisitCount"] = server.Find(server.Visits, v => (string)v["hostId"] == objectId && (long)v["visitTime"] >= Today(), 0, int.MaxValue).Count,
+                        ["equipedDressroomItems"] = new JsonArray(),
+                    };
+                case "myhome_game://v1/social/visit/historys/get":
+                    return new JsonObject
+                    {
+                        ["offset"] = (int)body["offset"], ["limit"] = (int)body["limit"],
+                        ["historys"] = server.Find(server.Visits, v => (string)v["hostId"] == (string)body["playerId"], (int)body["offset"], (int)body["limit"]),
+                    };
+                case "myhome_game://v1/game/getS3Config":
+                    // the S3 stand-in (stubs/Plugins/AWS) keeps the uploads in a folder named as the bucket; it asks no keys
+                    return new JsonObject { ["clientS3Bucket"] = server.AppId, ["clientS3AccessKey"] = "", ["clientS3SecretKey"] = "", ["clientSessionToken"] = "" };
+                case "myhome_game://v1/profile/image/set":
+                    // the picture stays where the player uploaded it, named relative to the image server
+                    string image = (string)body["filename"];
+                    server.SetProfile(playerId, "profile" + (int)body["profileIndex"] + "Url", image);
+                    if ((bool)body["main"])
+                        server.SetProfile(playerId, "profileUrl", image);
+                    return new JsonObject { ["profileImageUri"] = image };
                 case "myhome_game://v1/timeline/writeGuestBook":
                     return new JsonObject { ["guestBook"] = server.Keep(server.GuestBooks, "guestBookId", new JsonObject
                     {
@@ -122,13 +151,9 @@ namespace Platform
             { "myhome_game://v1/shop/get/npcshopgoods", "{\"money\": {}, \"npcShopItems\": []}" },
         };
 
-        JsonObject Profile()
+        static long Today()
         {
-            var profile = (JsonObject)server.StartLook.DeepClone();
-            profile["playerId"] = playerId;
-            profile["nickname"] = playerId;
-            profile["level"] = 1;
-            return profile;
+            return new DateTimeOffset(DateTime.UtcNow.Date, TimeSpan.Zero).ToUnixTimeMilliseconds();
         }
 
         static long ToNextDailyReset()

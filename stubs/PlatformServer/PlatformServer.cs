@@ -141,8 +141,44 @@ namespace Platform
             lock (sync) return players.Values.Where(p => p.IdpId == deviceId).Select(p => p.Id).FirstOrDefault();
         }
 
-        /// <summary>What players wrote through the game server (guest books, ...), newest last.</summary>
-        internal readonly List<JsonObject> GuestBooks = new List<JsonObject>();
+        /// <summary>What players wrote through the game server (guest books, ...) and their visits, newest last.</summary>
+        internal readonly List<JsonObject> GuestBooks = new List<JsonObject>(), Visits = new List<JsonObject>();
+        readonly Dictionary<string, JsonObject> gameProfiles = new Dictionary<string, JsonObject>();
+
+        /// <summary>A copy of the player's profile on the game server; a new player's is made first.</summary>
+        internal JsonObject GameProfile(string playerId)
+        {
+            lock (sync)
+            {
+                JsonObject profile;
+                if (!gameProfiles.TryGetValue(playerId, out profile))
+                {
+                    gameProfiles[playerId] = profile = (JsonObject)StartLook.DeepClone();
+                    profile["playerId"] = playerId;
+                    profile["nickname"] = playerId;
+                    profile["level"] = 1;
+                }
+                return (JsonObject)profile.DeepClone();
+            }
+        }
+
+        internal void SetProfile(string playerId, string key, string value)
+        {
+            GameProfile(playerId);
+            lock (sync) gameProfiles[playerId][key] = value;
+        }
+
+        /// <summary>A player's visit to another's home, as the host's visitor history lists it.</summary>
+        public void Visit(string visitorId, string hostId)
+        {
+            var visitor = GameProfile(visitorId);
+            lock (sync)
+                Visits.Add(new JsonObject
+                {
+                    ["hostId"] = hostId, ["playerId"] = visitorId, ["nickname"] = (string)visitor["nickname"], ["level"] = (int)visitor["level"],
+                    ["profileUrl"] = (string)visitor["profileUrl"], ["visitTime"] = Now(),
+                });
+        }
 
         /// <summary>Keeps an entry written through the game server under a new id (idKey) with its time; returns a copy.</summary>
         internal JsonObject Keep(List<JsonObject> entries, string idKey, JsonObject entry)
