@@ -94,6 +94,13 @@ namespace ZenteDex.Start
 			// the login's task group waits for the player to close the login bonus (RsTask_CashPromotionLogin)
 			if (RsGlobalUserMgr.IsInstancing && RsGlobalUserMgr.Get.MyData != null && RsGlobalUserMgr.Get.MyData.LoginBonus.isShowLoginBonusWindow)
 				return false;
+			// the platform login waits on the network: from the sign-in to the room the game goes on by itself
+			switch (RsGlobalGameStatusMgr.Get.CurrentStatus)
+			{
+				case eRsGameStatus.Login_Kakao: case eRsGameStatus.Login_Device: case eRsGameStatus.VersionCheck:
+				case eRsGameStatus.InitGame: case eRsGameStatus.GameServerConnect: case eRsGameStatus.LoadingHome:
+					return true;
+			}
 			foreach (RsTaskGroup group in UnityEngine.Object.FindObjectsOfType<RsTaskGroup>())
 				if (group.CurrentState == RsTaskGroup.eState.Begin || group.CurrentState == RsTaskGroup.eState.Doing)
 					return true;

@@ -8,6 +8,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Text;
 using System.Threading;
 using System.Text.Json.Nodes;
@@ -126,6 +127,30 @@ namespace Platform
                     if ((bool)body["main"])
                         server.SetProfile(playerId, "profileUrl", image);
                     return new JsonObject { ["profileImageUri"] = image };
+                case "myhome_social://v1/timeline/writeUserArticle":
+                    var profileNow = server.GameProfile(playerId);
+                    string content = (string)body["content"] ?? "";
+                    return new JsonObject { ["article"] = server.Keep(server.Articles, "articleId", new JsonObject
+                    {
+                        ["authorId"] = playerId, ["nickname"] = (string)body["nickname"], ["level"] = (int?)body["level"],
+                        ["profileUrl"] = (string)profileNow["profileUrl"], ["type"] = "GAME_FEED", ["openLevel"] = (int?)body["openLevel"],
+                        ["content"] = content, ["canLove"] = true, ["canComment"] = true,
+                        // a user's article is a game feed of no feed type (0) that carries the hashtags of its text
+                        ["gameFeed"] = new JsonObject { ["type"] = 0, ["tags"] = string.Join(",", HashTags(content)) },
+                    }) };
+                case "myhome_social://v1/timeline/getArticleIds":
+                    return new JsonObject { ["articleIds"] = ArticleIds(a => true, body), ["noticeIds"] = new JsonArray() };
+                case "myhome_social://v1/timeline/getArticleIdsOfAuthor":
+                    return new JsonObject { ["articleIds"] = ArticleIds(a => (string)a["authorId"] == (string)body["authorId"], body) };
+                case "myhome_social://v1/timeline/getArticleIdsByHashTag":
+                    return new JsonObject { ["articleIds"] = ArticleIds(a => ((string)a["gameFeed"]["tags"]).Split(',').Contains((string)body["hashTag"]), body) };
+                case "myhome_social://v1/timeline/getArticles":
+                    var ids = body["articleIds"].AsArray().Select(i => (string)i).ToList();
+                    return new JsonObject { ["articles"] = server.Find(server.Articles, a => ids.Contains((string)a["articleId"]), 0, int.MaxValue) };
+                case "myhome_social://v1/timeline/getRecommendHashTags":
+                    // the hashtags written lately
+                    var tags = server.Find(server.Articles, a => true, 0, int.MaxValue).SelectMany(a => ((string)a["gameFeed"]["tags"]).Split(','));
+                    return new JsonObject { ["hashTags"] = new JsonArray(tags.Where(t => t.Length > 0).Distinct().Select(t => (JsonNode)t).ToArray()) };
                 case "myhome_game://v1/timeline/writeGuestBook":
                     return new JsonObject { ["guestBook"] = server.Keep(server.GuestBooks, "guestBookId", new JsonObject
                     {
@@ -149,7 +174,19 @@ namespace Platform
         {
             { "myhome_game://v1/promotion/checkInGamePromotion", "{\"rewards\": [], \"dailyRewardHistory\": [], \"dailyRewardMaster\": []}" },
             { "myhome_game://v1/shop/get/npcshopgoods", "{\"money\": {}, \"npcShopItems\": []}" },
+            { "myhome_social://v1/timeline/getPlayerNotices", "{\"playerNotices\": []}" },
+            { "myhome_social://v1/guestbook/getGuestBookPlayerNotices", "{\"playerNotices\": []}" },
         };
+
+        JsonArray ArticleIds(Func<JsonObject, bool> match, JsonObject body)
+        {
+            return new JsonArray(server.Find(server.Articles, match, (int)body["offset"], (int)body["limit"]).Select(a => (JsonNode)(string)a["articleId"]).ToArray());
+        }
+
+        static IEnumerable<string> HashTags(string text)
+        {
+            return Regex.Matches(text, @"#(\w+)").Select(m => m.Groups[1].Value).Distinct();
+        }
 
         static long Today()
         {

@@ -141,8 +141,8 @@ namespace Platform
             lock (sync) return players.Values.Where(p => p.IdpId == deviceId).Select(p => p.Id).FirstOrDefault();
         }
 
-        /// <summary>What players wrote through the game server (guest books, ...) and their visits, newest last.</summary>
-        internal readonly List<JsonObject> GuestBooks = new List<JsonObject>(), Visits = new List<JsonObject>();
+        /// <summary>What players wrote through the game server (guest books, timeline articles) and their visits, newest last.</summary>
+        internal readonly List<JsonObject> GuestBooks = new List<JsonObject>(), Articles = new List<JsonObject>(), Visits = new List<JsonObject>();
         readonly Dictionary<string, JsonObject> gameProfiles = new Dictionary<string, JsonObject>();
 
         /// <summary>A copy of the player's profile on the game server; a new player's is made first.</summary>

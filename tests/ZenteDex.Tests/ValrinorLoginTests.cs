@@ -93,6 +93,35 @@ namespace ZenteDex.Tests
 			}
 		}
 
+		[Fact]
+		public void UserArticle_IsWrittenAndFoundByItsHashtag()
+		{
+			Player player = LogIn("OnButton_LoginGuest");
+			string text = "Hello #tag" + Guid.NewGuid().ToString("N").Substring(0, 6);
+			player.Execute("click RsUIWindowMainMenu Timeline");
+			player.Execute("click RsUIWindowTimelineMain Write");
+			player.Execute("type RsUIWindowTimelineWrite InputContent " + text);
+			player.Execute("click RsUIWindowTimelineWrite Write");
+			string screen = player.Execute("click RsUIWindowTimelineMain HashTags");	// the hashtags written lately, newest first
+			Assert.Contains("\"" + text.Substring(6) + "\"", GameHost.Line(screen, "TimeLine_HashTag_Item(Clone):"));
+			screen = player.Execute("click RsUIWindowTimelineHashTagList RsUIListViewHashtag#1");
+			Assert.Contains("\"" + text + "\"", GameHost.Line(screen.Substring(screen.IndexOf("RsUIWindowTimelineHashTagResult:")), "RsUILayoutTimelineArticleSlot#1:"));
+			LogOut();
+		}
+
+		[Fact]
+		public void ActivityNotices_OfTheTimelineAndTheGuestBookAreAskedOfTheGameServer()
+		{
+			Player player = LogIn("OnButton_LoginGuest");
+			player.Execute("click RsUIWindowMainMenu Timeline");
+			Assert.Contains("RsUIWindowTimelineActivity:", player.Execute("click RsUIWindowTimelineMain Activity"));
+			player.Execute("click RsUIWindowMainMenu GuestBook");
+			Assert.Contains("RsUIWindowGuestBookActivity:", player.Execute("click RsUIWindowGuestBookMain Activity"));
+			Assert.Contains(Server.Received, r => r.Key == "game:myhome_social://v1/timeline/getPlayerNotices");
+			Assert.Contains(Server.Received, r => r.Key == "game:myhome_social://v1/guestbook/getGuestBookPlayerNotices");
+			LogOut();
+		}
+
 		// The game started with the start's setting naming the stand-in: the platform start reaches it, the login button
 		// signs in there, the game logs into its server as that player and plays in the room.
 		static Player LogIn(string button)
