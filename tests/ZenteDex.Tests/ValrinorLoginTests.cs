@@ -122,6 +122,16 @@ namespace ZenteDex.Tests
 			LogOut();
 		}
 
+		[Fact]
+		public void KakaoInvite_PromotionIsAskedOfTheGameServerWithTheFriendList()
+		{
+			Player player = LogIn("OnButton_LoginKakao");
+			Assert.Contains("RsUIWindowFriend:", player.Execute("click RsUIWindowMainMenu Friend"));
+			Assert.Contains("RsUIWindowFriendAdd:", player.Execute("click RsUIWindowFriend FriendAdd"));
+			Assert.Contains(Server.Received, r => r.Key == "game:myhome_game://v1/promotion/getInviteFriendPromotion");
+			LogOut();
+		}
+
 		// The game started with the start's setting naming the stand-in: the platform start reaches it, the login button
 		// signs in there, the game logs into its server as that player and plays in the room.
 		static Player LogIn(string button)
