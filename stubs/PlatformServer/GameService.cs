@@ -176,7 +176,6 @@ namespace Platform
             { "myhome_game://v1/shop/get/npcshopgoods", "{\"money\": {}, \"npcShopItems\": []}" },
             { "myhome_social://v1/timeline/getPlayerNotices", "{\"playerNotices\": []}" },
             { "myhome_game://v1/social/getRelations", "{\"npcs\": [], \"followInfos\": []}" },
-            { "myhome_game://v1/promotion/getInviteFriendPromotion", "{\"inviteFriendRewardMaster\": [], \"invitingCount\": 0}" },
             { "myhome_social://v1/guestbook/getGuestBookPlayerNotices", "{\"playerNotices\": []}" },
         };
 

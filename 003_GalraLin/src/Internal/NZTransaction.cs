@@ -62,12 +62,14 @@ namespace GalraLin.Internal
 				{
 					_timeoutHandler = timeoutHandler;
 
-					// The timeout is in seconds and Timer takes milliseconds: 30 becomes 30000 ms.
-					_timer = new Timer(NZCore.instance.sessionTimeoutFromInfodesk * 1000f);
-					_timer.Elapsed += OnTimeoutTimer;
+					// The timeout is in seconds and Timer takes milliseconds: 30 becomes 30000 ms. The timer is set up
+					// before it is stored: the reply may already be stopping it on another thread.
+					Timer timer = new Timer(NZCore.instance.sessionTimeoutFromInfodesk * 1000f);
+					timer.Elapsed += OnTimeoutTimer;
 					// One-shot: the handler fires at most once per timer.
-					_timer.AutoReset = false;
-					_timer.Enabled = true;
+					timer.AutoReset = false;
+					_timer = timer;
+					timer.Enabled = true;
 				}
 			}
 			catch (Exception e)
