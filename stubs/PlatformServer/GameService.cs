@@ -3,8 +3,10 @@
 // carried in "?prereq=", the login answers with a new player's data in its plainest form (level 1,
 // nothing owned, the first field with its first zone) and the time to the next daily reset (UTC
 // midnight); the daily reset answers that time again; the login's extra request is followed by the
-// game-server messages the game waits for, each empty; every other request is answered with the
-// server time and empty data.
+// game-server messages the game waits for, each empty. It keeps what players write (profile
+// photos, guest books, user articles) and their visits, and answers the reads of them; where the
+// game reads a list a new player has none of, it answers an empty one; every other request is
+// answered with the server time and empty data.
 using System;
 using System.Collections.Generic;
 using System.Linq;
