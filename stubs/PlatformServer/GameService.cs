@@ -1,7 +1,16 @@
 // Part of the platform server stand-in (see PlatformServer.cs): one game-server WebSocket
-// connection. The game's own server is not rebuilt: after the login carried in "?prereq=", each
-// request is answered with the server time and the request body as its data.
+// connection. The game's own server is not rebuilt and keeps no game rules: after the login
+// carried in "?prereq=", the login answers with a new player's data in its plainest form (level 1,
+// nothing owned, the first field with its first zone) and the time to the next daily reset (UTC
+// midnight); the daily reset answers that time again; the login's extra request is followed by the
+// game-server messages the game waits for, each empty. It keeps what players write (profile
+// photos, guest books, user articles) and their visits, and answers the reads of them; where the
+// game reads a list a new player has none of, it answers an empty one; every other request is
+// answered with the server time and empty data.
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
 using System.Text;
 using System.Threading;
 using System.Text.Json.Nodes;
@@ -14,6 +23,7 @@ namespace Platform
     {
         readonly PlatformServer server;
         bool authorized;
+        string playerId;
 
         internal GameService(PlatformServer server)
         {
@@ -28,6 +38,7 @@ namespace Platform
             var frame = JsonNode.Parse(login).AsArray();
             var body = frame.Count > 2 ? frame[2].AsObject() : new JsonObject();
             authorized = server.IsGameLoginValid(body);
+            playerId = (string)body["playerId"];
             server.Record("game:" + (frame.Count > 0 ? (string)frame[0] : ""), body);
             // Answered a moment later: the websocket-sharp client stops reading if a frame arrives
             // while it is still opening.
@@ -44,10 +55,177 @@ namespace Platform
             server.Record("game:" + uri, body);
             var content = authorized ? new JsonObject
             {
-                ["utcNow"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
-                ["data"] = body == null ? null : body.DeepClone(),
+                ["utcNow"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
+                ["data"] = Answer(uri, body ?? new JsonObject()),
             } : null;
             Send(PlatformServer.Frame(uri, frame[1], authorized ? 200 : 401, authorized ? "OK" : "Unauthorized", content));
+            if (authorized && uri == "myhome_game://v1/session/loginExtra")
+            {
+                // pushed with a transaction number no request has (the SDK's are never 0)
+                foreach (var message in Messages)
+                    Send(new JsonArray("myhome_game://v1/gsm/" + message.Key, new JsonObject { ["txNo"] = 0 }, message.Value.DeepClone()).ToJsonString());
+            }
         }
+
+        JsonObject Answer(string uri, JsonObject body)
+        {
+            switch (uri)
+            {
+                case "myhome_game://v1/session/login2":
+                    return new JsonObject
+                    {
+                        ["intervalNextDailyReset"] = ToNextDailyReset(),
+                        ["dailyReset"] = false,
+                        ["gmPopUpInducingPurchaseList"] = new JsonArray(),
+                        ["periodicQuests"] = new JsonArray(),
+                        ["periodicAchievements"] = new JsonArray(),
+                        ["userInfo"] = new JsonObject
+                        {
+                            ["profile"] = server.GameProfile(playerId),
+                            // the tutorials are the game's (its local kind plays them); this player has them behind
+                            ["gameData"] = new JsonObject { ["playerId"] = playerId, ["level"] = 1, ["completedAllTutorial"] = 2 },
+                            ["stackItemInventory"] = new JsonObject(),
+                            ["dressroomItems"] = new JsonObject(),
+                            ["equipedDressroomItems"] = new JsonObject(),
+                            ["npcGoodFeelExps"] = new JsonObject(),
+                            ["quests"] = new JsonObject(),
+                        },
+                        ["userFieldData"] = new JsonObject
+                        {
+                            ["playerId"] = playerId,
+                            ["fields"] = new JsonArray(new JsonObject { ["fieldId"] = server.StartFieldId }),
+                            ["zones"] = new JsonArray(new JsonObject { ["fieldId"] = server.StartFieldId, ["zoneId"] = server.StartZoneId }),
+                            ["fieldObjects"] = new JsonArray(),
+                        },
+                    };
+                case "myhome_game://v1/session/resetDailyUserGameData":
+                    return new JsonObject { ["intervalNextDailyReset"] = ToNextDailyReset() };
+                case "myhome_game://v1/social/getFriendInfo":
+                    string objectId = (string)body["objectPlayerId"];
+                    var profile = server.GameProfile(objectId);
+                    return new JsonObject
+                    {
+                        ["friendInfo"] = new JsonObject
+                        {
+                            ["briefProfile"] = profile.DeepClone(), ["profile"] = profile,
+                            ["socialInfo"] = new JsonObject { ["relationType"] = "NONE", ["contents"] = new JsonObject(), ["counts"] = new JsonObject() },
+                        },
+                        ["todayVisitCount"] = server.Find(server.Visits, v => (string)v["hostId"] == objectId && (long)v["visitTime"] >= Today(), 0, int.MaxValue).Count,
+                        ["equipedDressroomItems"] = new JsonArray(),
+                    };
+                case "myhome_game://v1/social/visit/historys/get":
+                    return new JsonObject
+                    {
+                        ["offset"] = (int)body["offset"], ["limit"] = (int)body["limit"],
+                        ["historys"] = server.Find(server.Visits, v => (string)v["hostId"] == (string)body["playerId"], (int)body["offset"], (int)body["limit"]),
+                    };
+                case "myhome_game://v1/game/getS3Config":
+                    // the S3 stand-in (stubs/Plugins/AWS) keeps the uploads in a folder named as the bucket; it asks no keys
+                    return new JsonObject { ["clientS3Bucket"] = server.AppId, ["clientS3AccessKey"] = "", ["clientS3SecretKey"] = "", ["clientSessionToken"] = "" };
+                case "myhome_game://v1/profile/image/set":
+                    // the picture stays where the player uploaded it, named relative to the image server
+                    string image = (string)body["filename"];
+                    server.SetProfile(playerId, "profile" + (int)body["profileIndex"] + "Url", image);
+                    if ((bool)body["main"])
+                        server.SetProfile(playerId, "profileUrl", image);
+                    return new JsonObject { ["profileImageUri"] = image };
+                case "myhome_social://v1/timeline/writeUserArticle":
+                    var profileNow = server.GameProfile(playerId);
+                    string content = (string)body["content"] ?? "";
+                    return new JsonObject { ["article"] = server.Keep(server.Articles, "articleId", new JsonObject
+                    {
+                        ["authorId"] = playerId, ["nickname"] = (string)body["nickname"], ["level"] = (int?)body["level"],
+                        ["profileUrl"] = (string)profileNow["profileUrl"], ["type"] = "GAME_FEED", ["openLevel"] = (int?)body["openLevel"],
+                        ["content"] = content, ["canLove"] = true, ["canComment"] = true,
+                        // a user's article is a game feed of no feed type (0) that carries the hashtags of its text
+                        ["gameFeed"] = new JsonObject { ["type"] = 0, ["tags"] = string.Join(",", HashTags(content)) },
+                    }) };
+                case "myhome_social://v1/timeline/getArticleIds":
+                    return new JsonObject { ["articleIds"] = ArticleIds(a => true, body), ["noticeIds"] = new JsonArray() };
+                case "myhome_social://v1/timeline/getArticleIdsOfAuthor":
+                    return new JsonObject { ["articleIds"] = ArticleIds(a => (string)a["authorId"] == (string)body["authorId"], body) };
+                case "myhome_social://v1/timeline/getArticleIdsByHashTag":
+                    return new JsonObject { ["articleIds"] = ArticleIds(a => ((string)a["gameFeed"]["tags"]).Split(',').Contains((string)body["hashTag"]), body) };
+                case "myhome_social://v1/timeline/getArticles":
+                    var ids = body["articleIds"].AsArray().Select(i => (string)i).ToList();
+                    return new JsonObject { ["articles"] = server.Find(server.Articles, a => ids.Contains((string)a["articleId"]), 0, int.MaxValue) };
+                case "myhome_social://v1/timeline/getRecommendHashTags":
+                    // the hashtags written lately
+                    var tags = server.Find(server.Articles, a => true, 0, int.MaxValue).SelectMany(a => ((string)a["gameFeed"]["tags"]).Split(','));
+                    return new JsonObject { ["hashTags"] = new JsonArray(tags.Where(t => t.Length > 0).Distinct().Select(t => (JsonNode)t).ToArray()) };
+                case "myhome_game://v1/timeline/writeGuestBook":
+                    return new JsonObject { ["guestBook"] = server.Keep(server.GuestBooks, "guestBookId", new JsonObject
+                    {
+                        ["hostId"] = (string)body["hostId"], ["guestId"] = (string)body["guestId"], ["playerId"] = (string)body["guestId"],
+                        ["nickname"] = (string)body["nickname"], ["level"] = (int?)body["level"], ["type"] = (string)body["type"],
+                        ["content"] = (string)body["content"],
+                    }) };
+                case "myhome_social://v1/guestbook/getGuestBooks":
+                    return new JsonObject { ["guestBooks"] = server.Find(server.GuestBooks, b => (string)b["hostId"] == (string)body["hostId"] && (string)b["type"] != "NOTICE",
+                        (int)body["offset"], (int)body["limit"]) };
+                case "myhome_social://v1/guestbook/getGuestNotice":
+                    return new JsonObject { ["guestBook"] = server.Find(server.GuestBooks, b => (string)b["hostId"] == (string)body["hostId"] && (string)b["type"] == "NOTICE", 0, 1)
+                        .FirstOrDefault()?.DeepClone() };
+            }
+            string empty;
+            return (JsonObject)JsonNode.Parse(Empty.TryGetValue(uri, out empty) ? empty : "{}");
+        }
+
+        // What a new player has where the game reads a list: nothing.
+        static readonly Dictionary<string, string> Empty = new Dictionary<string, string>
+        {
+            { "myhome_game://v1/promotion/checkInGamePromotion", "{\"rewards\": [], \"dailyRewardHistory\": [], \"dailyRewardMaster\": []}" },
+            { "myhome_game://v1/shop/get/npcshopgoods", "{\"money\": {}, \"npcShopItems\": []}" },
+            { "myhome_social://v1/timeline/getPlayerNotices", "{\"playerNotices\": []}" },
+            { "myhome_game://v1/social/getRelations", "{\"npcs\": [], \"followInfos\": []}" },
+            { "myhome_social://v1/guestbook/getGuestBookPlayerNotices", "{\"playerNotices\": []}" },
+        };
+
+        JsonArray ArticleIds(Func<JsonObject, bool> match, JsonObject body)
+        {
+            return new JsonArray(server.Find(server.Articles, match, (int)body["offset"], (int)body["limit"]).Select(a => (JsonNode)(string)a["articleId"]).ToArray());
+        }
+
+        static IEnumerable<string> HashTags(string text)
+        {
+            return Regex.Matches(text, @"#(\w+)").Select(m => m.Groups[1].Value).Distinct();
+        }
+
+        static long Today()
+        {
+            return new DateTimeOffset(DateTime.UtcNow.Date, TimeSpan.Zero).ToUnixTimeMilliseconds();
+        }
+
+        static long ToNextDailyReset()
+        {
+            var now = DateTimeOffset.UtcNow;
+            return (long)(new DateTimeOffset(now.UtcDateTime.Date.AddDays(1), TimeSpan.Zero) - now).TotalMilliseconds;
+        }
+
+        // The messages a new player's login brings: nothing held, no friends, no counts.
+        static readonly JsonObject Messages = new JsonObject
+        {
+            ["GoodsDiscountRateInfoGsm"] = new JsonObject { ["goodsDiscountRateInfo"] = new JsonObject() },
+            ["FriendInfosGsm"] = new JsonObject { ["npcs"] = new JsonArray(), ["friendInfos"] = new JsonArray() },
+            ["BlockingIdsGsm"] = new JsonObject { ["blockingIds"] = new JsonArray() },
+            ["BlockerIdsGsm"] = new JsonObject { ["blockerIds"] = new JsonArray() },
+            ["UserRequestResultGsm"] = new JsonObject
+            {
+                ["userRequestResult"] = new JsonObject { ["myRequests"] = new JsonArray(), ["friendRequests"] = new JsonArray(), ["npcRequests"] = new JsonArray() },
+            },
+            ["UserMarketSalesGsm"] = new JsonObject { ["sales"] = new JsonArray() },
+            ["FoodInfosGsm"] = new JsonObject { ["foodInfos"] = new JsonArray() },
+            ["UserAchievementInfoGsm"] = new JsonObject
+            {
+                ["userAchievementInfo"] = new JsonObject
+                {
+                    ["processingUserAchievementMap"] = new JsonObject(), ["completedUserAchievementMap"] = new JsonObject(),
+                    ["rewardedUserAchievementMap"] = new JsonObject(), ["endedUserAchievementMap"] = new JsonObject(),
+                },
+            },
+            ["UserTutorialsGsm"] = new JsonObject { ["userTutorials"] = new JsonArray() },
+            ["TimelineInfoGsm"] = new JsonObject { ["loginInfo"] = new JsonObject { ["playerNoticeCount"] = 0, ["guestBookNoticeCount"] = 0, ["guestBookUnreadCount"] = 0 } },
+            ["GuestBookInfoGsm"] = new JsonObject { ["recentGuestBooks"] = new JsonArray() },
+        };
     }
 }

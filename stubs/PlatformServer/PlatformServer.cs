@@ -49,6 +49,14 @@ namespace Platform
         public long HeartbeatIntervalMs = 120 * 1000;
         public long SessionTimeoutMs = 10 * 1000;
         public int SeasonSeq = 1;
+        /// <summary>A new player's home and look on the game server: the game data's first field and its first zone, its
+        /// first character with that character's default parts.</summary>
+        public int StartFieldId = 1, StartZoneId = 101;
+        public JsonObject StartLook = new JsonObject
+        {
+            ["characterId"] = 100, ["hairSkinId"] = 10011, ["hairColorId"] = 10021, ["bodyColorId"] = 10041,
+            ["faceSkinId"] = 10051, ["eyeColorId"] = 10001, ["clothSkinId"] = 10031,
+        };
         public int MailboxSize = 100;
         public JsonArray Notices = new JsonArray();
         public JsonObject AppOption = new JsonObject();
@@ -133,6 +141,64 @@ namespace Platform
             lock (sync) return players.Values.Where(p => p.IdpId == deviceId).Select(p => p.Id).FirstOrDefault();
         }
 
+        /// <summary>What players wrote through the game server (guest books, timeline articles) and their visits, newest last.</summary>
+        internal readonly List<JsonObject> GuestBooks = new List<JsonObject>(), Articles = new List<JsonObject>(), Visits = new List<JsonObject>();
+        readonly Dictionary<string, JsonObject> gameProfiles = new Dictionary<string, JsonObject>();
+
+        /// <summary>A copy of the player's profile on the game server; a new player's is made first.</summary>
+        internal JsonObject GameProfile(string playerId)
+        {
+            lock (sync)
+            {
+                JsonObject profile;
+                if (!gameProfiles.TryGetValue(playerId, out profile))
+                {
+                    gameProfiles[playerId] = profile = (JsonObject)StartLook.DeepClone();
+                    profile["playerId"] = playerId;
+                    profile["nickname"] = playerId;
+                    profile["level"] = 1;
+                }
+                return (JsonObject)profile.DeepClone();
+            }
+        }
+
+        internal void SetProfile(string playerId, string key, string value)
+        {
+            GameProfile(playerId);
+            lock (sync) gameProfiles[playerId][key] = value;
+        }
+
+        /// <summary>A player's visit to another's home, as the host's visitor history lists it.</summary>
+        public void Visit(string visitorId, string hostId)
+        {
+            var visitor = GameProfile(visitorId);
+            lock (sync)
+                Visits.Add(new JsonObject
+                {
+                    ["hostId"] = hostId, ["playerId"] = visitorId, ["nickname"] = (string)visitor["nickname"], ["level"] = (int)visitor["level"],
+                    ["profileUrl"] = (string)visitor["profileUrl"], ["visitTime"] = Now(),
+                });
+        }
+
+        /// <summary>Keeps an entry written through the game server under a new id (idKey) with its time; returns a copy.</summary>
+        internal JsonObject Keep(List<JsonObject> entries, string idKey, JsonObject entry)
+        {
+            lock (sync)
+            {
+                entry[idKey] = (++lastId).ToString();
+                entry["regTime"] = Now();
+                entries.Add(entry);
+                return (JsonObject)entry.DeepClone();
+            }
+        }
+
+        /// <summary>Copies of the entries that match, newest first, from offset, at most limit.</summary>
+        internal JsonArray Find(List<JsonObject> entries, Func<JsonObject, bool> match, int offset, int limit)
+        {
+            lock (sync)
+                return new JsonArray(entries.Where(match).Reverse().Skip(offset).Take(limit).Select(e => e.DeepClone()).ToArray());
+        }
+
         internal void Record(string uri, JsonObject body)
         {
             Received.Enqueue(new KeyValuePair<string, JsonObject>(uri, body));
@@ -203,6 +269,8 @@ namespace Platform
                 case "auth://v2/zat/refreshToken":
                     CheckZat(player, body);
                     return IssueZat(player);
+                case "auth://v2/zat/connect":
+                    return Connect(player, body);
                 case "auth://v2/zat/logout":
                     CheckZat(player, body);
                     player.Zat = null;
@@ -326,6 +394,16 @@ namespace Platform
             var content = IssueZat(player);
             content["player"] = new JsonObject { ["playerId"] = player.Id, ["idpId"] = player.IdpId };
             return content;
+        }
+
+        JsonObject Connect(Player player, JsonObject body)
+        {
+            CheckZat(player, body);
+            string userId = (string)body["userId"], token;
+            // the IdP's sign-in on this desktop is the device's (see DeviceLogin)
+            if (userId == null || !deviceTokens.TryGetValue(userId, out token) || token != (string)body["accessToken"])
+                throw new Refusal(401, "Invalid IdP token");
+            return new JsonObject();
         }
 
         JsonObject IssueZat(Player player)

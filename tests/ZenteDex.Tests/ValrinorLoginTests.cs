@@ -16,20 +16,125 @@ namespace ZenteDex.Tests
 		static readonly PlatformServer Server = Platform.Program.Start(0);
 
 		[Fact]
-		public void GuestLogin_SignsInOnThePlatformAndLogsIntoTheGameServerThroughTheSdk()
+		public void GuestLogin_SignsInOnThePlatformAndPlaysInTheRoomAsTheGameServersPlayer()
 		{
 			LogIn("OnButton_LoginGuest");
+			LogOut();
 		}
 
 		[Fact]
-		public void KakaoLogin_SignsInOnThePlatformAndLogsIntoTheGameServerThroughTheSdk()
+		public void KakaoLogin_SignsInOnThePlatformAndPlaysInTheRoomAsTheGameServersPlayer()
 		{
 			LogIn("OnButton_LoginKakao");
+			LogOut();
+		}
+
+		[Fact]
+		public void AccountLink_LinksTheGuestToKakaoOnThePlatform()
+		{
+			Player player = LogIn("OnButton_LoginGuest");
+			player.Execute("click RsUIWindowMainMenu Setting");
+			string screen = player.Execute("click RsUIWindowGameOption LogOut");	// a guest's logout offers the link
+			Assert.Equal("RsUIMessageBox: \"Guestuser_Kakao_Connect_Success\"", GameHost.Line(screen, "RsUIMessageBox:"));
+			Assert.Equal(RsNetwork.Get.UserID, (string)Server.Received.Last(r => r.Key == "auth://v2/zat/connect").Value["playerId"]);
+			LogOut();
+		}
+
+		[Fact]
+		public void GuestBook_WritesOnTheGameServerAndReadsItBack()
+		{
+			Player player = LogIn("OnButton_LoginGuest");
+			player.Execute("click RsUIWindowMainMenu GuestBook");
+			player.Execute("click RsUIWindowGuestBookMain Write");
+			player.Execute("type RsUIWindowGuestBookWrite Input_Message Hello guests");
+			player.Execute("click RsUIWindowGuestBookWrite Write");
+			player.Execute("click RsUIMessageBox m_Type2_Button_Ok");
+			string screen = player.Execute("click RsUIWindowGuestBookMain Refresh");	// the guest book read again from the server
+			Assert.StartsWith("RsUILayoutGuestBookSlot#1: \"" + RsNetwork.Get.UserID + "\" \"1\" \"Hello guests\"", GameHost.Line(screen, "RsUILayoutGuestBookSlot#1:"));
+			Assert.Equal(RsNetwork.Get.UserID, (string)Server.Received.Last(r => r.Key == "game:myhome_social://v1/guestbook/getGuestBooks").Value["hostId"]);
+			LogOut();
+		}
+
+		[Fact]
+		public void VisitorHistory_ListsTheVisitsTheGameServerHolds()
+		{
+			Player player = LogIn("OnButton_LoginGuest");
+			Server.Visit("visitor", RsNetwork.Get.UserID);	// another player's visit, as the game server records it
+			player.Execute("click RsUIWindowRoomTop Profile");
+			string screen = player.Execute("click RsUIWindowPopupProfile Visitors");
+			Assert.Contains("RsUILayoutProfileVisitSlot#1", screen);
+			Assert.Equal(RsNetwork.Get.UserID, (string)Server.Received.Last(r => r.Key == "game:myhome_game://v1/social/visit/historys/get").Value["playerId"]);
+			LogOut();
+		}
+
+		[Fact]
+		public void ProfilePhoto_IsUploadedAndSetOnTheGameServer()
+		{
+			string picture = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
+			File.WriteAllBytes(picture, new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, 0, 4, 0, 0, 0, 4 });
+			Environment.SetEnvironmentVariable("ZENTEDEX_GALLERY_IMAGE", picture);	// the picture the gallery holds
+			try
+			{
+				Player player = LogIn("OnButton_LoginGuest");
+				player.Execute("click RsUIWindowRoomTop Profile");
+				player.Execute("click RsUIWindowPopupProfile Photo1");
+				player.Execute("click RsUIWindowPopupPhotoPreview Change");
+				player.Execute("click RsUIWindowPopupPhotoSelect Album");
+				string screen = player.Execute("click RsUIWindowPopupImageCrop Confirm");
+				string file = (string)Server.Received.Last(r => r.Key == "game:myhome_game://v1/profile/image/set").Value["filename"];
+				Assert.True(File.Exists(Path.Combine(UnityEngine.Application.persistentDataPath, "S3", Server.AppId, "temp", file)));
+				Assert.Equal("Photo1: \"" + file + "\"", GameHost.Line(screen, "Photo1:"));
+				LogOut();
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("ZENTEDEX_GALLERY_IMAGE", null);
+				File.Delete(picture);
+			}
+		}
+
+		[Fact]
+		public void UserArticle_IsWrittenAndFoundByItsHashtag()
+		{
+			Player player = LogIn("OnButton_LoginGuest");
+			string text = "Hello #tag" + Guid.NewGuid().ToString("N").Substring(0, 6);
+			player.Execute("click RsUIWindowMainMenu Timeline");
+			player.Execute("click RsUIWindowTimelineMain Write");
+			player.Execute("type RsUIWindowTimelineWrite InputContent " + text);
+			player.Execute("click RsUIWindowTimelineWrite Write");
+			string screen = player.Execute("click RsUIWindowTimelineMain HashTags");	// the hashtags written lately, newest first
+			Assert.Contains("\"" + text.Substring(6) + "\"", GameHost.Line(screen, "TimeLine_HashTag_Item(Clone):"));
+			screen = player.Execute("click RsUIWindowTimelineHashTagList RsUIListViewHashtag#1");
+			Assert.Contains("\"" + text + "\"", GameHost.Line(screen.Substring(screen.IndexOf("RsUIWindowTimelineHashTagResult:")), "RsUILayoutTimelineArticleSlot#1:"));
+			LogOut();
+		}
+
+		[Fact]
+		public void ActivityNotices_OfTheTimelineAndTheGuestBookAreAskedOfTheGameServer()
+		{
+			Player player = LogIn("OnButton_LoginGuest");
+			player.Execute("click RsUIWindowMainMenu Timeline");
+			Assert.Contains("RsUIWindowTimelineActivity:", player.Execute("click RsUIWindowTimelineMain Activity"));
+			player.Execute("click RsUIWindowMainMenu GuestBook");
+			Assert.Contains("RsUIWindowGuestBookActivity:", player.Execute("click RsUIWindowGuestBookMain Activity"));
+			Assert.Contains(Server.Received, r => r.Key == "game:myhome_social://v1/timeline/getPlayerNotices");
+			Assert.Contains(Server.Received, r => r.Key == "game:myhome_social://v1/guestbook/getGuestBookPlayerNotices");
+			LogOut();
+		}
+
+		[Fact]
+		public void KakaoInvite_PromotionIsAskedOfTheGameServerWithTheFriendList()
+		{
+			Player player = LogIn("OnButton_LoginKakao");
+			Assert.Contains("RsUIWindowFriend:", player.Execute("click RsUIWindowMainMenu Friend"));
+			Assert.Contains("RsUIWindowFriendAdd:", player.Execute("click RsUIWindowFriend FriendAdd"));
+			Assert.Contains(Server.Received, r => r.Key == "game:myhome_game://v1/promotion/getInviteFriendPromotion");
+			LogOut();
 		}
 
 		// The game started with the start's setting naming the stand-in: the platform start reaches it, the login button
-		// signs in there, and the game logs into its server as that player.
-		static void LogIn(string button)
+		// signs in there, the game logs into its server as that player and plays in the room.
+		static Player LogIn(string button)
 		{
 			File.Delete("valrinor.conf");	// the SDK's saved sign-in (in the working directory) from an earlier run
 			Server.Received.Clear();
@@ -41,12 +146,21 @@ namespace ZenteDex.Tests
 			Assert.Contains(Server.Received, r => r.Key == "http:/v2/app");
 
 			Player.Click("RsUIWindowLoginMain", button);
-			Assert.True(GameHost.PumpUntil(() => Server.Received.Any(r => r.Key == "game:myhome_game://v1/session/login2")));
+			Assert.True(GameHost.PumpUntil(() => GameHost.Status == eRsGameStatus.Playing, 6000));
 			Assert.Equal(eRsNetworkKind.Valrinor, RsNetwork.Get.Kind);
 			string deviceId = (string)Server.Received.Last(r => r.Key == "auth://v2/auth/loginValrinorDevice3").Value["deviceId"];
 			Assert.Equal(Server.PlayerIdOf(deviceId), RsNetwork.Get.UserID);	// the game plays as the platform's player
+			// in the room as the game server's new player: level 1, no gold, cash or hearts, the player's name over the character
+			string screen = player.Execute("show");
+			Assert.Equal("RsUIWindowRoomTop: \"1\" \"0\" \"0\" \"0\"", GameHost.Line(screen, "RsUIWindowRoomTop:"));
+			Assert.Equal("RsUIWindowBalloonDialog: \"" + RsNetwork.Get.UserID + "\"", GameHost.Line(screen, "RsUIWindowBalloonDialog:"));
+			return player;
+		}
 
-			// the game server stand-in only echoes: sign out of the platform (the game's logout), back to the login window
+		// sign out of the platform (the game's logout), back to the login window
+		static void LogOut()
+		{
+			GameHost.Back();
 			RsPlatformMgr.Get.DoLogout(false);
 			Assert.True(GameHost.PumpUntil(() => GameHost.Status == eRsGameStatus.Login));
 			Environment.SetEnvironmentVariable("ZENTEDEX_PLATFORM_URL", null);
