@@ -554,7 +554,7 @@ public static partial class RsRequest
     /// </summary>
     public static void Do_OpenZone(int zoneID, Ref_PriceType priceType, int priceValue)
     {
-        if (RsGlobalUserMgr.Get.MyData.Profile.PaymentPrice(priceType, priceValue))
+        if (RsGlobalUserMgr.Get.MyData.Profile.PaymentPrice(priceType, priceValue, true))
         {
             // The price type record supplies the currency name for the cash confirmation. Without
             // it the zone is not opened and an error is logged.

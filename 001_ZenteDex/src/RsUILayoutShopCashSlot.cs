@@ -152,7 +152,7 @@ public class RsUILayoutShopCashSlot : RsUILayoutDrawItem
 					int fPrice = RsUtil.GetPriceValue((int)price_val, fPriceDiscount);
 
 					// 돈이 충분한지 체크
-					if( RsGlobalUserMgr.Get.MyData.Profile.PaymentPrice( price_type, fPrice) == true )
+					if( RsGlobalUserMgr.Get.MyData.Profile.PaymentPrice( price_type, fPrice, true) == true )
 					{
 						RsString.MsgBox(Ref_MessageBox.Cash_Pay_Ask, Res_GoodsBuy, fPrice * itemSlotData.ShopGoodsData.ItemValue, preData.Name);
 					}

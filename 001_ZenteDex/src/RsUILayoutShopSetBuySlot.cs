@@ -183,7 +183,7 @@ public class RsUILayoutShopSetBuySlot : RsUILayoutDrawItem
 				int fPrice = RsUtil.GetPriceValue((int)price_val, fPriceDiscount);
 				
 				// 돈이 충분한지 체크
-				if( RsGlobalUserMgr.Get.MyData.Profile.PaymentPrice( price_type, fPrice * itemSlotData.ShopSetItem.itemValue ) == true )
+				if( RsGlobalUserMgr.Get.MyData.Profile.PaymentPrice( price_type, fPrice * itemSlotData.ShopSetItem.itemValue, true ) == true )
 				{
 					RsString.MsgBox(Ref_MessageBox.Cash_Pay_Ask, Res_ItemBuying, fPrice * itemSlotData.ShopSetItem.itemValue, preData.Name);
 				}

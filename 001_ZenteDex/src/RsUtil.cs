@@ -981,7 +981,7 @@ public static class RsUtil
 
 		// A false result from PaymentPrice is treated as not having enough of that currency. The
 		// message box below can send the player to the shop.
-		if(RsGlobalUserMgr.Get.MyData.Profile.PaymentPrice(buyPriceType, discountPriceValue) == false)
+		if(RsGlobalUserMgr.Get.MyData.Profile.PaymentPrice(buyPriceType, discountPriceValue, true) == false)
 		{
 			ShowNotEnoughValueMsgBox(buyPriceType);
 			return false;

@@ -150,6 +150,28 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
+		public void PriceAsked_Cancelled_TheTopStillShowsTheStoresGold()
+		{
+			Back();
+			SetGold(1000);
+
+			// a set's item: its price asked, cancelled
+			OpenTheSet();
+			Assert.Contains("Cash_Pay_Ask", host.Do("click RsUIWindowShopSetBuyInfo RsUIButton#2"));
+			host.Do("click RsUIMessageBox m_Type2_Button_Cancel");
+			host.Do("click RsUIWindowShopSetBuyInfo Close");
+			host.Do("click RsUIWindowShop Close");
+
+			// goods bought in the edit mode (item 2301, 40 gold): the placement circle, cancelled
+			Assert.Contains("\"Item 2301\"", Line(host.Do("click RsUIWindowMainMenu Shop"), "RsUILayoutShopSlot#2:"));
+			host.Do("click RsUIWindowShop RsUILayoutShopSlot#2");
+			host.Do("click RsUIWindowShopEditCircle CancelButton");
+
+			Assert.Contains("\"1000\"", Line(host.Do("click RsUIWindowShop Close"), "RsUIWindowRoomTop:"));
+			Assert.Equal(1000, Server().Profile.Gold);
+		}
+
+		[Fact]
 		public void CashShop_BillingAnswersUnpaid_NothingIsGranted()
 		{
 			Back();
