@@ -2008,6 +2008,12 @@ public static class RsNetPacketProcess
 
 		RES_FRIEND_LIST sendData = new RES_FRIEND_LIST();
 
+		// users who have left the local store are followed and recommended no more
+		foreach (string friendId in dbUser.Friend.FriendIDList.FindAll(id => !RsGlobalLocalDBMgr.Get.UserDB.Datas.ContainsKey(id)))
+			if (dbUser.Friend.RemoveFriend(friendId))
+				dbUser.Profile.SubFollowing();
+		dbUser.Friend.RecommandFriendIDList.RemoveAll(id => !RsGlobalLocalDBMgr.Get.UserDB.Datas.ContainsKey(id));
+
 		sendData.FriendInfos = RsNetFunction.GetFriendProfiles(dbUser, true);
 		if (sendData.FriendInfos == null)
 			return new RsCmdResult(Ref_CmdResult.DB_USER_FIND_FAILED);

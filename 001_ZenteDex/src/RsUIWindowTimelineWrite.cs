@@ -99,7 +99,7 @@ public class RsUIWindowTimelineWrite : RsUIWindow
         ScrollView.ResetPosition();
         Toggleopenlevel.Set(false);
         InputContent.value = string.Empty;
-        InputContent.label.text = RsString.Get(Ref_GameString.Timeline_Write_Default);
+        InputContent.label.text = RsString.Get(Ref_UIString.Dsc_today_message);
         CDTimelineWrite.Get.RemainText = RsServerConstants.Get.TIMELINE_BODY_TEXT_MAX;
         EventExecuteUpdateInfo();
     }

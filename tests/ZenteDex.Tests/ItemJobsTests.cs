@@ -362,6 +362,9 @@ namespace ZenteDex.Tests
 			Assert.True(server.ShowBirthday);
 			Assert.Equal((3, 31), (server.Birthday.Month, server.Birthday.Day));
 			Assert.Equal(server.Birthday, My.Profile.Birthday);
+			// the reopened profile shows the age
+			Do("click RsUIWindowPopupProfile Close");
+			Assert.Contains("\"" + RsUtil.GetAgeText(server.Birthday) + "\"", Line(Profile(), "RsUIWindowPopupProfile:"));
 		}
 
 		[Fact]

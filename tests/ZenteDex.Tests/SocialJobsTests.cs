@@ -111,13 +111,14 @@ namespace ZenteDex.Tests
 			return RsGlobalLocalDBMgr.Get.LoadTimeline().ArticleDict.TryGetValue(userId, out articles) ? articles : new System.Collections.Generic.Dictionary<string, RsDBGameFeedArticle>();
 		}
 
-		// a level-up (typed in the console), its result window's share button, the write window's button
-		string ShareLevelUp()
+		// a level-up (typed in the console), its result window's share button, the text typed (none: null), the write window's button
+		string ShareLevelUp(string text = "Level up")
 		{
 			Console("ulv.1.5");
 			Console("uexp.10");
 			Do("click RsUIWindowLevelUpResult Share");
-			Do("type RsUIWindowTimelineWrite InputContent Level up");
+			if (text != null)
+				Do("type RsUIWindowTimelineWrite InputContent " + text);
 			return Do("click RsUIWindowTimelineWrite Write");
 		}
 
@@ -157,12 +158,45 @@ namespace ZenteDex.Tests
 			string screen = OpenFriendProfile();
 			Assert.Contains(screen.Split('\n'), l => l.Trim().StartsWith("RsUILayoutFriendSlot#") && l.Contains("\"" + u.Friend.NickName + "\""));
 			Assert.StartsWith("RsUIWindowPopupFriendProfile: \"" + u.Friend.NickName + "\" \"1\" \"" + Server(u.Friend.UserID).Profile.Followers + "\"", Line(screen, "RsUIWindowPopupFriendProfile:"));
+			RsDBProfile friend = Server(u.Friend.UserID).Profile;
+			Assert.EndsWith(" \"" + friend.TodayMessage + "\" \"" + friend.Gender + "\" \"?\"", Line(screen, "RsUIWindowPopupFriendProfile:"));	// greeting, gender, age (birthday hidden)
 
 			bool favourite = Server(u.Me.UserID).Friend.IsFavoriteFriend(u.Friend.UserID);
 			Do("click RsUIWindowPopupFriendProfile Favorite");
 			Ok();
 			Assert.Equal(!favourite, Server(u.Me.UserID).Friend.IsFavoriteFriend(u.Friend.UserID));
 			Assert.Equal(!favourite, CDPopupFriendProfile.Get.IsFavorite);
+		}
+
+		// a local user logged in from the login window
+		void LogIn(string userId)
+		{
+			ToLoginWindow();
+			Do("type RsUIWindowLoginMain InputName " + userId);
+			Do("click RsUIWindowLoginMain OnButton_LoginToLocal");
+		}
+
+		[Fact]
+		public void FriendList_AFollowedUserWhoHasLeft_IsListedAndFollowedNoMore()
+		{
+			GameHost leaver = new GameHost();
+			LogIn(u.Me.UserID);
+			Follow(true);
+			Do("click RsUIWindowFriendAdd " + Slot(Search(leaver.NickName), "RsUILayoutFriendAddSlot", leaver.NickName));
+			Ok();
+			int following = Server(u.Me.UserID).Profile.Following;
+			LogIn(leaver.UserID);
+			Do("click RsUIWindowMainMenu Setting");
+			Do("click RsUIWindowGameOption Leave");
+			Ok();
+			LogIn(u.Me.UserID);
+
+			string screen = Do("click RsUIWindowMainMenu Friend");
+			Assert.DoesNotContain("RsUIMessageBox:", screen);
+			Slot(screen, "RsUILayoutFriendSlot", u.Friend.NickName);
+			Assert.DoesNotContain(leaver.NickName, screen);
+			Assert.False(Server(u.Me.UserID).Friend.IsFollowFriend(leaver.UserID));
+			Assert.Equal(following - 1, Server(u.Me.UserID).Profile.Following);
 		}
 
 		[Fact]
@@ -235,6 +269,11 @@ namespace ZenteDex.Tests
 			string slot = Timeline();
 			Assert.Contains("\"" + u.Me.UserID + "\"", slot);
 			Assert.Contains("\"Level up\"", slot);
+
+			// nothing typed: the input's prompt is not stored
+			Back();
+			ShareLevelUp(null);
+			Assert.Equal("", ServerArticles(u.Me.UserID).Values.Last().content);
 		}
 
 		[Fact]
