@@ -99,7 +99,7 @@ public class RsUIWindowTimelineWrite : RsUIWindow
         ScrollView.ResetPosition();
         Toggleopenlevel.Set(false);
         InputContent.value = string.Empty;
-        InputContent.label.text = RsString.Get(Ref_UIString.Dsc_today_message);
+        InputContent.label.text = RsString.Get(Ref_GameString.Timeline_Write_Default);
         CDTimelineWrite.Get.RemainText = RsServerConstants.Get.TIMELINE_BODY_TEXT_MAX;
         EventExecuteUpdateInfo();
     }
@@ -653,7 +653,7 @@ public class RsUIWindowTimelineWrite : RsUIWindow
 
     private string GetContent()
     {
-        laContent.text = laContent.text.Equals(RsString.Get(Ref_UIString.Dsc_today_message)) ? string.Empty : laContent.text;
+        laContent.text = laContent.text.Equals(RsString.Get(Ref_GameString.Timeline_Write_Default)) ? string.Empty : laContent.text;
         string str = laContent.text.Replace(" ", string.Empty);
         RsDebug.Log(eRsDebug.DalneVik, "str.length = " + str.Length);
         return str.Length > 0 ? laContent.text : str;
@@ -668,7 +668,7 @@ public class RsUIWindowTimelineWrite : RsUIWindow
             WriteUserArticleReq userReq = new WriteUserArticleReq();
             userReq.nickname = RsGlobalUserMgr.Get.MyData.Profile.NickName;
             userReq.level = RsGlobalUserMgr.Get.MyData.LevelInfo.UserLevel;
-            userReq.content = laContent.text.Equals(RsString.Get(Ref_UIString.Dsc_today_message)) ? string.Empty : laContent.text;
+            userReq.content = laContent.text.Equals(RsString.Get(Ref_GameString.Timeline_Write_Default)) ? string.Empty : laContent.text;
             userReq.openLevel = Toggleopenlevel.value == true ? 2 : 0;
             userReq.lang = "ko";
             RsTask.Get.Request(RsRequest._Timeline_WriteUserArticle(userReq));
