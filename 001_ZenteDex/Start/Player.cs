@@ -37,6 +37,9 @@ namespace ZenteDex.Start
 				GameObject go = new GameObject("Start");
 				go.AddComponent<RsInitGame>();
 				go.AddComponent<RsStartRoom>();
+				// the room's field (the first one): the camera reads its scroll limits from the first frame; the field's
+				// setting keeps it for the user's current field or puts that one in its place
+				UnityEngine.Object.Instantiate(Resources.Load("field/Field_1"));
 				GameObject camera = new GameObject("Room_Camera");
 				camera.tag = "MainCamera";
 				camera.transform.position = new Vector3(0f, 0f, -100f);
@@ -63,7 +66,7 @@ namespace ZenteDex.Start
 				RsFieldSkinManager skins = new GameObject("RsFieldSkinManager").AddComponent<RsFieldSkinManager>();
 				skins.transform.SetParent(viewmode.transform, false);
 				skins.slotPrefab = (GameObject)Resources.Load("ui/Room_Skin_Slot");
-				UnityEngine.Object.Destroy(skins.selectedSkinSlot.gameObject);	// no slot is chosen yet
+				UnityEngine.Object.DestroyImmediate(skins.selectedSkinSlot.gameObject);	// no slot is chosen yet (gone before it starts)
 				new GameObject("FieldBalloon").AddComponent<RsUIPanelFieldBalloon>();
 				new GameObject("ObjectPoolManager").AddComponent<ObjectPoolManager>();
 				new GameObject("RsInputManager").AddComponent<RsInputManager>();
