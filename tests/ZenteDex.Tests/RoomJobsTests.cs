@@ -129,7 +129,9 @@ namespace ZenteDex.Tests
 			screen = Do("click RsUIWindowShop " + Control(screen, "Item 2301"));	// goods bought in the edit mode: the placement circle
 			Assert.Contains("RsUIWindowShopEditCircle", screen);
 			Assert.Contains("RsUIWindowShopEditBottom", screen);
-			Do("click RsUIWindowShopEditCircle ConfirmButton", "click RsUIWindowShopEditCircle CancelButton");
+			Assert.Contains("ConfirmButton: (disabled)", Do("drag RsUIWindowShopEditCircle DragArea_BG Item_3099"));	// onto another furniture
+			Do("click RsUIWindowShopEditCircle ConfirmButton", "drag RsUIWindowShopEditCircle DragArea_BG Item_2501",
+				"click RsUIWindowShopEditCircle ConfirmButton", "click RsUIWindowShopEditCircle CancelButton");
 			screen = Do("click RsUIWindowShop Close");
 			Assert.Contains("RsUIWindowRoomTop: \"1\" \"960\"", screen);
 			Assert.Contains("Item_2301", screen.Split('\n').Last());
