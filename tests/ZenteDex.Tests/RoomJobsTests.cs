@@ -151,7 +151,7 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
-		public void OpenZone_NeedsTheLevel_ThenPaysGoldAndItems()
+		public void OpenZone_NeedsTheLevel_ACancelledCashOpeningPaysNothing_ThenPaysGoldAndItems()
 		{
 			new GameHost();	// level 1, 5 x 1001, 1000 gold; zone 102 (level 2, 5 x 1001, 300 gold) locked
 			Assert.Contains("RsUIWindowZoneOpenReady: \"Zone 102\" \"300\"", Do("touch Button_OpenZone(Clone)"));
@@ -160,6 +160,10 @@ namespace ZenteDex.Tests
 			Assert.Null(Server().Home.FieldDic[1].GetZone(102));
 
 			Cheat("ulv.2");
+			Do("touch Button_OpenZone(Clone)");
+			Assert.Contains("RsUIMessageBox: \"Cash_Pay_Ask\"", Do("click RsUIWindowZoneOpenReady OpenWithCash"));
+			Assert.Contains("RsUIWindowRoomTop: \"2\" \"1000\" \"20\"", Do("click RsUIMessageBox m_Type2_Button_Cancel", "click RsUIWindowZoneOpenReady Close"));
+			Assert.Equal(20, Server().Profile.Cash_Free);
 			Do("touch Button_OpenZone(Clone)");
 			Assert.Contains("RsUIWindowZoneOpenResult", Do("click RsUIWindowZoneOpenReady OpenWithGold"));
 			string screen = Do("click RsUIWindowZoneOpenResult Confirm");
