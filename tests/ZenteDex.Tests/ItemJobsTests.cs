@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 using ZenteDex.GameContext;
 using ZenteDex.GameData;
@@ -186,70 +188,76 @@ namespace ZenteDex.Tests
 		// the upgradeable furniture of the new user's field (item group 2: 2111 to 2114, all shown as Item_2111)
 		static CDFieldObject Upgradeable() { return My.Home.CurrentField.GetFieldObjectsByItemGroupId(2)[0]; }
 
-		static bool Upgrading() { return (Upgradeable().UpgradeState & (eFieldObjectState.UpgradeProgress | eFieldObjectState.UpgradeFinish)) != 0; }
+		static DBC_ItemData NextGrade() { return DBC_ItemData.GetData(RsNetGameData.Get.GetNextGradeItemID(2, Upgradeable().ItemData.Grade + 1)); }
 
-		// the player waits for the upgrade (its progress balloon gives way to the finished one) and touches the object: the result
-		string FinishByWaiting()
+		// the clock's part in the upgrade tests: after each frame's answers, the object's running upgrade (the end time the
+		// game reads) ends Left from now, so its growth neither runs out while a test plays nor is waited for; Left below
+		// zero: the growth is over at the next frame. A scene load (the next user) ends it.
+		sealed class UpgradeClock : MonoBehaviour
 		{
-			for (int i = 0; i < 100 && Line(Do("show"), "field:").Contains("UI_UpgradeProgress"); i++) { }
-			return Do("touch Item_2111");
+			public CDFieldObject Furniture;
+			public TimeSpan Left = TimeSpan.FromHours(1);
+
+			void LateUpdate()
+			{
+				if (Furniture.UpgradeState == eFieldObjectState.UpgradeProgress)
+					Furniture.UpgradeTime = RsTimeSystem.UtcNow + Left;
+			}
 		}
 
-		// the crafting table touched (an upgrade still running is waited for and its result taken first), its upgrade
-		// button, then start: the next grade's price and materials are paid (with pass, the cash for finishing it at once is
-		// given first: the upgrade's real-time wait runs from the start)
-		string StartUpgrade(bool pass = false)
+		UpgradeClock m_Clock;
+
+		// the crafting table touched, its upgrade button, then start: the next grade's price and materials are paid; the clock
+		// holds the upgrade (each upgrade test signs a new user up first: the furniture at its first grade, no upgrade begun,
+		// the gold, material and cash for it held)
+		string StartUpgrade()
 		{
-			if (Upgrading())
-			{
-				FinishByWaiting();
-				Do("click RsUIWindowItemUpgradeResult Close");
-			}
-			Cheat("item.1001.1");
-			Cheat("gold.200");
-			if (pass)
-				Cheat("cash_f." + DBC_ItemData.GetData(RsNetGameData.Get.GetNextGradeItemID(2, Upgradeable().ItemData.Grade + 1)).PassPriceValue);
+			m_Clock = new GameObject("UpgradeClock").AddComponent<UpgradeClock>();
+			m_Clock.Furniture = Upgradeable();
 			Do("touch Item_2111");
-			Assert.Contains("\"Item " + RsNetGameData.Get.GetNextGradeItemID(2, Upgradeable().ItemData.Grade + 1) + "\"", Line(Do("click RsUIWindowCraftingDetail Upgrade"), "RsUIWindowItemUpgrade:"));
+			Assert.Contains("\"Item " + NextGrade().ItemId + "\"", Line(Do("click RsUIWindowCraftingDetail Upgrade"), "RsUIWindowItemUpgrade:"));
 			return Do("click RsUIWindowItemUpgrade Start");
 		}
 
 		[Fact]
 		public void Upgrade_Start_PaysTheNextGrade_AndPutsTheObjectInProgress()
 		{
-			long gold = Server().Profile.Gold;
+			new GameHost();
+			long paid = Server().Profile.Gold - NextGrade().BuyPriceValue;
 			string screen = StartUpgrade();
 
-			CDFieldObject obj = Upgradeable();
-			long paid = gold + 200 - DBC_ItemData.GetData(RsNetGameData.Get.GetNextGradeItemID(2, obj.ItemData.Grade + 1)).BuyPriceValue;
 			Assert.Contains("UI_UpgradeProgress(Clone)", Line(screen, "field:"));
 			Assert.Contains("\"" + paid + "\"", Line(screen, "RsUIWindowRoomTop:"));
 			RsDBUser server = Server();
-			Assert.Equal(eFieldObjectState.UpgradeProgress, server.Home.GetFieldObjectByUniqueKey(obj.FieldObject_UniqueKey).FieldObjectState & eFieldObjectState.UpgradeProgress);
+			Assert.Equal(eFieldObjectState.UpgradeProgress, server.Home.GetFieldObjectByUniqueKey(Upgradeable().FieldObject_UniqueKey).FieldObjectState & eFieldObjectState.UpgradeProgress);
 			Assert.Equal(paid, server.Profile.Gold);
 		}
 
 		[Fact]
 		public void Upgrade_Finished_TouchingTheObjectShowsTheResult_AndReplacesItWithTheNextGrade()
 		{
-			if (!Upgrading())
-				StartUpgrade();
+			new GameHost();
+			StartUpgrade();
 			CDFieldObject obj = Upgradeable();
-			int nextId = RsNetGameData.Get.GetNextGradeItemID(2, obj.ItemData.Grade + 1);
+			DBC_ItemData next = NextGrade();
 
-			Assert.Contains("\"" + DBC_ItemData.GetData(nextId).Grade + "\"", Line(FinishByWaiting(), "RsUIWindowItemUpgradeResult:"));
+			// the growth's time passes: the progress balloon gives way to the finished one; the object's touch shows the result
+			m_Clock.Left = TimeSpan.FromSeconds(-1);
+			Assert.DoesNotContain("UI_UpgradeProgress", Line(Do("show"), "field:"));
+			Assert.Contains("\"" + next.Grade + "\"", Line(Do("touch Item_2111"), "RsUIWindowItemUpgradeResult:"));
 
-			Assert.Equal(nextId, Upgradeable().Item_ID);
+			Assert.Equal(next.ItemId, Upgradeable().Item_ID);
 			RsDBUser server = Server();
 			Assert.Null(server.Home.GetFieldObjectByUniqueKey(obj.FieldObject_UniqueKey));
-			Assert.Single(server.Home.FieldDic[1].FieldObjectDic.Values, o => o.Item_ID == nextId);
+			Assert.Single(server.Home.FieldDic[1].FieldObjectDic.Values, o => o.Item_ID == next.ItemId);
 		}
 
 		[Fact]
 		public void Upgrade_FinishedAtOnce_FromTheProgressBalloon_PaysThePassPrice()
 		{
-			StartUpgrade(true);
-			DBC_ItemData next = DBC_ItemData.GetData(RsNetGameData.Get.GetNextGradeItemID(2, Upgradeable().ItemData.Grade + 1));
+			new GameHost();
+			StartUpgrade();
+			DBC_ItemData next = NextGrade();
 			int cash = Server().Profile.Cash_Free;
 
 			Assert.Contains("Cash_Pay_Ask", Line(Do("touch UI_UpgradeProgress(Clone)"), "RsUIMessageBox:"));
