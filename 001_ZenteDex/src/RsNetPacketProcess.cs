@@ -2521,8 +2521,7 @@ public static class RsNetPacketProcess
 		{
 			//받은지 하루가 지났는지 체크만 한다.
 			//만약 하루가 지났다면 혜택 지급 날짜와 지급 횟수를 업데이트한다.
-			if ((dbLoginBonus.LastReceiveDate.Month == RsTimeSystem.UtcNow.Month)
-				&& (dbLoginBonus.LastReceiveDate.Day == RsTimeSystem.UtcNow.Day))
+			if (dbLoginBonus.LastReceiveDate.Date == RsTimeSystem.UtcNow.Date)
 			{
 				alreadyReceive = true;
 			}
