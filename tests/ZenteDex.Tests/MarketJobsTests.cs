@@ -16,9 +16,16 @@ namespace ZenteDex.Tests
 
 		static CDUser My { get { return RsGlobalUserMgr.Get.MyData; } }
 
-		// the room again, no message box left open; logged in as the fixture's user
+		// the room again, no message box left open; logged in as the fixture's user, whose request board is renewed daily (at
+		// the reset hour, on its next read): the renewal is put a day off in the local server's store (read without that
+		// check), so the board stays as the tests leave it, whenever they run
 		void Back()
 		{
+			RsDBUser user = Server(host.UserID);
+			user.Request.UpdateTime = RsTimeSystem.UtcNow.AddDays(1);
+			RsGlobalLocalDBMgr.IsLocalDbAvailable = true;
+			RsGlobalLocalDBMgr.Get.UserDB.SetData(host.UserID, user);
+			RsGlobalLocalDBMgr.IsLocalDbAvailable = false;
 			if (RsNetwork.Get.UserID != host.UserID)
 				LoginAs(host.UserID);
 			GameHost.Back();
