@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using UnityEngine;
 using Xunit;
 using ZenteDex.GameContext;
 using ZenteDex.GameData;
@@ -193,7 +192,7 @@ namespace ZenteDex.Tests
 		// the clock's part in the upgrade tests: after each frame's answers, the object's running upgrade (the end time the
 		// game reads) ends Left from now, so its growth neither runs out while a test plays nor is waited for; Left below
 		// zero: the growth is over at the next frame. A scene load (the next user) ends it.
-		sealed class UpgradeClock : MonoBehaviour
+		sealed class UpgradeClock : UnityEngine.MonoBehaviour
 		{
 			public CDFieldObject Furniture;
 			public TimeSpan Left = TimeSpan.FromHours(1);
@@ -212,7 +211,7 @@ namespace ZenteDex.Tests
 		// the gold, material and cash for it held)
 		string StartUpgrade()
 		{
-			m_Clock = new GameObject("UpgradeClock").AddComponent<UpgradeClock>();
+			m_Clock = new UnityEngine.GameObject("UpgradeClock").AddComponent<UpgradeClock>();
 			m_Clock.Furniture = Upgradeable();
 			Do("touch Item_2111");
 			Assert.Contains("\"Item " + NextGrade().ItemId + "\"", Line(Do("click RsUIWindowCraftingDetail Upgrade"), "RsUIWindowItemUpgrade:"));
