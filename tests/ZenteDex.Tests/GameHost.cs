@@ -75,6 +75,16 @@ namespace ZenteDex.Tests
 			return user;
 		}
 
+		/// <summary>The local server's stored copy of a user edited and stored again (the clock's part in a test).</summary>
+		public static void EditServer(string userId, Action<RsDBUser> edit)
+		{
+			RsDBUser user = Server(userId);
+			edit(user);
+			RsGlobalLocalDBMgr.IsLocalDbAvailable = true;
+			try { RsGlobalLocalDBMgr.Get.UserDB.SetData(userId, user); }
+			finally { RsGlobalLocalDBMgr.IsLocalDbAvailable = false; }
+		}
+
 		/// <summary>What a cheat button of the console sends (RsUICheatHandler), run until idle.</summary>
 		public static void Cheat(string command)
 		{

@@ -21,11 +21,7 @@ namespace ZenteDex.Tests
 		// check), so the board stays as the tests leave it, whenever they run
 		void Back()
 		{
-			RsDBUser user = Server(host.UserID);
-			user.Request.UpdateTime = RsTimeSystem.UtcNow.AddDays(1);
-			RsGlobalLocalDBMgr.IsLocalDbAvailable = true;
-			RsGlobalLocalDBMgr.Get.UserDB.SetData(host.UserID, user);
-			RsGlobalLocalDBMgr.IsLocalDbAvailable = false;
+			EditServer(host.UserID, user => user.Request.UpdateTime = RsTimeSystem.UtcNow.AddDays(1));
 			if (RsNetwork.Get.UserID != host.UserID)
 				LoginAs(host.UserID);
 			GameHost.Back();

@@ -97,6 +97,7 @@ namespace ZenteDex.Tests
 		[Fact]
 		public void LoginBonus_SameDayGivesNothing_NextDayPostsThatDaysReward()
 		{
+			Server(u => u.LoginBonus.LastReceiveDate = RsTimeSystem.UtcNow);	// the bonus taken just now (the sign-up's may be yesterday's)
 			int day = Server().LoginBonus.LastReceiveDayNum;
 			int mails = Server().PostBox.PostDict.Count;
 			RsTask.Get.AddTaskAtNext(new RsTask_LoginBonus());	// what each login runs

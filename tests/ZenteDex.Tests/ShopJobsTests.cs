@@ -65,6 +65,9 @@ namespace ZenteDex.Tests
 
 			// the merchant on the field opens its shop: goods 11, 5 x item 1002 for 100 gold, then sold out for a while
 			Assert.Contains("\"x 5\"", Line(host.Do("touch Item_2501"), "RsUILayoutShopNpcSlot#1:"));
+			// the merchant's goods are renewed daily at the reset hour: once the first opening has built the list, the
+			// renewal is put a day off in the local server's store
+			EditServer(host.UserID, user => user.ShopNpc.UpdateTime = RsTimeSystem.UtcNow.AddDays(1));
 			host.Do("click RsUIWindowShopNpc RsUILayoutShopNpcSlot#1");
 			Assert.Contains("Shop_Buy_Inven_Success", host.Do("click RsUIWindowItemInfo Buy"));
 			Assert.Contains("Time_Minute", Line(host.Do("click RsUIMessageBox m_Type1_Button_Ok"), "RsUILayoutShopNpcSlot#1:"));

@@ -49,6 +49,9 @@ namespace ZenteDex.Tests
 				((RsUIMessageBox)box).CloseMsgBox();
 			if (ObjectManager.instance.isFriendHome)
 				Do("click RsUIWindowFriendRoomTop MyRoom");
+			// the day's heart and food records are cleared once their period (RsDBFriend.ToDay) is three minutes old by the
+			// clock: in the local server's store the period starts a day off, so they are kept while the tests play
+			EditServer(u.Me.UserID, me => me.Friend.ToDay = System.DateTime.Now.AddDays(1));
 			RsUIMode.Init(eRsUIMode.Room);
 			RsUIMode.Begin(eRsUIMode.Room);
 			Do("show");
