@@ -1999,6 +1999,12 @@ public static class RsNetPacketProcess
 
 		return new RsCmdResult(sendData);
 	}
+	// a user who has left (Leave removed it from the local store)
+	static bool HasLeft(string userId)
+	{
+		return !RsGlobalLocalDBMgr.Get.UserDB.Datas.ContainsKey(userId);
+	}
+
 	//-----------------------------------------------------------------
 	public static RsCmdResult FriendList(REQ_FRIEND_LIST data)
 	{
@@ -2009,10 +2015,10 @@ public static class RsNetPacketProcess
 		RES_FRIEND_LIST sendData = new RES_FRIEND_LIST();
 
 		// users who have left the local store are followed and recommended no more
-		foreach (string friendId in dbUser.Friend.FriendIDList.FindAll(id => !RsGlobalLocalDBMgr.Get.UserDB.Datas.ContainsKey(id)))
+		foreach (string friendId in dbUser.Friend.FriendIDList.FindAll(HasLeft))
 			if (dbUser.Friend.RemoveFriend(friendId))
 				dbUser.Profile.SubFollowing();
-		dbUser.Friend.RecommandFriendIDList.RemoveAll(id => !RsGlobalLocalDBMgr.Get.UserDB.Datas.ContainsKey(id));
+		dbUser.Friend.RecommandFriendIDList.RemoveAll(HasLeft);
 
 		sendData.FriendInfos = RsNetFunction.GetFriendProfiles(dbUser, true);
 		if (sendData.FriendInfos == null)
@@ -2054,6 +2060,7 @@ public static class RsNetPacketProcess
 
 		RES_BLOCKFRIEND_LIST sendData = new RES_BLOCKFRIEND_LIST();
 
+		dbUser.Friend.BlockFriendIDList.RemoveAll(HasLeft);	// users who have left are blocked no more
 		sendData.BlockFriendInfos = RsNetFunction.GetBlockFriendProfiles(dbUser);
 		if (sendData.BlockFriendInfos == null)
 			return new RsCmdResult(Ref_CmdResult.DB_USER_FIND_FAILED);
@@ -2964,6 +2971,7 @@ public static class RsNetPacketProcess
 
 		RES_PROFILE_UPDATE sendData = new RES_PROFILE_UPDATE();
 
+		dbUser.Friend.VisitFriendIDList.RemoveAll(HasLeft);	// visitors who have left are listed no more
 		sendData.dbProfile = dbUser.Profile;
 		sendData.VisitFriendInfo = RsNetFunction.GetVisitFriendInfo(dbUser);
 

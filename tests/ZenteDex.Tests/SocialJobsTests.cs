@@ -180,9 +180,14 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
-		public void FriendList_AFollowedUserWhoHasLeft_IsListedAndFollowedNoMore()
+		public void FriendAndBlockLists_AUserWhoHasLeft_IsListedFollowedAndBlockedNoMore()
 		{
 			GameHost leaver = new GameHost();
+			GameHost blocked = new GameHost();
+			EditServer(u.Me.UserID, me => me.Friend.BlockFriendIDList.Add(blocked.UserID));	// as a block from its profile does
+			Do("click RsUIWindowMainMenu Setting");
+			Do("click RsUIWindowGameOption Leave");
+			Ok();
 			LogIn(u.Me.UserID);
 			Follow(true);
 			Do("click RsUIWindowFriendAdd " + Slot(Search(leaver.NickName), "RsUILayoutFriendAddSlot", leaver.NickName));
@@ -200,6 +205,12 @@ namespace ZenteDex.Tests
 			Assert.DoesNotContain(leaver.NickName, screen);
 			Assert.False(Server(u.Me.UserID).Friend.IsFollowFriend(leaver.UserID));
 			Assert.Equal(following - 1, Server(u.Me.UserID).Profile.Following);
+
+			Back();
+			Do("click RsUIWindowMainMenu Setting");
+			screen = Do("click RsUIWindowGameOption BlockList");
+			Assert.DoesNotContain("RsUIMessageBox:", screen);
+			Assert.StartsWith("RsUIWindowBlockFriend: \"0/", Line(screen, "RsUIWindowBlockFriend:"));
 		}
 
 		[Fact]
