@@ -19,7 +19,7 @@ using WebSocketSharp.Server;
 
 namespace Platform
 {
-    internal sealed class GameService : WebSocketBehavior
+    internal sealed partial class GameService : WebSocketBehavior
     {
         readonly PlatformServer server;
         bool authorized;
@@ -90,35 +90,10 @@ namespace Platform
                             ["npcGoodFeelExps"] = new JsonObject(),
                             ["quests"] = new JsonObject(),
                         },
-                        ["userFieldData"] = new JsonObject
-                        {
-                            ["playerId"] = playerId,
-                            ["fields"] = new JsonArray(new JsonObject { ["fieldId"] = server.StartFieldId }),
-                            ["zones"] = new JsonArray(new JsonObject { ["fieldId"] = server.StartFieldId, ["zoneId"] = server.StartZoneId }),
-                            ["fieldObjects"] = new JsonArray(),
-                        },
+                        ["userFieldData"] = NewPlayerFieldData(playerId),
                     };
                 case "myhome_game://v1/session/resetDailyUserGameData":
                     return new JsonObject { ["intervalNextDailyReset"] = ToNextDailyReset() };
-                case "myhome_game://v1/social/getFriendInfo":
-                    string objectId = (string)body["objectPlayerId"];
-                    var profile = server.GameProfile(objectId);
-                    return new JsonObject
-                    {
-                        ["friendInfo"] = new JsonObject
-                        {
-                            ["briefProfile"] = profile.DeepClone(), ["profile"] = profile,
-                            ["socialInfo"] = new JsonObject { ["relationType"] = "NONE", ["contents"] = new JsonObject(), ["counts"] = new JsonObject() },
-                        },
-                        ["todayVisitCount"] = server.Find(server.Visits, v => (string)v["hostId"] == objectId && (long)v["visitTime"] >= Today(), 0, int.MaxValue).Count,
-                        ["equipedDressroomItems"] = new JsonArray(),
-                    };
-                case "myhome_game://v1/social/visit/historys/get":
-                    return new JsonObject
-                    {
-                        ["offset"] = (int)body["offset"], ["limit"] = (int)body["limit"],
-                        ["historys"] = server.Find(server.Visits, v => (string)v["hostId"] == (string)body["playerId"], (int)body["offset"], (int)body["limit"]),
-                    };
                 case "myhome_game://v1/game/getS3Config":
                     // the S3 stand-in (stubs/Plugins/AWS) keeps the uploads in a folder named as the bucket; it asks no keys
                     return new JsonObject { ["clientS3Bucket"] = server.AppId, ["clientS3AccessKey"] = "", ["clientS3SecretKey"] = "", ["clientSessionToken"] = "" };
@@ -153,20 +128,10 @@ namespace Platform
                     // the hashtags written lately
                     var tags = server.Find(server.Articles, a => true, 0, int.MaxValue).SelectMany(a => ((string)a["gameFeed"]["tags"]).Split(','));
                     return new JsonObject { ["hashTags"] = new JsonArray(tags.Where(t => t.Length > 0).Distinct().Select(t => (JsonNode)t).ToArray()) };
-                case "myhome_game://v1/timeline/writeGuestBook":
-                    return new JsonObject { ["guestBook"] = server.Keep(server.GuestBooks, "guestBookId", new JsonObject
-                    {
-                        ["hostId"] = (string)body["hostId"], ["guestId"] = (string)body["guestId"], ["playerId"] = (string)body["guestId"],
-                        ["nickname"] = (string)body["nickname"], ["level"] = (int?)body["level"], ["type"] = (string)body["type"],
-                        ["content"] = (string)body["content"],
-                    }) };
-                case "myhome_social://v1/guestbook/getGuestBooks":
-                    return new JsonObject { ["guestBooks"] = server.Find(server.GuestBooks, b => (string)b["hostId"] == (string)body["hostId"] && (string)b["type"] != "NOTICE",
-                        (int)body["offset"], (int)body["limit"]) };
-                case "myhome_social://v1/guestbook/getGuestNotice":
-                    return new JsonObject { ["guestBook"] = server.Find(server.GuestBooks, b => (string)b["hostId"] == (string)body["hostId"] && (string)b["type"] == "NOTICE", 0, 1)
-                        .FirstOrDefault()?.DeepClone() };
             }
+            JsonObject social = AnswerSocial(uri, body);
+            if (social != null)
+                return social;
             string empty;
             return (JsonObject)JsonNode.Parse(Empty.TryGetValue(uri, out empty) ? empty : "{}");
         }
@@ -180,6 +145,18 @@ namespace Platform
             { "myhome_game://v1/social/getRelations", "{\"npcs\": [], \"followInfos\": []}" },
             { "myhome_social://v1/guestbook/getGuestBookPlayerNotices", "{\"playerNotices\": []}" },
         };
+
+        // a new player's room: the first field with its first zone, nothing placed
+        JsonObject NewPlayerFieldData(string id)
+        {
+            return new JsonObject
+            {
+                ["playerId"] = id,
+                ["fields"] = new JsonArray(new JsonObject { ["fieldId"] = server.StartFieldId }),
+                ["zones"] = new JsonArray(new JsonObject { ["fieldId"] = server.StartFieldId, ["zoneId"] = server.StartZoneId }),
+                ["fieldObjects"] = new JsonArray(),
+            };
+        }
 
         JsonArray ArticleIds(Func<JsonObject, bool> match, JsonObject body)
         {

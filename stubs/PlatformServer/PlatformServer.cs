@@ -199,6 +199,24 @@ namespace Platform
                 return new JsonArray(entries.Where(match).Reverse().Skip(offset).Take(limit).Select(e => e.DeepClone()).ToArray());
         }
 
+        /// <summary>Removes the entries that match; returns how many there were.</summary>
+        internal int Remove(List<JsonObject> entries, Func<JsonObject, bool> match)
+        {
+            lock (sync)
+                return entries.RemoveAll(e => match(e));
+        }
+
+        /// <summary>Changes the entries that match in place; returns copies of them as they are now.</summary>
+        internal JsonArray Update(List<JsonObject> entries, Func<JsonObject, bool> match, Action<JsonObject> change)
+        {
+            lock (sync)
+            {
+                foreach (JsonObject e in entries.Where(match))
+                    change(e);
+                return new JsonArray(entries.Where(match).Select(e => e.DeepClone()).ToArray());
+            }
+        }
+
         internal void Record(string uri, JsonObject body)
         {
             Received.Enqueue(new KeyValuePair<string, JsonObject>(uri, body));

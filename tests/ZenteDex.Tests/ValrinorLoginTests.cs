@@ -13,7 +13,7 @@ namespace ZenteDex.Tests
 		// the stand-in as its program starts it (the app of the game's shared settings), on a free port; it lives as long as
 		// the test process: the SDK's connections to it outlive a test, and a server going away would send the game
 		// reconnecting in the middle of later tests
-		static readonly PlatformServer Server = Platform.Program.Start(0);
+		internal static readonly PlatformServer Server = Platform.Program.Start(0);
 
 		[Fact]
 		public void GuestLogin_SignsInOnThePlatformAndPlaysInTheRoomAsTheGameServersPlayer()
@@ -134,7 +134,7 @@ namespace ZenteDex.Tests
 
 		// The game started with the start's setting naming the stand-in: the platform start reaches it, the login button
 		// signs in there, the game logs into its server as that player and plays in the room.
-		static Player LogIn(string button)
+		internal static Player LogIn(string button)
 		{
 			File.Delete("valrinor.conf");	// the SDK's saved sign-in (in the working directory) from an earlier run
 			Server.Received.Clear();
@@ -158,7 +158,7 @@ namespace ZenteDex.Tests
 		}
 
 		// sign out of the platform (the game's logout), back to the login window
-		static void LogOut()
+		internal static void LogOut()
 		{
 			GameHost.Back();
 			RsPlatformMgr.Get.DoLogout(false);
