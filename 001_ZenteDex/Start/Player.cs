@@ -108,6 +108,11 @@ namespace ZenteDex.Start
 				case eRsGameStatus.Login_Kakao: case eRsGameStatus.Login_Device: case eRsGameStatus.VersionCheck:
 				case eRsGameStatus.InitGame: case eRsGameStatus.GameServerConnect: case eRsGameStatus.LoadingHome:
 					return true;
+				// at the login window the platform's start (which signs in again from valrinor.conf) shows the game's wait
+				case eRsGameStatus.Login:
+					if (RsUIGlobalCommon.Get.IsShowPacketWaitWindow)
+						return true;
+					break;
 			}
 			foreach (RsTaskGroup group in UnityEngine.Object.FindObjectsOfType<RsTaskGroup>())
 				if (group.CurrentState == RsTaskGroup.eState.Begin || group.CurrentState == RsTaskGroup.eState.Doing)

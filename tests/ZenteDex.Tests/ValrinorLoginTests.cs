@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Platform;
@@ -130,6 +131,43 @@ namespace ZenteDex.Tests
 			Assert.Contains("RsUIWindowFriendAdd:", player.Execute("click RsUIWindowFriend FriendAdd"));
 			Assert.Contains(Server.Received, r => r.Key == "game:myhome_game://v1/promotion/getInviteFriendPromotion");
 			LogOut();
+		}
+
+		[Fact]
+		public void Start_SignsInAgainFromTheSavedSignInBeforeItsFirstLine_AndADeviceKeyIsAnotherPlayer()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "zentedex-tests", Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			Assert.Contains("[status Playing]", Start(dir, null, "click RsUIWindowLoginMain OnButton_LoginToServer", "click RsUIWindowLoginMain OnButton_LoginGuest"));
+			string device = (string)Server.Received.Last(r => r.Key == "auth://v2/auth/loginValrinorDevice3").Value["deviceId"];
+			// the next start signs in from valrinor.conf: its first line finds the room
+			Assert.Contains("RsUIWindowTimelineMain:", Start(dir, null, "click RsUIWindowMainMenu Timeline"));
+			Start(dir, "second-device", "click RsUIWindowLoginMain OnButton_LoginToServer", "click RsUIWindowLoginMain OnButton_LoginKakao");
+			Assert.Equal("second-device", (string)Server.Received.Last(r => r.Key == "auth://v2/auth/loginValrinorDevice3").Value["deviceId"]);
+			Assert.NotEqual(Server.PlayerIdOf(device), Server.PlayerIdOf("second-device"));
+		}
+
+		// the start as a user runs it, in that working directory, pointed at the stand-in; returns what it printed
+		static string Start(string dir, string deviceKey, params string[] lines)
+		{
+			ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "ZenteDex.Start.dll"))
+			{
+				WorkingDirectory = dir, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+			};
+			info.Environment["ZENTEDEX_PLATFORM_URL"] = Server.Url;
+			info.Environment["ZENTEDEX_RESOURCES_PATH"] = Path.Combine(AppContext.BaseDirectory, "001_ZenteDex", "Resources");
+			info.Environment["ZENTEDEX_DATA_PATH"] = Path.Combine(dir, "data");
+			info.Environment.Remove("ZENTEDEX_DEVICE_KEY");
+			if (deviceKey != null)
+				info.Environment["ZENTEDEX_DEVICE_KEY"] = deviceKey;
+			using (Process start = Process.Start(info))
+			{
+				start.BeginErrorReadLine();	// the game's log
+				start.StandardInput.Write(string.Join("\n", lines) + "\nquit\n");
+				string output = start.StandardOutput.ReadToEnd();
+				start.WaitForExit();
+				return output;
+			}
 		}
 
 		// The game started with the start's setting naming the stand-in: the platform start reaches it, the login button
