@@ -60,3 +60,5 @@ INSERT INTO StepType (StepType, StepTypeIcon) VALUES
 (57, 'step_WRITE_TIMELINE_GAMEFEED'),
 (58, 'step_GIVE_ITEM'),
 (59, 'step_TOTALDECOPOINT');
+UPDATE StepType SET ShortcutType = 1, ToInven = 1, ToFarming = 1, ToCrafting = 1, ToShop = 1, ToNpcShop = 1, ToMarket = 1, ToRequestBoard = 1, ToDressroom = 1 WHERE StepType = 5;
+UPDATE StepType SET ShortcutType = 1, ToCrafting = 1 WHERE StepType = 4;

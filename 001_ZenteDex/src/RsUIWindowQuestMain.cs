@@ -155,6 +155,11 @@ public class RsUIWindowQuestMain : RsUIWindow
             RsUIMode.WindowQuestStepShortcut.OpenStepShortCut(stepInfo, CDQuestMain.Get.GetQuestStep(stepIndex));
     }
 
+    // the three step rows' shortcut buttons
+    public void OnButton_StepShortcut1() { OnButton_StepShortcut(0); }
+    public void OnButton_StepShortcut2() { OnButton_StepShortcut(1); }
+    public void OnButton_StepShortcut3() { OnButton_StepShortcut(2); }
+
     /// <summary>
     /// 단계를 재화를 내고 완료한다: 값이 모자라면 알리고, 아니면 값을 묻고 보낸다.
     /// </summary>

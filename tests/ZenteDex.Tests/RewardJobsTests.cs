@@ -187,6 +187,32 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
+		public void Quest_StepShortcut_ShowsTheStepsMoves_AMoveGoesThere_ASingleMoveIsTakenAtOnce()
+		{
+			Console("item.1001.1");	// held: the inventory is one of its moves, the seed shop (a seed yields it) another
+			Console("questclear");
+			Console("quest.1");
+			Back();
+			Do("click RsUIWindowRoomQuest QuestListOpen");
+			Do("click RsUIWindowRoomQuest RsUILayoutQuestSlot#1");
+			string screen = Do("click RsUIWindowQuestMain StepShortcut1");
+			Assert.StartsWith("RsUIWindowQuestStepShortcut: \"Quest 1\" \"Step 101\"", Line(screen, "RsUIWindowQuestStepShortcut:"));
+			Assert.Equal(1001, RsUIMode.WindowQuestStepShortcut.GetItemData().ItemId);
+			Assert.Equal("ToInven:", Line(screen, "ToInven:"));
+			Assert.DoesNotContain("ToCrafting:", screen);	// Item 1001 is made by no recipe
+			screen = Do("click RsUIWindowQuestStepShortcut ToShop");
+			Assert.Contains("\"Item 2001\"", Line(screen, "RsUILayoutShopSlot#1:"));
+			Assert.DoesNotContain("RsUIWindowQuestStepShortcut:", screen);
+
+			// quest 2's step (craft Item 1101) has one move, crafting: the recipe opens at once
+			CompleteQuestOne();
+			Back();
+			Do("click RsUIWindowRoomQuest QuestListOpen");
+			Do("click RsUIWindowRoomQuest RsUILayoutQuestSlot#1");
+			Assert.Contains("\"Item 1002\"", Line(Do("click RsUIWindowQuestMain StepShortcut1"), "RsUIWindowCraftingMake:"));
+		}
+
+		[Fact]
 		public void Achievement_ReachingLevelTwoMakesItClaimable_ClaimingPaysTheCash_ItsTitleIsUsedAndCleared()
 		{
 			Assert.Contains("\"Achievement 2\"", Line(ReachLevelTwo(), "RsUILayoutAchieveMainSlot#1:"));
