@@ -248,14 +248,18 @@ public class RsUILayoutFriendAddSlot : RsUILayoutDrawItem
     }
 
     /// <summary>
-    /// Only the userProfile source opens a profile here. Other sources do nothing.
+    /// The friendInfo and userProfile sources open a profile here. The socialFriendInfo source does nothing.
     /// </summary>
     public void OnButton_ShowProfilePopup()
     {
         if (OwnerDrawData != null)
         {
             FriendSlotData MyDrawData = OwnerDrawData as FriendSlotData;
-            if (MyDrawData != null && MyDrawData.userProfile != null)
+            if (MyDrawData != null && MyDrawData.friendInfo != null)
+            {
+                RsTask.Get.Request(RsRequest._GetUserProfile(MyDrawData.friendInfo.UserId, MyDrawData.friendInfo.NickName));
+            }
+            else if (MyDrawData != null && MyDrawData.userProfile != null)
             {
                 RsTask.Get.Request(RsRequest._GetUserProfile(MyDrawData.userProfile.playerId, MyDrawData.userProfile.nickname));
 

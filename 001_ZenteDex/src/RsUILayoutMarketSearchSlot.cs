@@ -101,9 +101,11 @@ public class RsUILayoutMarketSearchSlot : RsUILayoutDrawItem
 			{
 				if (Data.userMarketSale != null)
 				{
-					// Only Valrinor sales carry a seller id, so on other kinds the profile button
-					// does nothing.
 					RsTask.Get.Request(RsRequest._GetUserProfile(Data.userMarketSale.sellerId), 100, 0);
+				}
+				else if (Data.cdProfile != null)
+				{
+					RsTask.Get.Request(RsRequest._GetUserProfile(Data.cdProfile.UserID, Data.cdProfile.NickName), 100, 0);
 				}
 			}
 		}

@@ -127,10 +127,11 @@ namespace UnityEngine
         static object Read(Type t, JsonElement e, GameObject go)
         {
             if (t == typeof(string)) return e.GetString();
-            // a reference: "dir/name" is that asset (another prefab), a component's type name is that component of this object or its parents,
-            // another name this object's child of that name (e.g. a field's placeholder written before), or its component of the field's type
+            // a reference: "dir/name" is that asset (another prefab) unless it is the path of a child's child ("child/name"), a component's type
+            // name is that component of this object or its parents, another name this object's child of that name (e.g. a field's placeholder
+            // written before), or its component of the field's type
             if (e.ValueKind == JsonValueKind.String && typeof(Object).IsAssignableFrom(t))
-                return e.GetString().Contains('/') ? Load(e.GetString(), t) : ComponentType(e.GetString()) is Type ct ? go.GetComponentInParent(ct)
+                return e.GetString().Contains('/') && go.transform.Find(e.GetString()) == null ? Load(e.GetString(), t) : ComponentType(e.GetString()) is Type ct ? go.GetComponentInParent(ct)
                     : go.transform.Find(e.GetString()) is Transform c ? (t == typeof(GameObject) ? c.gameObject : (Object)c.GetComponent(t)) : null;
             if (t.IsEnum) return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString()) : Enum.ToObject(t, e.GetInt64());
             if (t.IsPrimitive) return Convert.ChangeType(e.ToString(), t, System.Globalization.CultureInfo.InvariantCulture);

@@ -171,6 +171,31 @@ namespace ZenteDex.Tests
 			Assert.Equal(!favourite, CDPopupFriendProfile.Get.IsFavorite);
 		}
 
+		[Fact]
+		public void FriendSearchSlot_ItsProfileControlOpensTheUsersProfile()
+		{
+			string slot = Slot(Search(u.Friend.NickName), "RsUILayoutFriendAddSlot", u.Friend.NickName);
+			Assert.StartsWith("RsUIWindowPopupFriendProfile: \"" + u.Friend.NickName + "\"", Line(Do("click RsUIWindowFriendAdd " + slot + "/Profile"), "RsUIWindowPopupFriendProfile:"));
+		}
+
+		[Fact]
+		public void MarketSearchSlot_ItsProfileControlOpensTheSellersProfile()
+		{
+			// the friend puts an item 1001 on sale at the market stall
+			LogIn(u.Friend.UserID);
+			Cheat("item.1001.1");
+			foreach (string line in new[] { "touch Item_2502", "click RsUIWindowMarket RsUILayoutMarketSlot#1", "click RsUIWindowMarketSelect TabMaterial",
+				"click RsUIWindowMarketSelect RsUILayoutMarketSelectSlot#1", "click RsUIWindowMarketReady Signup" })
+				Do(line);
+			LogIn(u.Me.UserID);
+			Do("touch Item_2502");
+			Do("click RsUIWindowMarket TabPurchase");
+			Do("type RsUIWindowMarket m_SearchInput Item 1001");
+			string screen = Do("click RsUIWindowMarket " + Slot(Do("click RsUIWindowMarket Search"), "RsUILayoutMarketProductSlot", "Item 1001"));
+			string slot = Slot(screen, "RsUILayoutMarketSearchSlot", u.Friend.NickName);
+			Assert.StartsWith("RsUIWindowPopupFriendProfile: \"" + u.Friend.NickName + "\"", Line(Do("click RsUIWindowMarketSearch " + slot + "/Profile"), "RsUIWindowPopupFriendProfile:"));
+		}
+
 		// a local user logged in from the login window
 		void LogIn(string userId)
 		{
