@@ -4,9 +4,11 @@
 // nothing owned, the first field with its first zone) and the time to the next daily reset (UTC
 // midnight); the daily reset answers that time again; the login's extra request is followed by the
 // game-server messages the game waits for, each empty. It keeps what players write (profile
-// photos, guest books, user articles) and their visits, and answers the reads of them; where the
-// game reads a list a new player has none of, it answers an empty one; every other request is
-// answered with the server time and empty data.
+// photos, guest books, timeline articles with their shares and comments, loves of articles and
+// comments) and their visits, removes the timeline articles and comments a remove, delete or
+// discard names, and answers the reads of them (an article's counts and the reader's love from what it keeps); where the game
+// reads a list a new player has none of, it answers an empty one; every other request (a report,
+// too) is answered with the server time and empty data.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -105,16 +107,21 @@ namespace Platform
                         server.SetProfile(playerId, "profileUrl", image);
                     return new JsonObject { ["profileImageUri"] = image };
                 case "myhome_social://v1/timeline/writeUserArticle":
-                    var profileNow = server.GameProfile(playerId);
                     string content = (string)body["content"] ?? "";
-                    return new JsonObject { ["article"] = server.Keep(server.Articles, "articleId", new JsonObject
+                    // a user article is a game feed of no feed type (0) that carries the hashtags of its text
+                    return new JsonObject { ["article"] = AsRead(server.KeepArticle(playerId, (string)body["nickname"], (int?)body["level"], (int?)body["openLevel"], content,
+                        new JsonObject { ["type"] = 0, ["tags"] = string.Join(",", HashTags(content)) })) };
+                case "myhome_social://v1/timeline/writeGameFeedArticle":
+                    return new JsonObject
                     {
-                        ["authorId"] = playerId, ["nickname"] = (string)body["nickname"], ["level"] = (int?)body["level"],
-                        ["profileUrl"] = (string)profileNow["profileUrl"], ["type"] = "GAME_FEED", ["openLevel"] = (int?)body["openLevel"],
-                        ["content"] = content, ["canLove"] = true, ["canComment"] = true,
-                        // a user's article is a game feed of no feed type (0) that carries the hashtags of its text
-                        ["gameFeed"] = new JsonObject { ["type"] = 0, ["tags"] = string.Join(",", HashTags(content)) },
-                    }) };
+                        ["article"] = AsRead(server.KeepArticle(playerId, (string)body["nickname"], (int?)body["level"], (int?)body["openLevel"], (string)body["content"] ?? "",
+                            new JsonObject
+                            {
+                                ["type"] = (int)body["gameFeedType"], ["tags"] = (string)body["gameFeedTags"] ?? "",
+                                ["value1"] = (string)body["gameFeedValue1"], ["value2"] = (string)body["gameFeedValue2"],
+                            }, (string)body["imageUrl"])),
+                        ["sharePriceType"] = 0, ["sharePriceValue"] = 0,
+                    };
                 case "myhome_social://v1/timeline/getArticleIds":
                     return new JsonObject { ["articleIds"] = ArticleIds(a => true, body), ["noticeIds"] = new JsonArray() };
                 case "myhome_social://v1/timeline/getArticleIdsOfAuthor":
@@ -123,7 +130,57 @@ namespace Platform
                     return new JsonObject { ["articleIds"] = ArticleIds(a => ((string)a["gameFeed"]["tags"]).Split(',').Contains((string)body["hashTag"]), body) };
                 case "myhome_social://v1/timeline/getArticles":
                     var ids = body["articleIds"].AsArray().Select(i => (string)i).ToList();
-                    return new JsonObject { ["articles"] = server.Find(server.Articles, a => ids.Contains((string)a["articleId"]), 0, int.MaxValue) };
+                    return new JsonObject { ["articles"] = AsRead(server.Find(server.Articles, a => ids.Contains((string)a["articleId"]), 0, int.MaxValue)) };
+                case "myhome_social://v1/timeline/getArticle":
+                    var article = server.Find(server.Articles, a => (string)a["articleId"] == (string)body["articleId"], 0, 1).FirstOrDefault();
+                    return new JsonObject { ["article"] = article == null ? null : AsRead(article.DeepClone().AsObject()) };
+                case "myhome_social://v1/timeline/removeArticle":
+                case "myhome_social://v1/timeline/discardArticle":
+                    server.Remove(server.Articles, a => (string)a["articleId"] == (string)body["articleId"]);
+                    return new JsonObject { ["removedArticleId"] = (string)body["articleId"] };
+                case "myhome_social://v1/timeline/preferArticle":
+                    Love((string)body["articleId"], null, (bool)body["addOrSubtract"]);
+                    return new JsonObject();
+                case "myhome_social://v1/timeline/getLoveReaders":
+                    return new JsonObject
+                    {
+                        ["players"] = Players(server.Loves, l => IsLoveOf(l, (string)body["articeId"], null), "playerId", body),
+                        ["loveCount"] = Count(server.Loves, l => IsLoveOf(l, (string)body["articeId"], null)),
+                    };
+                case "myhome_social://v1/timeline/getLoveReaderIds":
+                    return new JsonObject { ["readerIds"] = new JsonArray(server.Find(server.Loves, l => IsLoveOf(l, (string)body["articeId"], null), 0, int.MaxValue)
+                        .Select(l => (JsonNode)(string)l["playerId"]).ToArray()) };
+                case "myhome_social://v1/timeline/getSharingReaders":
+                    return new JsonObject
+                    {
+                        ["players"] = Players(server.Articles, a => IsShareOf(a, (string)body["articeId"]), "authorId", body),
+                        ["sharingCount"] = Count(server.Articles, a => IsShareOf(a, (string)body["articeId"])),
+                    };
+                case "myhome_social://v1/timeline/writeComment":
+                    return new JsonObject { ["comment"] = AsReadComment(server.Keep(server.Comments, "commentNo", new JsonObject
+                    {
+                        ["articleId"] = (string)body["articleId"], ["commenterId"] = playerId, ["playerId"] = playerId, ["nickname"] = (string)body["commenterNickname"],
+                        ["level"] = (int?)body["commenterLevel"], ["profileUrl"] = (string)server.GameProfile(playerId)["profileUrl"], ["content"] = (string)body["content"],
+                    })) };
+                case "myhome_social://v1/timeline/getComments":
+                    return new JsonObject
+                    {
+                        ["comments"] = AsReadComments(server.Find(server.Comments, c => (string)c["articleId"] == (string)body["articleId"], (int)body["offset"], (int)body["limit"])),
+                        ["commentCount"] = Count(server.Comments, c => (string)c["articleId"] == (string)body["articleId"]),
+                    };
+                case "myhome_social://v1/timeline/deleteComment":
+                case "myhome_social://v1/timeline/discardComment":
+                    server.Remove(server.Comments, c => (string)c["articleId"] == (string)body["articleId"] && (string)c["commentNo"] == CommentNo(body));
+                    return new JsonObject();
+                case "myhome_social://v1/timeline/loveComment":
+                    Love((string)body["articleId"], CommentNo(body), (bool)body["loveOrNot"]);
+                    return new JsonObject();
+                case "myhome_social://v1/timeline/getLoveCommentReaders":
+                    return new JsonObject
+                    {
+                        ["players"] = Players(server.Loves, l => IsLoveOf(l, (string)body["articeId"], CommentNo(body)), "playerId", body),
+                        ["loveCount"] = Count(server.Loves, l => IsLoveOf(l, (string)body["articeId"], CommentNo(body))),
+                    };
                 case "myhome_social://v1/timeline/getRecommendHashTags":
                     // the hashtags written lately
                     var tags = server.Find(server.Articles, a => true, 0, int.MaxValue).SelectMany(a => ((string)a["gameFeed"]["tags"]).Split(','));
@@ -158,12 +215,85 @@ namespace Platform
             };
         }
 
+        // An article as this player reads it: its comments, loves and shares counted from what is kept, and this player's love.
+        JsonObject AsRead(JsonObject article)
+        {
+            string id = (string)article["articleId"];
+            article["commentCount"] = Count(server.Comments, c => (string)c["articleId"] == id);
+            article["shareCount"] = Count(server.Articles, a => IsShareOf(a, id));
+            return Loved(article, id, null);
+        }
+
+        JsonArray AsRead(JsonArray articles)
+        {
+            foreach (JsonNode a in articles)
+                AsRead(a.AsObject());
+            return articles;
+        }
+
+        // A comment as this player reads it (its number kept as an id, read as a number).
+        JsonObject AsReadComment(JsonObject comment)
+        {
+            Loved(comment, (string)comment["articleId"], (string)comment["commentNo"]);
+            comment["commentNo"] = int.Parse((string)comment["commentNo"]);
+            return comment;
+        }
+
+        JsonArray AsReadComments(JsonArray comments)
+        {
+            foreach (JsonNode c in comments)
+                AsReadComment(c.AsObject());
+            return comments;
+        }
+
+        JsonObject Loved(JsonObject entry, string articleId, string commentNo)
+        {
+            entry["loveCount"] = Count(server.Loves, l => IsLoveOf(l, articleId, commentNo));
+            entry["preferenceType"] = Count(server.Loves, l => IsLoveOf(l, articleId, commentNo) && (string)l["playerId"] == playerId) > 0 ? "LOVE" : "NONE";
+            return entry;
+        }
+
+        // This player's love of an article (commentNo null) or of one of its comments, given or taken back.
+        void Love(string articleId, string commentNo, bool love)
+        {
+            server.Remove(server.Loves, l => IsLoveOf(l, articleId, commentNo) && (string)l["playerId"] == playerId);
+            if (love)
+                server.Keep(server.Loves, "loveId", new JsonObject { ["articleId"] = articleId, ["commentNo"] = commentNo, ["playerId"] = playerId });
+        }
+
+        static bool IsLoveOf(JsonObject love, string articleId, string commentNo)
+        {
+            return (string)love["articleId"] == articleId && (string)love["commentNo"] == commentNo;
+        }
+
+        // a share of the article: a game feed of the share type (12) that names it
+        static bool IsShareOf(JsonObject article, string articleId)
+        {
+            return (int)article["gameFeed"]["type"] == 12 && (string)article["gameFeed"]["value1"] == articleId;
+        }
+
+        static string CommentNo(JsonObject body)
+        {
+            return ((int)body["commentNo"]).ToString();
+        }
+
+        int Count(List<JsonObject> entries, Func<JsonObject, bool> match)
+        {
+            return server.Find(entries, match, 0, int.MaxValue).Count;
+        }
+
+        // the brief profiles of the players the matching entries name (idKey), the page the request asks
+        JsonArray Players(List<JsonObject> entries, Func<JsonObject, bool> match, string idKey, JsonObject body)
+        {
+            return new JsonArray(server.Find(entries, match, (int)body["offset"], (int)body["limit"]).Select(e => (JsonNode)server.GameProfile((string)e[idKey])).ToArray());
+        }
+
         JsonArray ArticleIds(Func<JsonObject, bool> match, JsonObject body)
         {
             return new JsonArray(server.Find(server.Articles, match, (int)body["offset"], (int)body["limit"]).Select(a => (JsonNode)(string)a["articleId"]).ToArray());
         }
 
-        static IEnumerable<string> HashTags(string text)
+        internal static IEnumerable<string> HashTags(string text)
         {
             return Regex.Matches(text, @"#(\w+)").Select(m => m.Groups[1].Value).Distinct();
         }

@@ -141,8 +141,10 @@ namespace Platform
             lock (sync) return players.Values.Where(p => p.IdpId == deviceId).Select(p => p.Id).FirstOrDefault();
         }
 
-        /// <summary>What players wrote through the game server (guest books, timeline articles) and their visits, newest last.</summary>
-        internal readonly List<JsonObject> GuestBooks = new List<JsonObject>(), Articles = new List<JsonObject>(), Visits = new List<JsonObject>();
+        /// <summary>What players wrote through the game server (guest books, timeline articles and comments, loves of
+        /// articles and comments) and their visits, newest last.</summary>
+        internal readonly List<JsonObject> GuestBooks = new List<JsonObject>(), Articles = new List<JsonObject>(), Visits = new List<JsonObject>(),
+            Comments = new List<JsonObject>(), Loves = new List<JsonObject>();
         readonly Dictionary<string, JsonObject> gameProfiles = new Dictionary<string, JsonObject>();
 
         /// <summary>A copy of the player's profile on the game server; a new player's is made first.</summary>
@@ -178,6 +180,26 @@ namespace Platform
                     ["hostId"] = hostId, ["playerId"] = visitorId, ["nickname"] = (string)visitor["nickname"], ["level"] = (int)visitor["level"],
                     ["profileUrl"] = (string)visitor["profileUrl"], ["visitTime"] = Now(),
                 });
+        }
+
+        /// <summary>A timeline article a player writes (a user article of its text's hashtags, as the game server keeps
+        /// one); returns its id.</summary>
+        public string Article(string authorId, string content)
+        {
+            var author = GameProfile(authorId);
+            return (string)KeepArticle(authorId, (string)author["nickname"], (int)author["level"], 0, content,
+                new JsonObject { ["type"] = 0, ["tags"] = string.Join(",", GameService.HashTags(content)) })["articleId"];
+        }
+
+        /// <summary>Keeps a timeline article of a game feed (a user article is one of no feed type) under a new id; returns a copy.</summary>
+        internal JsonObject KeepArticle(string authorId, string nickname, int? level, int? openLevel, string content, JsonObject gameFeed, string imageUrl = null)
+        {
+            return Keep(Articles, "articleId", new JsonObject
+            {
+                ["authorId"] = authorId, ["nickname"] = nickname, ["level"] = level, ["profileUrl"] = (string)GameProfile(authorId)["profileUrl"],
+                ["type"] = "GAME_FEED", ["openLevel"] = openLevel, ["content"] = content, ["canLove"] = true, ["canComment"] = true, ["gameFeed"] = gameFeed,
+                ["imageUrl"] = imageUrl,
+            });
         }
 
         /// <summary>Keeps an entry written through the game server under a new id (idKey) with its time; returns a copy.</summary>

@@ -113,8 +113,9 @@ namespace UnityEngine
             foreach (JsonProperty p in e.EnumerateObject())
             {
                 FieldInfo f = target.GetType().GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                // a component's object may list its other components by type name
-                if (f == null && target is Component && ComponentType(p.Name) is Type other) Overwrite(go.Find(other) ?? go.AddComponent(other), p.Value, go);
+                // a component's object may list its other components by type name, and its "name"
+                if (f == null && p.Name == "name" && target is Component named) named.name = p.Value.GetString();
+                else if (f == null && target is Component && ComponentType(p.Name) is Type other) Overwrite(go.Find(other) ?? go.AddComponent(other), p.Value, go);
                 else if (f == null) Debug.LogError("Prefab: " + target.GetType() + " has no field " + p.Name);
                 else if (p.Value.ValueKind == JsonValueKind.Object && f.GetValue(target) is Component c && c) Overwrite(c, p.Value, c.gameObject);
                 // an object field's object: written as a child is (its components, its children)
