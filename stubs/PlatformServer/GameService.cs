@@ -6,9 +6,9 @@
 // game-server messages the game waits for, each empty. It keeps what players write (profile
 // photos, guest books, timeline articles with their shares and comments, loves of articles and
 // comments) and their visits, removes the timeline articles and comments a remove, delete or
-// discard names, and answers the reads of them (an article's counts and the reader's love from what it keeps); where the game
-// reads a list a new player has none of, it answers an empty one; every other request (a report,
-// too) is answered with the server time and empty data.
+// discard names, and answers the reads of them (an article's counts and the reader's loves from
+// what it keeps); where the game reads a list a new player has none of, it answers an empty one;
+// every other request (a report, too) is answered with the server time and empty data.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -142,6 +142,7 @@ namespace Platform
                     Love((string)body["articleId"], null, (bool)body["addOrSubtract"]);
                     return new JsonObject();
                 case "myhome_social://v1/timeline/getLoveReaders":
+                    // (these reads name the article "articeId", as the game's requests spell it)
                     return new JsonObject
                     {
                         ["players"] = Players(server.Loves, l => IsLoveOf(l, (string)body["articeId"], null), "playerId", body),
