@@ -8,8 +8,8 @@ INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPrice
 (4001, 'item_4001', 'Item 4001', 'Item 4001', 2, 1, 0, 1, 99, 1, 1, '2|3', 'Item_4001', 1, 1, 1, 1, 4, 1, 4001);
 INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPriceValue, SellPriceType, SellPriceValue, MaxStack, ItemType, FarmType, PlaceType, IsFloor, IsGround, ResId, FloorType, PlaceWidth, PlaceHeight, DecoPoint, OpenDataId, OpenValue, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
 (2001, 'item_2001', 'Item 2001', 'Item 2001', 0, 50, 0, 10, 99, 2, 2, 2, 1, 1, 'Item_2001', 1, 2, 2, 1, '1', '1', 1, 1, 1, 1, 2, 1, 2001);
-INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPriceValue, SellPriceType, SellPriceValue, MaxStack, ItemType, PlaceType, IsFloor, IsGround, ResId, FloorType, PlaceWidth, PlaceHeight, DecoPoint, Upgradeable, OpenDataId, OpenValue, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
-(2101, 'item_2101', 'Item 2101', 'Item 2101', 0, 100, 0, 20, 99, 2, 0, 1, 1, 'Item_2101', 1, 2, 2, 2, 0, '1', '1', 1, 1, 1, 1, 2, 1, 2101);
+INSERT INTO ItemData (ItemId, ItemGroupId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPriceValue, SellPriceType, SellPriceValue, MaxStack, ItemType, PlaceType, IsFloor, IsGround, ResId, FloorType, PlaceWidth, PlaceHeight, DecoPoint, Upgradeable, OpenDataId, OpenValue, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
+(2101, 3, 'item_2101', 'Item 2101', 'Item 2101', 0, 100, 0, 20, 99, 2, 0, 1, 1, 'Item_2101', 1, 2, 2, 2, 0, '1', '1', 1, 1, 1, 1, 2, 1, 2101);
 INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPriceValue, SellPriceType, SellPriceValue, MaxStack, ItemType, PlaceType, IsFloor, IsGround, ResId, FloorType, PlaceWidth, PlaceHeight, DecoPoint, OpenDataId, OpenValue, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
 (2201, 'item_2201', 'Item 2201', 'Item 2201', 0, 80, 0, 20, 99, 2, 0, 1, 1, 'Item_2201', 1, 2, 2, 5, '1', '1', 1, 1, 1, 1, 2, 1, 2201);
 INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, SellPriceType, MaxStack, ItemType, PlaceType, IsFloor, IsGround, ResId, FloorType, PlaceWidth, PlaceHeight, DecoPoint, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
@@ -31,10 +31,10 @@ INSERT INTO ItemData (ItemId, ItemGroupId, IconId, Name_Eng, Desc_Eng, BuyPriceT
 (4101, 0, 'item_4101', 'Item 4101', 'Item 4101', 0, 10, 0, 5, 99, 0, 1, 3, 0, 0, 0, 'Item_4101', 0, 0, 0, 0, 0, NULL, NULL, NULL, NULL, 0, 0, 0, 0, 1, 1, 1, 1, 4, 1, 4101);
 INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPriceValue, SellPriceType, SellPriceValue, MaxStack, ItemType, PlaceType, PlaceSkinType, ResId, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
 (2401, 'item_2401', 'Item 2401', 'Item 2401', 0, 30, 0, 10, 99, 2, 1, 1, 'Item_2401', 1, 1, 1, 1, 2, 1, 2401);
-INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, SellPriceType, MaxStack, ItemType, PlaceType, IsFloor, IsGround, ResId, FloorType, PlaceWidth, PlaceHeight, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex) VALUES
-(2501, 'item_2501', 'Item 2501', 'Item 2501', 0, 0, 1, 2, 0, 1, 1, 'Item_2501', 1, 2, 2, 1, 0, 0, 0, 2, 1, 2501),
-(2502, 'item_2502', 'Item 2502', 'Item 2502', 0, 0, 1, 2, 0, 1, 1, 'Item_2502', 1, 2, 2, 1, 0, 0, 0, 2, 1, 2502),
-(2503, 'item_2503', 'Item 2503', 'Item 2503', 0, 0, 1, 2, 0, 1, 1, 'Item_2503', 1, 2, 2, 1, 0, 0, 0, 2, 1, 2503);
+INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, SellPriceType, MaxStack, ItemType, PlaceType, IsFloor, IsGround, ResId, FloorType, PlaceWidth, PlaceHeight, IsMove, IsSell, IsStore, IsTrade, InvenTapType, IsShow, SortIndex, UiLinkType) VALUES
+(2501, 'item_2501', 'Item 2501', 'Item 2501', 0, 0, 1, 2, 0, 1, 1, 'Item_2501', 1, 2, 2, 1, 0, 0, 0, 2, 1, 2501, 5),
+(2502, 'item_2502', 'Item 2502', 'Item 2502', 0, 0, 1, 2, 0, 1, 1, 'Item_2502', 1, 2, 2, 1, 0, 0, 0, 2, 1, 2502, 4),
+(2503, 'item_2503', 'Item 2503', 'Item 2503', 0, 0, 1, 2, 0, 1, 1, 'Item_2503', 1, 2, 2, 1, 0, 0, 0, 2, 1, 2503, 2);
 INSERT INTO ItemData (ItemId, IconId, Name_Eng, Desc_Eng, BuyPriceType, BuyPriceValue, MaxStack, ItemType, GetPayCashValue, ResId, IsShow, SortIndex) VALUES
 (5001, 'item_5001', 'Item 5001', 'Item 5001', 98, 1100, 1, 101, 10, 'Item_5001', 1, 5001);
 UPDATE ItemData SET Name_Kor = Name_Eng, Name_Jpn = Name_Eng, Desc_Kor = Desc_Eng, Desc_Jpn = Desc_Eng, BuffName_Kor = BuffName_Eng, UseAloneDesc_Kor = UseAloneDesc_Eng, UseAloneDesc_Jpn = UseAloneDesc_Eng;

@@ -150,7 +150,7 @@ public class RsUIWindowRequest : RsUIWindow
                 RsUILayoutRequestBaseSlot.RequestSlotData slotData = item.mDrawData as RsUILayoutRequestBaseSlot.RequestSlotData;
                 if (slotData != null)
                 {
-                    if (slotData.cdRequestItem.RequestType == eRequestType.Me)
+                    if (slotData.cdRequestItem != null && slotData.cdRequestItem.RequestType == eRequestType.Me)
                     {
                         slotData.IndicatorOption = FocusIndicatorOption;
                         focusIndicatorBootSlot.Add(item);

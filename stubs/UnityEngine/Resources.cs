@@ -92,13 +92,17 @@ namespace UnityEngine
                 else if (ComponentType(p.Name) is Type t) Overwrite(go.Find(t) ?? go.AddComponent(t), p.Value, go);
                 else Debug.LogError("Prefab " + file + ": no component " + p.Name);
             }
-            if (e.TryGetProperty("children", out JsonElement children))
-                foreach (JsonElement c in children.EnumerateArray())
-                {
-                    GameObject child = new GameObject("child") { m_Placeholder = true };
-                    child.transform.SetParent(go.transform, false);
-                    Components(child, c, file);
-                }
+            if (e.TryGetProperty("children", out JsonElement children)) Children(go, children, file);
+        }
+
+        static void Children(GameObject go, JsonElement children, string file)
+        {
+            foreach (JsonElement c in children.EnumerateArray())
+            {
+                GameObject child = new GameObject("child") { m_Placeholder = true };
+                child.transform.SetParent(go.transform, false);
+                Components(child, c, file);
+            }
         }
 
         static Type ComponentType(string name)
@@ -113,8 +117,9 @@ namespace UnityEngine
             foreach (JsonProperty p in e.EnumerateObject())
             {
                 FieldInfo f = target.GetType().GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                // a component's object may list its other components by type name
+                // a component's object may list its other components by type name, and its children
                 if (f == null && target is Component && ComponentType(p.Name) is Type other) Overwrite(go.Find(other) ?? go.AddComponent(other), p.Value, go);
+                else if (f == null && target is Component && p.Name == "children") Children(go, p.Value, go.name);
                 else if (f == null) Debug.LogError("Prefab: " + target.GetType() + " has no field " + p.Name);
                 else if (p.Value.ValueKind == JsonValueKind.Object && f.GetValue(target) is Component c && c) Overwrite(c, p.Value, c.gameObject);
                 // an object field's object: written as a child is (its components, its children)
@@ -127,10 +132,11 @@ namespace UnityEngine
         static object Read(Type t, JsonElement e, GameObject go)
         {
             if (t == typeof(string)) return e.GetString();
-            // a reference: "dir/name" is that asset (another prefab), a component's type name is that component of this object or its parents,
-            // another name this object's child of that name (e.g. a field's placeholder written before), or its component of the field's type
+            // a reference: "dir/name" is that asset (another prefab) unless this object has a child at that path, a component's type name is
+            // that component of this object or its parents, another name this object's child of that name (e.g. a field's placeholder written
+            // before) or at that path ("child/grandchild"), or its component of the field's type
             if (e.ValueKind == JsonValueKind.String && typeof(Object).IsAssignableFrom(t))
-                return e.GetString().Contains('/') ? Load(e.GetString(), t) : ComponentType(e.GetString()) is Type ct ? go.GetComponentInParent(ct)
+                return e.GetString().Contains('/') && go.transform.Find(e.GetString()) == null ? Load(e.GetString(), t) : ComponentType(e.GetString()) is Type ct ? go.GetComponentInParent(ct)
                     : go.transform.Find(e.GetString()) is Transform c ? (t == typeof(GameObject) ? c.gameObject : (Object)c.GetComponent(t)) : null;
             if (t.IsEnum) return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString()) : Enum.ToObject(t, e.GetInt64());
             if (t.IsPrimitive) return Convert.ChangeType(e.ToString(), t, System.Globalization.CultureInfo.InvariantCulture);
