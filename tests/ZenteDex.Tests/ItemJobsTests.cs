@@ -38,7 +38,7 @@ namespace ZenteDex.Tests
 
 		static long Money(Ref_PriceType type) { RsDBUser user = Server(); return type == Ref_PriceType.GOLD ? user.Profile.Gold : user.Profile.Cash_Free; }
 
-		// the first list slot of that type showing these labels (an emptied slot keeps its last name, but no count)
+		// the first list slot of that type showing these labels
 		static string Slot(string screen, string type, string labels)
 		{
 			string line = screen.Split('\n').Select(l => l.Trim()).First(l => l.StartsWith(type + "#") && l.Contains(labels));
@@ -51,7 +51,7 @@ namespace ZenteDex.Tests
 			return screen.Split('\n').Count(l => System.Text.RegularExpressions.Regex.IsMatch(l.Trim(), "^" + type + @"#\d+:"));
 		}
 
-		static string Stack(int count, int itemId) { return "\"" + count + "\" \"Item " + itemId + "\""; }
+		static string Stack(int count, int itemId) { return "\"Item " + itemId + "\" \"" + count + "\""; }
 
 		// the inventory's slot of a stack item (held twice or more, so its count shows), clicked: the item's info window
 		string ShowInfo(int itemId)
@@ -88,6 +88,19 @@ namespace ZenteDex.Tests
 			Slot(Do("click RsUIMessageBox m_Type2_Button_Ok"), "RsUILayoutInventorySlot", Stack(count - 1, 4101));
 
 			Assert.Equal(count - 1, Count(4101));
+		}
+
+		[Fact]
+		public void Inventory_SellingAWholeStack_LeavesNoSlotShowingTheItem()
+		{
+			Cheat("item.1002.2");
+			ShowInfo(1002);
+			Do("click RsUIWindowItemInfo Sell");
+			for (int n = Count(1002); n > 1; n--)
+				Do("click RsUIWindowPopupItemSell Plus");
+
+			Assert.DoesNotContain(Do("click RsUIWindowPopupItemSell Sell").Split('\n'), l => l.Contains("RsUILayoutInventorySlot#") && l.Contains("Item 1002"));
+			Assert.Equal(0, Count(1002));
 		}
 
 		// the extension popup's button; a cash price is confirmed first
@@ -141,6 +154,27 @@ namespace ZenteDex.Tests
 			Assert.Equal(material - 2, Count(1001));
 			Assert.Equal(other - 1, Count(1002));
 			Assert.Equal(gold - craft.CraftPriceValue, Server().Profile.Gold);
+		}
+
+		[Fact]
+		public void Crafting_AMaterialsInfo_ShowsWhereToGetIt_AndItsButtonMovesThere()
+		{
+			// the NPC shop sells Item 1002, not Item 1001; both grow on the plot
+			OpenRecipe();
+			Assert.Equal("GetItemFarm:", Line(Do("click RsUIWindowCraftingMake Material1"), "GetItemFarm:"));
+			Assert.Equal("", Line(Do("show"), "GetItemShopNpc:"));
+			Assert.Contains("\"Item 1002\"", Line(Do("click RsUIWindowCraftingMake Material2"), "RsUIWindowItemInfo:"));
+
+			Assert.Contains("\"Item 1002\"", Line(Do("click RsUIWindowItemInfo GetItemShopNpc"), "RsUILayoutShopNpcSlot#1:"));
+		}
+
+		[Fact]
+		public void Crafting_TheListsItemNameAndInfoControls_AndTheTopItemsInfo()
+		{
+			Do("touch Item_2101");
+			Assert.Contains("\"Item 1101\"", Line(Do("click RsUIWindowCraftingDetail RsUILayoutCraftingDetailSlot#1/ItemName"), "RsUIWindowTooltipString:"));
+			Assert.Contains("\"Item 1001\"", Line(Do("click RsUIWindowCraftingDetail RsUILayoutCraftingDetailSlot#1/ItemInfo"), "Material1:"));
+			Assert.Contains("\"Item 1101\"", Line(Do("click RsUIWindowCraftingMake m_TopDataInfo"), "RsUIWindowItemInfo:"));
 		}
 
 		[Fact]
