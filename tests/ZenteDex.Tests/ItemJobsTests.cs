@@ -161,8 +161,9 @@ namespace ZenteDex.Tests
 		{
 			// the NPC shop sells Item 1002, not Item 1001; both grow on the plot
 			OpenRecipe();
-			Assert.Equal("GetItemFarm:", Line(Do("click RsUIWindowCraftingMake Material1"), "GetItemFarm:"));
-			Assert.Equal("", Line(Do("show"), "GetItemShopNpc:"));
+			string screen = Do("click RsUIWindowCraftingMake Material1");
+			Assert.Equal("GetItemFarm:", Line(screen, "GetItemFarm:"));
+			Assert.Equal("", Line(screen, "GetItemShopNpc:"));
 			Assert.Contains("\"Item 1002\"", Line(Do("click RsUIWindowCraftingMake Material2"), "RsUIWindowItemInfo:"));
 
 			Assert.Contains("\"Item 1002\"", Line(Do("click RsUIWindowItemInfo GetItemShopNpc"), "RsUILayoutShopNpcSlot#1:"));
