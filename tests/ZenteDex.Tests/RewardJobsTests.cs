@@ -209,7 +209,7 @@ namespace ZenteDex.Tests
 			Back();
 			Do("click RsUIWindowRoomQuest QuestListOpen");
 			Do("click RsUIWindowRoomQuest RsUILayoutQuestSlot#1");
-			Assert.Contains("\"Item 1002\"", Line(Do("click RsUIWindowQuestMain StepShortcut1"), "RsUIWindowCraftingMake:"));
+			Assert.Contains("\"Item 1002\"", Line(Do("click RsUIWindowQuestMain StepShortcut1"), "Material2:"));	// the make window, its materials
 		}
 
 		[Fact]
