@@ -28,7 +28,8 @@ namespace ZenteDex.Start
 			GalraLin.Internal.NZPlatform.SharedData = shared;
 			// the SDK reads the device's details once, the device key with them: read now, before the broker hands on the
 			// shared data as it is shipped
-			GalraLin.Internal.NZSystemInternal.CreateInstance();
+			if (!string.IsNullOrEmpty(deviceKey))
+				GalraLin.Internal.NZSystemInternal.CreateInstance();
 			if (string.IsNullOrEmpty(url))
 				return;
 			url = url.TrimEnd('/');

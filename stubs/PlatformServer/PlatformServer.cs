@@ -221,11 +221,11 @@ namespace Platform
                 return new JsonArray(entries.Where(match).Reverse().Skip(offset).Take(limit).Select(e => e.DeepClone()).ToArray());
         }
 
-        /// <summary>Removes the entries that match; returns how many there were.</summary>
-        internal int Remove(List<JsonObject> entries, Func<JsonObject, bool> match)
+        /// <summary>Removes the entries that match.</summary>
+        internal void Remove(List<JsonObject> entries, Func<JsonObject, bool> match)
         {
             lock (sync)
-                return entries.RemoveAll(e => match(e));
+                entries.RemoveAll(e => match(e));
         }
 
         /// <summary>Changes the entries that match in place; returns copies of them as they are now.</summary>

@@ -99,6 +99,7 @@ namespace ZenteDex.Tests
 			player.Execute("click RsUIWindowTimelineSetting Report");
 			screen = player.Execute("click RsUIMessageBox m_Type2_Button_Ok");
 			Assert.Equal("RsUIMessageBox: \"Timeline_Hide_After_Report\"", Line(screen, "RsUIMessageBox:"));
+			Assert.DoesNotContain("Hello from " + author, screen);	// hidden from the reporter's timeline
 			Assert.Equal(id, (string)ValrinorLoginTests.Server.Received.Last(r => r.Key == "game:myhome_social://v1/timeline/reportArticle").Value["articleId"]);
 			ValrinorLoginTests.LogOut();
 		}
