@@ -180,6 +180,39 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
+		public void MarketFriend_AFollowedFriendsStallListsTheSale_ItsSlotBuysIt_CloseGoesBackToTheirHome()
+		{
+			// a second local user puts 2 x item 1001 on sale (12 gold); the first follows them (the friends' window's job)
+			GameHost seller = new GameHost();
+			Cheat("item.1001.5");
+			SellTwoOfItem1001();
+			long key = Server(seller.UserID).Market.GetMyMarketProducts().Keys.Single();
+			Back();
+			SetGold(1000);
+			int count = My.GetItemCurrentCount(1001);
+			Run(RsRequest._Edit_Friend(seller.UserID, REQ_PROFILE_EDIT_FRIEND.eEditState.AddFriend, seller.NickName));
+			host.Do("click RsUIMessageBox m_Type2_Button_Ok");
+
+			// the seller's home, from the friend list's profile: their stall opens their market, the sale's slot its detail
+			host.Do("click RsUIWindowFriend " + Slot(host.Do("click RsUIWindowMainMenu Friend"), "RsUILayoutFriendSlot", "\"" + seller.NickName + "\""));
+			host.Do("click RsUIWindowPopupFriendProfile Visit");
+			string sale = Slot(host.Do("touch Item_2502"), "RsUILayoutMarketFriendSlot", "\"12\" \"x2\"");
+			Assert.Contains("\"" + seller.NickName + "\"", Line(host.Do("click RsUIWindowMarketFriend " + sale), "RsUIWindowMarketSearchDetail:"));
+			string screen = host.Do("click RsUIWindowMarketSearchDetail Purchase");
+			Assert.Contains("\"Shop_Buy_Inven_Success\"", Line(screen, "RsUIMessageBox:"));
+			Assert.Equal(sale + ": \"x2\"", Line(screen, sale + ":"));	// sold: the price is hidden
+
+			Assert.Equal(count + 2, Server().GetItemCurrentCount(1001));
+			Assert.Equal(1000 - 12, Server().Profile.Gold);
+			Assert.Equal(eMarketItemState.IsAlreadySell, Server(seller.UserID).Market.FindMarketItem(key).MarketItemState);
+
+			host.Do("click RsUIMessageBox m_Type2_Button_Ok");
+			Assert.Contains("RsUIWindowFriendRoomTop:", host.Do("click RsUIWindowMarketFriend Close"));
+			Assert.True(ObjectManager.instance.isFriendHome);
+			host.Do("click RsUIWindowFriendRoomTop MyRoom");
+		}
+
+		[Fact]
 		public void Requests_TheBoardListsTheNpcRequests()
 		{
 			Back();
