@@ -219,6 +219,60 @@ namespace ZenteDex.Tests
 			Assert.Equal("", Line(Do("click RsUIWindowDyeMain Exit"), "RsUIWindowDye"));
 		}
 
+		[Fact]
+		public void ItemInfo_AMaterialsInfo_ListsTheRecipesUsingIt_AndARecipesInfoOpensItAtTheCraftingTable()
+		{
+			Cheat("item.1001.2");
+			DBC_CraftingData craft = DBC_CraftingData.GetData(1);
+			string screen = ShowInfo(1001);
+			Assert.Equal(1, SlotCount(screen, "RsUILayoutCraftingDetailSlot"));
+			Assert.Contains("\"Item 1101\"", Line(screen, "RsUILayoutCraftingDetailSlot#1:"));
+
+			screen = Do("click RsUIWindowItemInfo RsUILayoutCraftingDetailSlot#1/ItemInfo");
+			Assert.Equal("", Line(screen, "RsUIWindowItemInfo:"));
+			Assert.Contains("\"Item 1002\"", Line(screen, "Material2:"));
+			Assert.Equal(craft.CraftObjItemId, RsUIMode.WindowCraftingDetail.CurrentCraftingObject.Item_ID);
+		}
+
+		[Fact]
+		public void ItemInfo_ADyesInfo_ListsItsColours_AMaterialsNone()
+		{
+			Cheat("item.1001,4001.2,2");
+			int[] colors = DBC_ItemData.GetData(4001).DyeColorIdListArray;
+			string screen = ShowInfo(4001);
+			for (int i = 0; i < colors.Length; i++)
+				Assert.Equal("ColorSlot" + (i + 1) + ": \"" + DBC_ColorListData.GetData(colors[i]).Name + "\"", Line(screen, "ColorSlot" + (i + 1) + ":"));
+			Assert.Equal("", Line(screen, "ColorSlot" + (colors.Length + 1) + ":"));
+			Assert.Contains("\"" + DBC_ColorListData.GetData(colors[0]).Name + "\"", Line(Do("click RsUIWindowItemInfo ColorSlot1"), "RsUIWindowPopupColorInfo:"));
+
+			Assert.Equal("", Line(Do("click RsUIWindowInventory " + Slot(screen, "RsUILayoutInventorySlot", "\"Item 1001\"")), "ColorSlot1:"));
+		}
+
+		[Fact]
+		public void ItemInfo_TheFoodTablesInfo_ListsWhoAteFromIt()
+		{
+			// a new user places a dish (item 2301) from the edit mode's inventory
+			GameHost owner = new GameHost();
+			Cheat("item.2301.1");
+			foreach (string line in new[] { "touch Item_2111 hold", "click RsUIWindowObjectCircleUI CancelButton", "click RsUIWindowRoomBottomEdit RsUILayoutInventorySlot#1",
+				"click RsUIWindowItemInfo Use", "click RsUIWindowObjectCircleUI ComfirmButton", "click RsUIWindowRoomBottomEdit EditComplete" })
+				Do(line);
+			Assert.Equal(0, SlotCount(Do("touch Item_2301"), "RsUILayoutFoodEatFriendSlot"));
+
+			// another follows the owner, visits and eats there
+			new GameHost();
+			foreach (string line in new[] { "click RsUIWindowMainMenu Friend", "click RsUIWindowFriend FriendAdd", "type RsUIWindowFriendAdd m_SearchInput " + owner.NickName,
+				"click RsUIWindowFriendAdd Search", "click RsUIWindowFriendAdd RsUILayoutFriendAddSlot#1", "click RsUIMessageBox m_Type2_Button_Ok",
+				"click RsUIWindowFriendAdd RsUILayoutFriendAddSlot#1/Profile", "click RsUIWindowPopupFriendProfile Visit", "touch Button_DefaultBalloonIcon(Clone)" })
+				Do(line);
+
+			// the owner logs in again
+			GameHost.ToLoginWindow();
+			Do("type RsUIWindowLoginMain InputName " + owner.UserID);
+			Do("click RsUIWindowLoginMain OnButton_LoginToLocal");
+			Assert.Equal(1, SlotCount(Do("touch Item_2301"), "RsUILayoutFoodEatFriendSlot"));
+		}
+
 		// the upgradeable furniture of the new user's field (item group 2: 2111 to 2114, all shown as Item_2111)
 		static CDFieldObject Upgradeable() { return My.Home.CurrentField.GetFieldObjectsByItemGroupId(2)[0]; }
 
