@@ -154,7 +154,11 @@ namespace ZenteDex.Tests
 		public void OpenZone_NeedsTheLevel_ACancelledCashOpeningPaysNothing_ThenPaysGoldAndItems()
 		{
 			new GameHost();	// level 1, 5 x 1001, 1000 gold; zone 102 (level 2, 5 x 1001, 300 gold) locked
-			Assert.Contains("RsUIWindowZoneOpenReady: \"Zone 102\" \"300\"", Do("touch Button_OpenZone(Clone)"));
+			string screen = Do("touch Button_OpenZone(Clone)");
+			Assert.Contains("RsUIWindowZoneOpenReady: \"Zone 102\" \"300\"", screen);
+			Assert.Contains("RsUILayoutMaterialItemSlot#1: \"Item 1001\" \"Item 1001\" \"5/5\"", screen);	// its material, held of needed
+			Assert.Contains("RsUIWindowItemInfo: \"Item 1001\"", Do("click RsUIWindowZoneOpenReady RsUILayoutMaterialItemSlot#1"));
+			Do("click RsUIWindowItemInfo CloseWindow");
 			Assert.Contains("RsUIMessageBox: \"Zone_Open_Failed\"", Do("click RsUIWindowZoneOpenReady OpenWithGold"));
 			Do("click RsUIMessageBox m_Type2_Button_Ok", "click RsUIWindowZoneOpenReady Close");
 			Assert.Null(Server().Home.FieldDic[1].GetZone(102));
@@ -166,7 +170,7 @@ namespace ZenteDex.Tests
 			Assert.Equal(20, Server().Profile.Cash_Free);
 			Do("touch Button_OpenZone(Clone)");
 			Assert.Contains("RsUIWindowZoneOpenResult", Do("click RsUIWindowZoneOpenReady OpenWithGold"));
-			string screen = Do("click RsUIWindowZoneOpenResult Confirm");
+			screen = Do("click RsUIWindowZoneOpenResult Confirm");
 			Assert.Contains("RsUIWindowRoomTop: \"2\" \"700\"", screen);
 			Assert.DoesNotContain("Button_OpenZone", screen);
 			Assert.NotNull(Server().Home.FieldDic[1].GetZone(102));
@@ -279,6 +283,34 @@ namespace ZenteDex.Tests
 			Assert.Contains("Item_2001", screen.Split('\n').Last());	// the plot is free again
 			Assert.Null(ServerPlot().FarmInfo);
 			Assert.Equal(8, Server().Inventory.GetItemCount(1001, Server()));
+		}
+
+		[Fact]
+		public void LevelUpResult_ListsWhatTheLevelOpens()
+		{
+			new GameHost();	// level 2 opens zone 102 alone
+			Cheat("ulv.1.5");
+			Plant();
+			FinishNow();
+			Do("touch farm_1");
+			Do("drag RsUIWindowMenuGatherTool ToolIcon farm_1");
+			Assert.True(PumpUntil(() => RsRequest.HarvestDirectionCount == 0));
+			string screen = Do("show");
+			Assert.Contains("RsUILayoutOpenContentsSlot#1/OpenContentsIcon", screen);
+			Assert.DoesNotContain("RsUILayoutOpenContentsSlot#2", screen);
+			Assert.Contains("RsUIWindowTooltipString: \"Zone 102\"", Do("click RsUIWindowLevelUpResult RsUILayoutOpenContentsSlot#1/OpenContentsIcon"));
+		}
+
+		[Fact]
+		public void CheatConsole_ListsItsLines_TheNewestLast()
+		{
+			new GameHost();
+			Assert.Contains("\".all ", Line(Do("click RsUIWindowMainMenu Cheat"), "RsUIWindowCheatConsole"));	// the help's lines
+			Do("type RsUIWindowCheatConsole m_Input .value");
+			string console = Line(Do("click RsUIWindowCheatConsole Send"), "RsUIWindowCheatConsole");
+			Assert.Contains("\".invenslot.value\"", console);	// the value commands' list, scrolled to its end
+			Assert.DoesNotContain("\".all ", console);
+			Do("click RsUIWindowCheatConsole Close");
 		}
 
 		[Fact]
