@@ -156,7 +156,9 @@ public class RsUIWindowDressRoomInventoryExtend : RsUIWindow
 		
 		RsGlobalUserMgr.Get.MyData.Inventory.UpdateUniqueSlotCountInfo();
 		
-		RsUIGlobalWindowMgr.Get.ShowWindow( eRsWindowType.DressRoom_invenroty_popup_expand );
+		RsGlobalUserMgr.Get.MyData.Profile.PaymentPrice( res.priceType, res.priceValue, false );
+		
+		RsUIGlobalWindowMgr.Get.ShowWindow( eRsWindowType.DressRoom_invenroty_popup_expand, false );
 		
 		return eCommonResponse.PassThrough;
 	}

@@ -157,6 +157,35 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
+		public void PostBox_AClothWithTheDressRoomFull_OffersTheDressRoomsExtension_ExtendedItIsReceived()
+		{
+			Console("item.3101." + (Me.Inventory.MaxUniqueSlotCount - Me.Inventory.UniqueItemList.Count));	// the dress room filled
+			long mail = RsKeyGenerator.Instance.NewKey(m_Host.UserID, "test");	// a cloth in the post box, as a full dress room mails it
+			Server(u => u.PostBox.AddPost(mail, new RsDBPost(Ref_MailBox.Mailbox_Dressroom_Fail, new RsDBUniqItem(RsKeyGenerator.Instance.NewKey(m_Host.UserID, "test"), 3101))));
+			SetCash(100);
+			Back();
+			string screen = Do("click RsUIWindowMainMenu Postbox");
+			string slot = screen.Split('\n').Select(l => l.Trim()).First(l => l.Contains("\"Mailbox_Dressroom_Fail\"")).Split(':')[0];
+
+			// refused: the next step's added slots and price are shown, the mail stays
+			DBC_DressroomExpandData next = DBC_DressroomExpandData.GetData(Me.Inventory.DressRoomExpandDataID + 1);
+			Assert.StartsWith("RsUIWindowDressRoomInventoryExtend: \"Expand_Dressroom_Ask\" \"" + next.AddCnt + "\" \"" + next.BuyPriceValue + "\"", Line(Do("click RsUIWindowPostBox " + slot + "/Receive"), "RsUIWindowDressRoomInventoryExtend:"));
+			Assert.True(Server().PostBox.PostDict.ContainsKey(mail));
+
+			// extended for cash (asked first): the window closes, the price is taken on both sides
+			Do("click RsUIWindowDressRoomInventoryExtend Extend");
+			Assert.DoesNotContain("RsUIWindowDressRoomInventoryExtend:", Do("click RsUIMessageBox m_Type2_Button_Ok"));
+			Assert.Equal(next.DressroomId, Server().Inventory.DressRoomExpandDataID);
+			Assert.Equal(100 - next.BuyPriceValue, Server().Profile.Cash_Free);
+			Assert.Equal(100 - next.BuyPriceValue, Me.Profile.Cash_Free);
+
+			int clothes = Server().Inventory.InventoryUniqItemDict.Count;
+			Assert.DoesNotContain("\"Mailbox_Dressroom_Fail\"", Do("click RsUIWindowPostBox " + slot + "/Receive"));
+			Assert.False(Server().PostBox.PostDict.ContainsKey(mail));
+			Assert.Equal(clothes + 1, Server().Inventory.InventoryUniqItemDict.Count);
+		}
+
+		[Fact]
 		public void Quest_StepPassedForCash_ThenCompleted_PaysTheReward()
 		{
 			Console("questclear");
