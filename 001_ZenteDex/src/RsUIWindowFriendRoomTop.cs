@@ -280,6 +280,8 @@ public class RsUIWindowFriendRoomTop : RsUIWindow
             else
                 OnClickMyVisitorList();
         }
+        else if (bMyFriendVisit)
+            UpdateList();
     }
 
     public void OnClickFriendList()

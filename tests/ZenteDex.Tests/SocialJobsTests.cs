@@ -282,6 +282,36 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
+		public void FriendHomeList_OpenedWhileVisiting_ListsTheFollowedFriends_AndASlotVisitsThatFriend()
+		{
+			GameHost other = new GameHost();
+			LogIn(u.Me.UserID);
+			Do("click RsUIWindowFriendAdd " + Slot(Search(other.NickName), "RsUILayoutFriendAddSlot", other.NickName));
+			Ok();
+			OpenFriendProfile();
+			Do("click RsUIWindowPopupFriendProfile Visit");
+			string screen = Do("click RsUIWindowFriendRoomTop FriendListOpen");
+			Slot(screen, "RsUILayoutFriendVisitSlot", u.Friend.NickName);
+			Do("click RsUIWindowFriendRoomTop " + Slot(screen, "RsUILayoutFriendVisitSlot", other.NickName));
+			Assert.Equal(other.UserID, RsGlobalUserMgr.Get.FriendData.Profile.UserID);
+			Assert.Contains(u.Me.UserID, Server(other.UserID).Friend.VisitFriendIDList);
+		}
+
+		[Fact]
+		public void FriendHomeToggles_TheVisitorTabListsNoneOnTheLocalRoute_TheFriendTabListsTheFollowedFriendsAgain()
+		{
+			OpenFriendProfile();
+			Do("click RsUIWindowPopupFriendProfile Visit");
+			Do("click RsUIWindowFriendRoomTop FriendListOpen");
+			string screen = Do("click RsUIWindowFriendRoomTop ToggleMyVisitor");
+			Assert.Contains("ToggleMyVisitor: (on)", screen);
+			Assert.DoesNotContain("RsUILayoutFriendVisitSlot#", screen);	// the visitor history is asked of the platform's game server
+			screen = Do("click RsUIWindowFriendRoomTop ToggleFriend");
+			Assert.Contains("ToggleFriend: (on)", screen);
+			Slot(screen, "RsUILayoutFriendVisitSlot", u.Friend.NickName);
+		}
+
+		[Fact]
 		public void EatFood_TheFriendsDishIsEatenOnce_ASecondVisitOffersItNoMore()
 		{
 			OpenFriendProfile();
