@@ -454,6 +454,7 @@ public static partial class RsRequest
 
     public static IEnumerator _Loading_UserVisit_Client(RES_VISIT_USER res)
     {
+        RsUIMode.Init(eRsUIMode.Friend_home);
         // On the client path, data is set inside the loading task rather than in the response
         // handler.
         RsGlobalUserMgr.Get.FriendData.SetByDB(res.Profile, res.Char, res.Home, res.LevelInfo, res.Market);

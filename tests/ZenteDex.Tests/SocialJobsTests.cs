@@ -292,8 +292,9 @@ namespace ZenteDex.Tests
 			Do("click RsUIWindowPopupFriendProfile Visit");
 			string screen = Do("click RsUIWindowFriendRoomTop FriendListOpen");
 			Slot(screen, "RsUILayoutFriendVisitSlot", u.Friend.NickName);
-			Do("click RsUIWindowFriendRoomTop " + Slot(screen, "RsUILayoutFriendVisitSlot", other.NickName));
+			string visit = Do("click RsUIWindowFriendRoomTop " + Slot(screen, "RsUILayoutFriendVisitSlot", other.NickName));
 			Assert.Equal(other.UserID, RsGlobalUserMgr.Get.FriendData.Profile.UserID);
+			Assert.Equal(screen.Split('\n').Count(l => l.Trim().StartsWith("RsUILayoutFriendVisitSlot#")), visit.Split('\n').Count(l => l.Trim().StartsWith("RsUILayoutFriendVisitSlot#")));	// listed once
 			Assert.Contains(u.Me.UserID, Server(other.UserID).Friend.VisitFriendIDList);
 		}
 
