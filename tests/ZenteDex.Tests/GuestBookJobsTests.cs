@@ -88,6 +88,7 @@ namespace ZenteDex.Tests
 			player.Execute("click RsUIWindowPopupFriendProfile Visit");
 			player.Execute("click RsUIWindowFriendRoomTop MyRoom");
 			Assert.StartsWith("RsUIWindowPopupFriendProfile: \"" + host + "\" \"1\" \"0\" \"0\" \"1\"", Line(OpenProfile(host), "RsUIWindowPopupFriendProfile:"));
+			Assert.Contains("RsUILayoutProfileVisitSlot#1", player.Execute("click RsUIWindowPopupFriendProfile Visitors"));	// the host's visitors: the guest
 			LogOut();
 		}
 	}

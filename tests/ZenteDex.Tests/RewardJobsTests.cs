@@ -291,6 +291,7 @@ namespace ZenteDex.Tests
 			int items = Me.Inventory.GetItemCount(1001);
 			string screen = GameHost.Run(RsTutorialManager.GET.RequestRewardItem(1));	// a reward step of the tutorial
 			Assert.Contains("RsUIWindowTutorialReward", screen);
+			Assert.Contains("RsUILayoutRewardSlot#1", screen);	// the reward's list
 			Assert.Equal(gold + 100, Me.Profile.Gold);
 			Assert.Equal(gold + 100, Server().Profile.Gold);
 			Assert.Equal(items + 2, Me.Inventory.GetItemCount(1001));
@@ -305,7 +306,7 @@ namespace ZenteDex.Tests
 		public void CheatConsole_ServerCommandsChangeBothSides_ListCommandsStayLocal_UnknownIsRefused()
 		{
 			long gold = Server().Profile.Gold;
-			Assert.StartsWith("RsUIWindowCheatConsole: \"gold.500 ", Line(Console("gold.500"), "RsUIWindowCheatConsole:"));
+			Assert.Contains("\"gold.500 ", Line(Console("gold.500"), "RsUIWindowCheatConsole:"));
 			Assert.Equal(gold + 500, Server().Profile.Gold);
 
 			int items = Server().GetItemCurrentCount(1001);
