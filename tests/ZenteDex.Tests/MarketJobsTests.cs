@@ -56,6 +56,17 @@ namespace ZenteDex.Tests
 			return host.Do("click RsUIWindowMarketReady Signup");
 		}
 
+		// a second local user who puts 2 x item 1001 on sale (12 gold); then the fixture's user again, with 1000 gold
+		GameHost SellerOfTwoItem1001()
+		{
+			GameHost seller = new GameHost();
+			Cheat("item.1001.5");
+			SellTwoOfItem1001();
+			Back();
+			SetGold(1000);
+			return seller;
+		}
+
 		[Fact]
 		public void Market_OpeningShowsMySaleSlots()
 		{
@@ -143,13 +154,8 @@ namespace ZenteDex.Tests
 		[Fact]
 		public void Market_AnotherPlayerFindsAndBuysTheSale_ThenTheSellerCollectsTheGold()
 		{
-			// a second local user puts 2 x item 1001 on sale (12 gold)
-			GameHost seller = new GameHost();
-			Cheat("item.1001.5");
-			SellTwoOfItem1001();
+			GameHost seller = SellerOfTwoItem1001();
 			RsDBMarketItem sale = Server(seller.UserID).Market.GetMyMarketProducts().Values.Single();
-			Back();
-			SetGold(1000);
 			int count = My.GetItemCurrentCount(1001);
 
 			// the buy tab: search by name, the item's product slot lists the sellers, the seller's slot the sale
@@ -182,13 +188,9 @@ namespace ZenteDex.Tests
 		[Fact]
 		public void MarketFriend_AFollowedFriendsStallListsTheSale_ItsSlotBuysIt_CloseGoesBackToTheirHome()
 		{
-			// a second local user puts 2 x item 1001 on sale (12 gold); the first follows them (the friends' window's job)
-			GameHost seller = new GameHost();
-			Cheat("item.1001.5");
-			SellTwoOfItem1001();
+			// the fixture's user follows the seller (the friends' window's job)
+			GameHost seller = SellerOfTwoItem1001();
 			long key = Server(seller.UserID).Market.GetMyMarketProducts().Keys.Single();
-			Back();
-			SetGold(1000);
 			int count = My.GetItemCurrentCount(1001);
 			Run(RsRequest._Edit_Friend(seller.UserID, REQ_PROFILE_EDIT_FRIEND.eEditState.AddFriend, seller.NickName));
 			host.Do("click RsUIMessageBox m_Type2_Button_Ok");
