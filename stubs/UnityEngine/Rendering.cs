@@ -1,6 +1,9 @@
-// Part of the Unity stand-in: rendering types (Camera, Renderer, Material, Shader, textures, Mesh, particles, Gizmos). They keep their state and draw nothing.
+// Part of the Unity stand-in: rendering types (Camera, Renderer, Material, Shader, textures, Mesh, particles, Gizmos). They keep their state and draw nothing;
+// textures keep real pixels, and decode and encode PNG and JPEG through SkiaSharp.
 using System;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using SkiaSharp;
 
 namespace UnityEngine
 {
@@ -20,7 +23,8 @@ namespace UnityEngine
         public float aspect { get { return m_Aspect > 0f ? m_Aspect : (float)pixelWidth / pixelHeight; } set { m_Aspect = value; } }
         public Matrix4x4 cameraToWorldMatrix { get { return transform.localToWorldMatrix; } }
         public Matrix4x4 worldToCameraMatrix { get { return transform.worldToLocalMatrix; } }
-        public void Render() { }
+        // draws nothing: its target texture holds a plain picture of its background colour
+        public void Render() { if (targetTexture != null) targetTexture.m_Color = backgroundColor; }
 
         public static Camera main
         {
@@ -156,7 +160,7 @@ namespace UnityEngine
         public virtual int height { get; set; }
     }
 
-    // Keeps its size and a pixel buffer; nothing is drawn or encoded.
+    // Keeps its size and its pixels, rows from the bottom up as Unity's; PNG and JPEG are decoded and encoded by SkiaSharp.
     public sealed class Texture2D : Texture
     {
         Color[] m_Pixels;
@@ -168,7 +172,13 @@ namespace UnityEngine
         Color[] Pixels { get { if (m_Pixels == null || m_Pixels.Length != width * height) m_Pixels = new Color[Math.Max(0, width * height)]; return m_Pixels; } }
         public Color GetPixel(int x, int y) { return width == 0 || height == 0 ? Color.clear : Pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) Pixels[y * width + x] = c; }
-        public Color GetPixelBilinear(float u, float v) { return GetPixel((int)(u * width), (int)(v * height)); }
+        // u, v from 0 to 1 across the texture; between pixel centres the four nearest blend, at the edges the edge pixels hold
+        public Color GetPixelBilinear(float u, float v)
+        {
+            float x = u * width - 0.5f, y = v * height - 0.5f;
+            int x0 = Mathf.FloorToInt(x), y0 = Mathf.FloorToInt(y);
+            return Color.Lerp(Color.Lerp(GetPixel(x0, y0), GetPixel(x0 + 1, y0), x - x0), Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), x - x0), y - y0);
+        }
         public Color[] GetPixels() { return (Color[])Pixels.Clone(); }
         public Color[] GetPixels(int miplevel) { return GetPixels(); }
         public Color[] GetPixels(int x, int y, int w, int h)
@@ -180,41 +190,73 @@ namespace UnityEngine
         public void SetPixels(Color[] colors) { Array.Copy(colors, Pixels, Math.Min(colors.Length, Pixels.Length)); }
         public void SetPixels(Color[] colors, int miplevel) { SetPixels(colors); }
         public void SetPixels(int x, int y, int w, int h, Color[] colors, int miplevel = 0) { for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) SetPixel(x + i, y + j, colors[j * w + i]); }
-        public void ReadPixels(Rect source, int destX, int destY) { }
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
+
+        // Copies the source rectangle (from the bottom left) of the active render texture, or of the screen when none is
+        // active, to destX, destY. Nothing is drawn: a render texture holds its camera's plain picture, the screen is black.
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
+        {
+            RenderTexture target = RenderTexture.active;
+            int w = target != null ? target.width : Screen.width, h = target != null ? target.height : Screen.height;
+            for (int j = Math.Max(0, (int)source.y); j < Math.Min(h, (int)source.y + (int)source.height); j++)
+                for (int i = Math.Max(0, (int)source.x); i < Math.Min(w, (int)source.x + (int)source.width); i++)
+                    SetPixel(destX + i - (int)source.x, destY + j - (int)source.y, target != null ? target.m_Color : Color.black);
+        }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
-        public byte[] EncodeToPNG() { return new byte[0]; }
-        public byte[] EncodeToJPG() { return new byte[0]; }
-        public byte[] EncodeToJPG(int quality) { return new byte[0]; }
+        public byte[] EncodeToPNG() { return Encode(SKEncodedImageFormat.Png, 100); }
+        public byte[] EncodeToJPG() { return EncodeToJPG(75); }
+        public byte[] EncodeToJPG(int quality) { return Encode(SKEncodedImageFormat.Jpeg, quality); }
 
-        // Takes the size from a PNG or JPEG header; the pixels stay blank.
+        // a JPEG, or a texture of a format without alpha, keeps no alpha
+        byte[] Encode(SKEncodedImageFormat kind, int quality)
+        {
+            bool opaque = kind == SKEncodedImageFormat.Jpeg || format == TextureFormat.RGB24;
+            using (var bitmap = new SKBitmap(new SKImageInfo(width, height, SKColorType.Rgba8888, opaque ? SKAlphaType.Opaque : SKAlphaType.Unpremul)))
+            {
+                byte[] bytes = new byte[bitmap.RowBytes * height];
+                for (int y = 0; y < height; y++)
+                    for (int x = 0; x < width; x++)
+                    {
+                        Color32 c = Pixels[(height - 1 - y) * width + x];
+                        int i = y * bitmap.RowBytes + x * 4;
+                        bytes[i] = c.r; bytes[i + 1] = c.g; bytes[i + 2] = c.b; bytes[i + 3] = opaque ? (byte)255 : c.a;
+                    }
+                Marshal.Copy(bytes, 0, bitmap.GetPixels(), bytes.Length);
+                using (SKData data = bitmap.Encode(kind, quality)) return data == null ? new byte[0] : data.ToArray();
+            }
+        }
+
+        // Decodes a PNG or JPEG into the texture, which takes the picture's size; false for other data.
         public bool LoadImage(byte[] data)
         {
-            if (data == null || data.Length < 24) return false;
-            if (data[0] == 0x89 && data[1] == (byte)'P')
+            if (data == null || data.Length == 0) return false;
+            using (SKData encoded = SKData.CreateCopy(data))
+            using (SKCodec codec = SKCodec.Create(encoded))
             {
-                width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
-                height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
-                m_Pixels = null;
-                return true;
-            }
-            if (data[0] == 0xFF && data[1] == 0xD8)
-            {
-                for (int i = 2; i + 8 < data.Length;)
+                if (codec == null) return false;
+                var info = new SKImageInfo(codec.Info.Width, codec.Info.Height, SKColorType.Rgba8888, SKAlphaType.Unpremul);
+                using (SKBitmap bitmap = SKBitmap.Decode(codec, info))
                 {
-                    if (data[i] != 0xFF) return false;
-                    byte m = data[i + 1];
-                    if (m >= 0xC0 && m <= 0xC3) { height = (data[i + 5] << 8) | data[i + 6]; width = (data[i + 7] << 8) | data[i + 8]; m_Pixels = null; return true; }
-                    i += 2 + ((data[i + 2] << 8) | data[i + 3]);
+                    if (bitmap == null) return false;
+                    byte[] bytes = bitmap.Bytes;
+                    width = info.Width;
+                    height = info.Height;
+                    m_Pixels = new Color[width * height];
+                    for (int y = 0; y < height; y++)
+                        for (int x = 0; x < width; x++)
+                        {
+                            int i = (height - 1 - y) * bitmap.RowBytes + x * 4;
+                            m_Pixels[y * width + x] = new Color32(bytes[i], bytes[i + 1], bytes[i + 2], bytes[i + 3]);
+                        }
+                    return true;
                 }
             }
-            return false;
         }
     }
 
     public class RenderTexture : Texture
     {
+        internal Color m_Color = Color.clear;	// the plain picture its camera last rendered
         RenderTexture() { }
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
         public static RenderTexture active { get; set; }
@@ -238,7 +280,7 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         Sprite() { }
-        public Texture2D texture { get; internal set; }
+        public Texture2D texture { get; internal set; } = new Texture2D(0, 0);	// a blank sprite's is blank
         public Rect rect { get; internal set; }
         public Rect textureRect { get { return rect; } }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
