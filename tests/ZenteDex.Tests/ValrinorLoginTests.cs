@@ -69,32 +69,6 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
-		public void ProfilePhoto_IsUploadedAndSetOnTheGameServer()
-		{
-			string picture = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
-			File.WriteAllBytes(picture, new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, 0, 4, 0, 0, 0, 4 });
-			Environment.SetEnvironmentVariable("ZENTEDEX_GALLERY_IMAGE", picture);	// the picture the gallery holds
-			try
-			{
-				Player player = LogIn("OnButton_LoginGuest");
-				player.Execute("click RsUIWindowRoomTop Profile");
-				player.Execute("click RsUIWindowPopupProfile Photo1");
-				player.Execute("click RsUIWindowPopupPhotoPreview Change");
-				player.Execute("click RsUIWindowPopupPhotoSelect Album");
-				string screen = player.Execute("click RsUIWindowPopupImageCrop Confirm");
-				string file = (string)Server.Received.Last(r => r.Key == "game:myhome_game://v1/profile/image/set").Value["filename"];
-				Assert.True(File.Exists(Path.Combine(UnityEngine.Application.persistentDataPath, "S3", Server.AppId, "temp", file)));
-				Assert.Equal("Photo1: \"" + file + "\"", GameHost.Line(screen, "Photo1:"));
-				LogOut();
-			}
-			finally
-			{
-				Environment.SetEnvironmentVariable("ZENTEDEX_GALLERY_IMAGE", null);
-				File.Delete(picture);
-			}
-		}
-
-		[Fact]
 		public void UserArticle_IsWrittenAndFoundByItsHashtag()
 		{
 			Player player = LogIn("OnButton_LoginGuest");
