@@ -51,7 +51,7 @@ namespace ZenteDex.Tests
 			host.Do("touch Item_2502");
 			host.Do("click RsUIWindowMarket RsUILayoutMarketSlot#1");
 			host.Do("click RsUIWindowMarketSelect TabMaterial");
-			Assert.Contains("\"Item 1001\"", Line(host.Do("click RsUIWindowMarketSelect RsUILayoutMarketSelectSlot#1"), "RsUIWindowMarketReady:"));
+			Assert.Contains("\"Item 1001\"", Line(host.Do("click RsUIWindowMarketSelect RsUILayoutMarketSelectSlot#1"), "m_BaseItemInfo:"));
 			Assert.Contains("\"2\" \"6\" \"12\"", Line(host.Do("click RsUIWindowMarketReady AddCount"), "RsUIWindowMarketReady:"));
 			return host.Do("click RsUIWindowMarketReady Signup");
 		}
@@ -285,7 +285,7 @@ namespace ZenteDex.Tests
 		{
 			host.Do("touch Item_2503");
 			host.Do("click RsUIWindowRequest RsUILayoutRequestUserSlot#1");
-			Assert.Contains("\"Item 1002\"", Line(host.Do("click RsUIWindowRequestSelect RsUILayoutRequestSelectItemSlot#2"), "RsUIWindowRequestReady:"));
+			Assert.Contains("\"Item 1002\"", Line(host.Do("click RsUIWindowRequestSelect RsUILayoutRequestSelectItemSlot#2"), "m_BaseItemInfo:"));
 		}
 
 		// ... posted, confirmed
