@@ -176,10 +176,11 @@ public class RsUIWindowPostBox : RsUIWindow
         else
         {
             UpdateLayoutScrollPost(RsGlobalUserMgr.Get.MyData.PostBox.PostDict);
+            RsGlobalUserMgr.Get.MyData.PostBox.PostCurCount = RsGlobalUserMgr.Get.MyData.PostBox.PostDict.Count;
         }
        
-        // The postbox state is taken from the platform message list in either network mode.
-        RsGlobalUserMgr.Get.MyData.PostBox.SetPostBoxStateClose(messages.Count == 0);
+        // The postbox state is taken from the list the window shows.
+        RsGlobalUserMgr.Get.MyData.PostBox.SetPostBoxStateClose(RsNetwork.Get.Kind == eRsNetworkKind.Valrinor ? messages.Count == 0 : RsGlobalUserMgr.Get.MyData.PostBox.PostDict.Count == 0);
     }
 
 
