@@ -71,6 +71,8 @@ namespace ZenteDex.Start
 				new GameObject("ObjectPoolManager").AddComponent<ObjectPoolManager>();
 				new GameObject("RsInputManager").AddComponent<RsInputManager>();
 				new GameObject("ResultObjMgr").AddComponent<RsUIPanelResultObjMgr>();
+				RsUIPanelIndicatorMgr indicators = new GameObject("IndicatorMgr").AddComponent<RsUIPanelIndicatorMgr>();
+				indicators.IndicatorDefault = indicators.IndicatorDefault_Shop = Resources.Load<RsUIIndicator>("ui/UI_Indicator");
 			});
 		}
 

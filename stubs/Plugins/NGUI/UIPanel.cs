@@ -1,8 +1,8 @@
 // A small replacement of NGUI written for this project: panels keep alpha, depth and clipping fields,
 // UIRoot its height, UICamera the input state and events. Nothing is drawn and no ray is cast into the widgets.
 //
-// Delivering a click (what a touch on a collider does in NGUI): UICamera.Click(gameObject) sends the
-// "OnClick" message to that object (UIButton runs its onClick delegates, UIToggle flips its value, the
+// Delivering a click (what a touch on a collider does in NGUI): UICamera.Click(gameObject) raises
+// UICamera.onPressEvent (pressed, then released), sends the "OnClick" message to that object (UIButton runs its onClick delegates, UIToggle flips its value, the
 // project's own OnClick handlers run), then raises UICamera.onClickEvent. A button that is not enabled has its
 // collider off in NGUI, so its object takes no click and no press (nor a drag).
 using System.Collections.Generic;
@@ -131,6 +131,8 @@ public class UICamera : MonoBehaviour
         if (!TakesTouch(go)) return;
         selectedObject = go;
         currentTouchID = -1;
+        // the touch presses the object and lets it go, which the others hear of (onPressEvent), before the click
+        if (onPressEvent != null) { onPressEvent(go, true); onPressEvent(go, false); }
         // the clicked object answers first, then the others hear of the click (a window that closes on a click
         // elsewhere closes after the button's own handler ran)
         go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
