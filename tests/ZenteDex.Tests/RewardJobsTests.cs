@@ -80,7 +80,7 @@ namespace ZenteDex.Tests
 			Server(u => { if (lastDay >= 0) u.LoginBonus.LastReceiveDayNum = lastDay; u.LoginBonus.LastReceiveDate = RsTimeSystem.UtcNow.AddDays(-1); });
 			RsTask.Get.AddTaskAtNext(new RsTask_LoginBonus());
 			Do("show");
-			Do("click RsUIWindowLoginBonusWeekly m_CloseButton");
+			Do("click RsUIWindowLoginBonusWeekly CloseWindow");
 		}
 
 		static CDGameOption SavedOption()
@@ -111,7 +111,7 @@ namespace ZenteDex.Tests
 			RsDBUser server = Server();
 			Assert.Equal(mails + 1, server.PostBox.PostDict.Count);
 			Assert.Contains(server.PostBox.PostDict.Values, p => p.MailBoxType == Ref_MailBox.Mailbox_DailyReward && p.Post_DailyRewardDay == (day + 1) % 7 + 1);
-			Do("click RsUIWindowLoginBonusWeekly m_CloseButton");
+			Do("click RsUIWindowLoginBonusWeekly CloseWindow");
 			Back();
 			Assert.Equal(mails + 1, Count(Do("click RsUIWindowMainMenu Postbox"), "RsUILayoutPostSlot#"));
 		}
