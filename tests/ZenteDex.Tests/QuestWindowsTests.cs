@@ -23,22 +23,12 @@ namespace ZenteDex.Tests
 
 		string Do(string line) { return m_Host.Do(line); }
 
-		// a line typed into the cheat console, opened with the room's console button, and sent
-		void Console(string command)
-		{
-			Do("click RsUIWindowMainMenu Cheat");
-			Do("type RsUIWindowCheatConsole m_Input " + command);
-			Do("click RsUIWindowCheatConsole Send");
-		}
-
 		// quest 1 anew at level 1, its exp that many short of level 2, opened from the room's quest list (its step passed
 		// for cash if it is open)
 		string OpenQuestOne(int expShort)
 		{
-			Console("cash_f.100");
-			Console("ulv.1." + expShort);
-			Console("questclear");
-			Console("quest.1");
+			foreach (string command in new[] { "cash_f.100", "ulv.1." + expShort, "questclear", "quest.1" })
+				Cheat(command);
 			Back();
 			Do("click RsUIWindowRoomQuest QuestListOpen");
 			Do("click RsUIWindowRoomQuest RsUILayoutQuestSlot#1");
