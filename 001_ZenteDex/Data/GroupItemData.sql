@@ -4,4 +4,5 @@ INSERT INTO GroupItemData (ItemGroupId, ItemId, Grade) VALUES
 (2, 2111, 1),
 (2, 2112, 2),
 (2, 2113, 3),
-(2, 2114, 4);
+(2, 2114, 4),
+(3, 2101, 1);
