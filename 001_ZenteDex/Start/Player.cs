@@ -29,7 +29,8 @@ namespace ZenteDex.Start
 				track.transform.SetParent(bgm.transform, false);
 				bgm.AudioSourceList.Add(track.AddComponent<AudioSource>());
 			});
-			PlayerLoopStandIn.RegisterScene("MainLogin", () => new GameObject("Start").AddComponent<RsStartLogin>());
+			// the login scene's start script with its wiring: the login window's prefab
+			PlayerLoopStandIn.RegisterScene("MainLogin", () => new GameObject("Start").AddComponent<RsStartLogin>().LoginWindowPrefab.PrefabObject = (GameObject)Resources.Load("ui/Login_main"));
 			PlayerLoopStandIn.RegisterScene("MainPatch", () => new GameObject("Patch").AddComponent<RsUIPatcher>());
 			PlayerLoopStandIn.RegisterScene("MainPrologue", () => new GameObject("Start").AddComponent<RsStartPrologue>());
 			PlayerLoopStandIn.RegisterScene("MainRoom", () =>
