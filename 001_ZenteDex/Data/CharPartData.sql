@@ -8,7 +8,7 @@ INSERT INTO CharPartData (CharPartId, CharPartType, Name_Eng, IconId, ReqBodyTyp
 (10031, 3, 'Part 10031', 'part_10031', 100, 100, 2, 'hair_100', 2, 'cloth_100', 3, 'face_100', 1, 1, 1),
 (10041, 4, 'Part 10041', 'part_10041', 100, 100, 2, 'hair_100', 2, 'cloth_100', 3, 'face_100', 1, 1, 1),
 (10051, 5, 'Part 10051', 'part_10051', 100, 100, 2, 'hair_100', 2, 'cloth_100', 3, 'face_100', 1, 1, 1),
-(10042, 4, 'Part 10042', 'part_10042', 100, 100, 2, 'hair_100', 2, 'cloth_100', 3, 'face_100', 0, 1, 2);
+(10042, 4, 'Part 10042', 'part_10042', 100, 100, 2, 'hair_100', 2, 'cloth_100', 3, 'face_100', 1, 1, 2);
 INSERT INTO CharPartData (CharPartId, CharPartType, Name_Eng, IconId, ReqBodyType, DefaultCharId, IsCreate, IsDressroom, SortIndex) VALUES
 (200, 6, 'Part 200', 'part_200', 200, 200, 1, 1, 2);
 INSERT INTO CharPartData (CharPartId, CharPartType, Name_Eng, IconId, ReqBodyType, DefaultCharId, DefaultEyeColorId, DefaultHairSkin, DefaultHairColorId, DefaultClothSkin, DefaultBodyColorId, DefaultFaceSkin, IsCreate, IsDressroom, SortIndex) VALUES
