@@ -1,0 +1,69 @@
+using System;
+using Xunit;
+using ZenteDex.GameContext;
+using ZenteDex.Start;
+
+using static ZenteDex.Tests.GameHost;
+
+namespace ZenteDex.Tests
+{
+	/// <summary>The login and account creation windows, the friend's home and the guest book's write window, run through their prefabs' controls by the player's typed lines.</summary>
+	public class SocialWindowsTests : IClassFixture<GameHost>
+	{
+		readonly GameHost m_Host;
+
+		public SocialWindowsTests(GameHost host)
+		{
+			m_Host = host;
+			Back();
+		}
+
+		[Fact]
+		public void LoginAndAccountCreation_RunFromTheirControls_AndTheChosenBodyColourIsKept()
+		{
+			Player player = ToLoginWindow();
+			string userId = "user" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			player.Execute("type RsUIWindowLoginMain InputName " + userId);
+			// a control of the window's prefab took the click (a handler run by its name alone is reported "Window.Handler")
+			Assert.Contains("clicked RsUIWindowLoginMain OnButton_LoginToLocal\n", player.Execute("click RsUIWindowLoginMain OnButton_LoginToLocal"));
+			string screen = player.Execute("click RsUIWindowAccountCreate OnClickItemPartBodyColor");
+			Assert.StartsWith("clicked RsUIWindowAccountCreate OnClickItemPartBodyColor\n", screen);
+			// the shipped data's two body colours, the first one worn
+			Assert.Equal("RsUILayoutCharPartSlot#1: (on)", Line(screen, "RsUILayoutCharPartSlot#1:"));
+			Assert.Equal("RsUILayoutCharPartSlot#2: (off)", Line(screen, "RsUILayoutCharPartSlot#2:"));
+			Assert.Equal("", Line(screen, "RsUILayoutCharPartSlot#3:"));
+			Assert.Equal("RsUILayoutCharPartSlot#2: (on)", Line(player.Execute("click RsUIWindowAccountCreate RsUILayoutCharPartSlot#2"), "RsUILayoutCharPartSlot#2:"));
+			player.Execute("type RsUIWindowAccountCreate InputNickName Nick" + userId.Substring(4));
+			player.Execute("click RsUIWindowAccountCreate OnClickCreateComplete");
+			player.Execute("click RsUIWindowLoginBonusWeekly CloseWindow");
+			Assert.Equal(eRsGameStatus.Playing, Status);
+			Assert.Equal(10042, Server(userId).Char.BodyColorDataID);
+		}
+
+		[Fact]
+		public void FollowFromTheFriendsHome_FollowsThatFriend()
+		{
+			GameHost me = new GameHost();
+			me.Do("click RsUIWindowMainMenu Friend");
+			me.Do("click RsUIWindowFriend FriendAdd");
+			me.Do("type RsUIWindowFriendAdd m_SearchInput " + m_Host.NickName);
+			me.Do("click RsUIWindowFriendAdd Search");
+			me.Do("click RsUIWindowFriendAdd RsUILayoutFriendAddSlot#1/Profile");
+			Assert.Contains("RsUIWindowFriendRoomTop:", me.Do("click RsUIWindowPopupFriendProfile Visit"));
+			Assert.DoesNotContain(m_Host.UserID, Server(me.UserID).Friend.FriendIDList);
+			Assert.Contains("Friend_Follow_Success", me.Do("click RsUIWindowFriendRoomTop FriendAdd"));
+			Assert.Contains(m_Host.UserID, Server(me.UserID).Friend.FriendIDList);
+			me.Do("click RsUIWindowFriendRoomTop MyRoom");
+		}
+
+		[Fact]
+		public void GuestBookWrite_CountsTheCharactersLeftAsTheTextIsTyped()
+		{
+			m_Host.Do("click RsUIWindowMainMenu GuestBook");
+			int max = RsServerConstants.Get.GUESTBOOK_BODY_TEXT_MAX;
+			Assert.Equal("RsUIWindowGuestBookWrite: \"Title_Guestbook_Me\" \"" + max + "\"", Line(m_Host.Do("click RsUIWindowGuestBookMain Write"), "RsUIWindowGuestBookWrite:"));
+			Assert.Equal("RsUIWindowGuestBookWrite: \"Title_Guestbook_Me\" \"" + (max - 12) + "\"", Line(m_Host.Do("type RsUIWindowGuestBookWrite Input_Message Hello guests"), "RsUIWindowGuestBookWrite:"));
+			m_Host.Do("click RsUIWindowGuestBookWrite Close");
+		}
+	}
+}
