@@ -636,6 +636,11 @@ public static partial class RsRequest
 			GetSetGoodsReq req = new GetSetGoodsReq ();
 			yield return RsNetwork.Get.RequestValrinor<GetSetGoodsRes>( req, Res_TagUpdate_Get_SetGoods_Valrinor );
 		}
+		else
+		{
+			// the local server's user: the shop's lists rebuilt for the user now signed in, as the answer below does
+			CDShop.Get.SetShopItemInfo();
+		}
 		
 		RsUIGlobalCommon.Get.SetActivePacketWaitWindow(false);
 	}
