@@ -71,6 +71,15 @@ namespace ZenteDex.Start
 				new GameObject("ObjectPoolManager").AddComponent<ObjectPoolManager>();
 				new GameObject("RsInputManager").AddComponent<RsInputManager>();
 				new GameObject("ResultObjMgr").AddComponent<RsUIPanelResultObjMgr>();
+				// the capture camera's owner (the full shot renders through its camera, off until then) and the camera that
+				// renders the interface into a picture (the timeline's field article)
+				RsPanoramaManager panorama = new GameObject("PanoramaManager").AddComponent<RsPanoramaManager>();
+				panorama.PanoramaDelay = 60f;
+				panorama.CaptureCamera = new GameObject("CaptureCamera").AddComponent<Camera>();
+				panorama.CaptureCamera.gameObject.SetActive(false);
+				GameObject renderCam = new GameObject("RenderCam");
+				renderCam.AddComponent<Camera>();
+				renderCam.AddComponent<RsUIRenderCamMgr>();
 			});
 		}
 

@@ -93,6 +93,7 @@ public enum eRsWindowType
     Timeline_Popup_HashTag,
     Timeline_Popup_Item,
     Timeline_Capture_preview,
+    Screenshot_main,
     Quest_main,
     Quest_Result,
     Quest_Step_ShortCut,
