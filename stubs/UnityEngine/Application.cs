@@ -173,10 +173,11 @@ namespace UnityEngine
     }
 
 
+    // the game's base screen, portrait (CameraCtrl's baseScreenSize)
     public static class Screen
     {
-        public static int width { get { return 1280; } }
-        public static int height { get { return 720; } }
+        public static int width { get { return 800; } }
+        public static int height { get { return 1280; } }
         public static int sleepTimeout { get; set; }
     }
 
