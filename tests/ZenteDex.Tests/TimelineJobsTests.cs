@@ -58,7 +58,7 @@ namespace ZenteDex.Tests
 			Assert.Matches("RsUILayoutTimelineArticleSlot#\\d+: .*\"Look\" \"" + text + "\"", screen);	// the share: its text and the original's
 			player.Execute("click RsUIMessageBox m_Type2_Button_Ok");
 			screen = player.Execute("click RsUIWindowTimelineMain " + Slot(screen, text) + "/ShareCountObj");
-			Assert.Equal("RsUIWindowTimelineSympathyList: \"Btn_post_share\" \"1\"", Line(screen, "RsUIWindowTimelineSympathyList:"));
+			Assert.Equal("RsUIWindowTimelineSympathyList: \"Btn_post_share\" \"1\" \"Title_Count\"", Line(screen, "RsUIWindowTimelineSympathyList:"));
 			Assert.Equal("RsUILayoutTimelineSympthUserSlot#1: " + me, Line(screen, "RsUILayoutTimelineSympthUserSlot#1:"));
 			ValrinorLoginTests.LogOut();
 		}
