@@ -74,7 +74,7 @@ namespace ZenteDex.Start
 				// the capture camera's owner (the full shot renders through its camera, off until then) and the camera that
 				// renders the interface into a picture (the timeline's field article)
 				RsPanoramaManager panorama = new GameObject("PanoramaManager").AddComponent<RsPanoramaManager>();
-				panorama.PanoramaDelay = 60f;
+				panorama.PanoramaDelay = 3600f;	// the idle panorama after an hour untouched (the scene's value is not here): a typed line is five seconds of game time, and only a touch or drag presses the pointer
 				panorama.CaptureCamera = new GameObject("CaptureCamera").AddComponent<Camera>();
 				panorama.CaptureCamera.gameObject.SetActive(false);
 				GameObject renderCam = new GameObject("RenderCam");
