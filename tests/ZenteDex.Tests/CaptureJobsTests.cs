@@ -69,7 +69,7 @@ namespace ZenteDex.Tests
 			Assert.DoesNotContain("RsUIWindowShopSetPreview:", Do("click RsUIWindowShopSetPreview Close"));
 			string text = "Room" + Guid.NewGuid().ToString("N").Substring(0, 8);
 			screen = Do("type RsUIWindowTimelineWrite InputContent " + text);
-			Assert.EndsWith("\"" + (RsServerConstants.Get.TIMELINE_BODY_TEXT_MAX - text.Length) + "\"", Line(screen, "RsUIWindowTimelineWrite:"));	// the counter
+			Assert.Equal("InputContent: \"" + text + "\" \"" + (RsServerConstants.Get.TIMELINE_BODY_TEXT_MAX - text.Length) + "\"", Line(screen, "InputContent:"));	// the counter
 			Do("click RsUIWindowTimelineWrite Write");
 			Assert.Equal((int)Ref_GameFeed.FIELD, RsGlobalLocalDBMgr.Get.LoadTimeline().ArticleDict[RsNetwork.Get.UserID].Values.Single(a => a.content == text).type);
 			Do("click RsCaptureManager Close");
@@ -108,7 +108,7 @@ namespace ZenteDex.Tests
 			player.Execute("click RsUIWindowTimelineMain " + Regex.Match(screen, "(RsUILayoutTimelineArticleSlot#\\d+): .*\"" + text + "\"").Groups[1].Value);
 			Assert.DoesNotContain("\n  Write:", player.Execute("show").Split("RsUIWindowTimelinePost:")[1]);	// nothing typed yet
 			string post = player.Execute("type RsUIWindowTimelinePost CommentInput Nice").Split("RsUIWindowTimelinePost:")[1];
-			Assert.StartsWith(" \"" + (RsServerConstants.Get.TIMELINE_REPLY_TEXT_MAX - 4) + "\"", post);
+			Assert.Equal("CommentInput: \"Nice\" \"" + (RsServerConstants.Get.TIMELINE_REPLY_TEXT_MAX - 4) + "\"", Line(post, "CommentInput:"));
 			player.Execute("click RsUIWindowTimelinePost Write");
 			player.Execute("click RsUIWindowTimelinePost RsUILayoutTimelineCommentSlot#1/Setting");
 			Assert.Equal("RsUIMessageBox: \"Timeline_Hide_After_Report_Ask\"", Line(player.Execute("click RsUIWindowTimelineSetting CommentHideAsk"), "RsUIMessageBox:"));
