@@ -72,17 +72,17 @@ namespace ZenteDex.Tests
 		[Fact]
 		public void DressRoom_RollBack_UndoesATryOn()
 		{
-			Cheat("item.3102.1");
+			// taking the worn cloth off (the only cloth of the new user's body type) is the change the roll-back undoes
 			string screen = Do("click RsUIWindowMainMenu Dressroom");
 			Assert.Contains("(disabled)", Line(screen, "RollBack:"));
-			Assert.Contains("\"Item 3102\"", Line(screen, "RsUILayoutDressRoomSlot#1:"));
-			Do("click RsUIWindowDressRoom RsUILayoutDressRoomSlot#1");
-			Do("click RsUIWindowItemInfo Use");
-			Assert.Contains("\"Item 3102\"", Line(Do("click RsUIWindowDressRoom Clothes"), "RsUIWindowItemInfo:"));
+			Do("click RsUIWindowDressRoom Clothes");
+			Assert.Contains("\"Item 3101\"", Line(Do("click RsUIWindowItemInfo Use"), "RsUILayoutDressRoomSlot#1:"));
 
 			Assert.Contains("Dressroom_Revert", Line(Do("click RsUIWindowDressRoom RollBack"), "RsUIMessageBox:"));
-			Assert.Contains("(disabled)", Line(Do("click RsUIMessageBox m_Type2_Button_Ok"), "RollBack:"));
-			Assert.Contains("\"Item 3101\"", Line(Do("click RsUIWindowDressRoom Clothes"), "RsUIWindowItemInfo:"));
+			screen = Do("click RsUIMessageBox m_Type2_Button_Ok");
+			Assert.Contains("(disabled)", Line(screen, "RollBack:"));
+			Assert.DoesNotContain("Item 3101", Line(screen, "RsUILayoutDressRoomSlot#1:"));
+			Assert.Contains("\"Btn_Item_Takeoff\"", Line(Do("click RsUIWindowDressRoom Clothes"), "RsUIWindowItemInfo:"));
 		}
 
 		[Fact]
