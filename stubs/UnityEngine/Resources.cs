@@ -135,10 +135,16 @@ namespace UnityEngine
             if (t == typeof(string)) return e.GetString();
             // a reference: "dir/name" is that asset (another prefab) unless this object has a child at that path, a component's type name is
             // that component of this object or its parents, another name this object's child of that name (e.g. a field's placeholder written
-            // before) or at that path ("child/grandchild"), or its component of the field's type
+            // before) or at that path ("child/grandchild"), or its component of the field's type; "/path" is that path from the prefab's root
             if (e.ValueKind == JsonValueKind.String && typeof(Object).IsAssignableFrom(t))
-                return e.GetString().Contains('/') && go.transform.Find(e.GetString()) == null ? Load(e.GetString(), t) : ComponentType(e.GetString()) is Type ct ? go.GetComponentInParent(ct)
-                    : go.transform.Find(e.GetString()) is Transform c ? (t == typeof(GameObject) ? c.gameObject : (Object)c.GetComponent(t)) : null;
+            {
+                string s = e.GetString();
+                bool fromRoot = s.StartsWith("/");
+                Transform from = fromRoot ? go.transform.root : go.transform;
+                if (fromRoot) s = s.Substring(1);
+                return !fromRoot && s.Contains('/') && from.Find(s) == null ? Load(s, t) : ComponentType(s) is Type ct ? go.GetComponentInParent(ct)
+                    : from.Find(s) is Transform c ? (t == typeof(GameObject) ? c.gameObject : (Object)c.GetComponent(t)) : null;
+            }
             if (t.IsEnum) return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString()) : Enum.ToObject(t, e.GetInt64());
             if (t.IsPrimitive) return Convert.ChangeType(e.ToString(), t, System.Globalization.CultureInfo.InvariantCulture);
             if (t.IsArray)
