@@ -72,7 +72,7 @@ public class RsUIWindowMarket : RsUIWindow
     /// <summary>UI 토글 상태를 변경 한다.</summary>
     public void SetMarketToggleButton(eMarketTabType MarketTabType)
     {
-        RsUIToggledObjects[] Toggles = base.GetComponentsInChildren<RsUIToggledObjects>();
+        RsUIToggledObjects[] Toggles = base.GetComponentsInChildren<RsUIToggledObjects>(true);
         foreach (var toggle in Toggles)
         {
             var tabHandler = toggle.GetComponent<RsUIMarketTabHandler>();

@@ -18,6 +18,7 @@ namespace UnityEngine
         internal bool m_DontDestroy;
         internal bool m_Placeholder;    // stands in for prefab or scene content: components on demand, wiring filled
         internal int m_FillDepth;
+        internal List<Type> m_Lacks;    // component types a prefab wrote as null: a placeholder makes none of them
         internal bool m_Instance;       // the root of an instantiated copy
         int m_Layer;
 
@@ -122,7 +123,7 @@ namespace UnityEngine
         // (RsUtil.FindInParents) is after.
         Component OrOnDemand(Component c, Type type)
         {
-            if ((object)c == null && m_Placeholder && !m_Destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !AboveHolds(type)) c = AddComponent(type);
+            if ((object)c == null && m_Placeholder && !m_Destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !AboveHolds(type) && (m_Lacks == null || !m_Lacks.Contains(type))) c = AddComponent(type);
             return c;
         }
 

@@ -123,6 +123,7 @@ namespace UnityEngine
             go.tag = src.tag;
             go.m_Placeholder = src.m_Placeholder;
             go.m_FillDepth = src.m_FillDepth;
+            go.m_Lacks = src.m_Lacks;
             map[src] = go;
             Transform st = src.transform, t = go.transform;
             t.m_LocalPosition = st.m_LocalPosition; t.m_LocalRotation = st.m_LocalRotation; t.m_LocalScale = st.m_LocalScale;

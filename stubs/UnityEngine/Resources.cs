@@ -73,7 +73,9 @@ namespace UnityEngine
         }
         // A prefab is a ".prefab" file: a JSON object naming its root's components, each with the serialized field values
         // it differs in ({"RsUIGlobalWindowMgr": {"ModeDatas": [...]}}); enums by name; "children": child objects written
-        // the same way, each with its "name"; a reference to an object is a string (see Read). The rest is a blank placeholder.
+        // the same way, each with its "name"; "active": false, an object that starts inactive; a component written as null, one the
+        // object lacks (asking for it gives none, as a prefab without it answers); a reference to an object is a string (see Read).
+        // The rest is a blank placeholder.
         static Object Prefab(string file, string name, Type type)
         {
             var go = (GameObject)Placeholders.Blank(typeof(GameObject), name, true);
@@ -87,12 +89,21 @@ namespace UnityEngine
         {
             foreach (JsonProperty p in e.EnumerateObject())
             {
-                if (p.Name == "name") go.name = p.Value.GetString();
-                else if (p.Name == "children") continue;
+                if (p.Name == "children" || ObjectKey(go, p)) continue;
                 else if (ComponentType(p.Name) is Type t) Overwrite(go.Find(t) ?? go.AddComponent(t), p.Value, go);
                 else Debug.LogError("Prefab " + file + ": no component " + p.Name);
             }
             if (e.TryGetProperty("children", out JsonElement children)) Children(go, children, file);
+        }
+
+        // an object's keys beside its components and children: its "name", "active" and the components it lacks (written as null)
+        static bool ObjectKey(GameObject go, JsonProperty p)
+        {
+            if (p.Name == "name") go.name = p.Value.GetString();
+            else if (p.Name == "active") go.SetActive(p.Value.GetBoolean());
+            else if (p.Value.ValueKind == JsonValueKind.Null && ComponentType(p.Name) is Type lacked) (go.m_Lacks ??= new List<Type>()).Add(lacked);
+            else return false;
+            return true;
         }
 
         static void Children(GameObject go, JsonElement children, string file)
@@ -117,8 +128,8 @@ namespace UnityEngine
             foreach (JsonProperty p in e.EnumerateObject())
             {
                 FieldInfo f = target.GetType().GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                // a component's object may list its other components by type name, its "name" and its children
-                if (f == null && p.Name == "name" && target is Component named) named.name = p.Value.GetString();
+                // a component's object may list its other components by type name, its object's keys and its children
+                if (f == null && target is Component && ObjectKey(go, p)) continue;
                 else if (f == null && target is Component && ComponentType(p.Name) is Type other) Overwrite(go.Find(other) ?? go.AddComponent(other), p.Value, go);
                 else if (f == null && target is Component && p.Name == "children") Children(go, p.Value, go.name);
                 else if (f == null) Debug.LogError("Prefab: " + target.GetType() + " has no field " + p.Name);

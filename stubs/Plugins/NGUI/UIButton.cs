@@ -152,8 +152,8 @@ public class UIToggledObjects : MonoBehaviour
 
     protected virtual void Awake()
     {
-        UIToggle toggle = GetComponent<UIToggle>();
-        if (toggle != null) EventDelegate.Add(toggle.onChange, Toggle);
+        // (GetComponents: asking a placeholder for one component would make it)
+        foreach (UIToggle toggle in GetComponents<UIToggle>()) EventDelegate.Add(toggle.onChange, Toggle);
     }
 
     public virtual void Toggle()
