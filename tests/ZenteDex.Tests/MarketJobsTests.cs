@@ -68,7 +68,7 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
-		public void Market_OpeningShowsMySaleSlots()
+		public void Market_OpeningShowsMySaleSlots_TheBuyTabShowsTheSearchInstead()
 		{
 			Back();
 
@@ -79,6 +79,15 @@ namespace ZenteDex.Tests
 			int add = ZenteDex.GameData.DBC_MarketExpandData.GetData(server.Market.MarketExpandId + 1) != null ? 1 : 0;
 			Assert.Equal(slots + add, screen.Split('\n').Count(l => l.Trim().StartsWith("RsUILayoutMarketSlot#")));
 			Assert.Equal(server.Market.MarketExpandId, CDMarket.Get.CurrentMarketExpandId);
+			Assert.DoesNotContain("m_SearchInput:", screen);
+
+			// each tab shows its own part only
+			screen = host.Do("click RsUIWindowMarket TabPurchase");
+			Assert.Contains("m_SearchInput:", screen);
+			Assert.DoesNotContain("RsUILayoutMarketSlot#", screen);
+			screen = host.Do("click RsUIWindowMarket TabSell");
+			Assert.Equal(slots + add, screen.Split('\n').Count(l => l.Trim().StartsWith("RsUILayoutMarketSlot#")));
+			Assert.DoesNotContain("m_SearchInput:", screen);
 		}
 
 		[Fact]
