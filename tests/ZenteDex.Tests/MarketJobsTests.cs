@@ -91,6 +91,24 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
+		public void Market_AnItemsInfoOpensTheBuyTabSearchingTheItem()
+		{
+			Back();
+			host.Do("touch Item_2502");	// the market is left on its sale tab
+			host.Do("click RsUIWindowMarket Close");
+
+			// item 1001's info: the first recipe's first material at the crafting table
+			host.Do("touch Item_2101");
+			host.Do("click RsUIWindowCraftingDetail RsUILayoutCraftingDetailSlot#1");
+			host.Do("click RsUIWindowCraftingMake Material1");
+			string screen = host.Do("click RsUIWindowItemInfo GetItemMarket");
+
+			Assert.Contains("\"Item 1001\"", Line(screen, "m_SearchInput:"));
+			Assert.Contains("\"Item 1001\"", Line(screen, "RsUILayoutMarketProductSlot#1:"));
+			Assert.DoesNotContain("RsUILayoutMarketSlot#", screen);
+		}
+
+		[Fact]
 		public void Market_SellingTakesTheItems_CancellingReturnsThemForAFee()
 		{
 			Back();
