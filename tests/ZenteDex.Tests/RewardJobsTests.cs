@@ -252,14 +252,19 @@ namespace ZenteDex.Tests
 			Assert.True(Server().Achievement.AchieveInfoCompleteDict.ContainsKey(2));
 			Assert.Equal(cash + 5, Server().Profile.Cash_Free);
 
-			// the claimed slot now shows the unfinished Achievement 1: no claim button, nothing more is paid
-			Assert.Contains("\"Achievement 1\"", Line(Do("click RsUIWindowAchieveCompletePopup Close"), "RsUILayoutAchieveMainSlot#1:"));
+			// the claimed slot now shows the unfinished Achievement 1: no claim button, nothing more is paid; the window
+			// opened on the achievement tab, so the claimed one's title is not listed with them
+			screen = Do("click RsUIWindowAchieveCompletePopup Close");
+			Assert.Contains("\"Achievement 1\"", Line(screen, "RsUILayoutAchieveMainSlot#1:"));
+			Assert.DoesNotContain("RsUILayoutTitleNameSlot", screen);
 			Assert.StartsWith("RsUIWindowAchievement has no control", Do("click RsUIWindowAchievement Btn_GetReward"));
 			Assert.False(Server().Achievement.AchieveInfoCompleteDict.ContainsKey(1));
 			Assert.Equal(cash + 5, Server().Profile.Cash_Free);
 
-			// the title tab lists the achievement's title: use it, then clear it
-			Assert.Contains("\"Title 2\"", Line(Do("click RsUIWindowAchievement Toggle_TitleNames"), "RsUILayoutTitleNameSlot#1:"));
+			// the title tab lists the achievement's title alone: use it, then clear it
+			screen = Do("click RsUIWindowAchievement Toggle_TitleNames");
+			Assert.Contains("\"Title 2\"", Line(screen, "RsUILayoutTitleNameSlot#1:"));
+			Assert.DoesNotContain("RsUILayoutAchieveMainSlot", screen);
 			Do("click RsUIWindowAchievement Btn_UseTitle");
 			Assert.Equal(2, Server().Achievement.CurrentAchiveTitieID);
 			Assert.Equal(DBC_AchieveInfoTable.GetData(2, true).TitleName, Server().Profile.Title);
@@ -267,6 +272,11 @@ namespace ZenteDex.Tests
 			Do("click RsUIWindowAchievement Btn_UnUseTitle");
 			Assert.Equal(0, Server().Achievement.CurrentAchiveTitieID);
 			Assert.Equal(string.Empty, Server().Profile.Title);
+
+			// the achievement tab again lists the achievements alone
+			screen = Do("click RsUIWindowAchievement Toggle_Achievement");
+			Assert.Contains("\"Achievement 1\"", Line(screen, "RsUILayoutAchieveMainSlot#1:"));
+			Assert.DoesNotContain("RsUILayoutTitleNameSlot", screen);
 		}
 
 		[Fact]
