@@ -22,19 +22,30 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
-		public void Shop_ATabWithGoodsNotSeenShowsItsNewTag_OpeningTheTabClearsIt()
+		public void ShopTabs_EachListsOnlyItsGoods_ATabWithGoodsNotSeenShowsItsNewTag_OpeningTheTabClearsIt()
 		{
 			Back();
 
-			// the shop opens at the tree tab; the crafting tab's goods are not seen yet
+			// the shop opens at the tree tab (Item 2001, Item 2301); the crafting tab's goods are not seen yet
 			string screen = host.Do("click RsUIWindowMainMenu Shop");
 			Assert.Equal("TabTree: (on)", Line(screen, "TabTree:"));
 			Assert.Equal("TabCraft: (off) \"New\"", Line(screen, "TabCraft:"));
+			Assert.Contains("\"Item 2301\"", Line(screen, "RsUILayoutShopSlot#2:"));
+			Assert.Equal("", Line(screen, "RsUILayoutShopSlot#3:"));
 
+			// the crafting tab lists its own goods from the first slot, and its slot opens its goods
 			screen = host.Do("click RsUIWindowShop TabCraft");
 			Assert.Equal("TabCraft: (on)", Line(screen, "TabCraft:"));
-			Assert.Contains("\"Item 2201\"", screen);
+			Assert.Contains("\"Item 2101\"", Line(screen, "RsUILayoutShopSlot#1:"));
+			Assert.DoesNotContain("\"Item 2301\"", screen);
 			Assert.False(RsGlobalLocalDBMgr.Get.ShopTagCheck.IsNewTagByTab((int)ZenteDex.GameData.Type_ShopTapType.CRAFT));
+			Assert.StartsWith("RsUIWindowItemInfo: \"Item 2201\"", Line(host.Do("click RsUIWindowShop RsUILayoutShopSlot#3"), "RsUIWindowItemInfo:"));
+			host.Do("click RsUIWindowItemInfo Close");
+
+			// the set tab lists only the sets
+			screen = host.Do("click RsUIWindowShop TabSet");
+			Assert.DoesNotContain("RsUILayoutShopSlot#", screen);
+			Assert.Contains("\"Set 1\"", Line(screen, "RsUILayoutShopSetMainSlot#1:"));
 		}
 
 		[Fact]
