@@ -250,6 +250,19 @@ namespace ZenteDex.Start
 			return Camera.main.WorldToScreenPoint(o.GetComponentsInChildren<Collider>(true)[0].bounds.center);
 		}
 
+		// where a drag lets go over a field object: over the middle of the tile at the centre of those it covers, which the
+		// moved object then lands on (a placed object's position and collider centre lie on its first tile's corner, on
+		// the edge of the tiles around it; an area's position is the field's corner)
+		static Vector3 DropPoint(Component o)
+		{
+			RsFieldAreaInfo area = o is RsFieldArea a ? a.Info : o is RsFieldDepthChecker d ? d.GetMyAreaInfo() : null;
+			if (area == null)
+				return ScreenPoint(o);
+			RsFieldTileMgr tiles = RsFieldTileMgr.Get;
+			TileCoord middle = new TileCoord((area.StartCoord.x + area.EndCoord.x) / 2, (area.StartCoord.y + area.EndCoord.y) / 2);
+			return Camera.main.WorldToScreenPoint(tiles.GetWorldPosByTileCoord(middle) + tiles.TileCenterDir);
+		}
+
 		// a balloon is a widget (NGUI's click); a field object is pressed and released at its screen point, which the
 		// input manager reads from Input and casts into the field; "hold" keeps it pressed as long as a long press lasts
 		public string Touch(string name, bool hold = false)
@@ -280,7 +293,7 @@ namespace ZenteDex.Start
 			Component o = FindFieldObject(target);
 			if (item == null || o == null)
 				return w == null ? "no window " + window : item == null ? window + " has no control " + control : "no field object " + target;
-			Vector3 p = ScreenPoint(o);
+			Vector3 p = DropPoint(o);
 			PlayerLoopStandIn.Pointer(p, false);
 			UICamera.Drag(item, p);
 			return "dragged " + control + " to " + target;

@@ -97,7 +97,7 @@ namespace ZenteDex.Tests
 		public void RoomEdit_RollBackShowsOnceThereIsAnEditToUndo()
 		{
 			Assert.Equal("", Line(Do("touch Item_2111 hold"), "RollBack:"));
-			Do("drag RsUIWindowObjectCircleUI DragArea_BG Item_2501");
+			Do("drag RsUIWindowObjectCircleUI DragArea_BG Floor_101");
 			Assert.Equal("RollBack:", Line(Do("click RsUIWindowObjectCircleUI ComfirmButton"), "RollBack:"));
 			Do("click RsUIWindowRoomBottomEdit RollBack");
 			Assert.Equal("", Line(Do("click RsUIMessageBox m_Type2_Button_Ok"), "RollBack:"));

@@ -59,25 +59,19 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
-		public void EditRoom_MovesAndFlipsAFurniture_NotOntoAnother()
+		public void EditRoom_MovesAndFlipsAFurnitureOntoTheFloor_NotOntoAnother()
 		{
-			new GameHost();	// a new user's room: 2111 at (8, 2), the NPC shop at (1, 14), 2101 (2 x 2) at (2, 6), the request board at (7, 14)
-			BeginEdit("Item_2111");	// beside the NPC shop, on free tiles
-			Do("drag RsUIWindowObjectCircleUI DragArea_BG Item_2501", "click RsUIWindowObjectCircleUI FlipButton", "click RsUIWindowObjectCircleUI ComfirmButton");
-			TileCoord moved = ObjectManager.instance.GetFurnituresByItemId(2111).Single().MyCoord;
-			Assert.False(moved.x == 8 && moved.y == 2);
+			new GameHost();	// a new user's room: 2111 at (8, 2), Item 3099 (2 x 2) at (2, 2), the floor (0, 0)-(9, 19)
+			BeginEdit("Item_2111");
+			Assert.Contains("ComfirmButton: (disabled)", Do("drag RsUIWindowObjectCircleUI DragArea_BG Item_3099"));	// onto Item 3099's tile
+			Assert.Contains("RsUIWindowObjectCircleUI", Do("click RsUIWindowObjectCircleUI ComfirmButton"));	// no click: still held
+			Do("drag RsUIWindowObjectCircleUI DragArea_BG Floor_101", "click RsUIWindowObjectCircleUI FlipButton", "click RsUIWindowObjectCircleUI ComfirmButton");	// the floor's middle tile
 			Assert.Contains("RsUIWindowMainMenu", Do("click RsUIWindowRoomBottomEdit EditComplete"));
 
 			RsDBFieldObject server = ServerObject(2111);
-			Assert.Equal(moved.x, server.baseTileCoord_X);
-			Assert.Equal(moved.y, server.baseTileCoord_Y);
+			Assert.Equal(4, server.baseTileCoord_X);
+			Assert.Equal(9, server.baseTileCoord_Y);
 			Assert.True(server.isFlip);
-
-			BeginEdit("Item_2101");	// onto the request board
-			Assert.Contains("ComfirmButton: (disabled)", Do("drag RsUIWindowObjectCircleUI DragArea_BG Item_2503"));
-			Assert.Contains("RsUIWindowObjectCircleUI", Do("click RsUIWindowObjectCircleUI ComfirmButton"));	// no click: still held
-			Do("click RsUIWindowRoomBottomEdit EditComplete");
-			Assert.Equal(6, ServerObject(2101).baseTileCoord_Y);
 		}
 
 		[Fact]
@@ -129,13 +123,13 @@ namespace ZenteDex.Tests
 			screen = Do("click RsUIWindowShop " + Control(screen, "Item 2301"));	// goods bought in the edit mode: the placement circle
 			Assert.Contains("RsUIWindowShopEditCircle", screen);
 			Assert.Contains("RsUIWindowShopEditBottom", screen);
-			Assert.Contains("ConfirmButton: (disabled)", Do("drag RsUIWindowShopEditCircle DragArea_BG Item_3099"));	// onto another furniture
-			Do("click RsUIWindowShopEditCircle ConfirmButton", "drag RsUIWindowShopEditCircle DragArea_BG Item_2501",
+			Assert.Contains("ConfirmButton: (disabled)", Do("drag RsUIWindowShopEditCircle DragArea_BG Item_2501"));	// onto the NPC shop
+			Do("click RsUIWindowShopEditCircle ConfirmButton", "drag RsUIWindowShopEditCircle DragArea_BG Floor_101",
 				"click RsUIWindowShopEditCircle ConfirmButton", "click RsUIWindowShopEditCircle CancelButton");
 			screen = Do("click RsUIWindowShop Close");
 			Assert.Contains("RsUIWindowRoomTop: \"1\" \"960\"", screen);
 			Assert.Contains("Item_2301", screen.Split('\n').Last());
-			Assert.NotNull(ServerObject(2301));
+			Assert.Equal(9, ServerObject(2301).baseTileCoord_Y);	// on the floor's middle tile
 			Assert.Equal(960, Server().Profile.Gold);
 		}
 
