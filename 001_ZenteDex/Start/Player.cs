@@ -311,8 +311,12 @@ namespace ZenteDex.Start
 			return window + "." + input + " = " + ui.value;
 		}
 
+		// the widget a slot indicator points at (it keeps it to itself)
+		static readonly FieldInfo s_IndicatorTarget = typeof(RsUIIndicator).GetField("TargetWidget", BindingFlags.NonPublic | BindingFlags.Instance);
+
 		// the screen: the shown windows with their labels' text, under each its controls (named buttons, toggles with
-		// their state, inputs, drag-drop items; a button that is not enabled is marked) and list slots with theirs, and the field objects that can be touched
+		// their state, inputs, drag-drop items; a button that is not enabled is marked) and list slots with theirs, the slot
+		// indicators shown, and the field objects that can be touched
 		public string Show()
 		{
 			StringBuilder screen = new StringBuilder();
@@ -335,6 +339,14 @@ namespace ZenteDex.Start
 						screen.Append(" (disabled)");
 					Labels(screen, c.Value, controls.Where(o => o.Value != c.Value && o.Value.transform.IsChildOf(c.Value.transform)).Select(o => o.Value.transform));
 				}
+			}
+			// the slot indicators shown (RsUIPanelIndicatorMgr's), each by the window and control of the widget it points at
+			foreach (RsUIIndicator indicator in UnityEngine.Object.FindObjectsOfType<RsUIIndicator>())
+			{
+				UIWidget target = (UIWidget)s_IndicatorTarget.GetValue(indicator);
+				RsUIWindow w = target != null && indicator.MyWidget.gameObject.activeInHierarchy ? target.GetComponentInParent<RsUIWindow>() : null;
+				if (w != null)
+					screen.Append("\nindicator: ").Append(w.GetType().Name).Append(' ').Append(Controls(w).Where(c => target.transform.IsChildOf(c.Value.transform)).Select(c => c.Key).DefaultIfEmpty(target.name).First());
 			}
 			List<KeyValuePair<string, Component>> field = FieldObjects();
 			if (field.Count > 0)

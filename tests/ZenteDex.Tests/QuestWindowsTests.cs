@@ -1,5 +1,4 @@
 using System.Linq;
-using UnityEngine;
 using Xunit;
 using ZenteDex.Network;
 
@@ -110,19 +109,11 @@ namespace ZenteDex.Tests
 			Do("touch Item_2101");
 			Do("click RsUIWindowCraftingDetail RsUILayoutCraftingDetailSlot#1");
 			Do("click RsUIWindowCraftingMake Material2");	// Item 1002's info
-			Do("click RsUIWindowItemInfo GetItemShopNpc");
-			RsUILayoutShopNpcSlot slot = Object.FindObjectsOfType<RsUILayoutShopNpcSlot>().Single(s => s.OwnerDrawData is RsUILayoutShopNpcSlot.ItemSlotData data && data.ItemData.ItemId == 1002);
-			RsUIIndicator indicator = Shown().Single();
-			Assert.True(indicator.MyWidget.gameObject.activeInHierarchy);
-			Assert.Equal(slot.m_ShopSlotInfo.m_ItemBGSprite.worldCenter, indicator.MyWidget.transform.position);
-
-			Do("click RsUIWindowShopNpc Close");
-			Assert.Empty(Shown());
-		}
-
-		static RsUIIndicator[] Shown()
-		{
-			return RsUIPanelIndicatorMgr.Get.transform.Find("Indicator_Use").GetComponentsInChildren<RsUIIndicator>();
+			string screen = Do("click RsUIWindowItemInfo GetItemShopNpc");
+			string slot = Line(screen, "indicator: RsUIWindowShopNpc ").Split(' ').Last();
+			Assert.StartsWith("RsUILayoutShopNpcSlot#", slot);
+			Assert.Contains("\"Item 1002\"", Line(screen, slot + ":"));
+			Assert.Equal("", Line(Do("click RsUIWindowShopNpc Close"), "indicator:"));
 		}
 	}
 }
