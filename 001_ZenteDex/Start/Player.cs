@@ -250,6 +250,19 @@ namespace ZenteDex.Start
 			return Camera.main.WorldToScreenPoint(o.GetComponentsInChildren<Collider>(true)[0].bounds.center);
 		}
 
+		// where a drag lets go over a field object: over the middle of the tile at the centre of those it covers, which the
+		// moved object then lands on (a placed object's position and collider centre lie on its first tile's corner, on
+		// the edge of the tiles around it; an area's position is the field's corner)
+		static Vector3 DropPoint(Component o)
+		{
+			RsFieldAreaInfo area = o is RsFieldArea a ? a.Info : o is RsFieldDepthChecker d ? d.GetMyAreaInfo() : null;
+			if (area == null)
+				return ScreenPoint(o);
+			RsFieldTileMgr tiles = RsFieldTileMgr.Get;
+			TileCoord middle = new TileCoord((area.StartCoord.x + area.EndCoord.x) / 2, (area.StartCoord.y + area.EndCoord.y) / 2);
+			return Camera.main.WorldToScreenPoint(tiles.GetWorldPosByTileCoord(middle) + tiles.TileCenterDir);
+		}
+
 		// a balloon is a widget (NGUI's click); a field object is pressed and released at its screen point, which the
 		// input manager reads from Input and casts into the field; "hold" keeps it pressed as long as a long press lasts
 		public string Touch(string name, bool hold = false)
@@ -280,7 +293,7 @@ namespace ZenteDex.Start
 			Component o = FindFieldObject(target);
 			if (item == null || o == null)
 				return w == null ? "no window " + window : item == null ? window + " has no control " + control : "no field object " + target;
-			Vector3 p = ScreenPoint(o);
+			Vector3 p = DropPoint(o);
 			PlayerLoopStandIn.Pointer(p, false);
 			UICamera.Drag(item, p);
 			return "dragged " + control + " to " + target;
@@ -298,8 +311,12 @@ namespace ZenteDex.Start
 			return window + "." + input + " = " + ui.value;
 		}
 
+		// the widget a slot indicator points at (it keeps it to itself)
+		static readonly FieldInfo s_IndicatorTarget = typeof(RsUIIndicator).GetField("TargetWidget", BindingFlags.NonPublic | BindingFlags.Instance);
+
 		// the screen: the shown windows with their labels' text, under each its controls (named buttons, toggles with
-		// their state, inputs, drag-drop items; a button that is not enabled is marked) and list slots with theirs, and the field objects that can be touched
+		// their state, inputs, drag-drop items; a button that is not enabled is marked) and list slots with theirs, the slot
+		// indicators shown, and the field objects that can be touched
 		public string Show()
 		{
 			StringBuilder screen = new StringBuilder();
@@ -322,6 +339,14 @@ namespace ZenteDex.Start
 						screen.Append(" (disabled)");
 					Labels(screen, c.Value, controls.Where(o => o.Value != c.Value && o.Value.transform.IsChildOf(c.Value.transform)).Select(o => o.Value.transform));
 				}
+			}
+			// the slot indicators shown (RsUIPanelIndicatorMgr's), each by the window and control of the widget it points at
+			foreach (RsUIIndicator indicator in UnityEngine.Object.FindObjectsOfType<RsUIIndicator>())
+			{
+				UIWidget target = (UIWidget)s_IndicatorTarget.GetValue(indicator);
+				RsUIWindow w = target != null && indicator.MyWidget.gameObject.activeInHierarchy ? target.GetComponentInParent<RsUIWindow>() : null;
+				if (w != null)
+					screen.Append("\nindicator: ").Append(w.GetType().Name).Append(' ').Append(Controls(w).Where(c => target.transform.IsChildOf(c.Value.transform)).Select(c => c.Key).DefaultIfEmpty(target.name).First());
 			}
 			List<KeyValuePair<string, Component>> field = FieldObjects();
 			if (field.Count > 0)
