@@ -261,7 +261,7 @@ namespace ZenteDex.Tests
 
 			// another follows the owner, visits and eats there
 			new GameHost();
-			foreach (string line in new[] { "click RsUIWindowMainMenu Friend", "click RsUIWindowFriend FriendAdd", "type RsUIWindowFriendAdd m_SearchInput " + owner.NickName,
+			foreach (string line in new[] { "click RsUIWindowMainMenu Friend", "click RsUIWindowFriend FriendAdd", "click RsUIWindowFriendAdd SeachFriend", "type RsUIWindowFriendAdd m_SearchInput " + owner.NickName,
 				"click RsUIWindowFriendAdd Search", "click RsUIWindowFriendAdd RsUILayoutFriendAddSlot#1", "click RsUIMessageBox m_Type2_Button_Ok",
 				"click RsUIWindowFriendAdd RsUILayoutFriendAddSlot#1/Profile", "click RsUIWindowPopupFriendProfile Visit", "touch Button_DefaultBalloonIcon(Clone)" })
 				Do(line);

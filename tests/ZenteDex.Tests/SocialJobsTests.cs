@@ -72,11 +72,12 @@ namespace ZenteDex.Tests
 			return line.Substring(0, line.IndexOf(':'));
 		}
 
-		// the friend window's search: the friend's nickname typed and searched
+		// the friend window's search: its search tab, the friend's nickname typed and searched
 		string Search(string text)
 		{
 			Do("click RsUIWindowMainMenu Friend");
 			Do("click RsUIWindowFriend FriendAdd");
+			Do("click RsUIWindowFriendAdd SeachFriend");
 			Do("type RsUIWindowFriendAdd m_SearchInput " + text);
 			return Do("click RsUIWindowFriendAdd Search");
 		}

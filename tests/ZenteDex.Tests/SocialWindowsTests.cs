@@ -46,6 +46,7 @@ namespace ZenteDex.Tests
 			GameHost me = new GameHost();
 			me.Do("click RsUIWindowMainMenu Friend");
 			me.Do("click RsUIWindowFriend FriendAdd");
+			me.Do("click RsUIWindowFriendAdd SeachFriend");
 			me.Do("type RsUIWindowFriendAdd m_SearchInput " + m_Host.NickName);
 			me.Do("click RsUIWindowFriendAdd Search");
 			me.Do("click RsUIWindowFriendAdd RsUILayoutFriendAddSlot#1/Profile");
