@@ -7,7 +7,7 @@ using static ZenteDex.Tests.GameHost;
 
 namespace ZenteDex.Tests
 {
-	/// <summary>The login and account creation windows, the friend's home and the guest book's write window, run through their prefabs' controls by the player's typed lines.</summary>
+	/// <summary>The login and account creation windows, the friend-add window's tabs, the friend's home and the guest book's write window, run through their prefabs' controls by the player's typed lines.</summary>
 	public class SocialWindowsTests : IClassFixture<GameHost>
 	{
 		readonly GameHost m_Host;
@@ -38,6 +38,17 @@ namespace ZenteDex.Tests
 			player.Execute("click RsUIWindowLoginBonusWeekly CloseWindow");
 			Assert.Equal(eRsGameStatus.Playing, Status);
 			Assert.Equal(10042, Server(userId).Char.BodyColorDataID);
+		}
+
+		[Fact]
+		public void FriendAdd_OpensOnItsSocialTab_ItsSearchTabShowsTheSearch()
+		{
+			m_Host.Do("click RsUIWindowMainMenu Friend");
+			Assert.DoesNotContain("m_SearchInput:", m_Host.Do("click RsUIWindowFriend FriendAdd"));
+			Assert.Contains("\n  m_SearchInput:", m_Host.Do("click RsUIWindowFriendAdd SeachFriend"));
+			m_Host.Do("click RsUIWindowFriendAdd Close");
+			// shown again, it opens on the social tab whichever tab it was left on
+			Assert.DoesNotContain("m_SearchInput:", m_Host.Do("click RsUIWindowFriend FriendAdd"));
 		}
 
 		[Fact]
