@@ -62,6 +62,14 @@ public class RsFieldAreaInfo
     public void Init()
     {
         CalculateWallKind();
+    }
+
+    /// <summary>
+    /// Init과 같다: 벽 종류와 모서리에 더해 칸 수와 가운데도 구한다(RsFieldArea가 부른다).
+    /// </summary>
+    public void CalculateWallKind()
+    {
+        CalculateCorners();
 
         TileCoord min, max;
         GetMinMax(out min, out max);
@@ -93,7 +101,7 @@ public class RsFieldAreaInfo
     /// <summary>
     /// 벽 영역이면 벽 방향과 평행사변형의 두 모서리를, 아니면 직사각형의 나머지 두 모서리((min.x,max.y), (max.x,min.y))를 구한다.
     /// </summary>
-    public void CalculateWallKind()
+    private void CalculateCorners()
     {
         if (AreaKindIsWall)
         {

@@ -123,13 +123,15 @@ namespace ZenteDex.Tests
 			screen = Do("click RsUIWindowShop " + Control(screen, "Item 2301"));	// goods bought in the edit mode: the placement circle
 			Assert.Contains("RsUIWindowShopEditCircle", screen);
 			Assert.Contains("RsUIWindowShopEditBottom", screen);
+			Do("click RsUIWindowShopEditCircle ConfirmButton");	// bought where it starts; the circle offers the next one
 			Assert.Contains("ConfirmButton: (disabled)", Do("drag RsUIWindowShopEditCircle DragArea_BG Item_2501"));	// onto the NPC shop
-			Do("click RsUIWindowShopEditCircle ConfirmButton", "drag RsUIWindowShopEditCircle DragArea_BG Floor_101",
-				"click RsUIWindowShopEditCircle ConfirmButton", "click RsUIWindowShopEditCircle CancelButton");
+			Do("click RsUIWindowShopEditCircle ConfirmButton", "click RsUIWindowShopEditCircle CancelButton");
 			screen = Do("click RsUIWindowShop Close");
 			Assert.Contains("RsUIWindowRoomTop: \"1\" \"960\"", screen);
 			Assert.Contains("Item_2301", screen.Split('\n').Last());
-			Assert.Equal(9, ServerObject(2301).baseTileCoord_Y);	// on the floor's middle tile
+			RsDBFieldObject bought = ServerObject(2301);
+			Assert.Equal(4, bought.baseTileCoord_X);	// on the floor's middle tile, not its corner
+			Assert.Equal(9, bought.baseTileCoord_Y);
 			Assert.Equal(960, Server().Profile.Gold);
 		}
 
