@@ -170,6 +170,8 @@ namespace ZenteDex.Tests
 			Assert.Equal(slots + 1, screen.Split('\n').Count(l => l.Trim().StartsWith("RsUILayoutMarketSlot#")));
 			Assert.Equal(1, Server().Market.MarketExpandId);
 			Assert.Equal(0, Server().Profile.Gold);
+			// the former add slot is a plain empty one: only the new add slot shows its price
+			Assert.DoesNotContain(screen.Split('\n'), l => l.Trim().StartsWith("RsUILayoutMarketSlot#") && l.Contains("\"300\""));
 
 			// the next one costs 10 cash
 			host.Do("click RsUIWindowMarket " + Slot(screen, "RsUILayoutMarketSlot", "\"10\""));
@@ -203,12 +205,17 @@ namespace ZenteDex.Tests
 			LoginAs(seller.UserID);
 			long gold = Server().Profile.Gold;
 			string sold = Slot(host.Do("touch Item_2502"), "RsUILayoutMarketSlot", "\"" + host.NickName + "\"");
-			host.Do("click RsUIWindowMarket " + sold);
+			// the collected slot is an empty one again: no buyer, no proceeds
+			Assert.DoesNotContain("\"" + host.NickName + "\"", host.Do("click RsUIWindowMarket " + sold));
 
 			long proceeds = 12 - (long)System.Math.Round(12 * RsServerConstants.Get.MARKET_COMMISION_RATE);
 			Assert.Contains("\"" + (gold + proceeds) + "\"", Line(host.Do("click RsUIWindowMarket Close"), "RsUIWindowRoomTop:"));
 			Assert.Equal(gold + proceeds, Server().Profile.Gold);
 			Assert.Empty(Server().Market.GetMyMarketProducts());
+			// opened again, no slot shows the collected sale, and only the add slot its price
+			string stall = host.Do("touch Item_2502");
+			Assert.DoesNotContain("\"" + host.NickName + "\"", stall);
+			Assert.Single(stall.Split('\n'), l => l.Trim().StartsWith("RsUILayoutMarketSlot#") && l.Contains("\"300\""));
 			Back();
 		}
 
@@ -296,8 +303,11 @@ namespace ZenteDex.Tests
 			RsDBRequestItem waiting = Server().Request.RequestItems[eRequestType.Npc].Values.Single(r => r.RequestDataId == 3);
 			Assert.Equal(eOtherRequestState.Wait, waiting.RequestState);
 
-			// the waiting slot shows the time left; a click skips the wait after the player confirms the price
-			Assert.Contains("Cash_Pay_Ask", host.Do("click RsUIWindowRequest " + Slot(screen, "RsUILayoutRequestNpcSlot", "Time_")));
+			// the waiting slot shows the time left and the skip's price alone (not the old request's count and rewards); a
+			// click skips the wait after the player confirms the price
+			string wait = Slot(screen, "RsUILayoutRequestNpcSlot", "Time_");
+			Assert.Matches("^" + wait + ": \"[^\"]*Time_[^\"]*\" \"" + RsServerConstants.Get.REQUEST_PASS_WAIT_TIME_CASH_PRICE + "\"$", Line(screen, wait + ":"));
+			Assert.Contains("Cash_Pay_Ask", host.Do("click RsUIWindowRequest " + wait));
 			host.Do("click RsUIMessageBox m_Type2_Button_Ok");
 
 			int cash = 10 - RsServerConstants.Get.REQUEST_PASS_WAIT_TIME_CASH_PRICE;
