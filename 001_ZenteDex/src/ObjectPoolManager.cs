@@ -152,8 +152,8 @@ public class ObjectPoolManager : MonoBehaviour
     //------------------------------------------------------------	
     public void DespawnNPC( RsObjectHandler npc )
     {
-        // The pool is asked to despawn an instance it did not spawn through mObjectPool.Spawn.
-        mObjectPool.Despawn(npc.transform);
+        // The instance was not spawned through mObjectPool.Spawn, so it is destroyed directly.
+        Destroy(npc.gameObject);
     }
 
     #endregion
@@ -195,7 +195,7 @@ public class ObjectPoolManager : MonoBehaviour
     //------------------------------------------------------------	
     public void DespawnFriend(RsObjectHandler npc)
     {        
-        mObjectPool.Despawn(npc.transform);
+        Destroy(npc.gameObject);
     }
 
     #endregion
