@@ -255,6 +255,21 @@ public class RsAWSMgr : MonoBehaviour
 		{
 			yield return StartCoroutine(CheckS3Info());
 		}
+
+		if(_s3Client == null)
+		{
+			IsCurrentProcessSuccess = false;
+			if (UploadingeNames != null)
+			{
+				UploadingeNames.Remove(fileName);
+			}
+			stream.Dispose();
+			if (File.Exists(filePath))
+			{
+				File.Delete( filePath );
+			}
+			yield break;
+		}
 		
 		Amazon.S3.Model.PutObjectRequest request;
 		
@@ -412,6 +427,7 @@ public class RsAWSMgr : MonoBehaviour
 		}
 		else
 		{
+			IsCurrentProcessSuccess = false;
 			RsDebug.LogError("PostProfileImageHttpPut UploadUrl is Empty!");
 		}
 
@@ -426,6 +442,7 @@ public class RsAWSMgr : MonoBehaviour
 			}
 			else
 			{
+				IsCurrentProcessSuccess = false;
 				RsDebug.LogError("PostProfileImageHttpPut UploadThumbUrl is Empty!");
 			}
 		}
@@ -493,7 +510,7 @@ public class RsAWSMgr : MonoBehaviour
 				yield break;
 			}
 
-			if (webRequest.isError)
+			if (webRequest.isError || webRequest.responseCode >= 400)
 			{
 				IsCurrentProcessSuccess = false;
 

@@ -12,15 +12,15 @@ namespace UnityEngine
     {
         internal static readonly HttpClient Client = new HttpClient();
 
-        // Runs the request; the result is (body, error) with error null on success.
-        internal static async Task<(byte[], string)> Send(HttpMethod method, string url, byte[] body, Dictionary<string, string> headers = null)
+        // Runs the request; the result is (body, error, HTTP status) with error null on success.
+        internal static async Task<(byte[], string, long)> Send(HttpMethod method, string url, byte[] body, Dictionary<string, string> headers = null)
         {
             try
             {
                 if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
                 {
                     string path = new Uri(url).LocalPath;
-                    return File.Exists(path) ? (File.ReadAllBytes(path), null) : (new byte[0], "Couldn't open file " + path);
+                    return File.Exists(path) ? (File.ReadAllBytes(path), null, 0L) : (new byte[0], "Couldn't open file " + path, 0L);
                 }
                 using (var req = new HttpRequestMessage(method, url))
                 {
@@ -32,13 +32,13 @@ namespace UnityEngine
                     {
                         byte[] data = await res.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
                         string error = res.IsSuccessStatusCode ? null : (int)res.StatusCode + " " + res.ReasonPhrase;
-                        return (data, error);
+                        return (data, error, (long)res.StatusCode);
                     }
                 }
             }
             catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException || e is IOException || e is UriFormatException || e is InvalidOperationException)
             {
-                return (new byte[0], e.Message);
+                return (new byte[0], e.Message, 0L);
             }
         }
     }
@@ -65,7 +65,7 @@ namespace UnityEngine
 
     public sealed class WWW : YieldInstruction, IDisposable
     {
-        readonly Task<(byte[], string)> m_Task;
+        readonly Task<(byte[], string, long)> m_Task;
         public WWW(string url) : this(url, null) { }
         public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
@@ -89,7 +89,7 @@ namespace UnityEngine.Networking
 {
     public class UnityWebRequest : IDisposable
     {
-        Task<(byte[], string)> m_Task;
+        Task<(byte[], string, long)> m_Task;
         readonly HttpMethod m_Method;
         readonly byte[] m_Body;
 
@@ -100,6 +100,7 @@ namespace UnityEngine.Networking
         public bool isDone { get { return m_Task != null && m_Task.IsCompleted; } }
         public string error { get { return isDone ? m_Task.Result.Item2 : null; } }
         public bool isError { get { return error != null; } }
+        public long responseCode { get { return isDone ? m_Task.Result.Item3 : 0; } }
 
         public AsyncOperation Send()
         {
