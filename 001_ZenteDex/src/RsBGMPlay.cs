@@ -272,8 +272,8 @@ public class RsBGMPlay : MonoBehaviour
             }
             else
             {
-                // With a zero fade time, the fraction reaches 1 after one frame's delta at most.
-                interpolationValue = this.m_elapsedSeconds;
+                // With a zero fade time, the fraction is 1 at once.
+                interpolationValue = 1.0f;
             }
             interpolationValue = Mathf.Clamp01(interpolationValue);
 
@@ -305,7 +305,7 @@ public class RsBGMPlay : MonoBehaviour
                 }
 
                 // Otherwise the first waiting track is resumed.
-                if (isFindLoopingBGM == false)
+                if (isFindLoopingBGM == false && this.CurrentStatus != eStatus.Playing)
                 {
                     // BGM에 대한 처리를 한다.
                     foreach (RsBGMPlay item in CurrentPlayList)
@@ -339,6 +339,14 @@ public class RsBGMPlay : MonoBehaviour
             if (this.CurrentStatus == RsBGMPlay.eStatus.Playing && this.IsLoop == false && this.currentSource.isPlaying == false)
             {
                 // 마지막에 처리해줌.
+                foreach (RsBGMPlay item in CurrentPlayList)
+                {
+                    if (item != this && item.CurrentStatus == eStatus.Waiting)
+                    {
+                        item.Play();
+                        break;
+                    }
+                }
                 this.CurrentStatus = eStatus.Remove;
             }
         }
