@@ -226,6 +226,8 @@ public class RsCaptureManager : RsUIWindow
     		tex.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, true);
 	        tex.Apply();
 			captureScreenShot					 = tex.EncodeToPNG();
+			CaptureSizeX						 = tex.width;
+			CaptureSizeY						 = tex.height;
 			DestroyImmediate(tex);
 
 			// On iOS nothing is written to disk; the bytes stay in captureScreenShot for
@@ -376,8 +378,12 @@ public class RsCaptureManager : RsUIWindow
 			}
 
 			captureScreenShot					 = tex2D.EncodeToPNG();
+			CaptureSizeX						 = tex2D.width;
+			CaptureSizeY						 = tex2D.height;
 			RenderTexture.active				 = null;
 			scaleCam.targetTexture				 = null;
+			rTex.Release();
+			DestroyImmediate(rTex);
 			DestroyImmediate(tex2D);
 
 			if(Application.platform != RuntimePlatform.IPhonePlayer)
