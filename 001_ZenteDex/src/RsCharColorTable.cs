@@ -67,13 +67,14 @@ public class RsCharColorTable : MonoBehaviour
         if (this.ColorSetList.Count != this.ColorSetDic.Count)
             this.ListToDic();
         RsCharColorSet colorSet = null;
-        // With bMake a missing kind gets an empty set that exists only in the dictionary until
-        // DicToList runs; without bMake a missing kind returns null.
+        // With bMake a missing kind gets an empty set added to both the dictionary and the list,
+        // and DicToList then reports the change; without bMake a missing kind returns null.
         if (!this.ColorSetDic.TryGetValue(colorKind, out colorSet) && bMake)
         {
             colorSet = new RsCharColorSet();
             colorSet.ColorKind = colorKind;
             this.ColorSetDic.Add(colorKind, colorSet);
+            this.ColorSetList.Add(colorSet);
             this.isDirty = true;
         }
         return colorSet;
