@@ -65,9 +65,13 @@ public static partial class  RsDebug
 		eRsDebug currentErrType = errType | eRsDebug.Normal;
 		if (IsDraw(currentErrType))
         {
-			// Unlike the other overloads, this one always formats, so braces in a message without
-			// parameters can throw FormatException.
-			string strMsg = string.Format(format, param);
+			// Like the other overloads, this one formats only when parameters are given, so braces in
+			// a message without parameters are printed as they are.
+			string strMsg = format;
+			if (param != null && param.Length > 0)
+			{
+				strMsg = string.Format(format, param);
+			}
 			Debug.Log(string.Format("RsDebug {0}", strMsg));
 			ShowPopUp(errType, strMsg, null);
 
