@@ -65,6 +65,7 @@ public class RsEffectControl : MonoBehaviour
     {
         public ParticleSystem ps;
         public ParticleSystem.EmissionModule psemit;
+        public float playbackSpeed = 1f;
     }
 
     /// <summary>
@@ -162,6 +163,7 @@ public class RsEffectControl : MonoBehaviour
     }
 
     Vector3 PrefabLocalScale = Vector3.one;
+    bool IsPrefabScaleSaved = false;
     Vector3 m_initScale = Vector3.one;
     bool IsScaleApplied = false;
 
@@ -190,6 +192,7 @@ public class RsEffectControl : MonoBehaviour
             // The emission module is a handle into the particle system, so toggling enabled on the
             // cached copy affects the system itself.
             info.psemit = particles[i].emission;
+            info.playbackSpeed = particles[i].playbackSpeed;
 
             list.Add(info);
         }
@@ -357,7 +360,11 @@ public class RsEffectControl : MonoBehaviour
             }
         }
 
-        PrefabLocalScale = this.transform.localScale;
+        if (!IsPrefabScaleSaved)
+        {
+            PrefabLocalScale = this.transform.localScale;
+            IsPrefabScaleSaved = true;
+        }
 
         // 최종 스케일 적용.
         m_initScale.x = scale.x * PrefabLocalScale.x * ScaleBase.x;
@@ -650,6 +657,10 @@ public class RsEffectControl : MonoBehaviour
                 if (bPause)
                 {
                     ps.playbackSpeed = 0f;
+                }
+                else
+                {
+                    ps.playbackSpeed = ParticleInfos[i].playbackSpeed;
                 }
             }
         }
