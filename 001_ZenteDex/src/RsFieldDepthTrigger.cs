@@ -484,8 +484,8 @@ public class RsFieldDepthTrigger : RsFieldDepthChecker, ISkelAnimOwner
                 targetPos = new Vector3(goalNode.position.x, goalNode.position.y, newCharPosition.z);
 
                 SetPosition(newCharPosition);
-                MyCoord = fieldTileMgr.GetTileCoordByWorldPos(newCharPosition, true);
-                TileCoord targetCoord = fieldTileMgr.GetTileCoordByWorldPos(targetPos, true);
+                MyCoord = fieldTileMgr.GetTileCoordByWorldPos(newCharPosition + fieldTileMgr.TileCenterDir, true);
+                TileCoord targetCoord = fieldTileMgr.GetTileCoordByWorldPos(targetPos + fieldTileMgr.TileCenterDir, true);
                 RsFieldTileMgr.Get.PathFinder.FindPath(MyWalkableKind, MyCoord, targetCoord, out resultPaths);
                 remainNodes.Clear();
                 remainNodes = resultPaths.Keys.ToList<int>();

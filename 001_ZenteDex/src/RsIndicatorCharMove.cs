@@ -78,7 +78,7 @@ public class RsIndicatorCharMove : RsFieldDepthChecker
 	public void Show( Vector3 v )
 	{
 		transform.position = v;
-		MyCoord = RsFieldTileMgr.Get.GetTileCoordByWorldPos(v);
+		MyCoord = RsFieldTileMgr.Get.GetTileCoordByWorldPos(v + RsFieldTileMgr.Get.TileCenterDir);
 		m_hasTarget = false;
 
 		// 활성화
