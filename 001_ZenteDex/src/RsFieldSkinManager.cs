@@ -401,20 +401,20 @@ public class RsFieldSkinManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A client key of 0 or less rejects the item. Once accepted, this returns true even if adding
-    /// to the edit field fails. The pending lists are updated before the field is changed.
+    /// A client key of 0 or less rejects the item. Returns false if adding to the edit field
+    /// fails. The pending lists are updated only after the field accepts the skin.
     /// </summary>
     public bool OnEdit_InvenToSkinSlotSetup(CDSkinItem newItem, bool showMsg)
     {
         if (newItem.Item_ClientKey > 0)
         {
-            AddInvenToZoneList(newItem.Item_ClientKey, newItem.Zone_ID, newItem.Item_ID);
-            RemoveZoneToInvenList(newItem.Zone_ID, newItem.Item_ID);
-            
             RsDebug.Log(eRsDebug.DalneVik, "Add SkinItem : {0}", newItem.ToString());
 
             if (CDEditMode.Get.EditField.AddSkinItem(newItem))
             {
+                AddInvenToZoneList(newItem.Item_ClientKey, newItem.Zone_ID, newItem.Item_ID);
+                RemoveZoneToInvenList(newItem.Zone_ID, newItem.Item_ID);
+
                 if (CDEditMode.Get.EditInventory.EditMode_RemoveItem(newItem.Item_ID))
                 {
                     RsUIMode.WindowRoomBottomEdit.UpdateInventoryUIOnlySkinItem();
@@ -433,7 +433,7 @@ public class RsFieldSkinManager : MonoBehaviour
 
                 return true;
             }
-            return true;
+            return false;
         }
         return false;
     }
