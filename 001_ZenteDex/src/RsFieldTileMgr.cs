@@ -436,8 +436,8 @@ public class RsFieldTileMgr : MonoBehaviour, IFieldPlane
 
 		// World offset of half a tile; Awake adds it to an object position before converting, so
 		// the object resolves to the tile whose center it sits near.
-		TileCenterDir = Field_LocalToWorld(Constants.TILE_SIZE_X / 2.0f,
-										   Constants.TILE_SIZE_Y / 2.0f, 0.0f);
+		TileCenterDir = Field_LocalToWorldMatrix.MultiplyVector(new Vector3(Constants.TILE_SIZE_X / 2.0f,
+										   Constants.TILE_SIZE_Y / 2.0f, 0.0f));
 										   
 		CalculateGridRectPos();
 		

@@ -425,6 +425,7 @@ namespace UnityEngine
             return new Vector3(v.x * w, v.y * w, v.z * w);
         }
         public Vector3 MultiplyPoint3x4(Vector3 p) { Vector4 v = this * new Vector4(p.x, p.y, p.z, 1f); return new Vector3(v.x, v.y, v.z); }
+        public Vector3 MultiplyVector(Vector3 p) { Vector4 v = this * new Vector4(p.x, p.y, p.z, 0f); return new Vector3(v.x, v.y, v.z); }
 
         public Matrix4x4 inverse
         {
