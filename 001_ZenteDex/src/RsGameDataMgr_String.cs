@@ -423,8 +423,8 @@ public class RsStringFormat : IFormatProvider, ICustomFormatter
 
                         // Param0 is the particle form used after an open syllable and Param1 the
                         // form used after a final consonant. A last char that is not a Hangul
-                        // syllable, such as a digit or Latin letter, aborts and the default format
-                        // is used.
+                        // syllable, such as a digit or Latin letter, leaves the text without this
+                        // particle.
                         if (isLastJong == 0)
                         {
                             // 종성이 없다.
@@ -438,7 +438,7 @@ public class RsStringFormat : IFormatProvider, ICustomFormatter
                         else
                         {
                             // 종성 체크 불가.
-                            return false;
+                            continue;
                         }
                     }
                     else if (formatData.String_ID == Ref_StringFormat._PM
