@@ -106,7 +106,7 @@ public class RsImageUrlLoadInfo
         }
         else
         {
-            Debug.LogWarning(string.Format( "LoadProfileImage failed!!! url={0}, error={1}", wwwPhoto.url, wwwPhoto.error ));
+            Debug.LogWarning(string.Format( "LoadProfileImage failed!!! url={0}, error={1}", wwwPhoto != null ? wwwPhoto.url : ProfileImageURL, wwwPhoto != null ? wwwPhoto.error : "null WWW" ));
             OnSettingTexture(null);
         }
     }
