@@ -141,7 +141,7 @@ public class RsLoadAsset : BaseLoader
 
         UnityEngine.Object loadAsset = null;
 
-        if (loadedAssetBundle.m_AssetBundle != null)
+        if (loadedAssetBundle != null && loadedAssetBundle.m_AssetBundle != null)
         {
             loadAsset = loadedAssetBundle.m_AssetBundle.LoadAsset(assetName);
 
