@@ -251,7 +251,8 @@ public partial class RsGlobalLocalDBMgr : MonoBehaviour
 		    RsLocalUserConfigData localUserData = RsNetConstants.LoadXml<RsLocalUserConfigData>(filePath);
 		    // Assigns through the property; a null result makes the getter fall back to an empty
 		    // dictionary.
-		    InviteInfos = RsNetFunction.ToObject<Dictionary<string, Dictionary<string, long>>>(localUserData.userInfoDB_json);
+		    if(localUserData != null)
+		    	InviteInfos = RsNetFunction.ToObject<Dictionary<string, Dictionary<string, long>>>(localUserData.userInfoDB_json);
 		}
 	}
 	
@@ -269,7 +270,8 @@ public partial class RsGlobalLocalDBMgr : MonoBehaviour
 		if(System.IO.File.Exists(filePath))
 		{
 		    RsLocalUserConfigData localUserData = RsNetConstants.LoadXml<RsLocalUserConfigData>(filePath);
-		    ShopTagCheck = RsNetFunction.ToObject<ShopTagCheckInfo>(localUserData.userInfoDB_json);
+		    if(localUserData != null)
+		    	ShopTagCheck = RsNetFunction.ToObject<ShopTagCheckInfo>(localUserData.userInfoDB_json);
 		}
 	}
 	
@@ -287,7 +289,8 @@ public partial class RsGlobalLocalDBMgr : MonoBehaviour
 		if(System.IO.File.Exists(filePath))
 		{
 		    RsLocalUserConfigData localUserData = RsNetConstants.LoadXml<RsLocalUserConfigData>(filePath);
-		    ShopNpcLocal = RsNetFunction.ToObject<ShopNpcLocalInfo>(localUserData.userInfoDB_json);
+		    if(localUserData != null)
+		    	ShopNpcLocal = RsNetFunction.ToObject<ShopNpcLocalInfo>(localUserData.userInfoDB_json);
 		}
 	}
 	
@@ -340,13 +343,13 @@ public partial class RsGlobalLocalDBMgr : MonoBehaviour
 		// always passes this test and is always listed.
 		for( int i = 0; i < vKind.Length; ++i )
 		{
-		    if((RsDebug.BaseDrawMask & vKind[i]) == vKind[i])
+		    if((baseMask & vKind[i]) == vKind[i])
 		            option.BaseDrawMask.Add(vName[i]);
-		    if((RsDebug.ForceDrawMask & vKind[i]) == vKind[i])
+		    if((forceMask & vKind[i]) == vKind[i])
 		            option.ForceDrawMask.Add(vName[i]);
 		}
-		// This path is not passed through pathForDocumentsFile, unlike LoadDebugLogOption.
-		RsNetConstants.SaveXml<RsDebugLogOption>( DebugLogOptionFileName, option );
+		// This path is passed through pathForDocumentsFile, like LoadDebugLogOption.
+		RsNetConstants.SaveXml<RsDebugLogOption>( RsUtil.pathForDocumentsFile(DebugLogOptionFileName), option );
 	}
 	
 	public void SavePacketDebugXml(string debugName, string request, string response)
@@ -378,7 +381,10 @@ public partial class RsGlobalLocalDBMgr : MonoBehaviour
 		if(System.IO.File.Exists(filePath))
 		{
 		    RsLocalUserConfigData localUserData = RsNetConstants.LoadXml<RsLocalUserConfigData>(filePath);
-		    timelineData = RsNetFunction.ToObject<RsDBTimeline>(localUserData.userInfoDB_json);
+		    if(localUserData != null)
+		    	timelineData = RsNetFunction.ToObject<RsDBTimeline>(localUserData.userInfoDB_json);
+		    else
+		    	timelineData = new RsDBTimeline();
 		}
 		else
 		{

@@ -315,6 +315,8 @@ public partial class RsUrlImageLoadManager : MonoBehaviour
             bool IsDirty = false;
 
             var cashList = RsNetConstants.LoadXml<RsImageCashingList>(CashingListXmlFilePath);
+            if (cashList == null)
+                return;
 
             foreach (var file in cashList.CashingFileInfo)
             {
