@@ -1,5 +1,8 @@
 using UnityEngine;
 
+#if UNITY_EDITOR
+[UnityEditor.InitializeOnLoad]
+#endif
 public class RsMonoSingletonAutoRemover
 {
     ///////////////////////////////////////////////////////////////////////////////////////////////////
