@@ -452,6 +452,7 @@ public class RsNPCAICtrl : MonoBehaviour
             StopNPCAI();
         }
 
+        StartedExit = true;
         StartCoroutine(StartQuestNPCOutAI(outAI));
     }
 
