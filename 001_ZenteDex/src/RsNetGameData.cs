@@ -992,8 +992,20 @@ public class RsNetGameData
 			MaxDecoPoint = UnityEngine.Mathf.Max(MaxDecoPoint, deco.MinDeco, deco.MaxDeco);
 		}
 
-		MinDecoPoint_BonusRate = GetDecoBonusRate(MinDecoPoint);
-		MaxDecoPoint_BonusRate = GetDecoBonusRate(MaxDecoPoint);
+		MinDecoPoint_BonusRate = FindDecoBonusRate(MinDecoPoint);
+		MaxDecoPoint_BonusRate = FindDecoBonusRate(MaxDecoPoint);
+	}
+
+	private int FindDecoBonusRate(int currentDeco)
+	{
+		foreach (DBC_DecoBonus deco in SortedDecoBonus)
+		{
+			if (deco.MinDeco <= currentDeco && currentDeco <= deco.MaxDeco)
+			{
+				return deco.DecoRate;
+			}
+		}
+		return 0;
 	}
 
 	/// <summary>
