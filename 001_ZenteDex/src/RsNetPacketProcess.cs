@@ -538,7 +538,8 @@ public static class RsNetPacketProcess
 		}
 
 		//자산 - 캐릭터 변경 자산 사용
-		RsNetFunction.Payment(dbUser, data.priceType, data.priceValue);
+		if (!RsNetFunction.Payment(dbUser, data.priceType, data.priceValue))
+			return new RsCmdResult(Ref_CmdResult.DB_USER_FIND_FAILED);
 
 		Res_CharPartChange sendData = new Res_CharPartChange();
 
@@ -813,10 +814,12 @@ public static class RsNetPacketProcess
 					}
 				}
 
-				questInfo.StepComplete(data.StepID);
 			}
 
-			RsNetFunction.Payment(dbUser, dbcQuestStep.PassPriceType, payValue);
+			if (!RsNetFunction.Payment(dbUser, dbcQuestStep.PassPriceType, payValue))
+				return new RsCmdResult(Ref_CmdResult.DB_USER_FIND_FAILED);
+			if (questInfo != null)
+				questInfo.StepComplete(data.StepID);
 			sendData.PriceType = dbcQuestStep.PassPriceType;
 			sendData.PriceValue = payValue;
 			sendData.ChangeQuestDict.Add(questInfo.m_QuestId, questInfo);
@@ -3548,7 +3551,7 @@ public static class RsNetPacketProcess
 				//아무것도 없거나, 패스해야 하면
 				if (sendData.AddRequestItem != null || sendData.IsPassRequest == false)
 				{
-					if (data.RequestType == eRequestType.Friend)
+					if (data.RequestType == eRequestType.Friend && sendData.AddRequestItem != null)
 						sendData.AddFriendInfo = RsNetFunction.GetFriendInfo(dbUser, sendData.AddRequestItem.UserId, false);
 
 					if (!dbUser.Request.RemoveRequest(item))

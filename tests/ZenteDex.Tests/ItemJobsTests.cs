@@ -408,6 +408,19 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
+		public void DressRoom_AChangeThePlayerCannotPayFor_IsRefused_AndKeepsThePart()
+		{
+			SetCash(3);
+			int part = Server().Char.BodyColorDataID;
+			Req_CharPartChange req = new Req_CharPartChange { priceType = Ref_PriceType.CASH, priceValue = 5 };
+			req.charPartChangeInfos.Add(Type_CharPartType.BODYCOLOR, part == 10042 ? 10041 : 10042);
+
+			Assert.NotEqual(Ref_CmdResult.SUCCESS, Send<Res_CharPartChange>(req));
+			Assert.Equal(part, Server().Char.BodyColorDataID);
+			Assert.Equal(3, Money(Ref_PriceType.CASH));
+		}
+
+		[Fact]
 		public void DressRoom_Extend_PaysTheNextStep_AndShowsTheSlotCount()
 		{
 			Cheat("cash_f.20");
