@@ -243,7 +243,7 @@ public class RsObjectHandler : MonoBehaviour
 			else if (!mIsObjectActive) 
 			{
 				HideTitle ();
-				OuterBallon.SetActive( false );
+				if( OuterBallon != null ) { OuterBallon.SetActive( false ); }
 			}
 		}
 	}
@@ -578,7 +578,7 @@ public class RsObjectHandler : MonoBehaviour
 			if( null != foundData.Handler ){
 				// Despawn keeps the display IDs, because the handler may register again under a
 				// new DisplayType.
-				foundData.Handler.DespawnObject( false );
+				foundData.Handler.DespawnObject( true );
 			}
 		}
 		else
