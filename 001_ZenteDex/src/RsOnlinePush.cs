@@ -179,7 +179,7 @@ public static class RsOnlinePush
 							// Only while visiting a friend's home: if the blocker is the home
 							// owner, the player is offered a return to their own room; otherwise
 							// the visible friend list is refreshed.
-							if (ObjectManager.instance.isFriendHome == true)
+							if (ObjectManager.instance != null && ObjectManager.instance.isFriendHome == true)
 							{
 								if (blockedPush.byPlayerId == RsGlobalUserMgr.Get.FriendData.Profile.UserID)
 								{
