@@ -208,6 +208,7 @@ public class RsPanoramaManager: MonoBehaviour
 
 			lastTouchTime										 = Time.time + 0.5f;
 			onPanorama											 = true;
+			lastViewMode										 = ObjectManager.instance.CurrentViewMode;
 			RsUIMode.Begin(eRsUIMode.HideAll, RsUIMode.eOption.useWindowTask);
 			RsDebug.Log(eRsDebug.ByTed, "PanoramaOn_DoubleClick Mode : On");
 		}
