@@ -327,7 +327,7 @@ public class RsPatcher : MonoBehaviour
         {
             fCurDownprogress = 1;
 
-            if ( lzma.decompressBuffer( www.bytes, ref buff, true, 0 ) == 0 )
+            if ( FileMD5Compare( filename, www.bytes ) && lzma.decompressBuffer( www.bytes, ref buff, true, 0 ) == 0 )
             {
                 filename = filename.Replace( ".lzma", string.Empty ).ToLower();
 
