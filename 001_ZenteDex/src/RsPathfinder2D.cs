@@ -82,9 +82,9 @@ public class RsPathfinder2D : MonoBehaviour
     public int MakeIDByTileCoord(TileCoord coord)
     {
         ArrayCoord gapCoord = new ArrayCoord(coord, StartCoord);
-        // If ArrayCoord reports zero or less on either axis, the coordinate is logged and mapped
+        // If ArrayCoord reports less than zero on either axis, the coordinate is logged and mapped
         // to ID 0.
-        if (gapCoord.x <= 0 || gapCoord.y <= 0)
+        if (gapCoord.x < 0 || gapCoord.y < 0)
         {
             RsDebug.LogError(eRsDebug.PathFinder, this, "RsPathfinder2D.MakeIDByArrayCoord Error !!! < gapCoord.x = {0}, gapCoord.y = {1} >", coord.x, coord.y);
             return 0;
@@ -655,7 +655,7 @@ public class RsPathfinder2D : MonoBehaviour
         if (templineIDs.Count > 0)
         {
             int[] lines = templineIDs.ToArray();
-            bool[] walkables = templineIDDic.Values.ToArray();
+            bool[] walkables = templineIDs.Select(id => templineIDDic[id]).ToArray();
 
             int findmax = -1;
             // Scans back from the far end while tiles stay walkable. findmax ends at the first
