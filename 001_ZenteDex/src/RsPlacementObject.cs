@@ -1118,7 +1118,7 @@ public class RsPlacementObject : RsFieldObject
             //가장 가까운 "첫 번째 타일 좌표 주변" 이면서 "Placement.Char 갈 수 있는" 타일 좌표 구함        
             foreach(TileCoord checkCoord in surroundTileCoords)
             {
-                if(RsFieldTileMgr.Get.PathFinder.IsWalkable(walkableKind, startCoord))
+                if(RsFieldTileMgr.Get.PathFinder.IsWalkable(walkableKind, checkCoord))
                 {
                     int sqrMagnitude = checkCoord.SqrMagnitude(startCoord);
                     if(minSqrMagnitude > sqrMagnitude)
