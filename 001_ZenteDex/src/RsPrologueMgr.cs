@@ -127,6 +127,12 @@ public class RsPrologueMgr : MonoBehaviour
             {
                 if ( null != m_StepList[index] )
                 {
+                    if (null == m_StepList[index].m_PrologueAnim)
+                    {
+                        m_PrologueAnimList.Add(null);
+                        continue;
+                    }
+
                     GameObject spawnGO = GameObject.Instantiate(m_StepList[index].m_PrologueAnim.gameObject) as GameObject;
 
 					Transform spawnTF = spawnGO.transform;
