@@ -107,6 +107,41 @@ public class RsRendererClippingByNGUI : MonoBehaviour
     {
     }
 
+    void OnDestroy()
+    {
+        // Removes the cache entries linked to this renderer's materials and releases the generated
+        // copies it no longer uses.
+        if (MyRenderer == null)
+            return;
+        Material[] _used = MyRenderer.sharedMaterials;
+        Stack<Material> _pending = new Stack<Material>();
+        foreach (var m in _used)
+        {
+            if (m != null)
+                _pending.Push(m);
+        }
+        while (_pending.Count > 0)
+        {
+            Material _mat = _pending.Pop();
+            Dictionary<int, RsClipping_MatInfo> _matInfo = null;
+            if (MatInfoDic.TryGetValue(_mat.GetInstanceID(), out _matInfo) == false)
+                continue;
+            MatInfoDic.Remove(_mat.GetInstanceID());
+            foreach (var _info in _matInfo.Values)
+            {
+                if (_info.clipMaterial != null)
+                    _pending.Push(_info.clipMaterial);
+            }
+            if (_mat != null && (_mat.hideFlags & HideFlags.DontSave) != 0 && Array.IndexOf(_used, _mat) < 0)
+            {
+                if (Application.isPlaying)
+                    Destroy(_mat);
+                else
+                    DestroyImmediate(_mat);
+            }
+        }
+    }
+
     /// <summary>
     /// Shader 이름에 :: X  (X는 1~9) 을 파직. 숫자를 반환한다.
     /// </summary>
