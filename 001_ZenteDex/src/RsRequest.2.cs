@@ -472,9 +472,8 @@ public static partial class RsRequest
       }
     }
 
-    // This dereferences completedNpcRequest outside the null check above, so a success reply must
-    // always carry it.
-    RsUIMode.WindowRequestInfo.AfterValrinorNpcAcceptProcess(data.completedNpcRequest.requestDataId, data.sendPostReward);
+    // The window post-processing also runs when the reply carries no completed request (no reward shown).
+    RsUIMode.WindowRequestInfo.AfterValrinorNpcAcceptProcess(data.completedNpcRequest != null ? data.completedNpcRequest.requestDataId : 0, data.sendPostReward);
 
     if (subInfo != null && subInfo.levelUpInfos != null)
     {
