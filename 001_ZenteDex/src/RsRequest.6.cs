@@ -93,7 +93,10 @@ public static partial class RsRequest
             yield return null;
         }
 
-        RsUIMode.WindowZoneOpenResult.ShowZoneOpenResult();
+        if (mResFieldOpenZone_Client != null || mResFieldOpenZone_Valrinor != null)
+        {
+            RsUIMode.WindowZoneOpenResult.ShowZoneOpenResult();
+        }
 
         // The zone-state task is queued only when the opened field is the one currently shown;
         // otherwise the new data is applied without updating the scene.
