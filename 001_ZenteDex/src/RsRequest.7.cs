@@ -547,6 +547,10 @@ public static partial class RsRequest
 			req.socialReadTime = RsGlobalUserMgr.Get.MyData.SocialReadTime;
 			yield return RsNetwork.Get.RequestValrinor<GetArticleIdsByHashTagRes>(req, OnRes_GetArticleIdsByHash_Valrinor);
 		}
+		else
+		{
+			RsUIGlobalCommon.Get.SetActivePacketWaitWindow(false);
+		}
     }
 
     static eCommonResponse OnRes_GetArticleIdsByHash_Valrinor(Ref_CmdResult cmdResult, GetArticleIdsByHashTagRes data, EventArgs args, Res_ValrinorSubInfo subInfo){
