@@ -77,9 +77,9 @@ public static partial class RsRequest
         {
             RsGlobalUserMgr.Get.MyData.Profile.PaymentPrice((Ref_PriceType)data.sharePriceType, data.sharePriceValue);
 
-            // Reads data.article.gameFeed without a null check, although the switch above guards
-            // it. This only runs when a share price was charged.
-            if (data.article.gameFeed.type == (int)Ref_GameFeedType.BADGE_POINT)
+            // Checks data.article.gameFeed for null, as the switch above does. This only runs when
+            // a share price was charged.
+            if (data.article.gameFeed != null && data.article.gameFeed.type == (int)Ref_GameFeedType.BADGE_POINT)
             {
                 // Badge-point shares also debit the profile copy held by the edit mode. That copy
                 // would otherwise keep showing the old balance while it is open.
