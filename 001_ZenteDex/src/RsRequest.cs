@@ -18,6 +18,8 @@ public static partial class RsRequest
 		
 		if (RsNetwork.Get.Kind == eRsNetworkKind.Valrinor)
 		{
+			DBC_ShopGoods cashShopGoods = DBC_ShopGoods.GetData( ShopGoodsId );
+			ReqGoodsBuyItemID = (cashShopGoods != null) ? cashShopGoods.ItemId : 0;
 			BuyCashGoodsReq req = new BuyCashGoodsReq ();
 			req.shopId = ShopGoodsId;
 			req.itemValue = 1;
@@ -58,8 +60,8 @@ public static partial class RsRequest
 		if (cmdResult == Ref_CmdResult.SUCCESS)
 		{
 			RsGlobalUserMgr.Get.MyData.UpdateByCashGoodsBuy (res);
-			// The item name comes from ReqGoodsBuyItemID, which is set by _Item_Buying and not by
-			// the cash-shop coroutine. If there is no matching item data, the message is skipped.
+			// The item name comes from ReqGoodsBuyItemID, which the cash-shop coroutine sets from
+			// the shop goods data. If there is no matching item data, the message is skipped.
 			DBC_ItemData itemData = DBC_ItemData.GetData (ReqGoodsBuyItemID);
 			if (itemData != null)
 			{
