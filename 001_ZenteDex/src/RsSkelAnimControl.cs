@@ -1081,10 +1081,9 @@ public class RsSkelAnimControl
 
                 float flipSign = skelAni.skeleton.FlipX ? -1 : 1;
 
-                // Rotation maps the incoming rotation's right axis into skeleton space, flips it
-                // with FlipX, and uses it as the up vector facing along the skeleton's forward
-                // axis.
-                Vector3 axis = myTransform.TransformDirection(rot * Vector3.right);
+                // Rotation maps the bone's world right axis into skeleton space, flips it with
+                // FlipX, and uses it as the up vector facing along the skeleton's forward axis.
+                Vector3 axis = myTransform.TransformDirection(Quaternion.Euler(0, 0, bone.WorldRotation) * Vector3.right);
                 axis *= flipSign;
 
                 rot = Quaternion.LookRotation(myTransform.forward, axis);
@@ -1109,7 +1108,7 @@ public class RsSkelAnimControl
 
                 float flipSign = skelAni.skeleton.FlipX ? -1 : 1;
 
-                Vector3 axis = myTransform.TransformDirection(rot * Vector3.right);
+                Vector3 axis = myTransform.TransformDirection(Quaternion.Euler(0, 0, slot.Bone.WorldRotation) * Vector3.right);
                 axis *= flipSign;
 
                 rot = Quaternion.LookRotation(myTransform.forward, axis);

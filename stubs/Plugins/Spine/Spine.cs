@@ -91,7 +91,7 @@ namespace Spine
     public class Bone
     {
         public string Name;
-        public float WorldX, WorldY;
+        public float WorldX, WorldY, WorldRotation;
         public Bone(string name) { Name = name; }
     }
 
