@@ -39,6 +39,7 @@ public class RsSoundPlay : MonoBehaviour
         if (null != soundInst)
         {
             RsSoundMgr.Get.Stop(soundInst.transform);
+            soundInst = null;
         }
     }
 
