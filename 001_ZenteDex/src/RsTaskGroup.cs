@@ -432,6 +432,10 @@ public class RsTaskGroup : MonoBehaviour
 
         yield return null;
 
+        // A new run was begun during the held frame; it now owns the queue and state.
+        if (m_CurrentState != eState.Finish)
+            yield break;
+
         AddTaskList.Clear();
         FinishTaskList.Clear();
         CurrentTask = null;

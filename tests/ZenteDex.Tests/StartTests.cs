@@ -93,5 +93,29 @@ namespace ZenteDex.Tests
 			box.OnButtonOk();
 			Assert.Equal(0, answers);
 		}
+
+		[Fact]
+		public void Request_BegunInTheFrameTheLastRunEnds_RunsTheRequestsQueuedBehindIt()
+		{
+			Player player = GameHost.ToLoginWindow();
+			RsTaskGroup group = RsTask.Get.RequestTaskGroup;
+			RsTask.Get.Request(Frames(1, null));
+			Assert.True(GameHost.PumpUntil(() => group.CurrentState == RsTaskGroup.eState.Finish));	// the run's last frame
+			bool first = false, second = false;
+			RsTask.Get.Request(Frames(2, () => first = true));	// begins a new run
+			RsTask.Get.Request(Frames(1, () => second = true));	// queued behind it
+			player.RunUntilIdle();
+			Assert.True(first);
+			Assert.True(second);
+			Assert.Equal(RsTaskGroup.eState.None, group.CurrentState);
+		}
+
+		static System.Collections.IEnumerator Frames(int count, Action done)
+		{
+			for (int i = 0; i < count; i++)
+				yield return null;
+			if (done != null)
+				done();
+		}
 	}
 }
