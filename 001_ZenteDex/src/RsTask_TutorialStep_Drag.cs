@@ -73,13 +73,15 @@ public class RsTask_TutorialStep_Drag : RsTask_TutorialStep
                     UIWidget targetWidget = this.GetUIItem(TargetUI_Names[i]);
                     // UI widgets are already in NGUI space, so they skip the world-to-NGUI
                     // conversion.
-                    pos = targetWidget.transform.position;
+                    if (targetWidget != null)
+                        pos = targetWidget.transform.position;
                 }
                 
                 else if (DragTypeList[i] == TDragPostionType.UISpriteName)
                 {
                     UIWidget targetWidget = this.GetUISprite(TargetUI_Names[i]);
-                    pos = targetWidget.transform.position;
+                    if (targetWidget != null)
+                        pos = targetWidget.transform.position;
                 }
 
             
