@@ -95,13 +95,13 @@ public class RsTask_TutorialStep_MoveChar : RsTask_TutorialStep
                 coords[1] = new TileCoord(tCoord.x, tCoord.y + 1);
                 coords[2] = new TileCoord(tCoord.x - 1, tCoord.y - 1);
 
-                // There is no break, so the character moves to every walkable neighbour in turn
-                // and ends on the last one.
+                // The character moves to the first walkable neighbour and stops there.
                 for (int i = 0; i < coords.Length; ++i)
                 {
                     if (RsFieldTileMgr.Get.PathFinder.IsWalkable(MyChar.CharObj.MyWalkableKind, coords[i]))
                     {
                         yield return StartCoroutine(MyChar.MoveNPC(coords[i], IsTeleport));
+                        break;
                     }
                 }
             }
