@@ -345,9 +345,9 @@ public class RsTk2dFieldSprite : tk2dBaseSprite
 		transform.position = center;
 		for(int i = 0; i < RectPoints.Length; ++i)
 		{
-			// The object moves to the corners' centre, and each corner is stored as the centre
-			// minus that corner.
-			RectPoints[i] = center - RectPoints[i];
+			// The object moves to the corners' centre, and each corner is stored as that corner
+			// minus the centre.
+			RectPoints[i] = RectPoints[i] - center;
 		}
 		
 		// This tile count uses the order from before the sort. Build recomputes it after the
@@ -430,6 +430,9 @@ public class RsTk2dFieldSprite : tk2dBaseSprite
 		
 		SetCustomRectSpriteGeom( RectPoints, TileCountX, TileCountY, FlipScale, meshVertices, meshUvs, sprite );
 		SetCustomSpriteIndices( TileCountX, TileCountY, meshIndices, 0, 0, sprite );
+		
+		boundsExtents = new Vector3(X * 0.5f, Y * 0.5f, 0);
+		boundsCenter = boundsExtents;
 		
 		if (boxCollider != null) 
 		{
