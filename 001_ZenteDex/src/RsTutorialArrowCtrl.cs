@@ -71,9 +71,8 @@ public class RsTutorialArrowCtrl : MonoBehaviour
     ------------------------------------------------------------------------- */
     public void SetOffset(Vector2 mOffset)
     {
-        // The offset is converted to NGUI space here, yet SetPosition adds it before conversion,
-        // so offsets pass through CalcWorldToNgui twice.
-        offset = RsUtil.CalcWorldToNgui(mOffset);
+        // The offset is kept in world space; SetPosition adds it before converting to NGUI space.
+        offset = mOffset;
     }
 
     /* -------------------------------------------------------------------------
