@@ -7,6 +7,7 @@ public class RsTutorialDragCtrl : MonoBehaviour
 
     private bool isStart = false;
     private float startTime;
+    private Vector3 startPos;
 
     /* -------------------------------------------------------------------------
         MoveTo
@@ -17,20 +18,21 @@ public class RsTutorialDragCtrl : MonoBehaviour
         this.duration = duration;
         isStart = true;
         startTime = Time.time;
+        startPos = transform.position;
     }
 
     void Update()
     {
         if (isStart)
         {
-            // The per-frame move is targetPos × duration × deltaTime, so targetPos works as a
-            // direction and speed rather than a destination; for example, (1,0,0) over 2 s moves
-            // about 4 units.
-            transform.Translate(targetPos * duration * Time.deltaTime);
+            // The position is interpolated from where MoveTo started to targetPos over duration
+            // seconds, so targetPos is the destination.
+            transform.position = Vector3.Lerp(startPos, targetPos, (Time.time - startTime) / duration);
 
             // Movement stops once more than duration seconds have passed since MoveTo.
             if (Time.time > (startTime + duration))
             {
+                transform.position = targetPos;
                 isStart = false;
             }
         }
