@@ -771,6 +771,7 @@ public class RsTutorialManager : MonoBehaviour
                     if (ArrowObjectList.TryGetValue(name, out obj))
                     {
                         DestroyImmediate(obj);
+                        ArrowObjectList.Remove(name);
                     }
                     break;
                 case TArrowTargetType.UI_BUTTON_NAME:
@@ -797,6 +798,7 @@ public class RsTutorialManager : MonoBehaviour
         {
             DestroyImmediate(ArrowObjectList[key_list[i]]);
         }
+        ArrowObjectList.Clear();
     }
 
     public List<string> GetArrowKeys(int tutorialId)

@@ -313,6 +313,25 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
+		public void TutorialArrow_RemovedByName_CanBeShownAgainUnderThatName()
+		{
+			string name = "Arrow" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			RsTask_TutorialStep_Arrow show = new RsTask_TutorialStep_Arrow { ArrowName = name, ArrowTargetTile_X = 4, ArrowTargetTile_Y = 9 };
+			RsTask_TutorialStep_Arrow remove = new RsTask_TutorialStep_Arrow { ShowArrow = false, RemoveTargetName = name };
+
+			GameHost.Run(show._DoTask(null));	// the tutorial's arrow step, on the floor's tile (4,9)
+			UnityEngine.GameObject first = RsTutorialManager.GET.ArrowObjectList[name];
+			GameHost.Run(remove._DoTask(null));	// a later step removes it by its name
+			Assert.True(first == null);
+			Assert.False(RsTutorialManager.GET.ArrowObjectList.ContainsKey(name));
+
+			GameHost.Run(show._DoTask(null));	// and another shows it again
+			Assert.True(RsTutorialManager.GET.ArrowObjectList[name] != null);
+			RsTutorialManager.GET.ClearAllArrows();
+			Assert.Empty(RsTutorialManager.GET.ArrowObjectList);
+		}
+
+		[Fact]
 		public void CheatConsole_ServerCommandsChangeBothSides_ListCommandsStayLocal_UnknownIsRefused()
 		{
 			long gold = Server().Profile.Gold;
