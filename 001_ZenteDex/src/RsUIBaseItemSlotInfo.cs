@@ -59,7 +59,7 @@ public class RsUIBaseItemSlotInfo : MonoBehaviour
 
     public void SetItemSlot(CDInventoryUniqItem UniqItem, int Item_Count = 1)
     {
-        SetItemSlot(UniqItem.ItemData, Item_Count = 1, UniqItem.SkinColorIdA, UniqItem.SkinColorIdB);
+        SetItemSlot(UniqItem.ItemData, Item_Count, UniqItem.SkinColorIdA, UniqItem.SkinColorIdB);
     }
 
     public void SetItemSlot(DBC_ItemData dbcItemData, int Item_Count = 1, int SkinColorIdA = 0, int SkinColorIdB = 0)
