@@ -382,18 +382,19 @@ public class RsUIGlobalCommon : MonoBehaviour
     public bool ExecuteBackButton()
     {
         RsUIMessageBox topPriorityMsgBox = null;
+        int topKeyDepth = int.MinValue;
 
-        // This returns the first non-null box in the dictionary's enumeration order. That is not
-        // ordered by key depth.
+        // This picks the non-null box with the highest key depth, which is the topmost one.
         IDictionaryEnumerator dicEnumer = m_MessageBoxDic.GetEnumerator();
 
         while (dicEnumer.MoveNext())
         {
-            topPriorityMsgBox = dicEnumer.Value as RsUIMessageBox;
+            RsUIMessageBox msgBox = dicEnumer.Value as RsUIMessageBox;
 
-            if (topPriorityMsgBox != null)
+            if (msgBox != null && (int)dicEnumer.Key >= topKeyDepth)
             {
-                break;
+                topPriorityMsgBox = msgBox;
+                topKeyDepth = (int)dicEnumer.Key;
             }
         }
 
