@@ -187,9 +187,9 @@ public class RsUILayout : MonoBehaviour
                     foreach(RsUILayoutDrawItem item in itemDic.Values)
                     {
                         item.OnRemoveDrawItem();
-                        // Destroy gets the component, not its GameObject, so the instantiated
-                        // object itself stays in the scene.
-                        Destroy(item);
+                        // Destroy gets the item's GameObject, so the instantiated object is
+                        // removed from the scene.
+                        Destroy(item.gameObject);
                     }
                     itemDic.Clear();
                 }
@@ -211,7 +211,7 @@ public class RsUILayout : MonoBehaviour
                     foreach(RsUILayoutDrawItem item in itemDic.Values)
                     {
                         item.OnRemoveDrawItem();
-                        Destroy(item);
+                        Destroy(item.gameObject);
                     }
                     itemDic.Clear();
                 }
@@ -390,11 +390,10 @@ public class RsUILayout : MonoBehaviour
 
                 if(owner.mViewRect.width != width || owner.mViewRect.height != height)
                 {
-                    // The comparison above includes the prefab's adjust size, but the stored size
-                    // omits it, so an item whose adjust values are non-zero compares unequal every
-                    // time and keeps setting IsRelativeDirty.
-                    owner.mViewRect.width = retItem.drawWidth;
-                    owner.mViewRect.height = retItem.drawHeight;
+                    // The stored size includes the prefab's adjust size, matching the comparison
+                    // above.
+                    owner.mViewRect.width = width;
+                    owner.mViewRect.height = height;
 
                     IsRelativeDirty = true;
                 }
