@@ -269,7 +269,7 @@ public class RsUILayoutAchieveMainSlot : RsUILayoutDrawItem
 			this.Label_TimeInfo.color = this.ColorTimeAlarm;
 			// The countdown measures against server UTC, while this static label uses local time,
 			// so the two can differ.
-			base.StartCoroutine(this.UpdateExpireTime(dateTime));
+			base.StartCoroutine(this.UpdateExpireTime(dateTime.ToUniversalTime()));
 		}
 		this.SetReward(info);
 	}
