@@ -54,10 +54,11 @@ public class RsUILayoutCharPartSlot : RsUILayoutDrawItem
 			if (drawData.CharPartData.CharPartType == Type_CharPartType.HAIRCOLOR)
 			{
 				charPartData = drawData.IOwner.GetCurrentPartData(Type_CharPartType.HAIRSKIN);
-				// Only logged; a null part here still reaches the IconId reads below.
+				// Logged and skipped; a null part here never reaches the IconId reads below.
 				if (charPartData == null)
 				{
 					RsDebug.LogError(eRsDebug.UI, "RsUIlayoutCharPartSlot.SetCharPartDataSlot[ dbcPartDataForIcon is null. ] PartId = {0}", new object[] { drawData.CharPartData.CharPartId });
+					return;
 				}
 				RsUtil.SetWidgetColor(this.ItemIconSpriteA, RsUtil.GetColorById(drawData.CharPartData.DefaultHairColorId));
 				RsUtil.SetWidgetColor(this.ItemIconSpriteB, RsUtil.GetColorById(drawData.CharPartData.DefaultHairColorId));
