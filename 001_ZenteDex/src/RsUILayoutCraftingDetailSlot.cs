@@ -197,11 +197,12 @@ public class RsUILayoutCraftingDetailSlot : RsUILayoutDrawItem
     {
         base.OnDespawnedDrawItem();
 
-        // m_ObjectHandler is used here without a null check, unlike in OnSpawnedDrawItem.
-        m_ObjectHandler.DespawnObject(false);
+        // m_ObjectHandler is optional, as in OnSpawnedDrawItem.
+        if (m_ObjectHandler != null)
+            m_ObjectHandler.DespawnObject(false);
 
-        // Clears the stored toggle as well, since IsSet defaults to true.
-        SetToggle(false);
+        // Only the visuals are reset; the stored toggle in the slot data is kept.
+        SetToggle(false, false);
 
         // Clear
         ItemSlotData slotData = this.MySlotData;
