@@ -213,9 +213,9 @@ public class RsUILayoutDrawItem : NguiDataContext
 
     public void EventExecuteUpdateInfo()
     {
-        mCurrent = this;
+        current = mCurrent = this;
         EventDelegate.Execute(eventUpdateInfo);
-        mCurrent = null;
+        current = mCurrent = null;
     }
 
     public virtual bool IsCanDragDrop()
