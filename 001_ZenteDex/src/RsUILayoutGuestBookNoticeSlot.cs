@@ -31,7 +31,7 @@ public class RsUILayoutGuestBookNoticeSlot : RsUILayoutDrawItem
 
 		/// <summary>
 		/// atc must not be null. If the content JSON fails to parse, the warning is logged and
-		/// cdMainContent and mAvatar stay null, which the display code does not check.
+		/// cdMainContent and mAvatar stay null, and the slot display skips filling the slot.
 		/// </summary>
 		public GuestBookNoticeData(GuestBook atc, UIRect rect, bool m_isNotice = false)
 		{
@@ -90,8 +90,8 @@ public class RsUILayoutGuestBookNoticeSlot : RsUILayoutDrawItem
 		GuestBook GB = slotdData.mGuestBook;
 		GuestBookJson cdContent = slotdData.cdMainContent;
 
-		// Only GUEST_NORMAL posts fill the slot; other states keep the slot's previous contents.
-		if(GB.state == eGUESTBOOK_STATE.GUEST_NORMAL)
+		// Only GUEST_NORMAL posts with parsed content fill the slot; others keep the slot's previous contents.
+		if(GB.state == eGUESTBOOK_STATE.GUEST_NORMAL && cdContent != null)
 		{
 			Widget_Text_Top.SetActive(true);
 			// Clipping is set before the avatar spawns so it is drawn inside the list's area.
