@@ -31,17 +31,15 @@ public class RsUILayoutGuestBookSlot : RsUILayoutDrawItem
 			mGuestBook = atc;
 			UIrect = rect;
 			isNotice = m_isNotice;
-			// This calls ToString on atc.content before the empty check below, so a null content
-			// throws here and the slot data is never built.
-			RsDebug.Log(eRsDebug.ByTed, "GuestBookSlotData : {0}", new object[] { atc.content.ToString() });
+			// This logs atc.content as it is, before the empty check below.
+			RsDebug.Log(eRsDebug.ByTed, "GuestBookSlotData : {0}", new object[] { atc.content });
 
 			if (!string.IsNullOrEmpty(atc.content))
 			{
 				try
 				{
 					// A parse failure is only logged, so cdMainContent or mAvatar can stay null
-					// while the slot is still built; the drawing code reads cdMainContent without
-					// a null check.
+					// while the slot is still built; the drawing code then only releases its avatars.
 					cdMainContent = RsNetFunction.ToObject<GameContext.GuestBookJson>(atc.content);
 					if(!string.IsNullOrEmpty(cdMainContent.avatarJson))
 						mAvatar = RsNetFunction.ToObject<GameFeed_Avatar>(cdMainContent.avatarJson);
@@ -146,9 +144,9 @@ public class RsUILayoutGuestBookSlot : RsUILayoutDrawItem
 		RsDebug.Log(eRsDebug.ByTed, "{0}", stc.ToJson().ToString());
 		GameContext.GuestBookJson cdMainContent = slotdData.cdMainContent;
 		GameContext.GuestBookJson cdComment = slotdData.cdComment;
-		// Entries in any state other than ACTIVE only release their avatars and leave the labels
-		// as they were.
-		if((int)stc.state == (int)GuestBook.STATE.ACTIVE)
+		// Entries in any state other than ACTIVE, or without parsed content, only release their
+		// avatars and leave the labels as they were.
+		if((int)stc.state == (int)GuestBook.STATE.ACTIVE && cdMainContent != null)
 		{
 		#region MainContent
 			// Main
