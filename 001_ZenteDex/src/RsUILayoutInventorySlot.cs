@@ -533,7 +533,7 @@ public class RsUILayoutInventorySlot : RsUILayoutDrawItem
 			}
 
             // 드롭할 필드오브젝트가 없는 상황
-            if ( ObjectManager.instance.attachObject == null && MySlotData != null )
+            if ( ObjectManager.instance.attachObject == null && MySlotData != null && MySlotData.Item != null )
             {
                 // 1. 인벤 <-> 필드오브젝트 여부 확인
                 dropedItemKey = MySlotData.Item.Item_ClientKey;
