@@ -182,15 +182,14 @@ public abstract class RsUILayoutRect
     {
         if (rect != null)
         {
-            if (rect is RsUILayoutItem)
-            {
-                // Registered before detaching from any old parent; DetachChild unregisters it, so
-                // moving an item between parents leaves it unregistered.
-                mLayout.RegisterLayoutItem(rect as RsUILayoutItem);
-            }
             if (rect.mParent != null)
             {
                 rect.mParent.DetachChild(rect);
+            }
+            if (rect is RsUILayoutItem)
+            {
+                // Registered after detaching from any old parent, since DetachChild unregisters it.
+                mLayout.RegisterLayoutItem(rect as RsUILayoutItem);
             }
             rect.mLayout = mLayout;
             if (mLayout != null)
@@ -198,6 +197,7 @@ public abstract class RsUILayoutRect
                 mLayout.IsRelativeDirty = true;
             }
             rect.mParent = this;
+            rect.mActiveByParent = m_bActiveByParent && m_bActiveSelf;
             // Depth is set only for this rect; its existing children keep their old depths.
             rect.mDepth = mDepth + 1;
 
