@@ -71,7 +71,9 @@ public class RsUILayoutShopSetBuySlot : RsUILayoutDrawItem
 
 			if (m_ObjectHandler != null)
 			{
-				if (itemSlotData.ItemData.ItemType == Ref_ItemType.PLACEITEM
+				if (itemSlotData.ItemData != null
+					&&
+					itemSlotData.ItemData.ItemType == Ref_ItemType.PLACEITEM
 					&&
 					(Type_ItemPlaceType.BUILDINGTYPE == itemSlotData.ItemData.PlaceType
 					||
