@@ -24,6 +24,7 @@ public class RsUILayoutTimelineCommentSlot : RsUILayoutDrawItem
 	public class CommentSlotData : RsUILayoutItem.DrawData
 	{
 		private ZenteDex.Network.Comment mComment;
+		private ArticleComment mArticleComment;
 		private UIRect mRect;
 
 		public CommentSlotData()
@@ -37,13 +38,19 @@ public class RsUILayoutTimelineCommentSlot : RsUILayoutDrawItem
 		}
 
         /// <summary>
-        /// Only the rect is stored here, so Comment stays null for data built from an
+        /// The rect and the ArticleComment are stored here; Comment stays null for data built from an
         /// ArticleComment.
         /// </summary>
         public CommentSlotData(ArticleComment com, UIRect uRect)
         {
+            mArticleComment = com;
             mRect = uRect;
         }
+
+		public ArticleComment Article
+		{
+			get { return mArticleComment; }
+		}
 
 		public ZenteDex.Network.Comment Comment
 		{
@@ -227,7 +234,10 @@ public class RsUILayoutTimelineCommentSlot : RsUILayoutDrawItem
 			CommentSlotData Data = owner.mDrawData as CommentSlotData;
             if (Data != null)
 			{
-                UpdateSlotInfo(Data.Comment, Data.Rect);
+                if (Data.Comment != null)
+                    UpdateSlotInfo(Data.Comment, Data.Rect);
+                else if (Data.Article != null)
+                    UpdateSlotInfo(Data.Article, Data.Rect);
 
 				EventExecuteUpdateInfo();
 			}
