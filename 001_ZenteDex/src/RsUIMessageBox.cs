@@ -17,6 +17,7 @@ public class RsUIMessageBox : RsUIWindow
 	public int KeyDepth { get { return m_KeyDepth; } }
 
 	private OnDelegateEvenHandler DelegateFunc;
+	private int m_ShowCount;
 
 	public UILabel m_MessageText;
 	public UIButton m_Type1_Button_Ok;			//종류1. Ok
@@ -142,6 +143,7 @@ public class RsUIMessageBox : RsUIWindow
 	public bool Show(Action<RsUIMessageBox, Type_MessageBoxResult> ReceiveFun)
 	{
 		gameObject.SetActive(true);
+		m_ShowCount++;
 
 		// This overload only shows the object and stores the callback; text, buttons and
 		// back-button state are left as they were.
@@ -197,6 +199,7 @@ public class RsUIMessageBox : RsUIWindow
 
 		// Hidden first so ShowWindow shows it again from a known state.
 		HideForAccess();
+		m_ShowCount++;
 
 		RsUIWindow.ShowWindow(this);
 
@@ -321,6 +324,7 @@ public class RsUIMessageBox : RsUIWindow
 		// A copy is kept so that if the callback calls Show again and sets a new callback, that
 		// new one is not cleared below.
 		OnDelegateEvenHandler delegateFun = DelegateFunc;
+		int showCount = m_ShowCount;
 
 		if (DelegateFunc != null)
 		{
@@ -331,6 +335,12 @@ public class RsUIMessageBox : RsUIWindow
 		if (delegateFun == DelegateFunc)
 		{
 			DelegateFunc = null;
+		}
+
+		// The callback showed this box again; keep the new message open.
+		if (showCount != m_ShowCount)
+		{
+			return;
 		}
 
 		// State is reset before closing so the box reads as empty while it hides.
