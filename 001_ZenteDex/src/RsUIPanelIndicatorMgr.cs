@@ -245,9 +245,9 @@ public class RsUIPanelIndicatorMgr : MonoBehaviour
             if (info.mIndicator != null)
             {
                 info.mIndicator.Clear();
-                // Returned under index 0 while DespawnAll uses indicatorKind; tutorial hints may
-                // go to another pool slot here.
-                IndicatorPool.UnUseItem(info.mIndicator,0);
+                // Returned under its own kind, as in DespawnAll, so tutorial hints go back to their
+                // own pool slot.
+                IndicatorPool.UnUseItem(info.mIndicator, info.mIndicator.indicatorKind);
             }
             CurrentIndicatorDic.Remove(id);
 			
