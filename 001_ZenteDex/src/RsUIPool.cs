@@ -175,15 +175,18 @@ public class RsUIPool
                 }
                 else
                 {
-                    // On a type mismatch useItem stays null, so the reparent call right after this
-                    // block will throw on the null reference.
+                    // On a type mismatch or a destroyed object the entry is dropped and a fresh
+                    // item is built in its place.
                     RsDebug.LogError("RsUIPool UseItem Error !!! Missmatch class Type !!! {0} -> {1}", enumerator.Value.GetType().ToString(), useItemType.ToString());
+                    remainItems.Remove((int)enumerator.Key);
+                    useItem = MakeItem<TItem>(prefabGO, true);
                 }
             }
 
             // Repeated just below; SetParentTransform skips the assignment when the parent is
             // already this node.
-            SetParentTransform(useItem.gameObject, UseAttachNode);
+            if (useItem != null)
+                SetParentTransform(useItem.gameObject, UseAttachNode);
         }
         else
         {
