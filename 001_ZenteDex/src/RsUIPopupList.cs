@@ -304,8 +304,18 @@ public class RsUIPopupList : NguiBinding
     /// </summary>
     void OnDisable()
     {
+        if (animState == eAnimState.ShowAction)
+        {
+            animState = eAnimState.Show;
+        }
         Close(true);
         StopAllCoroutines();
+        if (animState == eAnimState.HideAction)
+        {
+            RsUtil.SetActiveWithTweenPlayerInChildren(ShowHideGroup, false, true);
+            RsUtil.SetActive(ShowHideGroup, false);
+            animState = eAnimState.Hide;
+        }
     }
 
 
