@@ -141,6 +141,8 @@ public class RsUIPrefabAttachInfo
 
         if (InstancePanel != null && tweenPlayers != null)
         {
+            CurrentState = RsUIPrefabAttachInfo.eState.Spawn;
+
             for (int loop = 0; loop < tweenPlayers.Length; ++loop)
             {
                 RsUtil.SetActiveWithTweenPlayer(tweenPlayers[loop].gameObject, true);
