@@ -33,9 +33,10 @@ public class RsUISkinSlotHandler : MonoBehaviour
 
     public bool ResetSprite()
     {
-        // Cleared before SetSprite, which sets it again whenever a sprite exists, so it stays
-        // false only without a sprite.
+        // Cleared after SetSprite, which sets it whenever a sprite exists, so a reset slot
+        // reports no item installed.
+        bool result = SetSprite(defaultIconName);
         isItemInstalled = false;
-        return SetSprite(defaultIconName);
+        return result;
     }
 }
