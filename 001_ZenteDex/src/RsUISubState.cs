@@ -305,6 +305,9 @@ public class RsUISubState : MonoBehaviour
             // right away.
             if(selfAnimDuration <= 0.0f)
             {
+                CancelInvoke("Invoke_OnStateChangeComplete");
+                invokeWaitData = null;
+
                 mCurrent = this;
                 EventDelegate.Execute(stateData.onStateChangeComplete);
                 mCurrent = null;
