@@ -43,19 +43,19 @@ public class RsUISubStateHandler : MonoBehaviour
 	/// </summary>
 	public void OnClick()
 	{
-		// During the tutorial IgnoreOnClick is overwritten on every click, so only the tutorial's
+		// During the tutorial IgnoreOnClick is replaced for each click, so only the tutorial's
 		// target button passes; the inspector value counts only outside the tutorial.
+		bool ignoreClick = IgnoreOnClick;
 		if (Constants.IsStartTutorial && RsTutorialManager.GET != null) {
 			if (RsTutorialManager.GET.OnCameraMoving)
-				IgnoreOnClick = true;
-			
-			if (Constants.TUTO_Target_ButtonName.Equals(gameObject.name) ||
+				ignoreClick = true;
+			else if (Constants.TUTO_Target_ButtonName.Equals(gameObject.name) ||
 				RsTutorialManager.GET.Click_Target_Button_Name.Equals(gameObject.name))
-					IgnoreOnClick = false;
+					ignoreClick = false;
 			else
-					IgnoreOnClick = true;
+					ignoreClick = true;
 		}
-		if(IgnoreOnClick == false)
+		if(ignoreClick == false)
 			OnSettingSubState();
 	}
 
