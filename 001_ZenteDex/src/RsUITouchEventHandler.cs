@@ -149,11 +149,12 @@ public class RsUITouchEventHandler : MonoBehaviour
 					ObjectManager.instance.closeTimer();
 				}
 
-				// Repeating mode calls the long-touch callback on every frame after the threshold;
-				// Consistently_Call_Delay is not applied here.
+				// Repeating mode calls the long-touch callback after the threshold and then again each
+				// time Consistently_Call_Delay has elapsed, by moving PressTime forward.
 				if(Consistently_LongTouchEvent && UseLongTouchEvent && IsLongPressNow)
 				{
 					OnLongTouchProcess();
+					PressTime = Time.time - LongTouch_Duration + Consistently_Call_Delay;
 				}
 				else if(!Consistently_LongTouchEvent && UseLongTouchEvent && IsLongPressNow)
 				{
