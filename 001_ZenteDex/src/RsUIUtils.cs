@@ -35,9 +35,8 @@ public static class RsUIUtils
             int depthSet = 0;
             if (nameDepths != null && nameDepths.Length > 1 && string.IsNullOrEmpty(nameDepths[0]) == false)
             {
-                // int.Parse throws on a non-numeric prefix, so a name like "abc.Icon" stops the
-                // whole pass.
-                depthSet = int.Parse(nameDepths[0]);
+                // A non-numeric prefix, as in a name like "abc.Icon", leaves the depth set 0.
+                int.TryParse(nameDepths[0], out depthSet);
             }
 
             widget.SetPriority(priority, depthSet);
