@@ -71,7 +71,7 @@ public class RsUIWindowCraftingDetail : RsUIWindow
                     NewCheckedSlotData = ItemData;
                 }
 
-				if ( CheckedSlotData != null 
+				if ( CheckedSlotData != null && ItemData != NewCheckedSlotData
 					&& ItemData.CraftingData.GetItemIdArray[0] == CheckedSlotData.CraftingData.GetItemIdArray[0] ) 
                 {
                     ItemData.Item.IsToggle = false;
@@ -237,6 +237,8 @@ public class RsUIWindowCraftingDetail : RsUIWindow
             if (ItemData != null && ItemData.CraftingData.CraftId == focusId)
             {
                 var DrawItem = LayoutItem.GetDrawItem<RsUILayoutCraftingDetailSlot>();
+                if (DrawItem == null)
+                    return null;
                 DrawItem.isShowIndicator = true;
                 return DrawItem.m_ItemIconSprite;
             }
