@@ -146,8 +146,8 @@ public class RsUIWindowDyeMain : RsUIWindow
 		for( int i = 0;  i < m_DyeStackItem.ItemData.DyeColorIdListArray.Length ; i++ )
 		{
 			DBC_ColorListData dbcColorListData = DBC_ColorListData.GetData( m_DyeStackItem.ItemData.DyeColorIdListArray[i] );
-			Color tempColor = new Color( dbcColorListData.ColorR/255f ,
-					dbcColorListData.ColorG/255f , dbcColorListData.ColorB/255f , dbcColorListData.ColorA/255f );
+			Color tempColor = dbcColorListData != null ? new Color( dbcColorListData.ColorR/255f ,
+					dbcColorListData.ColorG/255f , dbcColorListData.ColorB/255f , dbcColorListData.ColorA/255f ) : Color.white;
       		DyeColorList.Add( tempColor );
 		}
    

@@ -100,7 +100,7 @@ public class RsUIWindowDyeReady : RsUIWindow
 			}
 			// Table colour channels are 0 to 255; dividing by 255 gives Unity's 0 to 1 range, so
 			// 255 becomes 1.0 and 128 becomes about 0.5.
-			Color color = new Color(colorListData.ColorR / 255f, colorListData.ColorG / 255f, colorListData.ColorB / 255f, colorListData.ColorA / 255f);
+			Color color = colorListData != null ? new Color(colorListData.ColorR / 255f, colorListData.ColorG / 255f, colorListData.ColorB / 255f, colorListData.ColorA / 255f) : Color.white;
 			DyeColorList.Add(color);
 		}
         // Restarts the cycle at the first colour each time the window is opened.
