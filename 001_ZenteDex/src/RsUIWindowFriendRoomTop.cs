@@ -335,8 +335,10 @@ public class RsUIWindowFriendRoomTop : RsUIWindow
 
     public void Res_GetVisitHistory_Valrinor(List<UserVisitHistoryEx> historys)
     {
-        // The list is rebuilt from each response, and blocked players are skipped.
-        ValrinorVisits.Clear();
+        // The first response after a reset rebuilds the list, later pages append to it, and blocked players are skipped.
+        if (!bReqVisitlist)
+            ValrinorVisits.Clear();
+        bReqVisitlist = true;
         if (historys != null)
         {
             historys = RsUtil.SortUserVisitHistory(historys);
@@ -492,6 +494,7 @@ public class RsUIWindowFriendRoomTop : RsUIWindow
         // Paging is off while items are attached, so the rebuild itself cannot trigger a history
         // request.
         FriendLayoutScrollView.onLayoutEvent = null;
+        HorizontalGroup.DetachChildAll();
         RsUILayoutGroup groupId = FriendLayoutScrollView.AttachHorizontal(HorizontalGroup, "VerticalGroup_BeginHorizontal.", eRsLayoutAlign.TopLeft);
         for (int ii = 0; ii < ItemDatas.Count; ii++)
         {
