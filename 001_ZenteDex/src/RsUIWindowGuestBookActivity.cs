@@ -129,6 +129,7 @@ public class RsUIWindowGuestBookActivity : RsUIWindow
             bPaging = true;
         }
 
+        List<PlayerNotice> newNotices = new List<PlayerNotice>();
         foreach (var itemNotice in playerNotices)
         {
             if (itemNotice.noticeGroup == ZenteDex.Network.PlayerNotice.NoticeGroup.GUEST_BOOK)
@@ -140,6 +141,7 @@ public class RsUIWindowGuestBookActivity : RsUIWindow
                     if (itemNotice.noticeType == PlayerNotice.NoticeType.COMMENT || itemNotice.noticeType == PlayerNotice.NoticeType.COMMENT_REPLY || itemNotice.noticeType == PlayerNotice.NoticeType.ADD_FOLLOWER)
                     {
                         mPlayerNotices.Add(itemNotice);
+                        newNotices.Add(itemNotice);
                     }
                 }
             }
@@ -152,10 +154,10 @@ public class RsUIWindowGuestBookActivity : RsUIWindow
         {
             Sprite_Empty.SetActive(true);
         }
-        // The whole accumulated list is re-sorted and then passed to AddLayoutItem, so items from
-        // earlier pages are attached again on every page.
+        // The whole accumulated list is re-sorted, and only this page's notices are passed to
+        // AddLayoutItem, so items from earlier pages are not attached again.
         mPlayerNotices = SortPlayerNotice(mPlayerNotices);
-        AddLayoutItem(mPlayerNotices);
+        AddLayoutItem(SortPlayerNotice(newNotices));
         
     }
 
