@@ -99,7 +99,7 @@ public class RsUIWindowGuestBookMain : RsUIWindow
         {
             case eRsLayoutEvent.OnDrawBefore:
                 {
-                    var drawData = item.GetDrawData<RsUILayoutTimelinePlayerNoticeSlot.SlotData>();
+                    var drawData = item.GetDrawData<RsUILayoutPagingSlot.SlotData>();
                     if (drawData == null)
                         return;
 
