@@ -71,11 +71,11 @@ public class RsUIWindowMarketFriend : RsUIWindow
         int remainSlotCount = 0;
         if (RsNetwork.Get.Kind == eRsNetworkKind.Valrinor)
         {
-            remainSlotCount = RsGlobalUserMgr.Get.FriendData.GetEmptyMyMarketSlot();
+            remainSlotCount = RsGlobalUserMgr.Get.FriendData != null ? RsGlobalUserMgr.Get.FriendData.GetEmptyMyMarketSlot() : 0;
         }
         else
         {
-            remainSlotCount = RsGlobalUserMgr.Get.FriendData.Market.GetEmptyMyMarketSlot();
+            remainSlotCount = RsGlobalUserMgr.Get.FriendData != null ? RsGlobalUserMgr.Get.FriendData.Market.GetEmptyMyMarketSlot() : 0;
         }
 
 
