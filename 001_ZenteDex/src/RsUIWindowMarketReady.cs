@@ -281,7 +281,7 @@ public class RsUIWindowMarketReady : RsUIWindow
             if (null != m_PriceSlider)
             {
                 // Maps the kept price back to a slider fraction before storing it.
-                m_PriceSlider.value = (float)(price - CDMarketReady.Get.PriceMinValue) / CDMarketReady.Get.PriceMaxValue; // 슬라이더 높은 값 셋팅
+                m_PriceSlider.value = (float)(price - CDMarketReady.Get.PriceMinValue) / (CDMarketReady.Get.PriceMaxValue - CDMarketReady.Get.PriceMinValue); // 슬라이더 높은 값 셋팅
                 CDMarketReady.Get.PriceValue = price;
             }
         }
