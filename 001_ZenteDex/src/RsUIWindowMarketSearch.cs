@@ -251,7 +251,10 @@ public class RsUIWindowMarketSearch : RsUIWindow
             }
 
             if (removeItem != null)
+            {
+                removeItem.Detach();
                 LayoutItems.Remove(removeItem);
+            }
 
             // 구매 UI 그리기
             for (int i = 0; i < SearchItemDatas.Count; i++)
