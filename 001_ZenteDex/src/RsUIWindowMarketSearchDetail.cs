@@ -20,8 +20,8 @@ public class RsUIWindowMarketSearchDetail : RsUIWindow
     public UISprite m_DefaultProfileSprite;
 
     /// <summary>
-    /// Only one of CurrentMarketItem and CurrentSale is assigned per show, but neither is cleared,
-    /// so a value from an earlier show can remain.
+    /// Only one of CurrentMarketItem and CurrentSale is assigned per show; showing a market item clears
+    /// CurrentSale, but CurrentMarketItem is not cleared, so it can remain from an earlier show.
     /// </summary>
     CDMarketItem CurrentMarketItem = null; // 검색창에서 옮 경우 
     UserMarketSale CurrentSale = null; // 마켓메인에서 옮 경우 
@@ -74,6 +74,7 @@ public class RsUIWindowMarketSearchDetail : RsUIWindow
         if (m_BaseItemInfo != null && MarketItem != null)
         {
             CurrentMarketItem = MarketItem;
+            CurrentSale = null;
             DBC_ItemData item = DBC_ItemData.GetData(MarketItem.ItemId);
             m_BaseItemInfo.SetItemSlot(item, MarketItem.ItemCount, MarketItem.SkinColorIdA, MarketItem.SkinColorIdB);
 
