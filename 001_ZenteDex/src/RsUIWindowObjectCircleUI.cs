@@ -91,18 +91,19 @@ public class RsUIWindowObjectCircleUI : RsUIWindow
 			ObjectManager.instance.MoveCircleUI(this.gameObject);
 
 			//업그레이드중이라면 판매, 보관 버튼 활성화 시켜주자.
-			if(ObjectManager.instance.attachObject.dbcItemData != null
+			if(!Constants.IsStartTutorial
+				&& ObjectManager.instance.attachObject.dbcItemData != null
 				&& ObjectManager.instance.attachObject.dbcItemData.Upgradeable
 				&& !ObjectManager.instance.attachObject.CheckUpgradeStatus())
 			{
 				if(SellButton.isEnabled == false)
 				{
-					SellButton.isEnabled = true;
+					SellButton.isEnabled = ObjectManager.instance.attachObject.isSell;
 				}
 
 				if(KeepButton.isEnabled == false)
 				{
-					KeepButton.isEnabled = true;
+					KeepButton.isEnabled = ObjectManager.instance.attachObject.isKeep;
 				}
 			}
 		}
