@@ -189,8 +189,8 @@ public class RsUIWindowPopupEdit : RsUIWindow
         int Month = RsGlobalUserMgr.Get.MyData.Profile.ShowBirthday ? GetCenterDateValue(MonthLayout) : 1;
         int Day = RsGlobalUserMgr.Get.MyData.Profile.ShowBirthday ? GetCenterDateValue(DayLayout) : 1;
 
-        // A picker that returns 0 (nothing centred or non-numeric text) fails here because day 0
-        // is rejected.
+        // A picker that returns 0 (nothing centred or non-numeric text) fails here because 0 is
+        // rejected for year, month and day.
         if (!IsValidDate(Year, Month, Day))
         {
             RsString.MsgBox(Ref_MessageBox.Profile_Birthday_Error);
@@ -208,6 +208,11 @@ public class RsUIWindowPopupEdit : RsUIWindow
         // Gregorian leap rule: divisible by 4 but not by 100, or by 400; 2000 gives 29 days, 1900
         // gives 28.
         int[] daysInMonth = new int[] {31, 28, 31, 30, 31, 30, 31, 31, 30, 31, 30, 31};
+
+        if (year < 1 || month < 1 || month > 12)
+        {
+            return false;
+        }
 
         // 윤년 체크
         int maxDays = daysInMonth[month - 1];
