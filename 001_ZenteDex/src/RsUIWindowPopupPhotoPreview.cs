@@ -273,12 +273,11 @@ public class RsUIWindowPopupPhotoPreview : RsUIWindow
 	{
 		RsDebug.Log(eRsDebug.ByIxvatec, "UploadImageProcessByMobile 2");
 
-		// On bad input this only yields once and then carries on, so image.mainTexture is still
-		// dereferenced below.
+		// On bad input this logs an error and stops before image.mainTexture is used below.
 		if (null == image || null == image.mainTexture || string.IsNullOrEmpty(imgPath))
 		{
 			RsDebug.LogError("RsUIWindowPopupPhotoPreview.SaveImageByMobile() is Error!");
-			yield return null;
+			yield break;
 		}
 
 		Texture2D profileTexture = image.mainTexture as Texture2D;
