@@ -148,6 +148,13 @@ public class RsUIWindowPopupPhotoSelect : RsUIWindow
     {
         RsUtil.SetActive(this.m_WebCamTexture, false);
         RsUtil.SetActive(this.m_ConfirmWebCamWidget, false);
+
+        if (wtex != null)
+        {
+            wtex.Stop();
+            GameObject.Destroy(wtex);
+            wtex = null;
+        }
     }
 
     public void OnButton_Camera()
