@@ -395,8 +395,8 @@ public class RsUIWindowPostBox : RsUIWindow
     {
         if (IsEnableReceivePost(Post, true))
         {
-            // PostReceiveList is not cleared here. Any keys left from an earlier batch are sent
-            // again together with this post.
+            // PostReceiveList is cleared here, so only this post is sent.
+            PostReceiveList.Clear();
             PostReceiveList.Add(Post.Post_UniqueKey);
             RsTask.Get.Request(_ReceivePost(PostReceiveList),
                              100,
@@ -459,11 +459,7 @@ public class RsUIWindowPostBox : RsUIWindow
                 // exceeded, the space check never runs.
                 if (ItemData.IsLimit)
                 {
-                    if (RsGlobalUserMgr.Get.MyData.IsEnoughLimitCount(Post.StackItem.Item_ID, Post.Post_SubValue))
-                    {
-                        return true;
-                    }
-                    else
+                    if (!RsGlobalUserMgr.Get.MyData.IsEnoughLimitCount(Post.StackItem.Item_ID, Post.Post_SubValue))
                     {
                         if (bMsgBox)
                         {
@@ -759,7 +755,7 @@ public class RsUIWindowPostBox : RsUIWindow
         if (RsGlobalUserMgr.Get.MyData.IsItemTypeGET(Item.ItemType) || Item.ItemType == Ref_ItemType.MONEYITEM)
         {
             // GF 경험치는 ResourceResult안에 있다
-            if (Item.ItemType == Ref_ItemType.GETGFITEM)
+            if (Item.ItemType == Ref_ItemType.GETGFITEM && addingItemResult.resourceResult != null)
             {
                 RsGlobalUserMgr.Get.MyData.GFInfo.SetGFExp(addingItemResult.resourceResult.npcId, addingItemResult.resourceResult.deltaNpcGF);
             }
