@@ -725,7 +725,10 @@ public class RsUIWindowRequest : RsUIWindow
             // keep a stale state.
             foreach (SkeletonAnimation Anim in BoardAnimObject)
             {
-                Anim.SetAnimationName(Ref_AnimationLists.so_state01_stand01.ToString(), 1.0f);
+                if (Anim != null)
+                {
+                    Anim.SetAnimationName(Ref_AnimationLists.so_state01_stand01.ToString(), 1.0f);
+                }
             }
 
             if (RsNetwork.Get.Kind == eRsNetworkKind.Valrinor)
@@ -948,7 +951,10 @@ public class RsUIWindowRequest : RsUIWindow
             // A flipped board passes a mirrored index so slots fill right to left within each row
             // of three; an index out of range falls back to the running count.
             int SelectIdx = (Idx != -1 && BoardAnimObject.Length > Idx) ? Idx : Count;
-            BoardAnimObject[SelectIdx].SetAnimationName(eAnimationList, 1.0f);
+            if (BoardAnimObject[SelectIdx] != null)
+            {
+                BoardAnimObject[SelectIdx].SetAnimationName(eAnimationList, 1.0f);
+            }
             Count += 1;
             // Compared against MaxBoardCount, not the array length, so the loop-ending signal
             // fires at six even if fewer boards exist.
