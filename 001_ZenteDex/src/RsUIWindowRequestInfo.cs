@@ -162,6 +162,9 @@ public class RsUIWindowRequestInfo : RsUIWindow
         //내용을 초기화 해준다.
         RequestType = eRequestType.Me;
 
+        m_FriendData = null;
+        m_NpcData = null;
+
         //제한 시간 표시 갱신을 위해 유지시킨다.
         m_CurrentUserData = UserData;
 
