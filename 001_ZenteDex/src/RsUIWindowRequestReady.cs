@@ -319,7 +319,7 @@ public class RsUIWindowRequestReady : RsUIWindow
 			{
 				m_PriceSlider.value = 
 					(float)(lastRegValue - CDRequestReady.Get.PriceMinValue) / 
-					(float)CDRequestReady.Get.PriceMaxValue;
+					(float)(CDRequestReady.Get.PriceMaxValue - CDRequestReady.Get.PriceMinValue);
 
 				CDRequestReady.Get.PriceValue = lastRegValue;
 			}
