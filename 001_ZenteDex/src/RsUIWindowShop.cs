@@ -278,6 +278,10 @@ public class RsUIWindowShop : RsUIWindow
 				if (itemSlotData != null && itemSlotData.ShopGoodsData.ShopID == focusShopId)
 				{
 					RsUILayoutShopSlot drawItem = enumerator.Current.GetDrawItem<RsUILayoutShopSlot>();
+					if (drawItem == null)
+					{
+						return null;
+					}
 					drawItem.isShowIndicator = true;
 					return drawItem.m_ShopSlotInfo.m_ItemBGSprite;
 				}
