@@ -18,6 +18,7 @@ public class RsUIWindowTimelineActivity : RsUIWindow
     RsUILayoutGroup VerticalGroup;
     int Nextoffset = 0;
     bool bPaging = false;
+    bool bPageRequested = false;
     protected override void OnAwakeUI()
     {
         base.OnAwakeUI();
@@ -32,15 +33,19 @@ public class RsUIWindowTimelineActivity : RsUIWindow
             var drawdata = item.GetDrawData<RsUILayoutTimelinePlayerNoticeSlot.SlotData>();
             if (drawdata == null)
                 return;
-            // Fires whenever any notice slot becomes visible, so while bPaging is set, every newly
-            // visible slot requests the next page at Nextoffset.
-            if (bPaging)// 라벨 paginng 때문에 비쥬얼된 라벨 한번 무조건 넘어감.
+            // Fires whenever any notice slot becomes visible; while bPaging is set, only one request
+            // for the next page at Nextoffset is outstanding until its reply arrives.
+            if (bPaging && !bPageRequested)// 라벨 paginng 때문에 비쥬얼된 라벨 한번 무조건 넘어감.
+            {
+                bPageRequested = true;
                 Timeline_GetPlayerNotices(Nextoffset);
+            }
         }
     }
     protected override void OnShowAfter()
     {
         base.OnShowAfter();
+        bPageRequested = false;
         Timeline_GetPlayerNotices(0);
     }
     protected override void OnHideAfter()
@@ -82,6 +87,8 @@ public class RsUIWindowTimelineActivity : RsUIWindow
     {
         if (!IsShowWindow)
             ShowWindow();
+
+        bPageRequested = false;
 
         if (Notices.Count == 0)
             bPaging = false;
