@@ -213,6 +213,7 @@ public class RsUIWindowTimelinePost : RsUIWindow
                 
 
                 item.Detach();
+                LayoutItems.Remove(item);
                 LayoutScrollView.RefreshScrollView();
                 break;
             }
@@ -397,7 +398,7 @@ public class RsUIWindowTimelinePost : RsUIWindow
     public void UpdateLoveCount(string articleId, int LoveCount)
     {
         // Only article slots are matched here, and LayoutItems holds only comment rows when it is
-        // filled through AddLayoutItem(Comment).
+        // filled through AddLayoutItem(Comment), so the article row is checked below.
         foreach (RsUILayoutItem item in LayoutItems)
         {
             if (!(item.mDrawData is RsUILayoutTimelineArticleSlot.ArticleSlotData))
@@ -409,6 +410,17 @@ public class RsUIWindowTimelinePost : RsUIWindow
                 RsUILayoutTimelineArticleSlot ItemComp = item.GetDrawItem<RsUILayoutTimelineArticleSlot>();
                 ItemComp.UpdateLoveCount(LoveCount);
                 break;
+            }
+        }
+
+        if (LayoutItemArticle != null)
+        {
+            RsUILayoutTimelineArticleSlot.ArticleSlotData ArticleData = LayoutItemArticle.mDrawData as RsUILayoutTimelineArticleSlot.ArticleSlotData;
+            if (ArticleData != null && ArticleData.mArticle != null && ArticleData.mArticle.articleId == articleId)
+            {
+                RsUILayoutTimelineArticleSlot ArticleComp = LayoutItemArticle.GetDrawItem<RsUILayoutTimelineArticleSlot>();
+                if (ArticleComp != null)
+                    ArticleComp.UpdateLoveCount(LoveCount);
             }
         }
     }
