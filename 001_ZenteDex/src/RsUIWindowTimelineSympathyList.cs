@@ -35,8 +35,7 @@ public class RsUIWindowTimelineSympathyList : RsUIWindow
     /// </summary>
     private int offest;
     /// <summary>
-    /// Never set in this class, so the paging request in OnLayoutEvent stays off unless it is set
-    /// elsewhere.
+    /// Set when a full page arrives, and cleared once the next page is requested in OnLayoutEvent.
     /// </summary>
     private bool bPaging;
 
@@ -85,7 +84,7 @@ public class RsUIWindowTimelineSympathyList : RsUIWindow
         {
             case eRsLayoutEvent.AttachCompleted:
                 {
-                    RsUILayoutTimelineSympthUserSlot.SlotData slotData = item.GetDrawData<RsUILayoutTimelineSympthUserSlot.SlotData>();
+                    RsUILayoutPagingSlot.SlotData slotData = item.GetDrawData<RsUILayoutPagingSlot.SlotData>();
                     if (slotData == null)
                         return;
 
@@ -107,6 +106,7 @@ public class RsUIWindowTimelineSympathyList : RsUIWindow
                         }
 
                         offest += RsServerConstants.Get.TIMELINE_BODY_LOADING_COUNT;
+                        bPaging = false;
                     }
                 }
                 break;
@@ -160,6 +160,7 @@ public class RsUIWindowTimelineSympathyList : RsUIWindow
             return;
 
         CDTimeline.Get.LoveUserCount = LoveCount;
+        bPaging = players.Count >= RsServerConstants.Get.TIMELINE_BODY_LOADING_COUNT;
 
 		// Share lists show no heart icon and use share wording. Like lists use the like title and
 		// unit.
