@@ -232,7 +232,7 @@ public class RsUIWindowTimelineWrite : RsUIWindow
             SetGameFeedWrite(RefGameFeed);
             // 고유 값 
             Value1 = ZoneID.ToString();            
-            RsUtil.FindOpenContents(Ref_OpenType.ZONEOPEN, ref OpenContents, CDTimelineWrite.Get.Levelup, CDTimelineWrite.Get.ZoneID);
+            RsUtil.FindOpenContents(Ref_OpenType.ZONEOPEN, ref OpenContents, CDTimelineWrite.Get.Levelup, ZoneID);
             UpdateOpenContent();
         }
         CDTimelineWrite.Get.IsItemSlot = true;
