@@ -22,11 +22,12 @@ public class ShopItemCtrl : MonoBehaviour
 		this.itemTitle.text = itemName;
 		this.itemSprite.spriteId = this.itemSprite.GetSpriteIdByName(spName);
 		this.prefabName = preName;
+		this.itemSprite.scale = this.defaultScale;
 		// Large sprites shrink to 70%; z stays 1 so the depth scale is unchanged.
 		if (this.itemSprite.GetComponent<Renderer>().bounds.size.x >= 0.3f)
 		{
-			// The size is read after the sprite changes, using the current scale, so repeated init
-			// calls can shrink it again.
+			// The size is read after the sprite changes, using the default scale, so repeated init
+			// calls give the same size.
 			UnityEngine.Vector3 scale = this.itemSprite.scale * 0.7f;
 			scale.z = 1f;
 			this.itemSprite.scale = scale;
