@@ -18,6 +18,7 @@ public class ShopItemListManager : MonoBehaviour {
 	void SetItemData(GameObject go, int wrapIndex, int realIndex) {
 
 		count = items.Count;
+		if (count == 0) return;
 		
 		int datacode = 0;
 		
