@@ -146,10 +146,17 @@ namespace ZenteDex
                     bool IsCondition = false;
                     if (IsShowUp == false)
                     {
-                        // GetData may return null here, and the result is used without a check.
+                        // GetData may return null here; the conditions then count as not met.
                         DBC_ItemData dbcNextGradeItemData = DBC_ItemData.GetData(NextGradeItemID, true);
-                        CDUIOpenConditionRoot context = new CDUIOpenConditionRoot();
-                        IsCondition = ContextUtills.IsCheckOpenCondition(dbcNextGradeItemData.OpenDataIdArray, dbcNextGradeItemData.OpenValueArray, context);
+                        if (dbcNextGradeItemData == null)
+                        {
+                            RsDebug.LogError(eRsDebug.UI, "CDCraftingDetail.SetUpgradeInfo() DBC_ItemData Is Null! ID:{0}", NextGradeItemID);
+                        }
+                        else
+                        {
+                            CDUIOpenConditionRoot context = new CDUIOpenConditionRoot();
+                            IsCondition = ContextUtills.IsCheckOpenCondition(dbcNextGradeItemData.OpenDataIdArray, dbcNextGradeItemData.OpenValueArray, context);
+                        }
                     }
 
                     // Exactly one of the three buttons is true after this: Max, Upgrade when the
