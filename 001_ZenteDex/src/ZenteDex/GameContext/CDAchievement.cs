@@ -83,6 +83,7 @@ namespace ZenteDex.GameContext
                 // Applies the periodic limits after the maps, because only achievements already in
                 // the dictionary receive them.
                 UpdateLimiTimes_Valrinor();
+                UpdateAchievementState();
             }
         }
 
