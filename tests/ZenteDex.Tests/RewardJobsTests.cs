@@ -280,6 +280,29 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
+		public void Achievement_AClaimedOne_IsNotCountedAgainAfterLoggingBackIn()
+		{
+			GameHost other = new GameHost();	// a new user: its achievement 2 not claimed yet
+			try
+			{
+				ReachLevelTwo();
+				Do("click RsUIWindowAchievement Btn_GetReward");
+				Do("click RsUIWindowAchieveCompletePopup Close");
+				Assert.Equal("Achievement:", Line(Do("click RsUIWindowAchievement Close"), "Achievement:"));
+
+				ToLoginWindow();
+				Do("type RsUIWindowLoginMain InputName " + other.UserID);
+				Assert.Contains("[status Playing]", Do("click RsUIWindowLoginMain OnButton_LoginToLocal"));
+				Assert.Equal("Achievement:", Line(Do("show"), "Achievement:"));
+			}
+			finally
+			{
+				ToLoginWindow();
+				LogBackIn();
+			}
+		}
+
+		[Fact]
 		public void LevelUp_GivesTheLevelTablesCash_AndShowsTheResultWindow()
 		{
 			Console("ulv.1.5");

@@ -65,9 +65,9 @@ namespace ZenteDex.GameContext
             ProgressValue = 0.0f;
             CompleteValue = 0.0f;
             RewardComplete = dbAchievementInfo.RewardComplete;
-            // The entry is claimable only when its step is complete. The RewardComplete flag does
-            // not affect this here.
-            IsEnableComplete = true;
+            // The entry is claimable only when its step is complete and its reward has not been
+            // collected.
+            IsEnableComplete = !RewardComplete;
             StepInfo.SetByDB(dbAchievementInfo.StepInfo);
 
             if (false == dbAchievementInfo.StepInfo.IsComplete)
