@@ -96,6 +96,23 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
+		public void EditRoom_StoresTwoAlikeFurnituresAndPlacesBothBack()
+		{
+			new GameHost();
+			PlaceFromInventory(2101);	// a second 2101 beside the room's own
+			BeginEdit("Item_2101");
+			Do("click RsUIWindowObjectCircleUI KeepButton");
+			BeginEdit("Item_2101");
+			string screen = Do("click RsUIWindowObjectCircleUI KeepButton");
+			Do("click RsUIWindowRoomBottomEdit " + Control(screen, "Item 2101"), "click RsUIWindowItemInfo Use", "click RsUIWindowObjectCircleUI ComfirmButton");
+			screen = Do("show");
+			Do("click RsUIWindowRoomBottomEdit " + Control(screen, "Item 2101"), "click RsUIWindowItemInfo Use", "click RsUIWindowObjectCircleUI ComfirmButton");
+			Assert.Contains("RsUIWindowMainMenu", Do("click RsUIWindowRoomBottomEdit EditComplete"));
+			Assert.Equal(2, Server().Home.FieldDic[1].GetFieldObjectsByItemId(2101).Count());
+			Assert.Equal(0, Server().Inventory.GetItemCount(2101, Server()));
+		}
+
+		[Fact]
 		public void EditRoom_SellsAFurniture()
 		{
 			new GameHost();	// 1000 gold; 2111 sells for 10; the request board is neither sold nor stored

@@ -127,6 +127,9 @@ namespace ZenteDex.GameContext
         /// <returns> 판매 성공 여부 </returns>
         public bool EditMode_SellSkinItem(CDSkinItem skinItem, CDProfile profile)
         {
+            if (SellSkinDic.ContainsKey(skinItem.Item_ClientKey))
+                return false;
+
             DBC_ItemData dbcItemData = DBC_ItemData.GetData(skinItem.Item_ID, true);
             if (dbcItemData == null)
             {
@@ -245,12 +248,13 @@ namespace ZenteDex.GameContext
                 CDFieldObject removeTempItem = null;
 
                 // The pairing is by Item_ID, and only FarmingKind.None objects are matched. If
-                // several removed entries match, the last one found wins. The same removed entry
-                // can be paired with more than one new entry.
+                // several removed entries match, the last one found wins. Each removed entry is
+                // paired with at most one new entry.
                 foreach (System.Collections.DictionaryEntry NewItem in (System.Collections.IDictionary)removeFieldObjectDic)
                 {
                     CDFieldObject NewtempItem = NewItem.Value as CDFieldObject;
                     if (NewtempItem.Item_ID == tempItem.Item_ID
+                        && false == removeTempList.Exists(p => p.Value == NewtempItem)
                         && tempItem.FarmingKind == CDFieldObject.eFarmingKind.None
                         && NewtempItem.FarmingKind == CDFieldObject.eFarmingKind.None)
                     {
