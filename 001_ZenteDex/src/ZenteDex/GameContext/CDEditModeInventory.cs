@@ -238,8 +238,16 @@ namespace ZenteDex.GameContext
                 return false;
             }
 
-            // The item id is passed as a client key to the unique lookup.
-            CDInventoryUniqItem uniqItem = GetUniqItemByClientKey(itemId);
+            // The first unique item with this item id is looked up.
+            CDInventoryUniqItem uniqItem = null;
+            foreach (CDInventoryUniqItem item in GetUniqItemList())
+            {
+                if (item.Item_ID == itemId)
+                {
+                    uniqItem = item;
+                    break;
+                }
+            }
             if (uniqItem != null)
             {
                 return RemoveUniqItemByUniqueKey(uniqItem.Item_UniqueKey, uniqItem.Item_ID);
