@@ -414,6 +414,10 @@ namespace ZenteDex.GameContext
         {
             RsNetFunction.CopyTo(this, other);
 
+            BaseItemDic = RsNetFunction.DeepCopyDictionary(other.BaseItemDic);
+            RareItemDic = RsNetFunction.DeepCopyDictionary(other.RareItemDic);
+            QuestItemDic = RsNetFunction.DeepCopyDictionary(other.QuestItemDic);
+
             OnStatusChanged = null;
 
             UpdateInfo();
@@ -823,6 +827,8 @@ namespace ZenteDex.GameContext
             this.IsPayFree = isPayFree;
             // Negative growth times are clamped to 0, which makes CompleteTime equal to StartTime.
             int growthTime = Mathf.Max(0, dbcFarmData.GrowthTime);
+            this.GrowthTotalSeconds = growthTime;
+            this.GrowthDivideSeconds = dbcFarmData.GrowthDivideTime;
             this.CompleteTime = this.StartTime + new TimeSpan(0, 0, growthTime);
 
 
