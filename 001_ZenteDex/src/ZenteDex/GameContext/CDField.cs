@@ -153,8 +153,8 @@ namespace ZenteDex.GameContext {
             // Every zone listed in the table for this field gets an entry. Zones the server did
             // not send are created here as Closed, so ZoneDic covers all table zones.
             var dbcDic = RsNetGameData.Get.GetZoneList(Field_ID);    //기획서로 정리된 존아이디
-            var iter = dbcDic.GetEnumerator() as IDictionaryEnumerator;
-            while (iter.MoveNext())
+            var iter = (null != dbcDic) ? dbcDic.GetEnumerator() as IDictionaryEnumerator : null;
+            while (null != iter && iter.MoveNext())
             {
                 var dbcZone = iter.Value as DBC_ZoneList;
                 var cdZone = GetZone(dbcZone.ZoneId, true);
@@ -672,7 +672,7 @@ namespace ZenteDex.GameContext {
             if (null != cdParentFieldObject)
             {
                 cdFieldObject.Parent_ClientKey = parentClientKey;
-                cdFieldObject.Parent_UniqueKey = cdParentFieldObject.Parent_UniqueKey;
+                cdFieldObject.Parent_UniqueKey = cdParentFieldObject.FieldObject_UniqueKey;
             }
 
             cdFieldObject.isFlip = isFlip;
