@@ -493,6 +493,11 @@ namespace ZenteDex.GameContext
         /// </summary>
         public void SettingFieldObjectState()
         {
+            if (ItemData == null)
+            {
+                return;
+            }
+
             if (ItemData.Upgradeable)
             {
                 var rResult = RsNetGameData.Get.GetNextGradeItemID(ItemData.ItemGroupId, ItemData.Grade + 1);
