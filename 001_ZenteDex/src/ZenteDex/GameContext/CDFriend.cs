@@ -608,13 +608,16 @@ namespace ZenteDex.GameContext
                             {
                                 // Creates contents when it is missing, so the favourite flag is
                                 // always written as false.
-                                if (friend.socialInfo.contents == null)
+                                if (friend.socialInfo != null)
                                 {
-                                    friend.socialInfo.contents = new ValrinorSocialContents();
-                                }
+                                    if (friend.socialInfo.contents == null)
+                                    {
+                                        friend.socialInfo.contents = new ValrinorSocialContents();
+                                    }
 
-                                friend.socialInfo.contents.favorite = false;
-                                return true;
+                                    friend.socialInfo.contents.favorite = false;
+                                    return true;
+                                }
                             }
                         }
                     }
