@@ -259,7 +259,7 @@ namespace ZenteDex.GameContext
                     }
                 }
             }
-            return this.InviteFriendRewardMaster[this.InviteFriendRewardMaster.Count - 1];
+            return (this.InviteFriendRewardMaster.Count > 0) ? this.InviteFriendRewardMaster[this.InviteFriendRewardMaster.Count - 1] : null;
         }
 
         public void SetInviteRewardInfo(RsUICommonItemInfo m_NextRewardDataInfo)
