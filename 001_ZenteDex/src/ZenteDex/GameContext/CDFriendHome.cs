@@ -268,9 +268,9 @@ namespace ZenteDex.GameContext
 
         public bool IsRemainRequestItem()
         {
-            // ValrinorFriendRequests is set at construction and never assigned null here, so this
-            // returns before FriendRequests is checked.
-            if (ValrinorFriendRequests != null)
+            // On the Valrinor network only ValrinorFriendRequests is checked; otherwise
+            // FriendRequests is used.
+            if (RsNetwork.Get.Kind == eRsNetworkKind.Valrinor && ValrinorFriendRequests != null)
                 return ValrinorFriendRequests.Count > 0;
 
             if (FriendRequests != null && FriendRequests.ContainsKey(eRequestType.Friend))
