@@ -227,8 +227,10 @@ namespace ZenteDex.GameContext
             // 최대 등급이다.
             else
             {
-                // At max grade, material slots show the current item's own requirements, and
-                // IsPossibleUpgrade, price and growth time keep earlier values.
+                // At max grade, material slots show the current item's own requirements, upgrading
+                // is disabled, and price and growth time keep earlier values.
+                nextItemData = null;
+                IsPossibleUpgrade = false;
                 ItemNextGrade = "MAX";
                 ItemNextDecoPoint = string.Empty;
                 ItemName = CraftingObject.ItemData.Name;
