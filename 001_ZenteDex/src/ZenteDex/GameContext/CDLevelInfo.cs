@@ -328,6 +328,7 @@ namespace ZenteDex.GameContext
 			}
 			else
 			{
+				int levelPrev	= UserLevel;
 				int levelCur 	= 0;
 				int expCur 		= 0;
 				
@@ -341,8 +342,8 @@ namespace ZenteDex.GameContext
 				// 정보 Setting
 				SettingInfo();
 				
-				// Returns true whenever below the cap, whether or not the level actually changed.
-				return true;
+				// Returns true only when the level actually increased.
+				return levelCur > levelPrev;
 			}
 		}
 	}
