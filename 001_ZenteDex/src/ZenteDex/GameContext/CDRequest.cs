@@ -383,10 +383,11 @@ namespace ZenteDex.GameContext
             }
             else if (RsNetwork.Get.Kind == eRsNetworkKind.Client)
             {
-                if ((RequestItems != null) && (RequestItems.ContainsKey(eRequestType.Me)))
+                if (RequestItems != null)
                 {
-                    // If no Me bucket exists yet, this returns false instead of treating the count
-                    // as zero.
+                    // If no Me bucket exists yet, the count is treated as zero.
+                    if (RequestItems.ContainsKey(eRequestType.Me) == false)
+                        return 0 < RsServerConstants.Get.REQUEST_MY_LIMIT_COUNT;
                     return RequestItems[eRequestType.Me].Count < RsServerConstants.Get.REQUEST_MY_LIMIT_COUNT;
                 }
             }
