@@ -264,7 +264,7 @@ namespace ZenteDex.GameContext
 				// frame.
 				RealRemainSeconds -= Math.Min(deltaTimeScaled, Math.Min(deltaByCalcTime, Math.Min(deltaByRealTime, UnityEngine.Time.unscaledDeltaTime)));
 
-				if (RealRemainSeconds < 0)
+				if (RealRemainSeconds <= 0)
 				{
 					RealRemainSeconds = 0;
 					OnCompleteTimer();
