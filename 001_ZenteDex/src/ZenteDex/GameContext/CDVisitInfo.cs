@@ -180,14 +180,14 @@ namespace ZenteDex.GameContext
         }
 
         /// <summary>
-        /// The key is added only when IsCanEatFoodObject returns false, as the note inside says, so
-        /// a key that is still allowed is never recorded here. Keys already present can be added
+        /// The key is added only when IsCanEatFoodObject returns true, as the note inside says, so
+        /// a key that is refused is never recorded here. Keys already present are not added
         /// again.
         /// </summary>
         public void AddEatFoodObject(long fieldObject_UniqueKey)
         {
-            //IsCanEatFoodObject(fieldObject_UniqueKey)에서 false가 리턴될때 처리된다. 
-            if (!IsCanEatFoodObject(fieldObject_UniqueKey)) 
+            //IsCanEatFoodObject(fieldObject_UniqueKey)에서 true가 리턴될때 처리된다. 
+            if (IsCanEatFoodObject(fieldObject_UniqueKey)) 
             {
                 if(EatFoodUniqueKeyList == null)
                     EatFoodUniqueKeyList = new List<long>();
