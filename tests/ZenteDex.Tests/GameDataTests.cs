@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Text;
 using UnityEngine;
 using Xunit;
 using ZenteDex.GameData;
@@ -50,6 +52,26 @@ namespace ZenteDex.Tests
 			Assert.Equal("Item 1001", DBC_ItemData.GetData(1001).Name_Eng);
 			Assert.Null(DBC_ItemData.GetData(999999, false));
 			Assert.Empty(DBC_FieldPreset.GetAll(999999));
+		}
+
+		[Fact]
+		public void Load_AnEmptyListCell_GivesNoValues()
+		{
+			InitGameData();
+			string shipped = Path.Combine(DBC_SQL_Table_List.DataFolder, DBC_TutorialReward._QuotedTableName + ".sql");
+			try
+			{
+				// a reward with no items: its item and amount lists are empty text
+				DBC_TutorialReward.LoadByEditor(Encoding.UTF8.GetBytes(File.ReadAllText(shipped)
+					+ "\nINSERT INTO TutorialReward (TutorialRewardId, Reward_Gold, Reward_Items, Reward_Item_Amount) VALUES (2, 50, '', '');"));
+				Assert.Equal(new[] { 1001 }, DBC_TutorialReward.GetData(1).Reward_ItemsArray);
+				Assert.Empty(DBC_TutorialReward.GetData(2).Reward_ItemsArray);
+				Assert.Empty(DBC_TutorialReward.GetData(2).Reward_Item_AmountArray);
+			}
+			finally
+			{
+				DBC_TutorialReward.LoadByEditor(File.ReadAllBytes(shipped));
+			}
 		}
 	}
 }

@@ -239,7 +239,7 @@ public class DBC_TutorialReward  : DBC_Base  {
 		}
 		
 		string rewardItems = string.Empty;
-		if(dataReader.IsDBNull(5))
+		if(dataReader.IsDBNull(5) || dataReader.GetString(5).Length == 0)
 		{
 			rewardItems = string.Empty;
 		}
@@ -247,8 +247,8 @@ public class DBC_TutorialReward  : DBC_Base  {
 		{
 			rewardItems = dataReader.GetString(5);
 			
-			// Pipe-separated ids, for example "101|205" gives {101, 205}. An empty string or a
-			// non-numeric piece makes int.Parse throw, which aborts the whole load.
+			// Pipe-separated ids, for example "101|205" gives {101, 205}. An empty string gives
+			// no ids; a non-numeric piece makes int.Parse throw, which aborts the whole load.
 			string [] splits = rewardItems.Split('|');
 			int splitCount = splits.Length;
 			result.Reward_ItemsArray = new int[splitCount];
@@ -260,7 +260,7 @@ public class DBC_TutorialReward  : DBC_Base  {
 		}
 		
 		string rewardItemAmount = string.Empty;
-		if(dataReader.IsDBNull(6))
+		if(dataReader.IsDBNull(6) || dataReader.GetString(6).Length == 0)
 		{
 			rewardItemAmount = string.Empty;
 		}
