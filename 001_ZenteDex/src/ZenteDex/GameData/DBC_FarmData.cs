@@ -361,7 +361,7 @@ namespace ZenteDex.GameData
 			// List cells are '|'-separated integers. For example, "101|102|105" gives {101, 102,
 			// 105}. A NULL cell keeps the zero-length array from the constructor.
 			string OpenDataId = string.Empty;
-				if(dataReader.IsDBNull(17)) OpenDataId = string.Empty;
+				if(dataReader.IsDBNull(17) || dataReader.GetString(17).Length == 0) OpenDataId = string.Empty;
 				else {
 					OpenDataId = dataReader.GetString(17);
 					string[] splits = OpenDataId.Split('|');
@@ -376,7 +376,7 @@ namespace ZenteDex.GameData
 					}
 				}
 			string OpenValue = string.Empty;
-				if(dataReader.IsDBNull(18)) OpenValue = string.Empty;
+				if(dataReader.IsDBNull(18) || dataReader.GetString(18).Length == 0) OpenValue = string.Empty;
 				else {
 					OpenValue = dataReader.GetString(18);
 					string[] splits = OpenValue.Split('|');
@@ -411,7 +411,7 @@ namespace ZenteDex.GameData
 			if(!dataReader.IsDBNull(26)) ret.GrowthDivideTime = (int)dataReader.GetInt32(26);
 			if(!dataReader.IsDBNull(27)) ret.UserExp = (int)dataReader.GetInt32(27);
 			string GetItemId = string.Empty;
-				if(dataReader.IsDBNull(28)) GetItemId = string.Empty;
+				if(dataReader.IsDBNull(28) || dataReader.GetString(28).Length == 0) GetItemId = string.Empty;
 				else {
 					GetItemId = dataReader.GetString(28);
 					string[] splits = GetItemId.Split('|');
@@ -424,7 +424,7 @@ namespace ZenteDex.GameData
 					}
 				}
 			string GetItemValue = string.Empty;
-				if(dataReader.IsDBNull(29)) GetItemValue = string.Empty;
+				if(dataReader.IsDBNull(29) || dataReader.GetString(29).Length == 0) GetItemValue = string.Empty;
 				else {
 					GetItemValue = dataReader.GetString(29);
 					string[] splits = GetItemValue.Split('|');
@@ -441,7 +441,7 @@ namespace ZenteDex.GameData
 			if(!dataReader.IsDBNull(30)) ret.GetRareItemEffect = (bool)dataReader.GetBoolean(30);
 			if(!dataReader.IsDBNull(31)) ret.RareItemCnt = (int)dataReader.GetInt32(31);
 			string RareItemId = string.Empty;
-				if(dataReader.IsDBNull(32)) RareItemId = string.Empty;
+				if(dataReader.IsDBNull(32) || dataReader.GetString(32).Length == 0) RareItemId = string.Empty;
 				else {
 					RareItemId = dataReader.GetString(32);
 					string[] splits = RareItemId.Split('|');
@@ -454,7 +454,7 @@ namespace ZenteDex.GameData
 					}
 				}
 			string RareItemValue = string.Empty;
-				if(dataReader.IsDBNull(33)) RareItemValue = string.Empty;
+				if(dataReader.IsDBNull(33) || dataReader.GetString(33).Length == 0) RareItemValue = string.Empty;
 				else {
 					RareItemValue = dataReader.GetString(33);
 					string[] splits = RareItemValue.Split('|');
@@ -467,7 +467,7 @@ namespace ZenteDex.GameData
 					}
 				}
 			string RareItemRate = string.Empty;
-				if(dataReader.IsDBNull(34)) RareItemRate = string.Empty;
+				if(dataReader.IsDBNull(34) || dataReader.GetString(34).Length == 0) RareItemRate = string.Empty;
 				else {
 					RareItemRate = dataReader.GetString(34);
 					string[] splits = RareItemRate.Split('|');
@@ -485,7 +485,7 @@ namespace ZenteDex.GameData
 			// columns, which are read as text.
 			if(!dataReader.IsDBNull(37)) ret.HBRewHeartRate = (float)dataReader.GetFloat(37);
 			string HBRewHeartCntList = string.Empty;
-				if(dataReader.IsDBNull(38)) HBRewHeartCntList = string.Empty;
+				if(dataReader.IsDBNull(38) || dataReader.GetString(38).Length == 0) HBRewHeartCntList = string.Empty;
 				else {
 					HBRewHeartCntList = dataReader.GetString(38);
 					string[] splits = HBRewHeartCntList.Split('|');
@@ -498,7 +498,7 @@ namespace ZenteDex.GameData
 					}
 				}
 			string HBRewHeartCntRateList = string.Empty;
-				if(dataReader.IsDBNull(39)) HBRewHeartCntRateList = string.Empty;
+				if(dataReader.IsDBNull(39) || dataReader.GetString(39).Length == 0) HBRewHeartCntRateList = string.Empty;
 				else {
 					// Parsed with float.Parse rather than int.Parse. For example, "0.5|0.3|0.2"
 					// gives {0.5f, 0.3f, 0.2f}.
@@ -513,7 +513,7 @@ namespace ZenteDex.GameData
 					}
 				}
 			string HBRewItemIdList = string.Empty;
-				if(dataReader.IsDBNull(40)) HBRewItemIdList = string.Empty;
+				if(dataReader.IsDBNull(40) || dataReader.GetString(40).Length == 0) HBRewItemIdList = string.Empty;
 				else {
 					HBRewItemIdList = dataReader.GetString(40);
 					string[] splits = HBRewItemIdList.Split('|');
@@ -526,7 +526,7 @@ namespace ZenteDex.GameData
 					}
 				}
 			string HBRewItemCntList = string.Empty;
-				if(dataReader.IsDBNull(41)) HBRewItemCntList = string.Empty;
+				if(dataReader.IsDBNull(41) || dataReader.GetString(41).Length == 0) HBRewItemCntList = string.Empty;
 				else {
 					HBRewItemCntList = dataReader.GetString(41);
 					string[] splits = HBRewItemCntList.Split('|');
@@ -539,7 +539,7 @@ namespace ZenteDex.GameData
 					}
 				}
 			string HBRewItemRateList = string.Empty;
-				if(dataReader.IsDBNull(42)) HBRewItemRateList = string.Empty;
+				if(dataReader.IsDBNull(42) || dataReader.GetString(42).Length == 0) HBRewItemRateList = string.Empty;
 				else {
 					HBRewItemRateList = dataReader.GetString(42);
 					string[] splits = HBRewItemRateList.Split('|');

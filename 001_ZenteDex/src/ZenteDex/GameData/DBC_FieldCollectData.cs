@@ -238,7 +238,7 @@ namespace ZenteDex.GameData
 			// LimitCntLevel and LimitCnt are '|'-separated integers. For example, "1|10|20" gives
 			// {1, 10, 20}. A non-integer piece makes int.Parse throw and aborts the load.
 			string LimitCntLevel = string.Empty;
-				if(dataReader.IsDBNull(2)) LimitCntLevel = string.Empty;
+				if(dataReader.IsDBNull(2) || dataReader.GetString(2).Length == 0) LimitCntLevel = string.Empty;
 				else {
 					LimitCntLevel = dataReader.GetString(2);
 					string[] splits = LimitCntLevel.Split('|');
@@ -251,7 +251,7 @@ namespace ZenteDex.GameData
 					}
 				}
 			string LimitCnt = string.Empty;
-				if(dataReader.IsDBNull(3)) LimitCnt = string.Empty;
+				if(dataReader.IsDBNull(3) || dataReader.GetString(3).Length == 0) LimitCnt = string.Empty;
 				else {
 					LimitCnt = dataReader.GetString(3);
 					string[] splits = LimitCnt.Split('|');

@@ -328,16 +328,16 @@ namespace ZenteDex.GameData
 			}
 
 			string groupValueStr = string.Empty;
-			if( dataReader.IsDBNull( 11 ) )
+			if( dataReader.IsDBNull( 11 ) || dataReader.GetString( 11 ).Length == 0 )
 			{
 				groupValueStr = string.Empty;
 			}
 			else
 			{
 				groupValueStr = dataReader.GetString( 11 );
-				// Pipe-separated integers, e.g. "1|3|5" gives {1, 3, 5}. int.Parse throws on an
-				// empty text or an empty part such as "1||5", which stops the whole table from
-				// loading.
+				// Pipe-separated integers, e.g. "1|3|5" gives {1, 3, 5}; an empty text gives none.
+				// int.Parse throws on an empty part such as "1||5", which stops the whole table
+				// from loading.
 				string[] splitedColonStr = groupValueStr.Split( '|' );
 				int Length = splitedColonStr.Length;
 				instance.GroupValueArray = new int[ Length ];
@@ -348,7 +348,7 @@ namespace ZenteDex.GameData
 				}
 			}
 			string groupRateStr = string.Empty;
-			if( dataReader.IsDBNull( 12 ) )
+			if( dataReader.IsDBNull( 12 ) || dataReader.GetString( 12 ).Length == 0 )
 			{
 				groupRateStr = string.Empty;
 			}

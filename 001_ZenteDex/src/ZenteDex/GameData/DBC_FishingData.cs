@@ -189,15 +189,15 @@ namespace ZenteDex.GameData
 			// callers never see null here.
 			string regenOrdersString = string.Empty;
 			
-			if (dataReader.IsDBNull(2))
+			if (dataReader.IsDBNull(2) || dataReader.GetString(2).Length == 0)
 			{
 				regenOrdersString = string.Empty;
 			}else
 			{
 				regenOrdersString = dataReader.GetString(2);	
 				// RegenOrder is a '|' separated list of integers, e.g. "3|1|2" becomes {3, 1, 2};
-				// int.Parse throws on an empty piece, so an empty string or a trailing '|' fails
-				// the whole load.
+				// an empty string gives none; int.Parse throws on an empty piece, so a trailing '|'
+				// fails the whole load.
 				string[] regenOrderStrArr = regenOrdersString.Split('|');
 				int tempCount = regenOrderStrArr.Length;
 				newData.RegenOrderArray = new int[tempCount];

@@ -403,7 +403,7 @@ namespace ZenteDex.GameData
 				// Multi-value columns are '|'-separated. For example "3|7|12" becomes {3, 7, 12}.
 				// A NULL column keeps the empty array from the field initializer.
 				var str19 = string.Empty;
-				if (dataReader.IsDBNull(19)) str19 = string.Empty;
+				if (dataReader.IsDBNull(19) || dataReader.GetString(19).Length == 0) str19 = string.Empty;
 				else{	str19 = dataReader.GetString(19);
 						var temp19 = str19.Split('|') ;
 						int t19_length  = temp19.Length;
@@ -419,7 +419,7 @@ namespace ZenteDex.GameData
 				}
 				
 				var str20 = string.Empty;
-				if (dataReader.IsDBNull(20)) str20 = string.Empty;
+				if (dataReader.IsDBNull(20) || dataReader.GetString(20).Length == 0) str20 = string.Empty;
 				else{	str20 = dataReader.GetString(20);
 						var temp20 = str20.Split('|') ;
 						int t20_length  = temp20.Length;
@@ -460,7 +460,7 @@ namespace ZenteDex.GameData
 				
 				if (!dataReader.IsDBNull(23)) temp.BuffTime = dataReader.GetInt32(23);
 				var str24 = string.Empty;
-				if (dataReader.IsDBNull(24)) str24 = string.Empty;
+				if (dataReader.IsDBNull(24) || dataReader.GetString(24).Length == 0) str24 = string.Empty;
 				else{	str24 = dataReader.GetString(24);
 						var temp24 = str24.Split('|') ;
 						int t24_length  = temp24.Length;
@@ -473,7 +473,7 @@ namespace ZenteDex.GameData
 				}
 				
 				var str25 = string.Empty;
-				if (dataReader.IsDBNull(25)) str25 = string.Empty;
+				if (dataReader.IsDBNull(25) || dataReader.GetString(25).Length == 0) str25 = string.Empty;
 				else{	str25 = dataReader.GetString(25);
 						var temp25 = str25.Split('|') ;
 						int t25_length  = temp25.Length;
@@ -486,7 +486,7 @@ namespace ZenteDex.GameData
 				}
 				
 				var str26 = string.Empty;
-				if (dataReader.IsDBNull(26)) str26 = string.Empty;
+				if (dataReader.IsDBNull(26) || dataReader.GetString(26).Length == 0) str26 = string.Empty;
 				else{	str26 = dataReader.GetString(26);
 						var temp26 = str26.Split('|') ;
 						int t26_length  = temp26.Length;
@@ -499,7 +499,7 @@ namespace ZenteDex.GameData
 				}
 				
 				var str27 = string.Empty;
-				if (dataReader.IsDBNull(27)) str27 = string.Empty;
+				if (dataReader.IsDBNull(27) || dataReader.GetString(27).Length == 0) str27 = string.Empty;
 				else{	str27 = dataReader.GetString(27);
 						var temp27 = str27.Split('|') ;
 						int t27_length  = temp27.Length;
@@ -512,7 +512,7 @@ namespace ZenteDex.GameData
 				}
 				
 				var str28 = string.Empty;
-				if (dataReader.IsDBNull(28)) str28 = string.Empty;
+				if (dataReader.IsDBNull(28) || dataReader.GetString(28).Length == 0) str28 = string.Empty;
 				else{	str28 = dataReader.GetString(28);
 						var temp28 = str28.Split('|') ;
 						int t28_length  = temp28.Length;
@@ -538,7 +538,7 @@ namespace ZenteDex.GameData
 				}
 				
 				var str30 = string.Empty;
-				if (dataReader.IsDBNull(30)) str30 = string.Empty;
+				if (dataReader.IsDBNull(30) || dataReader.GetString(30).Length == 0) str30 = string.Empty;
 				else{	str30 = dataReader.GetString(30);
 						var temp30 = str30.Split('|') ;
 						int t30_length  = temp30.Length;
@@ -571,7 +571,7 @@ namespace ZenteDex.GameData
 				if (!dataReader.IsDBNull(47)) temp.IsFishery = dataReader.GetBoolean(47);
 				if (!dataReader.IsDBNull(48)) temp.PlaceSkinType = (Type_ItemPlaceSkinType)dataReader.GetInt32(48);
 				var str49 = string.Empty;
-				if (dataReader.IsDBNull(49)) str49 = string.Empty;
+				if (dataReader.IsDBNull(49) || dataReader.GetString(49).Length == 0) str49 = string.Empty;
 				else{	str49 = dataReader.GetString(49);
 						var temp49 = str49.Split('|') ;
 						int t49_length  = temp49.Length;
@@ -584,7 +584,7 @@ namespace ZenteDex.GameData
 				}
 				
 				var str50 = string.Empty;
-				if (dataReader.IsDBNull(50)) str50 = string.Empty;
+				if (dataReader.IsDBNull(50) || dataReader.GetString(50).Length == 0) str50 = string.Empty;
 				else{	str50 = dataReader.GetString(50);
 						var temp50 = str50.Split('|') ;
 						int t50_length  = temp50.Length;
@@ -619,7 +619,7 @@ namespace ZenteDex.GameData
 				else temp.AnimName = dataReader.GetString(68);
 				if (!dataReader.IsDBNull(69)) temp.IsLimit = dataReader.GetBoolean(69);
 				var str70 = string.Empty;
-				if (dataReader.IsDBNull(70)) str70 = string.Empty;
+				if (dataReader.IsDBNull(70) || dataReader.GetString(70).Length == 0) str70 = string.Empty;
 				else{	str70 = dataReader.GetString(70);
 						var temp70 = str70.Split('|') ;
 						int t70_length  = temp70.Length;
@@ -632,7 +632,7 @@ namespace ZenteDex.GameData
 				}
 				
 				var str71 = string.Empty;
-				if (dataReader.IsDBNull(71)) str71 = string.Empty;
+				if (dataReader.IsDBNull(71) || dataReader.GetString(71).Length == 0) str71 = string.Empty;
 				else{	str71 = dataReader.GetString(71);
 						var temp71 = str71.Split('|') ;
 						int t71_length  = temp71.Length;
@@ -646,7 +646,7 @@ namespace ZenteDex.GameData
 				if (!dataReader.IsDBNull(72)) temp.DecoPoint = dataReader.GetInt32(72);
 				if (!dataReader.IsDBNull(73)) temp.Upgradeable = dataReader.GetBoolean(73);
 				var str74 = string.Empty;
-				if (dataReader.IsDBNull(74)) str74 = string.Empty;
+				if (dataReader.IsDBNull(74) || dataReader.GetString(74).Length == 0) str74 = string.Empty;
 				else{	str74 = dataReader.GetString(74);
 						var temp74 = str74.Split('|') ;
 						int t74_length  = temp74.Length;
@@ -659,7 +659,7 @@ namespace ZenteDex.GameData
 				}
 				
 				var str75 = string.Empty;
-				if (dataReader.IsDBNull(75)) str75 = string.Empty;
+				if (dataReader.IsDBNull(75) || dataReader.GetString(75).Length == 0) str75 = string.Empty;
 				else{	str75 = dataReader.GetString(75);
 						var temp75 = str75.Split('|') ;
 						int t75_length  = temp75.Length;
@@ -672,7 +672,7 @@ namespace ZenteDex.GameData
 				}
 				
 				var str76 = string.Empty;
-				if (dataReader.IsDBNull(76)) str76 = string.Empty;
+				if (dataReader.IsDBNull(76) || dataReader.GetString(76).Length == 0) str76 = string.Empty;
 				else{	str76 = dataReader.GetString(76);
 						var temp76 = str76.Split('|') ;
 						int t76_length  = temp76.Length;
@@ -685,7 +685,7 @@ namespace ZenteDex.GameData
 				}
 				
 				var str77 = string.Empty;
-				if (dataReader.IsDBNull(77)) str77 = string.Empty;
+				if (dataReader.IsDBNull(77) || dataReader.GetString(77).Length == 0) str77 = string.Empty;
 				else{	str77 = dataReader.GetString(77);
 						var temp77 = str77.Split('|') ;
 						int t77_length  = temp77.Length;
@@ -705,7 +705,7 @@ namespace ZenteDex.GameData
 				if (!dataReader.IsDBNull(84)) temp.GetPayCashValue = dataReader.GetInt32(84);
 				if (!dataReader.IsDBNull(85)) temp.GetFreeCashValue = dataReader.GetInt32(85);
 				var str86 = string.Empty;
-				if (dataReader.IsDBNull(86)) str86 = string.Empty;
+				if (dataReader.IsDBNull(86) || dataReader.GetString(86).Length == 0) str86 = string.Empty;
 				else{	str86 = dataReader.GetString(86);
 						var temp86 = str86.Split('|') ;
 						int t86_length  = temp86.Length;
@@ -718,7 +718,7 @@ namespace ZenteDex.GameData
 				}
 				
 				var str87 = string.Empty;
-				if (dataReader.IsDBNull(87)) str87 = string.Empty;
+				if (dataReader.IsDBNull(87) || dataReader.GetString(87).Length == 0) str87 = string.Empty;
 				else{	str87 = dataReader.GetString(87);
 						var temp87 = str87.Split('|') ;
 						int t87_length  = temp87.Length;
@@ -742,7 +742,7 @@ namespace ZenteDex.GameData
 				if (!dataReader.IsDBNull(98)) temp.Eatable = dataReader.GetBoolean(98);
 				if (!dataReader.IsDBNull(99)) temp.EatableCnt = dataReader.GetInt32(99);
 				var str100 = string.Empty;
-				if (dataReader.IsDBNull(100)) str100 = string.Empty;
+				if (dataReader.IsDBNull(100) || dataReader.GetString(100).Length == 0) str100 = string.Empty;
 				else{	str100 = dataReader.GetString(100);
 						var temp100 = str100.Split('|') ;
 						int t100_length  = temp100.Length;
@@ -755,7 +755,7 @@ namespace ZenteDex.GameData
 				}
 				
 				var str101 = string.Empty;
-				if (dataReader.IsDBNull(101)) str101 = string.Empty;
+				if (dataReader.IsDBNull(101) || dataReader.GetString(101).Length == 0) str101 = string.Empty;
 				else{	str101 = dataReader.GetString(101);
 						var temp101 = str101.Split('|') ;
 						int t101_length  = temp101.Length;
@@ -768,7 +768,7 @@ namespace ZenteDex.GameData
 				}
 				
 				var str102 = string.Empty;
-				if (dataReader.IsDBNull(102)) str102 = string.Empty;
+				if (dataReader.IsDBNull(102) || dataReader.GetString(102).Length == 0) str102 = string.Empty;
 				else{	str102 = dataReader.GetString(102);
 						var temp102 = str102.Split('|') ;
 						int t102_length  = temp102.Length;
@@ -781,7 +781,7 @@ namespace ZenteDex.GameData
 				}
 				
 				var str103 = string.Empty;
-				if (dataReader.IsDBNull(103)) str103 = string.Empty;
+				if (dataReader.IsDBNull(103) || dataReader.GetString(103).Length == 0) str103 = string.Empty;
 				else{	str103 = dataReader.GetString(103);
 						var temp103 = str103.Split('|') ;
 						int t103_length  = temp103.Length;
@@ -794,7 +794,7 @@ namespace ZenteDex.GameData
 				}
 				if (!dataReader.IsDBNull(104)) temp.EatFriendRewHeartCnt = dataReader.GetInt32(104);
 				var str105 = string.Empty;
-				if (dataReader.IsDBNull(105)) str105 = string.Empty;
+				if (dataReader.IsDBNull(105) || dataReader.GetString(105).Length == 0) str105 = string.Empty;
 				else{	str105 = dataReader.GetString(105);
 						var temp105 = str105.Split('|') ;
 						int t105_length  = temp105.Length;
@@ -807,7 +807,7 @@ namespace ZenteDex.GameData
 				}
 				
 				var str106 = string.Empty;
-				if (dataReader.IsDBNull(106)) str106 = string.Empty;
+				if (dataReader.IsDBNull(106) || dataReader.GetString(106).Length == 0) str106 = string.Empty;
 				else{	str106 = dataReader.GetString(106);
 						var temp106 = str106.Split('|') ;
 						int t106_length  = temp106.Length;

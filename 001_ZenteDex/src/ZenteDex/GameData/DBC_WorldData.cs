@@ -282,12 +282,12 @@ namespace ZenteDex.GameData
             if (dataReader.IsDBNull(9)) { _WorldData.Desc_Jpn = string.Empty; }
             else{_WorldData.Desc_Jpn = dataReader.GetString(9);}
             string OpenDataId = string.Empty;
-            if (dataReader.IsDBNull(10)) { OpenDataId = string.Empty; }
+            if (dataReader.IsDBNull(10) || string.IsNullOrEmpty(dataReader.GetString(10))) { OpenDataId = string.Empty; }
             else
             {
                 OpenDataId = dataReader.GetString(10);
-                // An empty string splits into one empty piece, and int.Parse throws on it. The
-                // same applies to any non-numeric piece, such as "1||2".
+                // An empty string is handled above and leaves the array empty. Any non-numeric
+                // piece, such as the empty middle of "1||2", makes int.Parse throw.
                 string[] OpenDataIdSplits = OpenDataId.Split('|');
                 int nSize_OpenDataIdSplits = OpenDataIdSplits.Length;
                 _WorldData.OpenDataIdArray = new int[nSize_OpenDataIdSplits];
@@ -298,7 +298,7 @@ namespace ZenteDex.GameData
                 }
             }
             string OpenValue = string.Empty;
-            if (dataReader.IsDBNull(11)) { OpenValue = string.Empty; }
+            if (dataReader.IsDBNull(11) || string.IsNullOrEmpty(dataReader.GetString(11))) { OpenValue = string.Empty; }
             else
             {
                 OpenValue = dataReader.GetString(11);

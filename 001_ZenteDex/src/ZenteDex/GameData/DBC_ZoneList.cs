@@ -275,7 +275,7 @@ namespace ZenteDex.GameData
 				data.IsPass = dataReader.GetBoolean( 8 );
 
 			string strBuyPriceTypeArray = string.Empty;
-			if( dataReader.IsDBNull( 9 ) == true )
+			if( dataReader.IsDBNull( 9 ) == true || dataReader.GetString( 9 ).Length == 0 )
 			{
 				strBuyPriceTypeArray = string.Empty ;
 			}
@@ -283,8 +283,8 @@ namespace ZenteDex.GameData
 			{
 				// A pipe-separated list such as "1|3" becomes { 1, 3 }, each cast to Ref_PriceType
 				// without a range check. int.Parse throws FormatException on any non-numeric
-				// piece, including an empty string or the empty middle of "1||3". A NULL column
-				// keeps the empty array.
+				// piece, including the empty middle of "1||3". A NULL or empty column keeps the
+				// empty array.
 				strBuyPriceTypeArray = dataReader.GetString( 9 );
 				string[] tempArray = strBuyPriceTypeArray.Split('|');
 				int count = tempArray.Length;
@@ -296,7 +296,7 @@ namespace ZenteDex.GameData
 				}
 			}
 			string strBuyPriceValueArray = string.Empty;
-			if( dataReader.IsDBNull( 10 ) == true )
+			if( dataReader.IsDBNull( 10 ) == true || dataReader.GetString( 10 ).Length == 0 )
 			{
 				strBuyPriceValueArray = string.Empty ;
 			}
@@ -329,7 +329,7 @@ namespace ZenteDex.GameData
 				data.AtlasType = (Type_AtlasType)dataReader.GetInt32( 13 );
 
 			string strOpenDataIdArray = string.Empty;
-			if( dataReader.IsDBNull( 14 ) == true )
+			if( dataReader.IsDBNull( 14 ) == true || dataReader.GetString( 14 ).Length == 0 )
 			{
 				strOpenDataIdArray = string.Empty ;
 			}
@@ -348,7 +348,7 @@ namespace ZenteDex.GameData
 				}
 			}
 			string strOpenValueArray = string.Empty;
-			if( dataReader.IsDBNull( 15 ) == true )
+			if( dataReader.IsDBNull( 15 ) == true || dataReader.GetString( 15 ).Length == 0 )
 			{
 				strOpenValueArray = string.Empty ;
 			}
@@ -367,7 +367,7 @@ namespace ZenteDex.GameData
 				}
 			}
 			string strReqItemIdArray = string.Empty;
-			if( dataReader.IsDBNull( 16 ) == true )
+			if( dataReader.IsDBNull( 16 ) == true || dataReader.GetString( 16 ).Length == 0 )
 			{
 				strReqItemIdArray = string.Empty ;
 			}
@@ -386,7 +386,7 @@ namespace ZenteDex.GameData
 				}
 			}
 			string strReqItemValueArray = string.Empty;
-			if( dataReader.IsDBNull( 17 ) == true )
+			if( dataReader.IsDBNull( 17 ) == true || dataReader.GetString( 17 ).Length == 0 )
 			{
 				strReqItemValueArray = string.Empty ;
 			}
