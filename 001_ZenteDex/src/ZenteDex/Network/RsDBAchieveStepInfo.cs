@@ -66,12 +66,13 @@ namespace ZenteDex.Network
 
         /// <summary>
         /// Applies one event and returns true when progress changed or the step is complete. Key
-        /// filter: Value1 0 accepts any key, and key 0 skips the check. For example, with Value1 5,
+        /// filter (UPGRADE_ITEM matches by item group instead): Value1 0 accepts any key, and key 0
+        /// skips the check. For example, with Value1 5,
         /// key 7 returns false, while key 5 or 0 passes.
         /// </summary>
         public bool UpdateStepInfo(int key, int Value, RsDBUser dbUser)
         {
-            if( dbcAchieveData.Value1 != 0 && key != 0 )
+            if( dbcAchieveData.Value1 != 0 && key != 0 && dbcAchieveData.StepType != Ref_StepType.UPGRADE_ITEM )
             {
                 if(dbcAchieveData.Value1 != key)
                 {
