@@ -219,8 +219,8 @@ namespace ZenteDex.Network
 
                 AchieveInfoCompleteDict.Add(CompleteID, AchievementInfo);
                 AchieveInfoProgressDict.Remove(CompleteID);
-                // The whole group for this step type is removed, not only this ID.
-                StepTypeIDDict.Remove(AchievementInfo.StepInfo.dbcAchieveData.StepType);
+                // Only this ID is removed from its step-type group.
+                RemoveAchievementStep(AchievementInfo.StepInfo.dbcAchieveData.StepType, CompleteID);
 
 
 
