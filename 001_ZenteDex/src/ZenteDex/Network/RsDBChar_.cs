@@ -65,9 +65,16 @@ namespace ZenteDex.Network
 
         public object Clone()
         {
-            // MemberwiseClone copies the SafeInt fields by reference, so the clone shares them
-            // with this object; only the equipment dictionary is given its own copy here.
+            // MemberwiseClone copies the SafeInt fields by reference, so the clone is given its
+            // own SafeInt fields and its own copy of the equipment dictionary here.
             RsDBChar clone = (RsDBChar)base.MemberwiseClone();
+            clone.m_Char_ID = new SafeInt(Char_ID);
+            clone.m_EyeColorDataID = new SafeInt(EyeColorDataID);
+            clone.m_HairSkinDataID = new SafeInt(HairSkinDataID);
+            clone.m_HairColorDataID = new SafeInt(HairColorDataID);
+            clone.m_ClothSkinDataID = new SafeInt(ClothSkinDataID);
+            clone.m_BodyColorDataID = new SafeInt(BodyColorDataID);
+            clone.m_FaceSkinDataID = new SafeInt(FaceSkinDataID);
             clone.EquipItemDic = RsNetFunction.DeepCopyDictionary<eEquip, RsDBEquipItem>(EquipItemDic);
             return clone;
         }

@@ -68,9 +68,12 @@ namespace ZenteDex.Network
 
 		public object Clone()
 		{
-			// A shallow copy: the cached row is shared, while the SafeInt fields are also shared
-			// references.
-			return (RsDBItem)this.MemberwiseClone();
+			// A shallow copy: the cached row is shared, while the SafeInt fields are given their own
+			// copies.
+			RsDBItem clone = (RsDBItem)this.MemberwiseClone();
+			clone.m_Item_ID = new SafeInt(Item_ID);
+			clone.m_ItemCount = new SafeInt(ItemStackCount);
+			return clone;
 		}
 	}
 }
