@@ -49,7 +49,7 @@ namespace ZenteDex.Tests
 				((RsUIMessageBox)box).CloseMsgBox();
 			if (ObjectManager.instance.isFriendHome)
 				Do("click RsUIWindowFriendRoomTop MyRoom");
-			// the day's heart and food records are cleared once their period (RsDBFriend.ToDay) is three minutes old by the
+			// the day's heart and food records are cleared once their period (RsDBFriend.ToDay) falls on an earlier day by the
 			// clock: in the local server's store the period starts a day off, so they are kept while the tests play
 			EditServer(u.Me.UserID, me => me.Friend.ToDay = System.DateTime.Now.AddDays(1));
 			RsUIMode.Init(eRsUIMode.Room);

@@ -356,9 +356,9 @@ namespace ZenteDex.Network
 
         public void CheckDailyInit() 
         {
-            // The daily heart and food records are cleared once ToDay is more than three minutes
-            // old, measured in local time, unlike the UTC-based visit reset.
-            if (ToDay.AddMinutes(3) < DateTime.Now)
+            // The daily heart and food records are cleared once ToDay falls on an earlier calendar
+            // day, measured in local time, unlike the UTC-based visit reset.
+            if (ToDay.Date < DateTime.Now.Date)
             {
                 if(HeartAcquireInfoDic != null)
                     HeartAcquireInfoDic.Clear();
