@@ -23,9 +23,9 @@ namespace ZenteDex.Network
 		public object Clone()
 		{
 			RsDBGFInfo cloneObj = (RsDBGFInfo)this.MemberwiseClone();
-			// The clone shares the same dictionary as this object, so experience changes made
-			// through either one show in both.
-			cloneObj.GF_Dic = this.GF_Dic;
+			// The clone gets its own copy of the dictionary, so experience changes made
+			// through either one do not show in the other.
+			cloneObj.GF_Dic = new Dictionary<int, int>(this.GF_Dic);
 			return cloneObj;
 		}
 		
