@@ -597,6 +597,7 @@ namespace ZenteDex.Network
 					// Fill of the last partial stack. For example, with MaxStack 10, a stack of 23
 					// gives 3 and adding 9 gives 12, so one extra slot is needed.
 					int ChkCount = findItem.ItemStackCount % data.MaxStack;
+					if (ChkCount == 0) { ChkCount = data.MaxStack; }
 			
 					if( (ChkCount+Count) > data.MaxStack)
 					{
@@ -606,7 +607,7 @@ namespace ZenteDex.Network
 						UpdateSlotCount -= (((ChkCount+ Count)%data.MaxStack == 0) ? 1:0); 
 						
 						
-						if (InventorySlotCount >= (InventoryItemDict.Count + UpdateSlotCount)) {
+						if (InventorySlotCount >= (GetStackItemTotalSlotCount() + UpdateSlotCount)) {
 						return true;
 					}
 
@@ -623,9 +624,9 @@ namespace ZenteDex.Network
 					int CreateSlotCount = Count / data.MaxStack;
 					CreateSlotCount -= ((Count % data.MaxStack == 0) ? 1 : 0); 
 
-					// The slot count here includes partial stacks, while the existing-item branch
-					// above counts only dictionary entries.
-					if (InventorySlotCount >= (GetStackItemTotalSlotCount() + CreateSlotCount))
+					// The slot count here includes partial stacks, as in the existing-item branch
+					// above.
+					if (InventorySlotCount >= (GetStackItemTotalSlotCount() + CreateSlotCount + 1))
 					{
 						return true;
 					}
