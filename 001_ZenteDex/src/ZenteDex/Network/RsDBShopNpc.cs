@@ -248,8 +248,7 @@ namespace ZenteDex.Network
             else
             {
                 // Each pick removes its item and subtracts its weight, so draws are without
-                // replacement. If every remaining weight is 0 the loop picks nothing and does not
-                // end.
+                // replacement. If every remaining weight is 0 the loop picks nothing and stops.
                 while (dictionaryKey < RsServerConstants.Get.SHOPNPC_MAX_GOODS_COUNT)
                 {
                     int probnumber = 0;
@@ -274,6 +273,10 @@ namespace ZenteDex.Network
                     if (nextCheckSelectItem != null)
                     {
                         checkStockOkList.Remove(nextCheckSelectItem);
+                    }
+                    else
+                    {
+                        break;
                     }
                 }
             }
