@@ -43,8 +43,11 @@ namespace ZenteDex.Network
 		/// </summary>
 		public object Clone()
 		{
-			// The clone is shallow, so the lists are shared with the source object.
+			// The lists are copied, so the clone does not share them with the source object.
 			RsDBTutorial retItem = (RsDBTutorial)MemberwiseClone();
+			retItem.Complete_TutorialBaseList = new List<int>(this.Complete_TutorialBaseList);
+			retItem.RewardedDic = new List<int>(this.RewardedDic);
+			retItem.Complete_SavePointList = new List<int>(this.Complete_SavePointList);
 			
 			return retItem;
 		}
