@@ -49,8 +49,7 @@ namespace ZenteDex.Network
         public static Dictionary<Type, Dictionary<string, FieldInfo>> NameToFieldInfosDic = new Dictionary<Type, Dictionary<string, FieldInfo>>();
         public static Dictionary<Type, Dictionary<string, PropertyInfo>> NameToPropertiesDic = new Dictionary<Type, Dictionary<string, PropertyInfo>>();
         /// <summary>
-        /// Keyed by method name alone, so an overloaded name makes GetMethods throw when it adds
-        /// the second overload.
+        /// Keyed by method name alone, so only the first overload of a name is kept.
         /// </summary>
         public static Dictionary<Type, Dictionary<string, MethodInfo>> NameToMethodsDic = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
@@ -377,7 +376,10 @@ namespace ZenteDex.Network
             {
                 ret = new Dictionary<string, MethodInfo>();
                 foreach (var methodInfo in type.GetMethods())
-                    ret.Add(methodInfo.Name, methodInfo);
+                {
+                    if (ret.ContainsKey(methodInfo.Name) == false)
+                        ret.Add(methodInfo.Name, methodInfo);
+                }
                 NameToMethodsDic.Add(type, ret);
             }
             return ret;
@@ -610,8 +612,8 @@ namespace ZenteDex.Network
                 settingInfoDict.Clear();
                 pristName = string.Empty;
                 pristValue = string.Empty;
-                // If any member throws, such as a null value on ToString, the row keeps only the
-                // members read before that. The row element is still appended.
+                // If any member throws, such as a null value on ToString, the error is logged and
+                // the row element is not appended.
                 try
                 {
                     foreach (var propertyInfo in propertyInfos)
@@ -664,6 +666,8 @@ namespace ZenteDex.Network
                 }
                 catch (Exception ex)
                 {
+                    LogError("RsNetFunction.SaveClassXml Exception [ classType = {0}, member = {1}, ex = {2}]", classType, pristName, ex);
+                    continue;
                 }
 
 
@@ -2410,12 +2414,14 @@ namespace ZenteDex.Network
             if (rateSum > maxRate && normalize == true)
             {
                 normalizedRateArray = new int[rateArray.Length];
+                int totalRate = rateSum;
+                rateSum = maxRate;
 
                 for (int i = 0; i < rateArray.Length; ++i)
                 {
-                    // Integer scaling by maxRate/rateSum. Whatever remains of rateSum after
+                    // Integer scaling by maxRate/totalRate. Whatever remains of maxRate after
                     // subtracting the scaled entries is added to index 0.
-                    normalizedRateArray[i] = rateArray[i] * maxRate / rateSum;
+                    normalizedRateArray[i] = rateArray[i] * maxRate / totalRate;
                     rateSum -= normalizedRateArray[i];
                 }
 
