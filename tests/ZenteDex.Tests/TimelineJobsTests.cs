@@ -104,6 +104,30 @@ namespace ZenteDex.Tests
 			ValrinorLoginTests.LogOut();
 		}
 
+		[Fact]
+		public void DeletingAShare_LeavesTheSharesOfAnotherArticleAsTheyWere()
+		{
+			Player player = ValrinorLoginTests.LogIn("OnButton_LoginGuest");
+			string a = Write(player), b = Write(player), screen = null;
+			foreach (string text in new[] { a, b, b })
+			{
+				player.Execute("click RsUIWindowTimelineMain " + Slot(Timeline(player), text) + "/ShareBtnObj");
+				player.Execute("type RsUIWindowTimelineWrite InputContent Look" + text);
+				player.Execute("click RsUIWindowTimelineWrite Write");
+				screen = player.Execute("click RsUIMessageBox m_Type2_Button_Ok");
+			}
+			string[] sharesOfB = Shares(screen, b);
+			Assert.Equal(2, sharesOfB.Length);
+
+			player.Execute("click RsUIWindowTimelineMain " + Regex.Match(screen, "(RsUILayoutTimelineArticleSlot#\\d+): .*\"Look" + a + "\"").Groups[1].Value + "/Setting");
+			player.Execute("click RsUIWindowTimelineSetting Delete");
+			Assert.Equal("RsUIMessageBox: \"Timeline_Delete_Confirm\"", Line(player.Execute("click RsUIMessageBox m_Type2_Button_Ok"), "RsUIMessageBox:"));
+			screen = player.Execute("click RsUIMessageBox m_Type2_Button_Ok");
+			Assert.Empty(Shares(screen, a));
+			Assert.Equal(sharesOfB, Shares(screen, b));	// the deleted share's target count is not shown on them
+			ValrinorLoginTests.LogOut();
+		}
+
 		// a new article of the player's, its text unique, written from the timeline's write window
 		static string Write(Player player)
 		{
@@ -130,6 +154,15 @@ namespace ZenteDex.Tests
 				"^\\s*(RsUILayoutTimelineArticleSlot#\\d+): (\"[^\"]*\" ){3}\"" + Regex.Escape(text) + "\"", RegexOptions.Multiline);
 			Assert.True(slot.Success, text + " is not listed");
 			return slot.Groups[1].Value;
+		}
+
+		// the labels of the timeline's shares of the article whose text is this, from the fourth on (after the level, the
+		// title and the time)
+		static string[] Shares(string screen, string text)
+		{
+			return Regex.Matches(screen.Substring(screen.IndexOf("RsUIWindowTimelineMain:")),
+				"^\\s*RsUILayoutTimelineArticleSlot#\\d+: (?:\"[^\"]*\" ){3}(.*\"Look" + Regex.Escape(text) + "\" \"" + Regex.Escape(text) + "\".*)$", RegexOptions.Multiline)
+				.Select(m => m.Groups[1].Value).ToArray();
 		}
 
 		static string Post(string screen)

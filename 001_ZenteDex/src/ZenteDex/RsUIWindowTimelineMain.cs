@@ -322,6 +322,7 @@ namespace ZenteDex
         /// <param name="articles"></param>
         public void GetShareArticles(List<ZenteDex.Network.Article> articles)
         {
+            mArticles.Clear();
             List<string> _commonIds = new List<string>();
             foreach (var item in articles)
             {
@@ -888,7 +889,7 @@ namespace ZenteDex
 
         /// <summary>
         /// When a share post is deleted, the shared target loses one share. The new count is pushed
-        /// to the target's slot and to every share slot on screen. This does nothing if the deleted
+        /// to the target's slot and to every share slot of that target. This does nothing if the deleted
         /// post or its target is not loaded.
         /// </summary>
         public void UpdateRemoveShareArticle(string articleId)
@@ -916,7 +917,7 @@ namespace ZenteDex
                         if (tmpSlotData == null)
                             continue;
 
-                        if (tmpSlotData.mArticle.gameFeed != null && tmpSlotData.mArticle.gameFeed.type == (int)RsServerConstants.eArticleType.SHARE)
+                        if (tmpSlotData.mArticle.gameFeed != null && tmpSlotData.mArticle.gameFeed.type == (int)RsServerConstants.eArticleType.SHARE && tmpSlotData.mArticle.gameFeed.value1 == _targetArticle.articleId)
                         {
                             RsUILayoutTimelineArticleSlot _drawItem = item.GetDrawItem<RsUILayoutTimelineArticleSlot>();
                             if (_drawItem != null)
@@ -1037,16 +1038,19 @@ namespace ZenteDex
                 return;
 
             // Kept null through the switch so the paging slot does not request a page for the feed
-            // being hidden. AddLayoutItem puts the callback back when the reply is drawn.
+            // being hidden. AddLayoutItem puts the callback back when the reply is drawn, and an
+            // already-loaded feed gets it back below.
             ArticleScrollView.onLayoutEvent = null;
 
             VerticalGroupAll.Active = IsArticleAllShow;
             VerticalGroupAuthor.Active = !IsArticleAllShow;
 
-            // Both offsets restart at 0. A reload requests the first page again, and an
-            // already-loaded feed will page again from 0.
-            NextoffsetAll = 0;
-            NextoffsetAuthor = 0;
+            // An offset restarts at 0 only for a feed with nothing drawn. A reload requests the
+            // first page again, and an already-loaded feed keeps paging from where it stopped.
+            if (VerticalGroupAll.mChildRect.Count == 0)
+                NextoffsetAll = 0;
+            if (VerticalGroupAuthor.mChildRect.Count == 0)
+                NextoffsetAuthor = 0;
 
             ArticleScrollView.ClearStartPosition();
             ArticleScrollView.ApplyStartPosition();
@@ -1071,6 +1075,7 @@ namespace ZenteDex
             {
                 ArticleScrollView.RefreshScrollView();
                 GameContext.CDTimeline.Get.IsArticleEmpty = LayoutItemDatas.Count == 0 ? true : false;
+                ArticleScrollView.onLayoutEvent = OnLayoutEvent;
             }
 
 
