@@ -228,9 +228,8 @@ namespace Valrinor.SDK.Internal
                 }
                 catch (Exception e)
                 {
-                    // When an exceptionHandler is supplied, the exception is swallowed and that
-                    // handler is not invoked here; the result keeps whatever code and description
-                    // were already copied.
+                    // When an exceptionHandler is supplied, the result is marked as a client
+                    // exception and passed to that handler instead of being logged.
                     if (exceptionHandler == null)
                     {
                         result.code = NZResult.NZResultCode.ClientException;
@@ -241,6 +240,12 @@ namespace Valrinor.SDK.Internal
                         SendAPIErrorLog(uri, result);
 
                         Debug.LogException(e);
+                    }
+                    else
+                    {
+                        result.code = NZResult.NZResultCode.ClientException;
+                        result.description = uri + "\r\n" + e.Message;
+                        exceptionHandler(result);
                     }
                 }
 
@@ -309,6 +314,12 @@ namespace Valrinor.SDK.Internal
                         SendAPIErrorLog(uri, result);
 
                         Debug.LogException(e);
+                    }
+                    else
+                    {
+                        result.code = NZResult.NZResultCode.ClientException;
+                        result.description = uri + "\r\n" + e.Message;
+                        exceptionHandler(result);
                     }
                 }
 
