@@ -257,13 +257,14 @@ namespace Valrinor.SDK
                 if (IntegratedIDProvider.IsIntegrated(idpCode))
                 {
                     var future = new Future<NZResult>();
-                    // Unlike _Login, this replaces unityAccount before the provider login has
-                    // succeeded.
-                    unityAccount = IntegratedIDProvider.Create(idpCode);
-                    unityAccount.Login((result) =>
+                    // Unlike _Login, this replaces unityAccount as soon as the provider login has
+                    // succeeded, before the connect request returns.
+                    var accountCandidate = IntegratedIDProvider.Create(idpCode);
+                    accountCandidate.Login((result) =>
                     {
                         if (result)
                         {
+                            unityAccount = accountCandidate;
                             var account = new NZIdpAccount(new Dictionary<string, object>()
                             {
                                 { "idpCode", unityAccount.idpCode },
