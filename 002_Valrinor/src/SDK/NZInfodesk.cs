@@ -89,7 +89,7 @@ namespace Valrinor.SDK
             System.Collections.Generic.IEnumerable<object> iterableNotices = null;
             // Notices may arrive as a typed dictionary array or as a plain object array depending
             // on the source, and both are handled.
-            if(this[keyNotices].GetType() == typeof(Dictionary<string, object>[]))
+            if(this.GetValueOrDefault(keyNotices, (object)null) is Dictionary<string, object>[])
             {
                 iterableNotices = this.GetValueOrDefault(keyNotices, new Dictionary<string, object>[0]) as Dictionary<string, object>[];
             }
@@ -97,7 +97,7 @@ namespace Valrinor.SDK
             {
                 iterableNotices = this.GetValueOrDefault(keyNotices, new object[0]) as object[];
             }
-            foreach (var noticeObject in iterableNotices)
+            foreach (var noticeObject in iterableNotices ?? new object[0])
             {
                 // Each element must be a string-to-object dictionary or the cast throws.
                 notices.Add(new NZInfodeskNotice((Dictionary<string, object>)noticeObject));

@@ -181,7 +181,7 @@ namespace GalraLin.SDK
       // null.
       List<object> noticeList = this.GetValueOrDefault(keyNotices, new List<object>());
 
-      foreach (object notice in noticeList) {
+      foreach (object notice in noticeList ?? new List<object>()) {
         notices.Add(new NZInfodeskNotice((Dictionary<string, object>)notice));
       }
     }
