@@ -88,6 +88,7 @@ namespace Valrinor.SDK
                 {
                     var dic = new Dictionary<string, object>();
                     dic.Add("localPush", AsDictionary());
+                    dic.Add("fireSec", fireSec);
                     return dic;
                 }).Acquire(false).isSuccess;
         }
