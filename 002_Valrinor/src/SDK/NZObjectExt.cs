@@ -34,6 +34,11 @@ namespace Valrinor.SDK
                             return (TReturn)(object)Convert.ToInt32(val);
                         }
 
+                        if (val == null && default(TReturn) != null)
+                        {
+                            return defaultValue;
+                        }
+
                         return (TReturn)val;
                     }
                     catch (InvalidCastException)
@@ -54,7 +59,7 @@ namespace Valrinor.SDK
         {
             // The match ignores case. A missing key gives an empty string, which matches no enum
             // name, so the default is returned.
-            string enumValue = GetValueOrDefault(dictionary, key, string.Empty);
+            string enumValue = GetValueOrDefault(dictionary, key, string.Empty) ?? string.Empty;
             foreach (TReturn type in Enum.GetValues(typeof(TReturn)))
             {
                 if (type.ToString().ToLower() == enumValue.ToLower())
