@@ -92,10 +92,9 @@ namespace Valrinor.SDK
                         List<NZPromotion> list = new List<NZPromotion>();
 						// Logs the runtime type of the promotions payload to help match the cast
 						// below.
-						Base.NZDebug.Verbose (contents["promotions"].GetType().Name);
+						if (code == NZResult.NZResultCode.Success) Base.NZDebug.Verbose (contents["promotions"].GetType().Name);
 						// Promotions arrive as object[] here, unlike player lists, and the array
-						// is read before the code check, so a reply missing the key throws even on
-						// failure.
+						// is read only after the code check.
 						if (code == NZResult.NZResultCode.Success && ((object[])contents ["promotions"]).Length > 0) {
                             foreach (Dictionary<string, object> dic in (object[])contents ["promotions"]) {
                                 list.Add(new NZPromotion(dic));
