@@ -17,8 +17,8 @@ namespace Valrinor.SDK
                     {"pushOption", pushOption}
                 },
                 (code, description, contents) => {
-                    // Read without checking the code; a failed reply without "enable" throws
-                    // instead of returning false.
+                    // A failed reply without a boolean "enable" returns false.
+                    if (contents == null || !contents.ContainsKey("enable") || !(contents["enable"] is bool)) return false;
                     return (bool)contents["enable"];
                 }).Acquire().content;
         }
