@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net;
 using System.Text;
 using GalraLin.Common;
@@ -65,12 +66,14 @@ namespace GalraLin.Common
 					}
 
 					HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+					using (response)
+					{
 
-					// Assumes a declared Content-Length; a short stream leaves trailing zero bytes
+					// Without a declared Content-Length the whole stream is read; a short stream leaves trailing zero bytes
 					// in the decoded text.
-					byte[] bytes = new byte[response.ContentLength]; 
-
 					var responseStream = response.GetResponseStream();
+					byte[] bytes = response.ContentLength >= 0 ? new byte[response.ContentLength] : ReadToEnd(responseStream);
+
 					int offset = 0;
 					while (offset < bytes.Length)
 					{
@@ -86,6 +89,7 @@ namespace GalraLin.Common
 					{
 						callback(true, Encoding.UTF8.GetString(bytes));
 					} );
+					}
 				}
 				catch (Exception ex)
 				{
@@ -97,6 +101,20 @@ namespace GalraLin.Common
 					} );
 				}
 			} );
+		}
+
+		private static byte[] ReadToEnd ( Stream stream )
+		{
+			using (MemoryStream memoryStream = new MemoryStream())
+			{
+				byte[] buffer = new byte[4096];
+				int read;
+				while ((read = stream.Read(buffer, 0, buffer.Length)) > 0)
+				{
+					memoryStream.Write(buffer, 0, read);
+				}
+				return memoryStream.ToArray();
+			}
 		}
 	}
 }
