@@ -56,6 +56,24 @@ namespace GalraLin.Tests
         }
 
         [Fact]
+        public void GameServerRequestAfterTheSessionsClosedIsAnsweredWithATimeout()
+        {
+            Sdk.Login();
+            GalraLin.Internal.NZLifecycleListener.Notify(GalraLin.Internal.NZLifecycleEvent.Disable);	// closes the sessions, the game server's too
+            try
+            {
+                var (result, content) = Sdk.Call<(NZResult, Dictionary<string, object>)>(cb => NZGameServer.Request("myhome_game://v1/session/loginExtra",
+                    null, new Dictionary<string, object>(), 5000, (r, c) => cb((r, c))));
+                Assert.Equal(2001, result.code);
+            }
+            finally
+            {
+                GalraLin.Internal.NZLifecycleListener.Notify(GalraLin.Internal.NZLifecycleEvent.Enable);
+                Assert.Equal(200, Sdk.Call(cb => NZApplication.Resume(cb)).code);	// the sessions open again
+            }
+        }
+
+        [Fact]
         public void DeviceLoginRefusedByTheServerLeavesTheUserSignedOut()
         {
             if (NZAuth.isAuthorized)

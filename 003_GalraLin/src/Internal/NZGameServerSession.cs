@@ -142,8 +142,9 @@ namespace GalraLin.Internal
             {
                 NZCore.instance.asyncManager.RunAsync(() =>
                 {
-                    // Assumes Connect has run; session is null until then.
-                    if (session.IsOpen())
+                    // Before Connect (or after Disconnect) session is null; the request then waits
+                    // below like one on a closed session.
+                    if (session != null && session.IsOpen())
                     {
                         session.Send(request, callback);
                     }
@@ -163,7 +164,7 @@ namespace GalraLin.Internal
                                     return;
                                 }
 
-                                if (!session.IsOpen())
+                                if (session == null || !session.IsOpen())
                                 {
                                     NZCore.instance.RunOnMainThread(runnable);
                                 }
