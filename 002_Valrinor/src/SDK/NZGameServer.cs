@@ -130,14 +130,21 @@ namespace Valrinor.SDK
                     var message = (Dictionary<string, object>)contents["message"];
                     void callback(string t_uri, Dictionary<string, object> t_message)
                     {
-                        // Listeners run while the list lock is held. A listener must not register
-                        // or unregister listeners from inside the call, because changing the list
-                        // during foreach throws.
+                        // Listeners run on a copy of the list, so one may register or unregister
+                        // listeners from inside the call; one that throws is logged and the rest
+                        // still run.
                         NZLockGuard.Lock(messageListeners, () =>
                         {
-                            foreach (var messageListener in messageListeners)
+                            foreach (var messageListener in messageListeners.ToArray())
                             {
-                                messageListener(t_uri, t_message);
+                                try
+                                {
+                                    messageListener(t_uri, t_message);
+                                }
+                                catch (Exception e)
+                                {
+                                    NZDebug.Exception(e);
+                                }
                             }
                         });
                     }
@@ -204,9 +211,16 @@ namespace Valrinor.SDK
                     {
                         NZLockGuard.Lock(connectionListeners, () =>
                         {
-                            foreach (var connectionListener in connectionListeners)
+                            foreach (var connectionListener in connectionListeners.ToArray())
                             {
-                                connectionListener(t_state, t_result);
+                                try
+                                {
+                                    connectionListener(t_state, t_result);
+                                }
+                                catch (Exception e)
+                                {
+                                    NZDebug.Exception(e);
+                                }
                             }
                         });
                     }

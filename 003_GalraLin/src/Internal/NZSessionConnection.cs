@@ -269,9 +269,16 @@ namespace GalraLin.Internal
                             else if (isGameSession)
                             {
                                 NZDebug.Debug("GameServerMessage : " + uri);
-                                foreach (Action<string, Dictionary<string, object>> item in onlinePushListenerList)
+                                foreach (Action<string, Dictionary<string, object>> item in new List<Action<string, Dictionary<string, object>>>(onlinePushListenerList))
                                 {
-                                    item(uri, body);
+                                    try
+                                    {
+                                        item(uri, body);
+                                    }
+                                    catch (Exception e)
+                                    {
+                                        NZDebug.Exception(e);
+                                    }
                                 }
                             }
                         }
