@@ -124,13 +124,22 @@ namespace GalraLin.Internal
 		}
 
 		/// <summary>
-		/// CultureInfo throws for an LCID the runtime cannot resolve; nothing here catches it, so
-		/// construction would fail.
+		/// CultureInfo throws for an LCID the runtime cannot resolve; the current culture is used
+		/// in that case.
 		/// </summary>
 		private string GetLanguageCode()
 		{
 			int lcid = GetUserDefaultLCID();
-			CultureInfo ci = new CultureInfo(lcid);
+			CultureInfo ci;
+			try
+			{
+				ci = new CultureInfo(lcid);
+			}
+			catch (ArgumentException e)
+			{
+				NZDebug.Exception(e);
+				ci = CultureInfo.CurrentCulture;
+			}
 
 			return ci.TwoLetterISOLanguageName;
 		}
