@@ -36,7 +36,9 @@ namespace GalraLin.SDK
                     else
                     {
                         // Other types must match exactly. A mismatch logs and returns
-                        // defaultValue; a null value stored for a value type also ends here.
+                        // defaultValue; a null value stored for a value type also returns defaultValue.
+                        if (value == null && default(TReturn) != null)
+                            return defaultValue;
                         ret = (TReturn)value;
                     }
                     return ret;
@@ -63,7 +65,7 @@ namespace GalraLin.SDK
 
             foreach (TReturn m in Enum.GetValues(typeof(TReturn)))
             {
-                if (m.ToString().ToLower() == str.ToLower())
+                if (str != null && m.ToString().ToLower() == str.ToLower())
                     return m;
             }
 
