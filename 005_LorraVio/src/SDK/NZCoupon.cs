@@ -26,6 +26,7 @@ namespace LorraVio.SDK
 		{
 			public Action<bool> callback { get; set; }
 			private string code { get; set; }
+			private bool closed;
 
 			/// <summary>
 			/// Initialized so the text field never gets a null string.
@@ -37,6 +38,7 @@ namespace LorraVio.SDK
 
 			void Close()
 			{
+				closed = true;
 				UnityEngine.GameObject.Destroy(gameObject);
 			}
 
@@ -65,7 +67,7 @@ namespace LorraVio.SDK
 						GalraLin.SDK.NZCoupon.UseCoupon(thisCode, (result) =>{
 							// On failure the dialog stays open with no callback, leaving the user
 							// to retry or cancel.
-							if (result.isSuccess)
+							if (result.isSuccess && !closed)
 							{
 								callback(true);
 								Close();
