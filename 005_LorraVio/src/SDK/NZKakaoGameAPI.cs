@@ -57,11 +57,12 @@ namespace LorraVio.SDK
 		/// </summary>
 		void BuildSubitems()
 		{
-			this.chatInfoList = new List<NZKakaoChatInfo>();
-
 			// The cast reads the raw value before the property setter replaces it with typed
 			// objects.
-			foreach (Dictionary<string, object> item in (Dictionary<string, object>[])this[keyChatInfoList])
+			var rawItems = (Dictionary<string, object>[])this[keyChatInfoList];
+			this.chatInfoList = new List<NZKakaoChatInfo>();
+
+			foreach (Dictionary<string, object> item in rawItems)
 			{
 				this.chatInfoList.Add(new NZKakaoChatInfo(item));
 			}
@@ -127,9 +128,10 @@ namespace LorraVio.SDK
 		/// </summary>
 		void BuildSubitems()
 		{
+			var rawItems = (Dictionary<string, object>[])this[keyFriendInfoList];
 			this.friendInfoList = new List<NZKakaoFriendInfo>();
 
-			foreach (Dictionary<string, object> item in (Dictionary<string, object>[])this[keyFriendInfoList])
+			foreach (Dictionary<string, object> item in rawItems)
 			{
 				this.friendInfoList.Add(new NZKakaoFriendInfo(item));
 			}
