@@ -280,6 +280,29 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
+		public void Achievement_AClaimedOne_IsNotCountedAgainAfterLoggingBackIn()
+		{
+			GameHost other = new GameHost();	// a new user: its achievement 2 not claimed yet
+			try
+			{
+				ReachLevelTwo();
+				Do("click RsUIWindowAchievement Btn_GetReward");
+				Do("click RsUIWindowAchieveCompletePopup Close");
+				Assert.Equal("Achievement:", Line(Do("click RsUIWindowAchievement Close"), "Achievement:"));
+
+				ToLoginWindow();
+				Do("type RsUIWindowLoginMain InputName " + other.UserID);
+				Assert.Contains("[status Playing]", Do("click RsUIWindowLoginMain OnButton_LoginToLocal"));
+				Assert.Equal("Achievement:", Line(Do("show"), "Achievement:"));
+			}
+			finally
+			{
+				ToLoginWindow();
+				LogBackIn();
+			}
+		}
+
+		[Fact]
 		public void LevelUp_GivesTheLevelTablesCash_AndShowsTheResultWindow()
 		{
 			Console("ulv.1.5");
@@ -310,6 +333,25 @@ namespace ZenteDex.Tests
 			GameHost.Run(RsTutorialManager.GET.RequestRewardItem(1));
 			Assert.Equal(gold + 100, Server().Profile.Gold);
 			Assert.Equal(eRsGameStatus.Playing, GameHost.Status);
+		}
+
+		[Fact]
+		public void TutorialArrow_RemovedByName_CanBeShownAgainUnderThatName()
+		{
+			string name = "Arrow" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			RsTask_TutorialStep_Arrow show = new RsTask_TutorialStep_Arrow { ArrowName = name, ArrowTargetTile_X = 4, ArrowTargetTile_Y = 9 };
+			RsTask_TutorialStep_Arrow remove = new RsTask_TutorialStep_Arrow { ShowArrow = false, RemoveTargetName = name };
+
+			GameHost.Run(show._DoTask(null));	// the tutorial's arrow step, on the floor's tile (4,9)
+			UnityEngine.GameObject first = RsTutorialManager.GET.ArrowObjectList[name];
+			GameHost.Run(remove._DoTask(null));	// a later step removes it by its name
+			Assert.True(first == null);
+			Assert.False(RsTutorialManager.GET.ArrowObjectList.ContainsKey(name));
+
+			GameHost.Run(show._DoTask(null));	// and another shows it again
+			Assert.True(RsTutorialManager.GET.ArrowObjectList[name] != null);
+			RsTutorialManager.GET.ClearAllArrows();
+			Assert.Empty(RsTutorialManager.GET.ArrowObjectList);
 		}
 
 		[Fact]
