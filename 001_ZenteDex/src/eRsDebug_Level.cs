@@ -1,5 +1,5 @@
 /// <summary>
-/// RsDebug.2 logs a level only when it is above the current one.
+/// RsDebug.FlagsAndLevels logs a level only when it is above the current one.
 /// </summary>
 public enum eRsDebug_Level
 {
