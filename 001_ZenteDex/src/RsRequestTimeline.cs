@@ -552,7 +552,7 @@ public static partial class RsRequest
 		return eCommonResponse.PassThrough;
 	}
 
-	//#011752 : 본인의 방명록 알림을 요청한다.
+	//본인의 방명록 알림을 요청한다.
 	public static IEnumerator GetGuestBookActivity(int offset)
 	{
 

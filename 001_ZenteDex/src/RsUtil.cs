@@ -1632,7 +1632,7 @@ public static class RsUtil
             return;
         }
 
-        // #3993 농장에서 수확한 아이템들이 펫이나 기타 이펙트데이터를 가지고 있어
+        // 농장에서 수확한 아이템들이 펫이나 기타 이펙트데이터를 가지고 있어
         // 상점(루나)이나 요구사항에서 수확물이 펫으로 표시되는 문제 때문에 체크로직 수정
         if (dbcItemData.ItemType == Ref_ItemType.PLACEITEM)
         {	

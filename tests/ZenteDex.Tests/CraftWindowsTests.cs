@@ -8,7 +8,7 @@ using static ZenteDex.Tests.GameHost;
 namespace ZenteDex.Tests
 {
 	/// <summary>
-	/// The crafting, upgrade, zone, dye and dress room windows (issues 36 and 38), played from the room by typed lines: what
+	/// The crafting, upgrade, zone, dye and dress room windows, played from the room by typed lines: what
 	/// each window shows of what its script fills, and the controls that reach its handlers.
 	/// </summary>
 	public class CraftWindowsTests : IClassFixture<GameHost>

@@ -7,7 +7,7 @@ using static ZenteDex.Tests.GameHost;
 
 namespace ZenteDex.Tests
 {
-	/// <summary>What the shop, market and request windows show and the controls they hold (issues 36 and 38), as one signed-up local user.</summary>
+	/// <summary>What the shop, market and request windows show and the controls they hold, as one signed-up local user.</summary>
 	public class ShopWindowsTests : IClassFixture<GameHost>
 	{
 		readonly GameHost host;
