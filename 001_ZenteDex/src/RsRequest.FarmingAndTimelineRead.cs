@@ -202,7 +202,7 @@ public static partial class RsRequest
 			// not the order the player chose.
 			var enumerator = RsRequest.ReqFarmingSelectInfo.SelectEntityDic.GetEnumerator();
 			while(enumerator.MoveNext()){
-				var clientEntity = enumerator.Current.Value as RsRequestFarmingSelectEntity;
+				var clientEntity = enumerator.Current.Value;
 				var serverEntity = new SelectedFarmObject();
 
 				serverEntity.fieldObjectId = clientEntity.FieldObject_UniqueKey;

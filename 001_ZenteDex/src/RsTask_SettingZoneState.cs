@@ -45,8 +45,8 @@ public class RsTask_SettingZoneState : RsTask_Base
 
 			while (iter.MoveNext())
 			{
-				// Entries that are not a list of RsDBFieldObject are skipped without error.
-				var pairs = iter.Current.Value as List<RsDBFieldObject>;
+				// Entries whose list is null are skipped without error.
+				var pairs = iter.Current.Value;
 
 				if (null == pairs)
 				{

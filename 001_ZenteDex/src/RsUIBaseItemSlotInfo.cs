@@ -167,17 +167,17 @@ public class RsUIBaseItemSlotInfo : MonoBehaviour
             // depends on the user's calculated deco point for this item.
             if (temp >= 0)
             {
-                colorhtml = "#E66767FF";
+                colorhtml = RsNetConstants.SHOP_DECO_COLOR_BUY_POSSIBLE_PLUS;
             }
             else
             {	// 가구 설정 포텐셜
                 if (RsGlobalUserMgr.Get.MyData.GetCalculateDecoPoint(dbcItemData.ItemId) >= 0)				// 설정한 포텐셜이 음수냐?
                 {	// 아니면 파란색
-                    colorhtml = "#3580acFF";
+                    colorhtml = RsNetConstants.SHOP_DECO_COLOR_BUY_POSSIBLE_MINUS;
                 }
                 else
                 {	// 설정한 포텐셜이 있지만 음수면 회색
-                    colorhtml = "#B2A6A5FF";
+                    colorhtml = RsNetConstants.SHOP_COLOR_BUY_IMPOSSIBLE;
                 }
             }
 

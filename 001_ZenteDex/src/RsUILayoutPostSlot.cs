@@ -525,8 +525,8 @@ public class RsUILayoutPostSlot : RsUILayoutDrawItem
                                     var enumerator = BenefitRes.attachedBenefit.addingUserItemResult.resourceResult.changingMoneyInfoMap.GetEnumerator();
                                     while (enumerator.MoveNext())
                                     {
-                                        Ref_PriceType prickType = (Ref_PriceType)enumerator.Current.Key;
-                                        ChangingMoneyInfo moneyInfo = (ChangingMoneyInfo)enumerator.Current.Value;
+                                        Ref_PriceType prickType = enumerator.Current.Key;
+                                        ChangingMoneyInfo moneyInfo = enumerator.Current.Value;
                                         switch (moneyInfo.priceType)
                                         {
                                             case Ref_PriceType.GOLD:
@@ -548,7 +548,7 @@ public class RsUILayoutPostSlot : RsUILayoutDrawItem
                                     var enumerator = BenefitRes.additionalUserStackItem.GetEnumerator();
                                     while (enumerator.MoveNext())
                                     {
-                                        UserStackItem temp = enumerator.Current.Value as UserStackItem;
+                                        UserStackItem temp = enumerator.Current.Value;
                                         RsUIPanelResultObjMgr.Get.AddItem(temp.itemId, temp.count, ref flyAni, false, vStart);
                                     }
                                 }
@@ -557,7 +557,7 @@ public class RsUILayoutPostSlot : RsUILayoutDrawItem
                                     var enumerator = BenefitRes.additionalUserDressroomItem.GetEnumerator();
                                     while (enumerator.MoveNext())
                                     {
-                                        UserDressroomItem temp = enumerator.Current.Value as UserDressroomItem;
+                                        UserDressroomItem temp = enumerator.Current.Value;
                                         RsUIPanelResultObjMgr.Get.AddItem(temp.itemId, 1, ref flyAni, false, vStart);
                                     }
                                 }

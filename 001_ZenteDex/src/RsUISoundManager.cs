@@ -17,7 +17,7 @@ public class RsUISoundManager : RsMonoSingleton
             if (m_Instance == null && m_IsAllowMake)
             {
                 GameObject prefab = Resources.Load("Singleton/RsUISoundManager") as GameObject;
-                GameObject go = (prefab != null) ? (GameObject)Instantiate(prefab) : new GameObject("RsUISoundManager");
+                GameObject go = (prefab != null) ? Instantiate(prefab) : new GameObject("RsUISoundManager");
 
                 m_Instance = go.GetComponent<RsUISoundManager>();
                 if (m_Instance == null)

@@ -17,7 +17,7 @@ public class RsUITweenAnimManager : RsMonoSingleton
             if (m_Instance == null && m_IsAllowMake)
             {
                 GameObject prefab = Resources.Load("Singleton/RsUITweenAnimManager") as GameObject;
-                GameObject go = (prefab != null) ? (GameObject)Instantiate(prefab) : new GameObject("RsUITweenAnimManager");
+                GameObject go = (prefab != null) ? Instantiate(prefab) : new GameObject("RsUITweenAnimManager");
 
                 m_Instance = go.GetComponent<RsUITweenAnimManager>();
                 if (m_Instance == null)

@@ -24,7 +24,7 @@ namespace ZenteDex.Tests
 			try
 			{
 				Player player = ValrinorLoginTests.LogIn("OnButton_LoginGuest");
-				string cache = Path.Combine(UnityEngine.Application.persistentDataPath, "CashingImages");
+				string cache = Path.Combine(UnityEngine.Application.persistentDataPath, Constants.FOLDER_IMAGECASHING);
 				string[] cached = Directory.Exists(cache) ? Directory.GetFiles(cache, "*.jpg") : new string[0];
 				player.Execute("click RsUIWindowRoomTop Profile");
 				player.Execute("click RsUIWindowPopupProfile Photo1");

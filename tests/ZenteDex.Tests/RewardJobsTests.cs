@@ -107,10 +107,10 @@ namespace ZenteDex.Tests
 			Assert.Equal(mails, Server().PostBox.PostDict.Count);
 
 			Assert.Contains("RsUIWindowLoginBonusWeekly:", Console(".loginbonus.nextday"));
-			Assert.Equal((day + 1) % 7, Me.LoginBonus.dayNum);
+			Assert.Equal((day + 1) % CDLoginBonus.MaxDayCount, Me.LoginBonus.dayNum);
 			RsDBUser server = Server();
 			Assert.Equal(mails + 1, server.PostBox.PostDict.Count);
-			Assert.Contains(server.PostBox.PostDict.Values, p => p.MailBoxType == Ref_MailBox.Mailbox_DailyReward && p.Post_DailyRewardDay == (day + 1) % 7 + 1);
+			Assert.Contains(server.PostBox.PostDict.Values, p => p.MailBoxType == Ref_MailBox.Mailbox_DailyReward && p.Post_DailyRewardDay == (day + 1) % CDLoginBonus.MaxDayCount + 1);
 			Do("click RsUIWindowLoginBonusWeekly CloseWindow");
 			Back();
 			Assert.Equal(mails + 1, Count(Do("click RsUIWindowMainMenu Postbox"), "RsUILayoutPostSlot#"));

@@ -10,7 +10,7 @@ public static class NGUITools
 {
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
-        GameObject go = UnityEngine.Object.Instantiate(prefab) as GameObject;
+        GameObject go = UnityEngine.Object.Instantiate(prefab);
         if (go != null && parent != null)
         {
             go.transform.parent = parent.transform;

@@ -35,7 +35,7 @@ namespace PathologicalGames
             }
             else
             {
-                inst = ((GameObject)Instantiate(prefab.gameObject)).transform;
+                inst = Instantiate(prefab.gameObject).transform;
                 inst.name = prefab.name;
                 prefabOf[inst] = prefab;
             }
