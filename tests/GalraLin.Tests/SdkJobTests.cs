@@ -85,14 +85,14 @@ namespace GalraLin.Tests
 
             Assert.Equal(200, Sdk.Call(cb => NZLeaderboard.SaveRankingProperty("nick", "kim", cb)).code);
             Assert.Equal(200, Sdk.Call(cb => NZLeaderboard.ReportScore("weekly", 700, cb)).code);
-            var (r1, mine) = Sdk.Call<(NZResult, NZLeaderboard.NZMyRankingResponse)>(cb => NZLeaderboard.LoadMyRanking("weekly", (r, m) => cb((r, m))));
-            var (r2, top) = Sdk.Call<(NZResult, NZLeaderboard.NZRankingResponse)>(cb => NZLeaderboard.LoadRankings("weekly", 1, 10, (r, m) => cb((r, m))));
+            var (myRankResult, mine) = Sdk.Call<(NZResult, NZLeaderboard.NZMyRankingResponse)>(cb => NZLeaderboard.LoadMyRanking("weekly", (r, m) => cb((r, m))));
+            var (rankingsResult, top) = Sdk.Call<(NZResult, NZLeaderboard.NZRankingResponse)>(cb => NZLeaderboard.LoadRankings("weekly", 1, 10, (r, m) => cb((r, m))));
 
-            Assert.Equal(200, r1.code);
+            Assert.Equal(200, myRankResult.code);
             Assert.Equal(1, mine.rankingInfo.ranking);
             Assert.Equal(700, mine.rankingInfo.score);
             Assert.Equal(1, mine.seasonSeq);
-            Assert.Equal(200, r2.code);
+            Assert.Equal(200, rankingsResult.code);
             Assert.Equal(me, top.rankingInfos[0].playerId);
             Assert.Equal("kim", top.rankingInfos[0].rankingProperties["nick"]);
         }
@@ -129,10 +129,10 @@ namespace GalraLin.Tests
             Assert.Equal(200, Sdk.Call(cb => spring.Apply(cb)).code);
             Assert.Equal(7, (int)Sdk.Server.Received.Last(r => r.Key == "promotion://v2/applyPromotion").Value["seq"]);
 
-            var (r2, ending) = Sdk.Call<(NZResult, NZPromotion)>(cb => NZPromotion.LoadEndingPromotion((r, p) => cb((r, p))));
+            var (_, ending) = Sdk.Call<(NZResult, NZPromotion)>(cb => NZPromotion.LoadEndingPromotion((r, p) => cb((r, p))));
             Assert.Equal("bye", ending.name);
-            var (r3, none) = Sdk.Call<(NZResult, List<NZPromotion>)>(cb => NZPromotion.LoadPromotions(NZPromotion.NZPromotionType.Ending, (r, l) => cb((r, l))));
-            Assert.Equal(NZResult.NZResultCode.InvalidParameter, r3.code);
+            var (endingListResult, _) = Sdk.Call<(NZResult, List<NZPromotion>)>(cb => NZPromotion.LoadPromotions(NZPromotion.NZPromotionType.Ending, (r, l) => cb((r, l))));
+            Assert.Equal(NZResult.NZResultCode.InvalidParameter, endingListResult.code);
         }
 
         [Fact]
@@ -144,11 +144,11 @@ namespace GalraLin.Tests
                 Sdk.Server.Deliver(me, title, "gift");
             var all = NZMessage.NZMessageState.Unread | NZMessage.NZMessageState.Read;
 
-            var (r1, page1) = Sdk.Call<(NZResult, NZMessage.NZMessageResponse)>(cb => NZMessage.LoadMessages(null, all, NZMessage.PageKeyInit, 2, (r, m) => cb((r, m))));
-            Assert.Equal(200, r1.code);
+            var (firstPageResult, page1) = Sdk.Call<(NZResult, NZMessage.NZMessageResponse)>(cb => NZMessage.LoadMessages(null, all, NZMessage.PageKeyInit, 2, (r, m) => cb((r, m))));
+            Assert.Equal(200, firstPageResult.code);
             Assert.Equal(new[] { "c", "b" }, page1.messages.Select(m => m.title));
             Assert.Equal(3, page1.totalCount);
-            var (r2, page2) = Sdk.Call<(NZResult, NZMessage.NZMessageResponse)>(cb => NZMessage.LoadMessages(null, all, page1.nextPageKey, 2, (r, m) => cb((r, m))));
+            var (_, page2) = Sdk.Call<(NZResult, NZMessage.NZMessageResponse)>(cb => NZMessage.LoadMessages(null, all, page1.nextPageKey, 2, (r, m) => cb((r, m))));
             Assert.Equal("a", Assert.Single(page2.messages).title);
             Assert.Equal(NZMessage.PageKeyEnd, page2.nextPageKey);
 
@@ -157,7 +157,7 @@ namespace GalraLin.Tests
             Assert.Equal(1, Sdk.Call<int>(cb => NZMessage.LoadUnreadMessageCount("", (r, n) => cb(n))));
 
             Assert.Equal(200, Sdk.Call(cb => NZMessage.DeleteMessages(page2.messages, cb)).code);
-            var (r3, after) = Sdk.Call<(NZResult, NZMessage.NZMessageResponse)>(cb => NZMessage.LoadMessages(null, all, NZMessage.PageKeyInit, 10, (r, m) => cb((r, m))));
+            var (_, after) = Sdk.Call<(NZResult, NZMessage.NZMessageResponse)>(cb => NZMessage.LoadMessages(null, all, NZMessage.PageKeyInit, 10, (r, m) => cb((r, m))));
             Assert.Equal(new[] { "c", "b" }, after.messages.Select(m => m.title));
         }
 
