@@ -1,266 +1,226 @@
-using System;
-using EZData;
 using ZenteDex.GameData;
 using ZenteDex.Network;
-using ZenteDex.GameContext;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
 
 namespace ZenteDex.GameContext
 {
-	/// <summary>
-	/// Details of a received login bonus reward for display; all fields are read-only after
-	/// construction.
-	/// </summary>
-	public class CDLoginBonusRewardResult
-	{
-		private Ref_RewardType 	m_type			= Ref_RewardType.NONE;
-		private Int32 			m_day			= 0;
-		private Int32 			m_itemID		= 0;
-		private Int32 			m_amount		= 0;
-		private Int32 			m_npcID			= 0;
-		private String 			m_desc			= null;
-		private String 			m_message		= null;
+    /// <summary>
+    /// Holds the weekly login reward state: the current day index, whether today's reward was
+    /// taken, the reward list for the week and the result shown for today.
+    /// </summary>
+    public class CDLoginBonus : EZData.Context
+    {
+        public const int MaxDayCount = 7;
 
-		// daily login bonus
-		public CDLoginBonusRewardResult(Int32 day, Int32 id, Int32 amount, String desc)
-		{
-			m_day		= day;
-			m_itemID	= id;
-			m_amount	= amount;
-			m_npcID		= 0;
-			m_desc		= desc;
+        /// <summary>
+        /// Starts at -1 so no reward index matches until a server response sets the day.
+        /// </summary>
+        private SafeInt m_dayNum = new SafeInt(-1);
+        private SafeBoolean m_hasReceived = new SafeBoolean();
+        /// <summary>
+        /// Set outside this class; the room-mode callback reads it and clears it once it queues the
+        /// reward task.
+        /// </summary>
+        private SafeBoolean m_dailyReset = new SafeBoolean(false);
 
-			// The type is derived from the item id; an item table name, when found, replaces desc.
-			m_type = RsUtil.GetRewardTypeByItemID(id);
-			m_message = RsString.Get(Ref_UIString.Dsc_LoginBonus_Postbox);
+        private bool m_isShowLoginBonusWindow;
 
-			if(m_itemID != 0)
-			{
-				DBC_ItemData dbcData = DBC_ItemData.GetData(m_itemID);
+        private List<CDLoginBonusRewardInfo> m_RewardList = new List<CDLoginBonusRewardInfo>();
+        public List<CDLoginBonusRewardInfo> rewardList { get { return m_RewardList; } }
 
-				if(dbcData != null)
-				{
-					m_desc = dbcData.Name;
+        private CDLoginBonusRewardResult m_RewardResult;
+        /// <summary>
+        /// Null until a response has a reward entry whose index equals dayNum; callers get null
+        /// plus a logged error in that case.
+        /// </summary>
+        public CDLoginBonusRewardResult curResult
+        {
+            get
+            {
+                if (null == m_RewardResult) RsDebug.LogError("CDLoginBonusInfo.curResult Empty..!!");
+                return m_RewardResult;
+            }
+        }
 
-					if(m_type == Ref_RewardType.GOODFEELING)
-					{
-						// For good-feeling items the target NPC comes from the item table; it
-						// stays 0 if the item row is missing.
-						m_npcID = dbcData.GFTargetNpcId;
-					}
-				}
-			}
-		}
+        public int dayNum
+        {
+            get { return m_dayNum.Get(); }
+            set { m_dayNum.Set(value); }
+        }
 
-		// daily login bonus
-		public CDLoginBonusRewardResult(RES_LOGINBONUS res, DBC_DailyReward dbcdata)
-		{
-			// Table days are 1-based; stored 0-based.
-			m_day		= dbcdata.DailyRewDay - 1;
-			m_type		= dbcdata.RewType;
-			m_desc		= dbcdata.RewDesc;
-			m_npcID		= res.m_NpcID;
-			m_itemID	= res.m_ItemID;
-			m_amount	= res.m_ItemAmount;
-			m_message	= RsString.Get(Ref_UIString.Dsc_LoginBonus_Postbox);
+        public bool hasReceived
+        {
+            get { return 0 != m_hasReceived.Get(); }
+            set { m_hasReceived.Set(value); }
+        }
 
-			if(m_itemID != 0)
-			{
-				DBC_ItemData dbcData = DBC_ItemData.GetData(m_itemID);
+        public bool dailyReset
+        {
+            get { return 0 != m_dailyReset.Get(); }
+            set { m_dailyReset.Set(value); }
+        }
 
-				if(dbcData != null)
-				{
-					m_desc = dbcData.Name;
-				}
-			}
-		}
+        public bool isShowLoginBonusWindow
+        {
+            get { return m_isShowLoginBonusWindow; }
+            set { m_isShowLoginBonusWindow = value; }
+        }
 
-		// daily login bonus
-		public CDLoginBonusRewardResult(Int32 itemid, Int32 amount, String desc, String message)
-		{
-			// Day -1 marks a reward not tied to a daily slot.
-			m_day		= -1;
-			m_type		= Ref_RewardType.ITEM;
-			m_npcID		= 0;
-			m_itemID	= itemid;
-			m_amount	= amount;
-			m_desc		= desc;
-			m_message	= message;
-		}
 
-		public Ref_RewardType rewardType
-		{
-			get { return m_type; }
-		}
 
-		public Int32 rewardDay
-		{
-			get { return m_day; }
-		}
 
-		public Int32 itemID
-		{
-			get { return m_itemID; }
-		}
+        /// <summary>
+        /// Builds the week from the local reward table and the server response, then opens the
+        /// window when a reward is still pending.
+        /// </summary>
+        public void SetByClient(RES_LOGINBONUS res)
+        {
+            dayNum = res.m_Day;
+            // The server flag is inverted here: a pending reward means not yet received.
+            hasReceived = !res.m_HasReward;
 
-		public Int32 itemAmount
-		{
-			get { return m_amount; }
-		}
+            m_RewardList.Clear();
 
-		public Int32 npcID
-		{
-			get { return m_npcID; }
-		}
+            var dbcList = DBC_DailyReward.GetAll();
+            if (dbcList != null)
+            {
+                // 보상 순서대로 정렬
+                dbcList.Sort((DBC_DailyReward lhs, DBC_DailyReward rhs) => { return lhs.DailyRewDay.CompareTo(rhs.DailyRewDay); });
 
-		public String desc
-		{
-			get { return m_desc; }
-		}
+                for (int i = 0; i < dbcList.Count; ++i)
+                {
+                    // Caps the list at MaxDayCount, so rows after the seventh are dropped and can
+                    // never match dayNum.
+                    if (MaxDayCount <= m_RewardList.Count) break;   // DailyReward 리스트가 7이 넘으면 에러임.
 
-		public String message
-		{
-			get { return m_message; }
-		}
-	}
+                    m_RewardList.Add(new CDLoginBonusRewardInfo(dbcList[i]));
 
-	/// <summary>
-	/// One slot of the daily reward calendar; isRandom marks slots whose concrete reward is not
-	/// fixed in advance, leaving itemID and amount at 0.
-	/// </summary>
-	public class CDLoginBonusRewardInfo
-	{
-		private Ref_RewardType 	m_type			= Ref_RewardType.NONE;
-		private Int32 			m_day			= 0;
-		private Int32 			m_itemID		= 0;
-		private Int32 			m_amount		= 0;
-		private Int32 			m_targetNpcID	= 0;
-		private Int32 			m_senderNpcID	= 0;
-		private Boolean			m_isRandom		= false;
-		private String 			m_icon			= null;
-		
-		public CDLoginBonusRewardInfo(DBC_DailyReward dbcdata)
-		{
-			m_day				= dbcdata.DailyRewDay - 1;
-			m_icon				= dbcdata.IconId;
-			m_type				= dbcdata.RewType;
-			m_senderNpcID		= dbcdata.NpcId;
-			m_targetNpcID		= 0;
-			m_itemID			= 0;
-			m_amount			= 0;
+                    // dayNum is compared with the position in the sorted list, not with
+                    // DailyRewDay, so the table must be sorted and dense for the right row to
+                    // match.
+                    if (dayNum == i)
+                    {
+                        m_RewardResult = new CDLoginBonusRewardResult(res, dbcList[i]);
+                    }
+                }
+            }
+            else RsDebug.LogError("CDLoginBonus::Init DBC_DailyReward Load Error..!!");
 
-			if(m_type == Ref_RewardType.GOODFEELING)
-			{
-				// Exactly one candidate makes the reward fixed; zero or several candidates are
-				// treated as random.
-				if(dbcdata.RewGfNpcIdArray.Length == 1)
-				{
-					m_isRandom		= false;
-					m_targetNpcID	= dbcdata.RewGfNpcIdArray[0];
-					m_amount		= dbcdata.RewGfValueArray[0];
-				}
-				else
-				{
-					m_isRandom		= true;
-				}
-			}
-			else if(m_type == Ref_RewardType.ITEM)
-			{
-				if(dbcdata.RewItemIdArray.Length == 1)
-				{
-					m_isRandom		= false;
-					m_itemID		= dbcdata.RewItemIdArray[0];
-					m_amount		= dbcdata.RewItemCntArray[0];
-				}
-				else
-				{
-					m_isRandom		= true;
-				}
-			}
-			else 
-			{
-				m_isRandom			= false;
-				// Status-type rewards carry only an amount, with no item or target NPC.
-				m_amount			= dbcdata.RewStatusValue;
-			}
-		}
+            // Each call adds the handler to the event again; repeated calls make it fire more than
+            // once per event.
+            SetEventCallback();
 
-		public CDLoginBonusRewardInfo(Int32 day, PromotionReward data)
-		{
-			m_day				= day;
-			m_icon				= data.imageUrl;
-			m_senderNpcID		= 0;
-			m_targetNpcID		= 0;
+            if (false == hasReceived && null != RsUIMode.WindowLoginBonusWeekly)
+            {
+                RsUIMode.WindowLoginBonusWeekly.ShowLoginBonus(true);
+            }
 
-			if(String.IsNullOrEmpty(data.senderId) == false)
-			{
-				// senderId must be numeric; Convert.ToInt32 throws on other text.
-				m_senderNpcID	= Convert.ToInt32(data.senderId);
-			}
+        }
 
-			// Item id 0 means no fixed item, so the slot shows as random.
-			if(data.rewardItemId != 0)
-			{
-				m_isRandom		= false;
-				m_type			= RsUtil.GetRewardTypeByItemID(data.rewardItemId);
-				m_itemID		= data.rewardItemId;
-				m_amount		= data.rewardAmount;
+        /// <summary>
+        /// Same as SetByClient but built from the promotion response; the result is cleared first
+        /// so an old day's result never survives.
+        /// </summary>
+        public void SetByValrinor(CheckInGamePromotionRes res)
+        {
+            m_RewardResult = null;
 
-				if(m_type == Ref_RewardType.GOODFEELING)
-				{
-					DBC_ItemData item = DBC_ItemData.GetData(data.rewardItemId);
+            m_RewardList.Clear();
 
-					if(item != null)
-					{
-						m_targetNpcID = item.GFTargetNpcId;
-					}
-				}
-			}
-			else
-			{
-				m_isRandom		= true;
-				m_itemID		= 0;
-				m_amount		= 0;
-			}
-		}
+            UserPromotionHistory userReward = null;
+            foreach (UserPromotionHistory reward in res.rewards)
+            {
+                // Only "daily" entries count; if several appear, the last one sets dayNum and the
+                // reward used.
+                if ("daily" == reward.promotionType)
+                {
+                    var jd = LitJson.JsonMapper.ToObject(reward.resultText);
 
-		public Ref_RewardType rewardType
-		{
-			get { return m_type; }
-		}
+                    // resultText must be JSON with a dailyLoopCount field; a missing field or
+                    // non-numeric value throws here.
+                    dayNum = Convert.ToInt32(jd["dailyLoopCount"].ToString());  // 서버내 현재 적용 Index
+                    userReward = reward;
+                }
+            }
 
-		public Int32 rewardDay
-		{
-			get { return m_day; }
-		}
+            if(null != userReward)
+            {
+                // A daily entry in the response means today's reward is granted and not yet shown.
+                hasReceived = false;
+                for ( int i =0; i < res.dailyRewardMaster.Count; i++ )
+                {
+                    PromotionReward pr = res.dailyRewardMaster[i];
 
-		public Int32 itemID
-		{
-			get { return m_itemID; }
-		}
+                    m_RewardList.Add(new CDLoginBonusRewardInfo(i, pr));
 
-		public Int32 itemAmount
-		{
-			get { return m_amount; }
-		}
+                    if (i==dayNum)
+                    {
+                        int rewardItemId = userReward.rewardItemId;
+                        int rewardAmount = userReward.rewardAmount;
+                        // Languages other than Korean, English and Japanese keep an empty reward
+                        // name.
+                        string rewardName = string.Empty;
+                        if( RsLanguage.eDefine._Kor == RsLanguage.CurrentLanguage)
+                        {
+                            rewardName = pr.title_kor;
+                        }
+                        else if(RsLanguage.eDefine._Eng == RsLanguage.CurrentLanguage)
+                        {
+                            rewardName = pr.title_eng;
+                        }
+                        else if(RsLanguage.eDefine._Jpn == RsLanguage.CurrentLanguage)
+                        {
+                            rewardName = pr.title_jpn;
+                        }
+                        m_RewardResult = new CDLoginBonusRewardResult(dayNum, rewardItemId, rewardAmount, rewardName);
+                    }
+                }                
+            }
+            else
+            {
+                // No daily entry means nothing to show, so the window stays closed.
+                hasReceived = true;
+            }
 
-		public Int32 targetNpcID
-		{
-			get { return m_targetNpcID; }
-		}
-		
-		public Int32 senderNpcID
-		{
-			get { return m_senderNpcID; }
-		}
+            SetEventCallback();
 
-		public String iconID
-		{
-			get { return m_icon; }
-		}
+            if (false == hasReceived && null != RsUIMode.WindowLoginBonusWeekly)
+            {
+                RsUIMode.WindowLoginBonusWeekly.ShowLoginBonus(true);
+            }
 
-		public Boolean isRandom
-		{
-			get { return m_isRandom; }
-		}
-	}
+        }
+
+        public void SetEventCallback()
+        {
+            RsUIGlobalWindowMgr.OnEvent_ShowHideBatchProcessingAfter += OnEvent_ShowHideBatchProcessingAfter;
+        }
+
+        /// <summary>
+        /// Queues the login reward task on entering the room, only after a daily reset, a finished
+        /// main-room tutorial and while playing.
+        /// </summary>
+        private void OnEvent_ShowHideBatchProcessingAfter(string keyName, RsUIModeArgs batchEventArgs)
+        {
+            if (null == batchEventArgs) return;
+
+            if (eRsUIMode.Room == batchEventArgs.CurrentMode)
+            {
+                // 새로운날로 바뀌거나
+                if (false == dailyReset) return;
+                // 튜토리얼 끝나거나
+                if (false == RsGlobalUserMgr.Get.MyData.Tutorial.isTutorialComplete_MainRoom) return;
+                // 로그인 직후가 아니면..
+                if (eRsGameStatus.Playing != RsGlobalGameStatusMgr.Get.CurrentStatus) return;
+                // Cleared before queuing so later mode changes on the same day do not queue it
+                // again.
+                dailyReset = false;
+                RsTask.Get.AddTaskAtNext(new RsTask_LoginBonus());
+            }
+
+        }
+    }
+
 }
