@@ -267,8 +267,7 @@ public class RsUILayoutAchieveMainSlot : RsUILayoutDrawItem
 		else
 		{
 			this.Label_TimeInfo.color = this.ColorTimeAlarm;
-			// The countdown measures against server UTC, while this static label uses local time,
-			// so the two can differ.
+			// The countdown measures against server UTC, so the local end time is handed on in UTC.
 			base.StartCoroutine(this.UpdateExpireTime(dateTime.ToUniversalTime()));
 		}
 		this.SetReward(info);
