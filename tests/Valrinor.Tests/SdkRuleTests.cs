@@ -36,6 +36,14 @@ namespace Valrinor.Tests
         });
 
         [Fact]
+        public void ATaskThatThrowsStillCompletesItsFutureAsClientException() => Sdk.Run(() =>
+        {
+            var future = Valrinor.SDK.Internal.Async.RunAsync<int>((Func<NZResult<int>>)(() => throw new InvalidOperationException("no reply")));
+
+            Assert.Equal(NZResult.NZResultCode.ClientException, Sdk.Blocking(() => future.Acquire()).code);
+        });
+
+        [Fact]
         public void EditorRouteStartsFromTheShippedPresets() => Sdk.Run(() =>
         {
             Sdk.UseDummy();

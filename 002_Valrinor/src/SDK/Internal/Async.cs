@@ -161,6 +161,12 @@ namespace Valrinor.SDK.Internal
                 {
                     result = task();
                 }
+                catch (Exception e)
+                {
+                    // A throwing task still completes the Future, so a waiting Acquire returns.
+                    ft.Produce(new NZResult<T>(NZResult.NZResultCode.ClientException, e.ToString()));
+                    throw;
+                }
                 finally
                 {
                     TestEnv.SafeRelease();
@@ -191,6 +197,11 @@ namespace Valrinor.SDK.Internal
                 {
                     result = task();
                 }
+                catch (Exception e)
+                {
+                    ft.Produce(new NZResult(NZResult.NZResultCode.ClientException, e.ToString()));
+                    throw;
+                }
                 finally
                 {
                     TestEnv.SafeRelease();
@@ -215,7 +226,16 @@ namespace Valrinor.SDK.Internal
 
             NZApplication.asyncManager.RunAsync(() =>
             {
-                var result = task();
+                T result;
+                try
+                {
+                    result = task();
+                }
+                catch
+                {
+                    ft.Produce(default(T));
+                    throw;
+                }
                 ft.Produce(result);
             });
 
@@ -235,9 +255,17 @@ namespace Valrinor.SDK.Internal
 
             NZApplication.asyncManager.RunAsync(() =>
             {
-                task();
+                try
+                {
+                    task();
+                }
+                catch
+                {
+                    ft.Produce(null);
+                    throw;
+                }
                 // A plain Action has no result, so a fresh object is produced only to signal
-                // completion.
+                // completion; a throwing task produces null instead.
                 ft.Produce(new object());
             });
 
