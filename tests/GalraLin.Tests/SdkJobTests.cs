@@ -162,6 +162,26 @@ namespace GalraLin.Tests
         }
 
         [Fact]
+        public void MessagesTheServerDidNotDeleteKeepTheirState()
+        {
+            Sdk.Login();
+            Sdk.Server.Deliver(NZLocalPlayer.currentPlayer.playerId, "kept", "gift");
+            var (_, page) = Sdk.Call<(NZResult, NZMessage.NZMessageResponse)>(cb => NZMessage.LoadMessages(null, NZMessage.NZMessageState.Unread, NZMessage.PageKeyInit, 1, (r, m) => cb((r, m))));
+            NZApplication.SetConfiguration(new Dictionary<string, object> { { "appSecret", "wrong" } });
+            try
+            {
+                Sdk.Server.DropSessions();	// the delete signs in again, and the server refuses the app
+                Assert.False(Sdk.Call(cb => NZMessage.DeleteMessages(page.messages, cb)).isSuccess);
+                Assert.Equal(NZMessage.NZMessageState.Unread, page.messages[0].state);
+            }
+            finally
+            {
+                NZApplication.SetConfiguration(new Dictionary<string, object> { { "appSecret", "test-secret" } });
+                Assert.Equal(200, Sdk.Call(cb => NZApplication.Resume(cb)).code);	// signs the session in again
+            }
+        }
+
+        [Fact]
         public void LogsReachTheServerWithThePlayer()
         {
             Sdk.Login();

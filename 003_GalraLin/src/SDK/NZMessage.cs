@@ -359,15 +359,13 @@ namespace GalraLin.SDK
             {
                 try
                 {
-                    // Runs before the success check, so the local objects are marked Deleted even
-                    // when the server call fails.
-                    foreach (NZMessage msg in messages)
-                    {
-                        msg.state = NZMessageState.Deleted;
-                    }
-
                     if (result.isSuccess)
                     {
+                        foreach (NZMessage msg in messages)
+                        {
+                            msg.state = NZMessageState.Deleted;
+                        }
+
                         NZDebug.Debug(string.Format("NZMessage::DeleteMessages result : {0}", result.ToString()));
                     }
                     else
