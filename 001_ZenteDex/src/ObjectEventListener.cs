@@ -5,8 +5,9 @@ public class ObjectEventListener : ObjectBase
 	public tk2dBaseSprite	m_SpriteObject = null;
 
 
-	void Awake()
+	protected override void Awake()
 	{
+		base.Awake();
 		// An inspector-assigned sprite wins; otherwise this GameObject must carry one before the
 		// handlers are attached.
 		if(null == m_SpriteObject)

@@ -110,6 +110,17 @@ namespace ZenteDex.Tests
 			Assert.Equal(RsTaskGroup.eState.None, group.CurrentState);
 		}
 
+		[Fact]
+		public void ObjectEventListener_Awake_RunsTheObjectBaseAwakeToo()
+		{
+			GameHost.ToLoginWindow();
+			GameObject go = new GameObject("Listener");
+			go.AddComponent<tk2dSprite>();
+			ObjectEventListener listener = go.AddComponent<ObjectEventListener>();	// Awake on being added
+			Assert.Same(go.transform, listener.m_ObjectTransform);	// set by ObjectBase's Awake
+			UnityEngine.Object.DestroyImmediate(go);
+		}
+
 		static System.Collections.IEnumerator Frames(int count, Action done)
 		{
 			for (int i = 0; i < count; i++)
