@@ -113,7 +113,7 @@ public class RsImageUrlLoadInfo
 
     /// <summary>
     /// The event is cleared after firing, so each callback runs at most once. On failure, callbacks
-    /// are not invoked and the loader dictionary is kept.
+    /// receive null and the loader dictionary is kept.
     /// </summary>
     public void OnSettingTexture(Texture2D tex)
     {
@@ -156,6 +156,11 @@ public class RsImageUrlLoadInfo
                     continue;
 
                 loader.SetProfileTexture(null, true);
+            }
+            if (OnEvent_LoadFinish != null)
+            {
+                OnEvent_LoadFinish(null);
+                OnEvent_LoadFinish = null;
             }
         }
 

@@ -47,6 +47,21 @@ namespace ZenteDex.Tests
 			}
 		}
 
+		[Fact]
+		public void UrlImage_WhoseDownloadFails_AnswersWithNullTheCallbackThatWaitedOnIt()
+		{
+			string url = new Uri(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png")).AbsoluteUri;	// no such file
+			RsImageUrlLoadInfo info = new RsImageUrlLoadInfo(url);
+			info.CurrentState = RsImageUrlLoadInfo.eState.Downloading;
+			int answers = 0;
+			RsImageUrlLoadInfo answer = info;
+			info.AddFunc(loaded => { answers++; answer = loaded; });
+			using (UnityEngine.WWW www = new UnityEngine.WWW(url))
+				info.OnLoadFinished(www);
+			Assert.Equal(1, answers);
+			Assert.Null(answer);
+		}
+
 		// the size of a file that is a JPEG, decodes and is red at its centre
 		static (int, int) RedJpeg(string file)
 		{
