@@ -998,13 +998,12 @@ public class RsUIWindowRequestInfo : RsUIWindow
                 RsUIPanelResultObjMgr.Get.AddPrice(Ref_PriceType.GOLD, StatusValue, RsGlobalUserMgr.Get.MyData.Profile.Gold, ref createIndex, false, GetRewardPosition(rewardType));
                 break;
             case Ref_RewardType.HEART:
-                // HEART is paired with Profile.Cash and CASH (below) with Profile.Heart. The third
-                // argument is the current balance the animation starts from, so it must belong to
-                // the same currency as the first.
-                RsUIPanelResultObjMgr.Get.AddPrice(Ref_PriceType.HEART, StatusValue, RsGlobalUserMgr.Get.MyData.Profile.Cash, ref createIndex, false, GetRewardPosition(rewardType));
+                // The third argument is the current balance the animation starts from, so it must
+                // belong to the same currency as the first.
+                RsUIPanelResultObjMgr.Get.AddPrice(Ref_PriceType.HEART, StatusValue, RsGlobalUserMgr.Get.MyData.Profile.Heart, ref createIndex, false, GetRewardPosition(rewardType));
                 break;
             case Ref_RewardType.CASH:
-                RsUIPanelResultObjMgr.Get.AddPrice(Ref_PriceType.CASH, StatusValue, RsGlobalUserMgr.Get.MyData.Profile.Heart, ref createIndex, false, GetRewardPosition(rewardType));
+                RsUIPanelResultObjMgr.Get.AddPrice(Ref_PriceType.CASH, StatusValue, RsGlobalUserMgr.Get.MyData.Profile.Cash, ref createIndex, false, GetRewardPosition(rewardType));
                 break;
             case Ref_RewardType.ITEM:
                 RsUIPanelResultObjMgr.Get.AddItem(ItemId, ItemCount, ref createIndex, false, GetRewardPosition(rewardType, Idx));

@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Text;
 using Xunit;
 using ZenteDex.GameContext;
 using ZenteDex.GameData;
@@ -297,6 +299,39 @@ namespace ZenteDex.Tests
 			}
 			finally
 			{
+				ToLoginWindow();
+				LogBackIn();
+			}
+		}
+
+		// the request board, the request table edited first; the board renewed at this read if asked, else kept
+		string RequestBoard(string edit, bool renew)
+		{
+			string shipped = Path.Combine(DBC_SQL_Table_List.DataFolder, DBC_RequestData._QuotedTableName + ".sql");
+			DBC_RequestData.LoadByEditor(Encoding.UTF8.GetBytes(File.ReadAllText(shipped) + "\n" + edit));
+			Server(u => u.Request.UpdateTime = RsTimeSystem.UtcNow.AddDays(renew ? -1 : 1));
+			return Do("touch Item_2503");
+		}
+
+		[Fact]
+		public void Request_AnNpcRequestsHeartReward_IsCountedUpToTheHeartsHeld()
+		{
+			try
+			{
+				new GameHost();	// a new user: request 1 (2 x item 1001, of the 5 it holds) on its board
+				// request 1's second reward, 10 exp, made 7 hearts; the cash held unlike the hearts
+				string screen = RequestBoard("UPDATE RequestData SET RewType2 = 3, RewStatusValue2 = 7 WHERE RequestId = 1;", false);
+				SetCash(50);
+				string slot = screen.Split('\n').Select(l => l.Trim()).Single(l => l.StartsWith("RsUILayoutRequestNpcSlot#") && l.Contains("\"50\""));
+				Do("click RsUIWindowRequest " + slot.Substring(0, slot.IndexOf(':')));
+				Do("click RsUIWindowRequestInfo Accept");
+				// the hearts' pop-up, which the room's heart counter counts up to as it arrives
+				RsFarmingResultExp hearts = UnityEngine.Resources.FindObjectsOfTypeAll<RsFarmingResultExp>().Single(p => p.RewardType == Ref_RewardType.HEART && p.RewardValue == 7);
+				Assert.Equal(Server().Profile.Heart, hearts.TotalValue);
+			}
+			finally
+			{
+				DBC_RequestData.LoadByEditor(File.ReadAllBytes(Path.Combine(DBC_SQL_Table_List.DataFolder, DBC_RequestData._QuotedTableName + ".sql")));
 				ToLoginWindow();
 				LogBackIn();
 			}
