@@ -338,6 +338,32 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
+		public void Request_AFriendsRequest_StaysOnTheRenewedBoard_WhenNoNpcRequestIsOpenToThePlayer()
+		{
+			try
+			{
+				// a second user asks for 1 x item 1002, and a new user follows it
+				GameHost requester = new GameHost();
+				Do("touch Item_2503");
+				Do("click RsUIWindowRequest RsUILayoutRequestUserSlot#1");
+				Do("click RsUIWindowRequestSelect RsUILayoutRequestSelectItemSlot#2");
+				Do("click RsUIWindowRequestReady Signup");
+				Do("click RsUIMessageBox m_Type2_Button_Ok");
+				new GameHost();
+				GameHost.Run(RsRequest._Edit_Friend(requester.UserID, REQ_PROFILE_EDIT_FRIEND.eEditState.AddFriend, requester.NickName));
+				Back();
+				// every NPC request asks for level 99
+				Assert.Contains("RsUILayoutRequestFriendSlot#1:", RequestBoard("UPDATE RequestData SET RequestMinLv = 99;", true));
+			}
+			finally
+			{
+				DBC_RequestData.LoadByEditor(File.ReadAllBytes(Path.Combine(DBC_SQL_Table_List.DataFolder, DBC_RequestData._QuotedTableName + ".sql")));
+				ToLoginWindow();
+				LogBackIn();
+			}
+		}
+
+		[Fact]
 		public void LevelUp_GivesTheLevelTablesCash_AndShowsTheResultWindow()
 		{
 			Console("ulv.1.5");

@@ -96,8 +96,8 @@ namespace ZenteDex.Network
             if ( RequestItems != null && RequestItems.Count == 0)
             {
                 SetRequestItems(userid, dbUser, true );
-                // The top-up can set RequestItems back to null when no NPC request matches, so the
-                // result is checked again before reporting a change.
+                // The top-up can set RequestItems back to null when no friend or NPC request is
+                // found, so the result is checked again before reporting a change.
                 if (RequestItems != null && RequestItems.Count > 0)
                 {
                     IsChange = true;
@@ -178,9 +178,10 @@ namespace ZenteDex.Network
                     }
                 }
             }
-            else
+            else if (!RequestItems.Values.Any(items => items.Count > 0))
             {
                 //만약 npc가 0이됐다면, 새로 갱신해준것인데, requset자체를 키치시키지 못하므로, matching되는 npc가 0인것을 구별해줬다가, 다음번에 채팅받을대 꺼내준다.
+                // Only when no friend request was gathered either, so those are kept.
                 RequestItems = null;
             }
             // The next reset is today at DAILY_RESET_TIME when that hour has not come yet, else
