@@ -304,6 +304,30 @@ namespace ZenteDex.Tests
 			}
 		}
 
+		[Fact]
+		public void Achievement_ATimedOnesEnd_IsReadInTheDevicesTimeZone()
+		{
+			string shipped = Path.Combine(DBC_SQL_Table_List.DataFolder, DBC_AchieveInfoTable._QuotedTableName + ".sql");
+			string zone = Environment.GetEnvironmentVariable("TZ");
+			try
+			{
+				// a device nine hours ahead of UTC; achievement 1 ends an hour from now, in the table's local time
+				Environment.SetEnvironmentVariable("TZ", "Asia/Seoul");
+				TimeZoneInfo.ClearCachedData();
+				DBC_AchieveInfoTable.LoadByEditor(Encoding.UTF8.GetBytes(File.ReadAllText(shipped)
+					+ "\nUPDATE AchieveInfoTable SET UsePeriod = 1, LimitTimeEnd = '" + DateTime.Now.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss") + "' WHERE AchieveId = 1;"));
+				Me.Achievement.SetByDB(Server().Achievement);	// the achievements read anew, as at login
+				Assert.InRange(Me.Achievement.RemainSeconds, 3000, 7200);	// not ten hours
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("TZ", zone);
+				TimeZoneInfo.ClearCachedData();
+				DBC_AchieveInfoTable.LoadByEditor(File.ReadAllBytes(shipped));
+				Me.Achievement.SetByDB(Server().Achievement);
+			}
+		}
+
 		// the request board, the request table edited first; the board renewed at this read if asked, else kept
 		string RequestBoard(string edit, bool renew)
 		{

@@ -246,11 +246,12 @@ namespace ZenteDex.GameContext
 				else 
 				{
 					// Outside Valrinor, the end time comes from the table string, parsed with the
-					// device's culture settings.
+					// device's culture settings as local time and turned to UTC, as the times it is
+					// compared with are.
 					if(achievementInfo.AchievementData != null && !achievementInfo.AchievementData.LimitTimeEnd.Equals(string.Empty))
 					{
 
-						DateTime dt = System.Convert.ToDateTime(achievementInfo.AchievementData.LimitTimeEnd);
+						DateTime dt = System.Convert.ToDateTime(achievementInfo.AchievementData.LimitTimeEnd).ToUniversalTime();
 						
 						if (dt > RsTimeSystem.UtcNow)
 						{
