@@ -305,6 +305,14 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
+		public void Achievement_ACopysStepCompleted_LeavesTheOriginalsStepOpen()
+		{
+			RsDBAchievementInfo achievement = new RsDBAchievementInfo();
+			((RsDBAchievementInfo)achievement.Clone()).StepComplete(0);
+			Assert.False(achievement.StepInfo.IsComplete);
+		}
+
+		[Fact]
 		public void Achievement_ATimedOnesEnd_IsReadInTheDevicesTimeZone()
 		{
 			string shipped = Path.Combine(DBC_SQL_Table_List.DataFolder, DBC_AchieveInfoTable._QuotedTableName + ".sql");

@@ -6,11 +6,12 @@ namespace ZenteDex.Network
     public class RsDBAchievementInfo : RsDBVersion, ICloneable
     {
         /// <summary>
-        /// MemberwiseClone, so the clone shares the same StepInfo object.
+        /// MemberwiseClone, with the clone given its own copy of StepInfo.
         /// </summary>
         public object Clone()
         {
             RsDBAchievementInfo clone = (RsDBAchievementInfo)MemberwiseClone();
+            clone.StepInfo = (RsDBAchieveStepInfo)StepInfo.Clone();
             return clone;
         }
 
