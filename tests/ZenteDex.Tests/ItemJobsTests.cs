@@ -273,6 +273,13 @@ namespace ZenteDex.Tests
 			Assert.Equal(1, SlotCount(Do("touch Item_2301"), "RsUILayoutFoodEatFriendSlot"));
 		}
 
+		[Fact]
+		public void FoodTable_AnEaterWithNoProfileUrlYet_IsCopied()
+		{
+			RsDBEater eater = new RsDBEater { UserID = m_Host.UserID };
+			Assert.Equal(m_Host.UserID, ((RsDBEater)eater.Clone()).UserID);
+		}
+
 		// the upgradeable furniture of the new user's field (item group 2: 2111 to 2114, all shown as Item_2111)
 		static CDFieldObject Upgradeable() { return My.Home.CurrentField.GetFieldObjectsByItemGroupId(2)[0]; }
 

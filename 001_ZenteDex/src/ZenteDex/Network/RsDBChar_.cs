@@ -276,10 +276,9 @@ namespace ZenteDex.Network
         public object Clone()
         {
             RsDBEater clone = (RsDBEater)base.MemberwiseClone();
-            // string.Copy throws on null, so both UserID and ProfileUrl must be set before
-            // cloning.
-            clone.UserID = string.Copy(UserID);
-            clone.ProfileUrl = string.Copy(ProfileUrl);
+            // string.Copy throws on null, so a field not set yet stays null in the clone.
+            clone.UserID = UserID != null ? string.Copy(UserID) : null;
+            clone.ProfileUrl = ProfileUrl != null ? string.Copy(ProfileUrl) : null;
             return clone;
         }
     }
