@@ -268,10 +268,11 @@ public class RsUIWindowPopupProfile : RsUIWindow
                 }
             }
 
-            // Removes the old paging slot only from LayoutItems; it does not detach it from the
-            // layout itself.
+            // Removes the old paging slot from the layout and from LayoutItems; the new page's
+            // paging slot, if any, is added after the visitors.
             if (slotDatas != null)
             {
+                slotDatas.Detach();
                 LayoutItems.Remove(slotDatas);
             }
 

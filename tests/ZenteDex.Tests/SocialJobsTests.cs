@@ -392,6 +392,20 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
+		public void ProfileVisitors_ASecondPageAfterAFullOne_LeavesNoPagingSlotAmongTheVisitors()
+		{
+			// the visit history's pages as the game server hands them to the popup: a full page of 50, then a last one
+			System.Collections.Generic.List<UserVisitHistoryEx> page(int from, int n) =>
+				Enumerable.Range(from, n).Select(i => new UserVisitHistoryEx { playerId = "visitor" + i, nickname = "Visitor" + i, visitTime = 1000 - i }).ToList();
+			Do("click RsUIWindowRoomTop Profile");
+			RsUIMode.WindowProfile.SetVisitFriendLayoutView(page(0, 50));
+			Assert.Contains("RsUILayoutPagingSlot#1", Do("show"));
+			RsUIMode.WindowProfile.SetVisitFriendLayoutView(page(50, 1));
+			Assert.DoesNotContain("RsUILayoutPagingSlot", Do("show"));
+			Do("click RsUIWindowPopupProfile Close");
+		}
+
+		[Fact]
 		public void NpcFriendshipExp_IsAddedOnBothSides()
 		{
 			int exp = Server(u.Me.UserID).GFInfo.GetGFExp(1);
