@@ -57,6 +57,9 @@ public static class RsNetEntity
 		FromCD(userInfo.gameData, cdUser.Profile, cdUser.LevelInfo, cdUser.Inventory, cdUser.Tutorial);
 		FromCD(userInfo.stackItemInventory, cdUser.Inventory);
 		FromCD(userInfo.dressroomItems, cdUser.Inventory);
+
+		foreach(KeyValuePair<int, int> pair in cdUser.GFInfo.GF_Dic)
+			userInfo.npcGoodFeelExps[pair.Key] = new UserGFInfo() { npcId = pair.Key, gfExp = pair.Value };
 	}
 
 	/// <summary>

@@ -414,5 +414,16 @@ namespace ZenteDex.Tests
 			Assert.Equal(exp + 50, RsGlobalUserMgr.Get.MyData.GFInfo.GetGFExp(1));
 			Assert.Equal(exp + 50, Server(u.Me.UserID).GFInfo.GetGFExp(1));
 		}
+
+		[Fact]
+		public void NpcFriendshipExp_IsInTheUserInfoTheSessionFileHolds()
+		{
+			RsNPCManager.Get.AddGFExp(1, 50);
+			u.Me.Do("show");
+			System.IO.MemoryStream file = new System.IO.MemoryStream();
+			RsGlobalUserMgr.Get.MyData.Serializer(file);
+			UserInfo saved = RsNetFunction.ToObject<UserInfo>(System.Text.Encoding.UTF8.GetString(file.ToArray(), 4, (int)file.Length - 4));
+			Assert.Equal(RsGlobalUserMgr.Get.MyData.GFInfo.GetGFExp(1), saved.npcGoodFeelExps[1].gfExp);
+		}
 	}
 }
