@@ -319,7 +319,7 @@ public class RsUIWindowDyeMain : RsUIWindow
 	public void UpdateLayoutScrollUniqItem( List<CDInventoryUniqItem> DisplayItems )
 	{
 		if( m_ItemSlotProgressBar != null )
-			m_ItemSlotProgressBar.value = (float)DisplayItems.Count / (float)DisplayItems.Count;
+			m_ItemSlotProgressBar.value = (float)DisplayItems.Count / (float)RsGlobalUserMgr.Get.MyData.Inventory.MaxUniqueSlotCount;
 		
 		//컨테이너 열 수 설정
 		if( ItemSlotLayout != null && DisplayItems != null )

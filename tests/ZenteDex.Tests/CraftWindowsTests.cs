@@ -100,5 +100,18 @@ namespace ZenteDex.Tests
 			Assert.Contains("\"Item 3101\"", screen);
 			Assert.Contains("\"Item 3102\"", screen);
 		}
+
+		[Fact]
+		public void DyeWindow_ItsListsBar_IsEmptyForATabWithNoDyeableItems()
+		{
+			Cheat("item.4001.1");
+			Do("click RsUIWindowMainMenu Dressroom");
+			Do("click RsUIWindowDressRoom Dye");
+			// the bar the window's scene holds by its item list
+			UIProgressBar bar = RsUIMode.WindowDyeMain.m_ItemSlotProgressBar = new UnityEngine.GameObject("ItemSlotProgressBar").AddComponent<UIProgressBar>();
+			Assert.Equal(0, Cloths(Do("click RsUIWindowDyeMain TabHair")));
+			Assert.Equal(0f, bar.value);
+			RsUIMode.WindowDyeMain.m_ItemSlotProgressBar = null;
+		}
 	}
 }
