@@ -1944,6 +1944,12 @@ public static class RsNetPacketProcess
 		if (dbField.GetFieldObject(data.FieldObject_Uniquekey, out fieldObject) == false)
 			return new RsCmdResult(Ref_CmdResult.DB_FIELD_OBJECT_FIND_FAILED);
 
+		// only an upgrade begun (ItemUpgrade) ends here, and without the pass only at its end time
+		if ((fieldObject.FieldObjectState & eFieldObjectState.UpgradeProgress) == 0)
+			return new RsCmdResult(Ref_CmdResult.INVALID_FIELD_OBJECT);
+		if (data.IsPass == false && RsTimeSystem.UtcNow < fieldObject.UpgradeTime)
+			return new RsCmdResult(Ref_CmdResult.NOT_YET_UPGRADE_DATE);
+
 		DBC_ItemData myItemData = DBC_ItemData.GetData(fieldObject.Item_ID);
 		if (myItemData == null)
 			return new RsCmdResult(Ref_CmdResult.DB_ITEM_FIND_FAILED);

@@ -343,5 +343,23 @@ namespace ZenteDex.Tests
 			Do("click RsUIMessageBox m_Type2_Button_Cancel");
 			Assert.Equal(eRsFarmState.Producing, ServerPlot().FarmInfo.FarmState);
 		}
+
+		[Fact]
+		public void Upgrade_ItsResultWithoutThePass_IsRefusedBeforeTheEndTime()
+		{
+			new GameHost();	// 2111 upgrades to 2112; the stored end time is put an hour ahead
+			Do("touch Item_2111", "click RsUIWindowCraftingDetail Upgrade", "click RsUIWindowItemUpgrade Start");
+			EditServer(RsNetwork.Get.UserID, u => u.Home.FieldDic[1].GetFieldObjectsByItemId(2111).Single().UpgradeTime = RsTimeSystem.UtcNow.AddHours(1));
+
+			// the result as the finished object's touch asks it (sent as the window sends it)
+			Ref_CmdResult result = Ref_CmdResult.Max;
+			RsNetwork.Get.Request<RES_ITEM_UPGRADE_RESULT>(new REQ_ITEM_UPGRADE_RESULT { Field_ID = 1, FieldObject_Uniquekey = ServerObject(2111).FieldObject_UniqueKey },
+				(r, res, args) => { result = r; return eCommonResponse.PassThrough; });
+			Assert.True(PumpUntil(() => result != Ref_CmdResult.Max));
+
+			Assert.NotEqual(Ref_CmdResult.SUCCESS, result);
+			Assert.Equal(eFieldObjectState.UpgradeProgress, ServerObject(2111).FieldObjectState & eFieldObjectState.UpgradeProgress);
+			Assert.Null(ServerObject(2112));
+		}
 	}
 }
