@@ -338,6 +338,7 @@ namespace ZenteDex.Tests
 
 			// the growth's time passes: the progress balloon gives way to the finished one; the object's touch shows the result
 			m_Clock.Left = TimeSpan.FromSeconds(-1);
+			EditServer(RsNetwork.Get.UserID, u => u.Home.GetFieldObjectByUniqueKey(obj.FieldObject_UniqueKey).UpgradeTime = RsTimeSystem.UtcNow.AddSeconds(-1));
 			Assert.DoesNotContain("UI_UpgradeProgress", Line(Do("show"), "field:"));
 			Assert.Contains("\"" + next.Grade + "\"", Line(Do("touch Item_2111"), "RsUIWindowItemUpgradeResult:"));
 
