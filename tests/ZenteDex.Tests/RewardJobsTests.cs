@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Text;
 using Xunit;
 using ZenteDex.GameContext;
 using ZenteDex.GameData;
@@ -297,6 +299,97 @@ namespace ZenteDex.Tests
 			}
 			finally
 			{
+				ToLoginWindow();
+				LogBackIn();
+			}
+		}
+
+		[Fact]
+		public void Achievement_ACopysStepCompleted_LeavesTheOriginalsStepOpen()
+		{
+			RsDBAchievementInfo achievement = new RsDBAchievementInfo();
+			((RsDBAchievementInfo)achievement.Clone()).StepComplete(0);
+			Assert.False(achievement.StepInfo.IsComplete);
+		}
+
+		[Fact]
+		public void Achievement_ATimedOnesEnd_IsReadInTheDevicesTimeZone()
+		{
+			string shipped = Path.Combine(DBC_SQL_Table_List.DataFolder, DBC_AchieveInfoTable._QuotedTableName + ".sql");
+			string zone = Environment.GetEnvironmentVariable("TZ");
+			try
+			{
+				// a device nine hours ahead of UTC; achievement 1 ends an hour from now, in the table's local time
+				Environment.SetEnvironmentVariable("TZ", "Asia/Seoul");
+				TimeZoneInfo.ClearCachedData();
+				DBC_AchieveInfoTable.LoadByEditor(Encoding.UTF8.GetBytes(File.ReadAllText(shipped)
+					+ "\nUPDATE AchieveInfoTable SET UsePeriod = 1, LimitTimeEnd = '" + DateTime.Now.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss") + "' WHERE AchieveId = 1;"));
+				Me.Achievement.SetByDB(Server().Achievement);	// the achievements read anew, as at login
+				Assert.InRange(Me.Achievement.RemainSeconds, 3000, 7200);	// not ten hours
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("TZ", zone);
+				TimeZoneInfo.ClearCachedData();
+				DBC_AchieveInfoTable.LoadByEditor(File.ReadAllBytes(shipped));
+				Me.Achievement.SetByDB(Server().Achievement);
+			}
+		}
+
+		// the request board, the request table edited first; the board renewed at this read if asked, else kept
+		string RequestBoard(string edit, bool renew)
+		{
+			string shipped = Path.Combine(DBC_SQL_Table_List.DataFolder, DBC_RequestData._QuotedTableName + ".sql");
+			DBC_RequestData.LoadByEditor(Encoding.UTF8.GetBytes(File.ReadAllText(shipped) + "\n" + edit));
+			Server(u => u.Request.UpdateTime = RsTimeSystem.UtcNow.AddDays(renew ? -1 : 1));
+			return Do("touch Item_2503");
+		}
+
+		[Fact]
+		public void Request_AnNpcRequestsHeartReward_IsCountedUpToTheHeartsHeld()
+		{
+			try
+			{
+				new GameHost();	// a new user: request 1 (2 x item 1001, of the 5 it holds) on its board
+				// request 1's second reward, 10 exp, made 7 hearts; the cash held unlike the hearts
+				string screen = RequestBoard("UPDATE RequestData SET RewType2 = 3, RewStatusValue2 = 7 WHERE RequestId = 1;", false);
+				SetCash(50);
+				string slot = screen.Split('\n').Select(l => l.Trim()).Single(l => l.StartsWith("RsUILayoutRequestNpcSlot#") && l.Contains("\"50\""));
+				Do("click RsUIWindowRequest " + slot.Substring(0, slot.IndexOf(':')));
+				Do("click RsUIWindowRequestInfo Accept");
+				// the hearts' pop-up, which the room's heart counter counts up to as it arrives
+				RsFarmingResultExp hearts = UnityEngine.Resources.FindObjectsOfTypeAll<RsFarmingResultExp>().Single(p => p.RewardType == Ref_RewardType.HEART && p.RewardValue == 7);
+				Assert.Equal(Server().Profile.Heart, hearts.TotalValue);
+			}
+			finally
+			{
+				DBC_RequestData.LoadByEditor(File.ReadAllBytes(Path.Combine(DBC_SQL_Table_List.DataFolder, DBC_RequestData._QuotedTableName + ".sql")));
+				ToLoginWindow();
+				LogBackIn();
+			}
+		}
+
+		[Fact]
+		public void Request_AFriendsRequest_StaysOnTheRenewedBoard_WhenNoNpcRequestIsOpenToThePlayer()
+		{
+			try
+			{
+				// a second user asks for 1 x item 1002, and a new user follows it
+				GameHost requester = new GameHost();
+				Do("touch Item_2503");
+				Do("click RsUIWindowRequest RsUILayoutRequestUserSlot#1");
+				Do("click RsUIWindowRequestSelect RsUILayoutRequestSelectItemSlot#2");
+				Do("click RsUIWindowRequestReady Signup");
+				Do("click RsUIMessageBox m_Type2_Button_Ok");
+				new GameHost();
+				GameHost.Run(RsRequest._Edit_Friend(requester.UserID, REQ_PROFILE_EDIT_FRIEND.eEditState.AddFriend, requester.NickName));
+				Back();
+				// every NPC request asks for level 99
+				Assert.Contains("RsUILayoutRequestFriendSlot#1:", RequestBoard("UPDATE RequestData SET RequestMinLv = 99;", true));
+			}
+			finally
+			{
+				DBC_RequestData.LoadByEditor(File.ReadAllBytes(Path.Combine(DBC_SQL_Table_List.DataFolder, DBC_RequestData._QuotedTableName + ".sql")));
 				ToLoginWindow();
 				LogBackIn();
 			}

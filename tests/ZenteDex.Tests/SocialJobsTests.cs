@@ -392,6 +392,20 @@ namespace ZenteDex.Tests
 		}
 
 		[Fact]
+		public void ProfileVisitors_ASecondPageAfterAFullOne_LeavesNoPagingSlotAmongTheVisitors()
+		{
+			// the visit history's pages as the game server hands them to the popup: a full page of 50, then a last one
+			System.Collections.Generic.List<UserVisitHistoryEx> page(int from, int n) =>
+				Enumerable.Range(from, n).Select(i => new UserVisitHistoryEx { playerId = "visitor" + i, nickname = "Visitor" + i, visitTime = 1000 - i }).ToList();
+			Do("click RsUIWindowRoomTop Profile");
+			RsUIMode.WindowProfile.SetVisitFriendLayoutView(page(0, 50));
+			Assert.Contains("RsUILayoutPagingSlot#1", Do("show"));
+			RsUIMode.WindowProfile.SetVisitFriendLayoutView(page(50, 1));
+			Assert.DoesNotContain("RsUILayoutPagingSlot", Do("show"));
+			Do("click RsUIWindowPopupProfile Close");
+		}
+
+		[Fact]
 		public void NpcFriendshipExp_IsAddedOnBothSides()
 		{
 			int exp = Server(u.Me.UserID).GFInfo.GetGFExp(1);
@@ -399,6 +413,17 @@ namespace ZenteDex.Tests
 			u.Me.Do("show");
 			Assert.Equal(exp + 50, RsGlobalUserMgr.Get.MyData.GFInfo.GetGFExp(1));
 			Assert.Equal(exp + 50, Server(u.Me.UserID).GFInfo.GetGFExp(1));
+		}
+
+		[Fact]
+		public void NpcFriendshipExp_IsInTheUserInfoTheSessionFileHolds()
+		{
+			RsNPCManager.Get.AddGFExp(1, 50);
+			u.Me.Do("show");
+			System.IO.MemoryStream file = new System.IO.MemoryStream();
+			RsGlobalUserMgr.Get.MyData.Serializer(file);
+			UserInfo saved = RsNetFunction.ToObject<UserInfo>(System.Text.Encoding.UTF8.GetString(file.ToArray(), 4, (int)file.Length - 4));
+			Assert.Equal(RsGlobalUserMgr.Get.MyData.GFInfo.GetGFExp(1), saved.npcGoodFeelExps[1].gfExp);
 		}
 	}
 }
