@@ -56,6 +56,22 @@ namespace GalraLin.Tests
         }
 
         [Fact]
+        public void DeviceResumeWhoseInfodeskFailsIsAnsweredWithTheInfodesksResult()
+        {
+            Sdk.Login();
+            NZApplication.SetConfiguration(new Dictionary<string, object> { { "appVersion", "" } });
+            try
+            {
+                Assert.Equal(4000, Sdk.Call(cb => NZApplication.Resume(cb)).code);
+            }
+            finally
+            {
+                NZApplication.SetConfiguration(new Dictionary<string, object> { { "appVersion", "1.0.0" } });
+                Assert.Equal(200, Sdk.Call(cb => NZApplication.Resume(cb)).code);
+            }
+        }
+
+        [Fact]
         public void GameServerRequestAfterTheSessionsClosedIsAnsweredWithATimeout()
         {
             Sdk.Login();

@@ -445,10 +445,11 @@ namespace GalraLin.Internal
                     if (isLogin)
                     {
                         _account = NZAccount.CreateDeviceAccount(userId, accessToken);
-                        // The callback's second result can be null when the infodesk fails, and
-                        // result.isSuccess then throws.
+                        // The callback's second result is null when the infodesk fails; the
+                        // infodesk's result is then the resume's.
                         ConnectAndUpdateInfodeskAndLogin(_account, _authData, (infodeskRes, result) =>
                         {
+                            result = result ?? infodeskRes;
                             if (result.isSuccess)
                             {
                                 NZDebug.Debug("NZCore::Resume result : " + result.ToString());
