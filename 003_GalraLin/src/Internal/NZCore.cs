@@ -486,6 +486,7 @@ namespace GalraLin.Internal
             {
                 ConnectAndUpdateInfodeskAndLogin(_account, _authData, (infodeskRes, result) =>
                 {
+                    result = result ?? infodeskRes;
                     if (result.isSuccess)
                     {
                         NZDebug.Debug("NZCore::Resume result : " + result.ToString());
