@@ -273,10 +273,16 @@ namespace GalraLin.Internal
             NZDebug.Verbose("NZCore::ConnectAndUpdateInfodeskAndLogin(" + account + ", " + authData + ")");
 
             string sessionUrl = (string)instance.configuration["sessionUrl"];
-            // The open callback's argument is ignored, so the chain proceeds even if opening
-            // failed; SendRequest will then try to resume.
+            // A failed open ends the chain with the open's result, so SendRequest does not try to
+            // resume again.
             _sessionConnection.Open(sessionUrl, (x) =>
             {
+                if (!x.isSuccess)
+                {
+                    if (callback != null)
+                        callback(x, null);
+                    return;
+                }
                 UpdateInfodesk((infodeskResult) =>
                 {
                     if (infodeskResult.isSuccess)
@@ -302,8 +308,8 @@ namespace GalraLin.Internal
                     }
                     else
                     {
-                        // The second result is null when the infodesk fails, so callers must not
-                        // read it without a check.
+                        // The second result is null when the infodesk (or, above, the open)
+                        // fails, so callers must not read it without a check.
                         if (callback != null)
                             callback(infodeskResult, null);
                     }
@@ -445,8 +451,8 @@ namespace GalraLin.Internal
                     if (isLogin)
                     {
                         _account = NZAccount.CreateDeviceAccount(userId, accessToken);
-                        // The callback's second result is null when the infodesk fails; the
-                        // infodesk's result is then the resume's.
+                        // The callback's second result is null when the open or the infodesk
+                        // fails; the first result is then the resume's.
                         ConnectAndUpdateInfodeskAndLogin(_account, _authData, (infodeskRes, result) =>
                         {
                             result = result ?? infodeskRes;
