@@ -90,6 +90,17 @@ namespace GalraLin.Tests
         }
 
         [Fact]
+        public void GameServerRequestWhileSignedOutIsAnsweredAsNotAuthorized()
+        {
+            Sdk.Login();
+            Assert.Equal(200, Sdk.Call(cb => NZAuth.Logout(cb)).code);
+
+            var (result, content) = Sdk.Call<(NZResult, Dictionary<string, object>)>(cb => NZGameServer.Request("myhome_game://v1/session/loginExtra",
+                null, new Dictionary<string, object>(), 5000, (r, c) => cb((r, c))));
+            Assert.Equal(NZResult.NZResultCode.NotAuthorized, result.code);
+        }
+
+        [Fact]
         public void DeviceLoginRefusedByTheServerLeavesTheUserSignedOut()
         {
             if (NZAuth.isAuthorized)

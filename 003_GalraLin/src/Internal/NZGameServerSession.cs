@@ -136,8 +136,7 @@ namespace GalraLin.Internal
                 return;
             }
 
-            // When the core is not authorized, the request is dropped and the callback is never
-            // called.
+            // When the core is not authorized, the callback gets 3002 (not authorized) at once.
             if (NZCore.instance.isAuthorized)
             {
                 NZCore.instance.asyncManager.RunAsync(() =>
@@ -177,6 +176,10 @@ namespace GalraLin.Internal
                         }
                     }
                 });
+            }
+            else
+            {
+                callback(new NZResult(3002), new Dictionary<string, object>());
             }
         }
 
