@@ -90,6 +90,21 @@ namespace GalraLin.Tests
         }
 
         [Fact]
+        public void GameServerRequestWaitsForTheReconnectAsLongAsItsTimeout()
+        {
+            Sdk.Login();
+            GalraLin.Internal.NZLifecycleListener.Notify(GalraLin.Internal.NZLifecycleEvent.Disable);	// closes the sessions, the game server's too
+            NZResult answer = null;
+            NZGameServer.Request("myhome_game://v1/session/loginExtra", null, new Dictionary<string, object>(), 30000, (r, c) => answer = r);
+            Thread.Sleep(5500);
+
+            GalraLin.Internal.NZLifecycleListener.Notify(GalraLin.Internal.NZLifecycleEvent.Enable);
+            Assert.Equal(200, Sdk.Call(cb => NZApplication.Resume(cb)).code);	// the sessions open again
+            Sdk.Pump(() => answer != null);
+            Assert.Equal(200, answer.code);
+        }
+
+        [Fact]
         public void GameServerRequestWhileSignedOutIsAnsweredAsNotAuthorized()
         {
             Sdk.Login();

@@ -124,9 +124,9 @@ namespace GalraLin.Internal
             }
         }
 
-        public void SendRequest(NZSessionRequest request, Action<NZResult, Dictionary<string, object>> callback)
+        public void SendRequest(NZSessionRequest request, long timeout, Action<NZResult, Dictionary<string, object>> callback)
         {
-            // Taken on the calling thread so the 5000 ms wait below counts from the original call.
+            // Taken on the calling thread so the timeout's wait below counts from the original call.
             int startTick = Environment.TickCount;
             NZDebug.Verbose("NZGameServer::Request : " + request.RequestString());
 
@@ -153,11 +153,11 @@ namespace GalraLin.Internal
                         {
                             Action runnable = null;
                             // Re-queues itself on the main thread until the session is open and
-                            // authorized. It gives up with 2001 once 5000 ms have passed since the
-                            // call, e.g. started at tick 1000, it times out at tick 6000 or later.
+                            // authorized. It gives up with 2001 once timeout ms have passed since the
+                            // call, e.g. 5000 ms started at tick 1000 time out at tick 6000 or later.
                             runnable = () =>
                             {
-                                if (Environment.TickCount - startTick >= 5000)
+                                if (Environment.TickCount - startTick >= timeout)
                                 {
                                     callback(new NZResult(2001, "GameServer::Timeout"), new Dictionary<string, object>());
                                     return;

@@ -20,7 +20,7 @@ namespace GalraLin.SDK
             NZDebug.Verbose("NZGameServer::Request : " + uri);
             // No authorization check and no null check on callback. A null callback throws when
             // the response arrives.
-            NZGameServerSession.instance.SendRequest(new NZSessionRequest(uri, header, body), (NZResult result, Dictionary<string, object> content) =>
+            NZGameServerSession.instance.SendRequest(new NZSessionRequest(uri, header, body), timeout, (NZResult result, Dictionary<string, object> content) =>
             {
                 callback(result, content);
             });
