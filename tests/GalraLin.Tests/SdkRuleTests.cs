@@ -72,6 +72,22 @@ namespace GalraLin.Tests
         }
 
         [Fact]
+        public void ResumeAgainstARefusedAddressIsAnsweredWithTheOpensFailure()
+        {
+            Sdk.Login();
+            NZApplication.SetConfiguration(new Dictionary<string, object> { { "sessionUrl", "ws://127.0.0.1:1/session" } });
+            try
+            {
+                Assert.Equal(1001, Sdk.Call(cb => NZApplication.Resume(cb)).code);
+            }
+            finally
+            {
+                NZApplication.SetConfiguration(Sdk.Server.Configuration);
+                Assert.Equal(200, Sdk.Call(cb => NZApplication.Resume(cb)).code);
+            }
+        }
+
+        [Fact]
         public void GameServerRequestAfterTheSessionsClosedIsAnsweredWithATimeout()
         {
             Sdk.Login();

@@ -92,6 +92,19 @@ namespace GalraLin.Internal
         void OnClose(object sender, CloseEventArgs e)
         {
             NZDebug.Verbose("WebSocket::OnClose - " + e.WasClean.ToString() + " / " + e.Reason);
+            // A refused connect or a bad handshake fires only OnClose, so the current socket's
+            // close answers a pending open as OnError does. An earlier socket's close is ignored.
+            lock(this)
+            {
+                if (openCallback != null && sender == ws)
+                {
+                    NZCore.instance.asyncManager.QueueOnMainThread(() =>
+                    {
+                        openCallback(new NZResult(1001, e.Reason));
+                        openCallback = null;
+                    });
+                }
+            }
         }
 
          public void Close()
