@@ -121,6 +121,25 @@ namespace GalraLin.Tests
         }
 
         [Fact]
+        public void GameServerRequestStopsWaitingForTheReplyAfterItsTimeout()
+        {
+            Sdk.Server.SessionTimeoutMs = 60 * 1000;
+            try
+            {
+                Sdk.Login();
+                // the server answers no profile image request without its fields
+                var (result, content) = Sdk.Call<(NZResult, Dictionary<string, object>)>(cb => NZGameServer.Request("myhome_game://v1/profile/image/set",
+                    null, new Dictionary<string, object>(), 1000, (r, c) => cb((r, c))));
+                Assert.Equal(2001, result.code);
+            }
+            finally
+            {
+                Sdk.Server.SessionTimeoutMs = 10 * 1000;
+                Assert.Equal(200, Sdk.Call(cb => NZApplication.Resume(cb)).code);
+            }
+        }
+
+        [Fact]
         public void GameServerRequestWhileSignedOutIsAnsweredAsNotAuthorized()
         {
             Sdk.Login();

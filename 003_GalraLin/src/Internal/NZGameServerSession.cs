@@ -126,7 +126,8 @@ namespace GalraLin.Internal
 
         public void SendRequest(NZSessionRequest request, long timeout, Action<NZResult, Dictionary<string, object>> callback)
         {
-            // Taken on the calling thread so the timeout's wait below counts from the original call.
+            // Taken on the calling thread so the timeout's wait below counts from the original call;
+            // the reply is then waited for what is left of the timeout.
             int startTick = Environment.TickCount;
             NZDebug.Verbose("NZGameServer::Request : " + request.RequestString());
 
@@ -145,6 +146,7 @@ namespace GalraLin.Internal
                     // below like one on a closed session.
                     if (session != null && session.IsOpen())
                     {
+                        request.timeout = timeout - (Environment.TickCount - startTick);
                         session.Send(request, callback);
                     }
                     else
@@ -169,6 +171,7 @@ namespace GalraLin.Internal
                                 }
                                 else
                                 {
+                                    request.timeout = timeout - (Environment.TickCount - startTick);
                                     session.Send(request, callback);
                                 }
                             };

@@ -86,6 +86,11 @@ namespace GalraLin.Internal
 			}
 		}
 
+		/// <summary>
+		/// How long the reply is waited for, in milliseconds; 0 or less waits the session's timeout.
+		/// </summary>
+		internal long timeout { get; set; }
+
 		//
 		// Utility
 

@@ -62,9 +62,10 @@ namespace GalraLin.Internal
 				{
 					_timeoutHandler = timeoutHandler;
 
-					// The timeout is in seconds and Timer takes milliseconds: 30 becomes 30000 ms. The timer is set up
-					// before it is stored: the reply may already be stopping it on another thread.
-					Timer timer = new Timer(NZCore.instance.sessionTimeoutFromInfodesk * 1000f);
+					// The request's own timeout is in milliseconds. Else the session's is in seconds and Timer takes
+					// milliseconds: 30 becomes 30000 ms. The timer is set up before it is stored: the reply may
+					// already be stopping it on another thread.
+					Timer timer = new Timer(_request.timeout > 0 ? _request.timeout : NZCore.instance.sessionTimeoutFromInfodesk * 1000f);
 					timer.Elapsed += OnTimeoutTimer;
 					// One-shot: the handler fires at most once per timer.
 					timer.AutoReset = false;
