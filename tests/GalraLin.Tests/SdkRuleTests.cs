@@ -56,6 +56,38 @@ namespace GalraLin.Tests
         }
 
         [Fact]
+        public void DeviceResumeWhoseInfodeskFailsIsAnsweredWithTheInfodesksResult()
+        {
+            Sdk.Login();
+            NZApplication.SetConfiguration(new Dictionary<string, object> { { "appVersion", "" } });
+            try
+            {
+                Assert.Equal(4000, Sdk.Call(cb => NZApplication.Resume(cb)).code);
+            }
+            finally
+            {
+                NZApplication.SetConfiguration(new Dictionary<string, object> { { "appVersion", "1.0.0" } });
+                Assert.Equal(200, Sdk.Call(cb => NZApplication.Resume(cb)).code);
+            }
+        }
+
+        [Fact]
+        public void ResumeAgainstARefusedAddressIsAnsweredWithTheOpensFailure()
+        {
+            Sdk.Login();
+            NZApplication.SetConfiguration(new Dictionary<string, object> { { "sessionUrl", "ws://127.0.0.1:1/session" } });
+            try
+            {
+                Assert.Equal(1001, Sdk.Call(cb => NZApplication.Resume(cb)).code);
+            }
+            finally
+            {
+                NZApplication.SetConfiguration(Sdk.Server.Configuration);
+                Assert.Equal(200, Sdk.Call(cb => NZApplication.Resume(cb)).code);
+            }
+        }
+
+        [Fact]
         public void GameServerRequestAfterTheSessionsClosedIsAnsweredWithATimeout()
         {
             Sdk.Login();
@@ -71,6 +103,51 @@ namespace GalraLin.Tests
                 GalraLin.Internal.NZLifecycleListener.Notify(GalraLin.Internal.NZLifecycleEvent.Enable);
                 Assert.Equal(200, Sdk.Call(cb => NZApplication.Resume(cb)).code);	// the sessions open again
             }
+        }
+
+        [Fact]
+        public void GameServerRequestWaitsForTheReconnectAsLongAsItsTimeout()
+        {
+            Sdk.Login();
+            GalraLin.Internal.NZLifecycleListener.Notify(GalraLin.Internal.NZLifecycleEvent.Disable);	// closes the sessions, the game server's too
+            NZResult answer = null;
+            NZGameServer.Request("myhome_game://v1/session/loginExtra", null, new Dictionary<string, object>(), 30000, (r, c) => answer = r);
+            Thread.Sleep(5500);
+
+            GalraLin.Internal.NZLifecycleListener.Notify(GalraLin.Internal.NZLifecycleEvent.Enable);
+            Assert.Equal(200, Sdk.Call(cb => NZApplication.Resume(cb)).code);	// the sessions open again
+            Sdk.Pump(() => answer != null);
+            Assert.Equal(200, answer.code);
+        }
+
+        [Fact]
+        public void GameServerRequestStopsWaitingForTheReplyAfterItsTimeout()
+        {
+            Sdk.Server.SessionTimeoutMs = 60 * 1000;
+            try
+            {
+                Sdk.Login();
+                // the server answers no profile image request without its fields
+                var (result, content) = Sdk.Call<(NZResult, Dictionary<string, object>)>(cb => NZGameServer.Request("myhome_game://v1/profile/image/set",
+                    null, new Dictionary<string, object>(), 1000, (r, c) => cb((r, c))));
+                Assert.Equal(2001, result.code);
+            }
+            finally
+            {
+                Sdk.Server.SessionTimeoutMs = 10 * 1000;
+                Assert.Equal(200, Sdk.Call(cb => NZApplication.Resume(cb)).code);
+            }
+        }
+
+        [Fact]
+        public void GameServerRequestWhileSignedOutIsAnsweredAsNotAuthorized()
+        {
+            Sdk.Login();
+            Assert.Equal(200, Sdk.Call(cb => NZAuth.Logout(cb)).code);
+
+            var (result, content) = Sdk.Call<(NZResult, Dictionary<string, object>)>(cb => NZGameServer.Request("myhome_game://v1/session/loginExtra",
+                null, new Dictionary<string, object>(), 5000, (r, c) => cb((r, c))));
+            Assert.Equal(NZResult.NZResultCode.NotAuthorized, result.code);
         }
 
         [Fact]

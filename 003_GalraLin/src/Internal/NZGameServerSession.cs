@@ -124,9 +124,10 @@ namespace GalraLin.Internal
             }
         }
 
-        public void SendRequest(NZSessionRequest request, Action<NZResult, Dictionary<string, object>> callback)
+        public void SendRequest(NZSessionRequest request, long timeout, Action<NZResult, Dictionary<string, object>> callback)
         {
-            // Taken on the calling thread so the 5000 ms wait below counts from the original call.
+            // Taken on the calling thread so the timeout's wait below counts from the original call;
+            // the reply is then waited for what is left of the timeout.
             int startTick = Environment.TickCount;
             NZDebug.Verbose("NZGameServer::Request : " + request.RequestString());
 
@@ -136,8 +137,7 @@ namespace GalraLin.Internal
                 return;
             }
 
-            // When the core is not authorized, the request is dropped and the callback is never
-            // called.
+            // When the core is not authorized, the callback gets 3002 (not authorized) at once.
             if (NZCore.instance.isAuthorized)
             {
                 NZCore.instance.asyncManager.RunAsync(() =>
@@ -146,6 +146,7 @@ namespace GalraLin.Internal
                     // below like one on a closed session.
                     if (session != null && session.IsOpen())
                     {
+                        request.timeout = timeout - (Environment.TickCount - startTick);
                         session.Send(request, callback);
                     }
                     else
@@ -154,11 +155,11 @@ namespace GalraLin.Internal
                         {
                             Action runnable = null;
                             // Re-queues itself on the main thread until the session is open and
-                            // authorized. It gives up with 2001 once 5000 ms have passed since the
-                            // call, e.g. started at tick 1000, it times out at tick 6000 or later.
+                            // authorized. It gives up with 2001 once timeout ms have passed since the
+                            // call, e.g. 5000 ms started at tick 1000 time out at tick 6000 or later.
                             runnable = () =>
                             {
-                                if (Environment.TickCount - startTick >= 5000)
+                                if (Environment.TickCount - startTick >= timeout)
                                 {
                                     callback(new NZResult(2001, "GameServer::Timeout"), new Dictionary<string, object>());
                                     return;
@@ -170,6 +171,7 @@ namespace GalraLin.Internal
                                 }
                                 else
                                 {
+                                    request.timeout = timeout - (Environment.TickCount - startTick);
                                     session.Send(request, callback);
                                 }
                             };
@@ -177,6 +179,10 @@ namespace GalraLin.Internal
                         }
                     }
                 });
+            }
+            else
+            {
+                callback(new NZResult(3002), new Dictionary<string, object>());
             }
         }
 
