@@ -402,8 +402,8 @@ public class RsUIWindowPopupFriendProfile : RsUIWindow
 					VisitorItemDatas.Add(item2);
 				}
 			}
-			// Any previous paging slot is dropped from LayoutItems before the new page is added,
-			// so at most one paging slot stays tracked, at the end of the list.
+			// Any previous paging slot is detached from the layout and dropped from LayoutItems
+			// before the new page is added, so at most one paging slot stays, at the end of the list.
 			RsUILayoutItem rsUILayoutItem = null;
 			foreach (RsUILayoutItem layoutItem in LayoutItems)
 			{
@@ -416,6 +416,7 @@ public class RsUIWindowPopupFriendProfile : RsUIWindow
 			}
 			if (rsUILayoutItem != null)
 			{
+				rsUILayoutItem.Detach();
 				LayoutItems.Remove(rsUILayoutItem);
 			}
 			for (int i = 0; i < VisitorItemDatas.Count; i++)

@@ -1,6 +1,8 @@
 using System;
+using System.Linq;
 using Xunit;
 using ZenteDex.GameContext;
+using ZenteDex.Network;
 using ZenteDex.Start;
 
 using static ZenteDex.Tests.GameHost;
@@ -66,6 +68,26 @@ namespace ZenteDex.Tests
 			Assert.Contains("Friend_Follow_Success", me.Do("click RsUIWindowFriendRoomTop FriendAdd"));
 			Assert.Contains(m_Host.UserID, Server(me.UserID).Friend.FriendIDList);
 			me.Do("click RsUIWindowFriendRoomTop MyRoom");
+		}
+
+		[Fact]
+		public void FriendProfileVisitors_ASecondPageAfterAFullOne_LeavesNoPagingSlotAmongTheVisitors()
+		{
+			// the visit history's pages as the game server hands them to the friend's profile: a full page of 50, then a last one
+			System.Collections.Generic.List<UserVisitHistoryEx> page(int from, int n) =>
+				Enumerable.Range(from, n).Select(i => new UserVisitHistoryEx { playerId = "visitor" + i, nickname = "Visitor" + i, visitTime = 1000 - i }).ToList();
+			GameHost me = new GameHost();
+			me.Do("click RsUIWindowMainMenu Friend");
+			me.Do("click RsUIWindowFriend FriendAdd");
+			me.Do("click RsUIWindowFriendAdd SeachFriend");
+			me.Do("type RsUIWindowFriendAdd m_SearchInput " + m_Host.NickName);
+			me.Do("click RsUIWindowFriendAdd Search");
+			me.Do("click RsUIWindowFriendAdd RsUILayoutFriendAddSlot#1/Profile");
+			RsUIMode.WindowFriendProfile.SetVisitFriendLayoutView(page(0, 50));
+			Assert.Contains("RsUILayoutPagingSlot#1", me.Do("show"));
+			RsUIMode.WindowFriendProfile.SetVisitFriendLayoutView(page(50, 1));
+			Assert.DoesNotContain("RsUILayoutPagingSlot", me.Do("show"));
+			me.Do("click RsUIWindowPopupFriendProfile Close");
 		}
 
 		[Fact]
