@@ -618,8 +618,8 @@ public class RsUIWindowFriendAdd : RsUIWindow
 		}
 		Debug.Log((object)("Success GetKakaoFriendInfos SocialFriendInfos Count :" + socialFriendInfos.Count));
 		Debug.Log((object)("Success GetKakaoFriendInfos SocialItemDatas Count :" + this.SocialItemDatas.Count));
-		// The paging slot from the previous batch is dropped from the tracked items before the new
-		// rows are attached, so at most one stays in SocialLayoutItems.
+		// The paging slot from the previous batch is detached from the layout and dropped from the
+		// tracked items before the new rows are attached, so at most one stays, after the last row.
 		RsUILayoutItem rsUILayoutItem = null;
 		foreach (RsUILayoutItem socialLayoutItem in this.SocialLayoutItems)
 		{
@@ -633,6 +633,7 @@ public class RsUIWindowFriendAdd : RsUIWindow
 		}
 		if (rsUILayoutItem != null)
 		{
+			rsUILayoutItem.Detach();
 			this.SocialLayoutItems.Remove(rsUILayoutItem);
 		}
 		int num = 0;
