@@ -53,8 +53,8 @@ namespace ZenteDex.Tests
 			Assert.DoesNotContain("m_SearchInput:", m_Host.Do("click RsUIWindowFriend FriendAdd"));
 		}
 
-		[Fact]
-		public void FollowFromTheFriendsHome_FollowsThatFriend()
+		// a new user finds the host by the friends search and opens its profile
+		GameHost NewUserAtTheHostsProfile()
 		{
 			GameHost me = new GameHost();
 			me.Do("click RsUIWindowMainMenu Friend");
@@ -63,6 +63,13 @@ namespace ZenteDex.Tests
 			me.Do("type RsUIWindowFriendAdd m_SearchInput " + m_Host.NickName);
 			me.Do("click RsUIWindowFriendAdd Search");
 			me.Do("click RsUIWindowFriendAdd RsUILayoutFriendAddSlot#1/Profile");
+			return me;
+		}
+
+		[Fact]
+		public void FollowFromTheFriendsHome_FollowsThatFriend()
+		{
+			GameHost me = NewUserAtTheHostsProfile();
 			Assert.Contains("RsUIWindowFriendRoomTop:", me.Do("click RsUIWindowPopupFriendProfile Visit"));
 			Assert.DoesNotContain(m_Host.UserID, Server(me.UserID).Friend.FriendIDList);
 			Assert.Contains("Friend_Follow_Success", me.Do("click RsUIWindowFriendRoomTop FriendAdd"));
@@ -76,13 +83,7 @@ namespace ZenteDex.Tests
 			// the visit history's pages as the game server hands them to the friend's profile: a full page of 50, then a last one
 			System.Collections.Generic.List<UserVisitHistoryEx> page(int from, int n) =>
 				Enumerable.Range(from, n).Select(i => new UserVisitHistoryEx { playerId = "visitor" + i, nickname = "Visitor" + i, visitTime = 1000 - i }).ToList();
-			GameHost me = new GameHost();
-			me.Do("click RsUIWindowMainMenu Friend");
-			me.Do("click RsUIWindowFriend FriendAdd");
-			me.Do("click RsUIWindowFriendAdd SeachFriend");
-			me.Do("type RsUIWindowFriendAdd m_SearchInput " + m_Host.NickName);
-			me.Do("click RsUIWindowFriendAdd Search");
-			me.Do("click RsUIWindowFriendAdd RsUILayoutFriendAddSlot#1/Profile");
+			GameHost me = NewUserAtTheHostsProfile();
 			RsUIMode.WindowFriendProfile.SetVisitFriendLayoutView(page(0, 50));
 			Assert.Contains("RsUILayoutPagingSlot#1", me.Do("show"));
 			RsUIMode.WindowFriendProfile.SetVisitFriendLayoutView(page(50, 1));
