@@ -72,6 +72,37 @@ namespace GalraLin.Tests
         }
 
         [Fact]
+        public void StartWhoseInfodeskAnswersAnErrorWithNoContentIsAnsweredWithThatError()
+        {
+            Sdk.Login();
+            Assert.Equal(200, Sdk.Call(cb => NZAuth.Logout(cb)).code);	// no stored sign-in: Start reads the infodesk over HTTP
+            var port = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            port.Start();
+            string url = "http://localhost:" + ((System.Net.IPEndPoint)port.LocalEndpoint).Port + "/v2/app/";
+            port.Stop();
+            var desk = new System.Net.HttpListener();
+            desk.Prefixes.Add(url);
+            desk.Start();
+            desk.BeginGetContext(ar =>
+            {
+                var response = desk.EndGetContext(ar).Response;
+                byte[] body = System.Text.Encoding.UTF8.GetBytes("{\"status\":503,\"desc\":\"Maintenance\"}");
+                response.OutputStream.Write(body, 0, body.Length);
+                response.Close();
+            }, null);
+            NZApplication.SetConfiguration(new Dictionary<string, object> { { "infodeskUrl", url } });
+            try
+            {
+                Assert.Equal(503, Sdk.Call<(NZResult, bool)>(cb => NZApplication.Start((r, a) => cb((r, a)))).Item1.code);
+            }
+            finally
+            {
+                desk.Close();
+                NZApplication.SetConfiguration(Sdk.Server.Configuration);
+            }
+        }
+
+        [Fact]
         public void ResumeAgainstARefusedAddressIsAnsweredWithTheOpensFailure()
         {
             Sdk.Login();

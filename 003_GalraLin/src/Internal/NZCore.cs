@@ -824,8 +824,7 @@ namespace GalraLin.Internal
                         if (string.IsNullOrEmpty(httpResponse) == false)
                         {
                             Dictionary<string, object> infodeskResponse = NZJson.JsonToObject<Dictionary<string, object>>(httpResponse);
-                            // Indexing throws if the response has no content key.
-                            if (infodeskResponse["content"] != null)
+                            if (infodeskResponse.ContainsKey("content") && infodeskResponse["content"] != null)
                             {
                                 _infodesk = new NZInfodesk((Dictionary<string, object>)infodeskResponse["content"]);
                             }
@@ -865,7 +864,7 @@ namespace GalraLin.Internal
                     if (res && string.IsNullOrEmpty(text) == false)
                     {
                         Dictionary<string, object> infodeskResponse = NZJson.JsonToObject<Dictionary<string, object>>(text);
-                        if (infodeskResponse["content"] != null)
+                        if (infodeskResponse.ContainsKey("content") && infodeskResponse["content"] != null)
                         {
                             _infodesk = new NZInfodesk((Dictionary<string, object>)infodeskResponse["content"]);
                         }
